@@ -1,0 +1,9 @@
+public class NetRewardPackagePublisher : EventManager.Publisher {
+
+    public static string NAME = "NetRewardPackage";
+
+    public override string Name
+    {
+        get { return NAME; }
+    }
+}

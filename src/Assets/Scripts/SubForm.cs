@@ -1,0 +1,1694 @@
+using System;
+using bririlin.unity.ui;
+using bririlin.unity.surface;
+using bririlin.unity.graph;
+using main;
+using data;
+
+#pragma warning disable 0219
+
+namespace form
+{
+    public partial class SubForm : MyFormBase
+    {
+        private void _draw(Graphics g)
+        {
+            bool a = false;
+            if (apdat_.save_ != null)
+            {
+                a = (apdat_.save_.ints[10] != 0);
+            }
+            if (untilActiveHide_ || wait_ > 0)
+            {
+                return;
+            }
+            if (IsMenu() && (type_ != 2 && !Active()))
+            {
+                return;
+            }
+            Font b = g.GetFont(null);
+            if (type_ == 1 || type_ == 6 ||
+                type_ == 9)
+            {
+                int c = apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].GetBoundingRect()[3];
+                int d = apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].GetBoundingRect()[2];
+                apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, (float)(VIEW_W / 2), (float)((VIEW_H - c) / 2), apdat_.resInterface_.img, 0, -1);
+                int[] e = apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].GetSprite(0, 0);
+                e = apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].GetSprite(0, 1);
+                int j = VIEW_W / 2 + e[6];
+                int k = (VIEW_H - c) / 2 + e[7];
+                int m = e[4];
+                int n = e[5];
+                apdat_.DrawBox2UVWH(g, j, k, m, n, 0);
+                TextLayout.Draw(g, text_, (float)j, (float)k, (float)m,
+                    (float)n, Graphics.GetColorOfRGB(37, 35, TYPE_NENMATSU_RANKING), 6, 34);
+                if (type_ != 6 || saveState_ == 2)
+                {
+                    int o = AISYOU_DETAIL_LIST_H;
+                    int p = 33;
+                    int q = o + 6;
+                    int r = j + (m - q * selectButtons_.Length + (q - o)) / 2;
+                    int s = k + n + 5;
+                    for (int t = 0; t < selectButtons_.Length; t++)
+                    {
+                        apdat_.resInterface_.seb[TYPE_SHOP_MENU].DrawFrame(g, (float)(r + q * t), (float)s, apdat_.resInterface_.img, 0, -1);
+                        TextLayout.Draw(g, selectButtons_[t], (float)(r + q * t), (float)s, (float)o, (float)(p - 3),
+                            Graphics.GetColorOfRGB(0, 0, 0), 1, 34);
+                        surface.GameView.AddTouch(g, 36, r + q * t, s, o, p, 131072 | t, TouchOption.Create().Margin(0, 0, 0, 0));
+                    }
+                }
+            }
+            else if (type_ == 2)
+            {
+                DrawMenu(g, 1);
+                if (!GameDefines.ISForShenHe)
+                {
+                    int u = apdat_.resInterface_.seb[36].GetBoundingRect()[2];
+                    int v = apdat_.resInterface_.seb[36].GetBoundingRect()[3];
+                    apdat_.resInterface_.seb[36].DrawFrame(g, 0.0f, 0.0f, apdat_.resInterface_.img, 0, -1);
+                    surface.GameView.AddTouch(g, 32, 0, 0, u, v, 786532);
+                }
+                bool w = true;
+                if (w && !GameDefines.ISForShenHe)
+                {
+                    int x = apdat_.resInterface_.seb[37].GetBoundingRect()[2] * 1;
+                    int y = apdat_.resInterface_.seb[37].GetBoundingRect()[3] * 1;
+                    int ad = (VIEW_W - x) / 2;
+                    apdat_.DrawSebScale2(g, (float)ad, (float)(VIEW_H - 36), apdat_.resInterface_.seb[37], 0, 100, null, null, null);
+                    g.SetColor(AppData.COLOR_WHITE);
+                    g.PushFont(10);
+                    g.DrawStringBold(LT("ｶｲﾛ最新情報"), (float)(VIEW_W / 2), (float)(VIEW_H - 36 + 4), AppData.COLOR_BLACK, 2);
+                    g.DrawStringBold(LT("コチラ"), (float)(VIEW_W / 2), (float)(VIEW_H - 36 + 4 + 12), AppData.COLOR_BLACK, 2);
+                    g.PopFont();
+                    surface.GameView.AddTouch(g, 32, ad, VIEW_H - 36, x, y, 786533);
+                }
+                int[] z = apdat_.DrawListRow(g, view_.GetGameWidth() - 60, 1, 60, false);
+                string ad2 = LT("撮影");
+                g.SetColor(AppData.COLOR_BLACK);
+                TextLayout.Draw(g, ad2, (float)z[0], (float)(z[1] - 3), (float)z[2], (float)z[3], AppData.COLOR_BLACK, 0, 34);
+                surface.GameView.AddTouch(g, 36, z[0], z[1], z[2], z[3], 786534, TouchOption.Create(4).Margin(0, 0, 0, 0));
+            }
+            else if (type_ == 63)
+            {
+                int ar = TYPE_BOUSHI_SENTAKU;
+                int @as = TYPE_BUILD_INFO2;
+                int bi = 1;
+                int by = menus_.Length;
+                int ch = ar;
+                int cm = @as + 1;
+                int cs = apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].GetBoundingRect()[3];
+                int cv = view_.GetGameWidth() / 2 + apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].GetBoundingRect()[0];
+                int cw = (view_.GetGameHeight() - cs) / 2 + apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].GetBoundingRect()[1];
+                int cx = cw + 24 + 14 + TYPE_ITEM_SHOP;
+                if (VIEW_W < VIEW_H)
+                {
+                    cx += TYPE_EVENT_ZENGAMEN;
+                }
+                for (int cy = 0; cy < by; cy++)
+                {
+                    int db = cy % bi;
+                    int dg = cy / bi;
+                    if (bi == 1)
+                    {
+                        dg = cy;
+                    }
+                    int dh = cv + SOUBI_LIST3_W + db * ch;
+                    int @do = cx + dg * cm;
+                    int dr = Graph.Easing(1, ar, 3, frame_, 80);
+                    int dw = Graph.Easing(1, @as, 3, frame_, 80);
+                    if (frame2_ > 0 && cy != selectMenu_)
+                    {
+                        dr = Graph.Easing(ar, 0, 5, frame2_, 80);
+                        dw = Graph.Easing(@as, 0, 5, frame2_, 80);
+                        if (dr <= 0)
+                        {
+                            continue;
+                        }
+                    }
+                    int[] dx = AppData.FillRect3(g, dh, @do, dr, dw, Graphics.GetColorOfRGB(186, 109, 8), Graphics.GetColorOfRGB(255, 236, 211), Graphics.GetColorOfRGB(255, 225, 174));
+                    g.SetColor(237, 154, TYPE_JOB_RANKUP);
+                    g.FillRect((float)(dx[0] + 1), (float)(dx[1] + dx[3] - 2), (float)(dx[2] - 2), 1f);
+                    g.FillRect((float)(dx[0] + dx[2] - 2), (float)(dx[1] + 1), 1f, (float)(dx[3] - 2));
+                    g.SetColor(TYPE_HUKUSOU_SENTAKU1, 58, TYPE_BUILD_INFO2);
+                    g.FillRect((float)(dx[0] + dx[2]), (float)(dx[1] + 1), 1f, (float)dx[3]);
+                    g.FillRect((float)(dx[0] + 1), (float)(dx[1] + dx[3]), (float)dx[2], 1f);
+                    string hi = MENU_STR[menus_[cy][0]];
+                    g.ClipRect((float)dx[0], (float)dx[1], (float)dx[2], (float)dx[3], true);
+                    int id = 0;
+                    int @if = AppData.COLOR_BLACK;
+                    if (cy == select_)
+                    {
+                        id = -1;
+                    }
+                    if (cy != select_)
+                    {
+                        @if = AppData.COLOR_DARK_GRAY;
+                    }
+                    AppData.DrawStringShadow(g, hi, (float)(dh + ar / 2), (float)(@do + @as / 2 + id), @if, AppData.COLOR_WHITE, 34);
+                    g.PopClip();
+                    if (frame_ >= 5)
+                    {
+                        if (cy == select_)
+                        {
+                            apdat_.resCom_.seb[1].Draw(g, (float)dh, (float)(@do + @as / 2), apdat_.resCom_.img, -1);
+                        }
+                        if (selectMenu_ == -1)
+                        {
+                            surface.GameView.AddTouch(g, 32, dx[0], dx[1], dx[2], dx[3], 131072 | cy);
+                        }
+                    }
+                }
+                surface.GameView.AddTouch(4, TYPE_AISYOU_LIST, TouchOption.Create(2));
+            }
+            else if (type_ == TYPE_SHOP_MENU)
+            {
+                apdat_.DrawZaikoNum3(g, (VIEW_W - 240) / 2, 0, 240, update_, true);
+                int @in = 160;
+                int io = TYPE_TUUSAN_RAIJYOUSYASUU;
+                string[] ip = new string[] { LT("建築する"), LT("アイテムショップ"), LT("ふれあいショップ") };
+                int @is = 1;
+                int lc = ip.Length;
+                int lf = @in + 10;
+                int lo = io + 4;
+                for (int lp = 0; lp < ip.Length; lp++)
+                {
+                    int lt = lp % @is;
+                    int mc = lp / @is;
+                    if (@is == 1)
+                    {
+                        mc = lp;
+                    }
+                    int ms = (VIEW_W - lf * @is + (lf - @in)) / 2 + lt * lf;
+                    int no = (VIEW_H - lo * lc + (lo - io)) / 2 + mc * lo + (VIEW_W < VIEW_H && VIEW_H < 320 ? -10 : 0);
+                    int on = Graph.Easing(1, @in, 5, frame_, 80);
+                    int @or = Graph.Easing(1, io, 5, frame_, 80);
+                    if (frame2_ > 0 && lp != selectMenu_)
+                    {
+                        on = Graph.Easing(@in, 0, 5, frame2_, 80);
+                        @or = Graph.Easing(io, 0, 5, frame2_, 80);
+                        if (on <= 0)
+                        {
+                            continue;
+                        }
+                    }
+                    int[] os = DrawMenuBox(g, ms, no, on, @or);
+                    bool pb = true;
+                    bool pc = false;
+                    bool pd = false;
+                    string pe = ip[lp];
+                    if (lp == 0)
+                    {
+                        for (int pf = 0; pf < apdat_.chipModels_.Length; pf++)
+                        {
+                            if (apdat_.chipModels_[pf] == null || apdat_.chipModels_[pf].state_ != 1)
+                            {
+                                continue;
+                            }
+                            if (apdat_.chipModels_[pf].new_)
+                            {
+                                pc = true;
+                                break;
+                            }
+                        }
+                        if (apdat_.yuudouTextData_[0].state_ == 1)
+                        {
+                            pd = true;
+                        }
+                        if (apdat_.yuudouTextData_[3].state_ == 1)
+                        {
+                            pd = true;
+                        }
+                        if (apdat_.yuudouTextData_[12].state_ == 1)
+                        {
+                            pd = true;
+                        }
+                        if (apdat_.yuudouTextData_[5].state_ == 1)
+                        {
+                            pd = true;
+                        }
+                        if (apdat_.yuudouTextData_[16].state_ == 1)
+                        {
+                            pd = true;
+                        }
+                        if (apdat_.yuudouTextData_[TYPE_SHOP_MENU].state_ == 1)
+                        {
+                            pd = true;
+                        }
+                    }
+                    else if (lp == 1)
+                    {
+                        for (int pg = 0; pg < apdat_.itemData_.Length; pg++)
+                        {
+                            if (apdat_.itemData_[pg] == null)
+                            {
+                                continue;
+                            }
+                            if (!apdat_.itemData_[pg].purchase_)
+                            {
+                                continue;
+                            }
+                            if (apdat_.itemData_[pg].purchaseNew_)
+                            {
+                                pc = true;
+                                break;
+                            }
+                        }
+                        if (!apdat_.CheckAlreadyEvent(TYPE_ITEM_SHOP))
+                        {
+                            pb = false;
+                        }
+                        if (apdat_.yuudouTextData_[8].state_ == 1)
+                        {
+                            pd = true;
+                        }
+                    }
+                    else if (lp == 2)
+                    {
+                        for (int ph = 0; ph < apdat_.zissekiShopData_.Length; ph++)
+                        {
+                            if (apdat_.zissekiShopData_[ph] == null || apdat_.zissekiShopData_[ph].state_ != 1)
+                            {
+                                continue;
+                            }
+                            if (apdat_.zissekiShopData_[ph].new_)
+                            {
+                                pc = true;
+                                break;
+                            }
+                        }
+                        if (!apdat_.CheckAlreadyEvent(TYPE_NEW_CUSTOMER))
+                        {
+                            pb = false;
+                        }
+                        if (apdat_.yuudouTextData_[7].state_ == 1)
+                        {
+                            pd = true;
+                        }
+                    }
+                    g.ClipRect((float)os[0], (float)os[1], (float)os[2], (float)os[3], true);
+                    if (!pb)
+                    {
+                        pd = false;
+                        pc = false;
+                        pe = LT("？？？？？");
+                        apdat_.resCom_.seb[99].DrawFrame(g, (float)(ms + 36), (float)(no + 12), apdat_.resCom_.img, 0, -1);
+                        if (bririlin.unity.util.Language.Japanese())
+                        {
+                            TextLayout.Draw(g, pe, (float)(ms + 36 + 20), (float)(no + 2), (float)(@in - 36 - 20),
+                                (float)(io - 4), AppData.COLOR_BLACK, 0, 33);
+                        }
+                        else
+                        {
+                            TextLayout.Draw(g, pe, (float)(ms), (float)(no + 2), (float)(@in),
+                                (float)(io - 4), AppData.COLOR_BLACK, 0, 34);
+                        }
+                    }
+                    else
+                    {
+                        TextLayout.Draw(g, pe, (float)(ms + 2), (float)(no + 2), (float)(@in - 4),
+                            (float)(io - 4), AppData.COLOR_BLACK, 0, 34);
+                        if (lp == 0)
+                        {
+                            apdat_.GetFirstResident().Draw(g, (float)(ms + 16), (float)(no + io - 12), 105, 0, null);
+                        }
+                        else if (lp == 1)
+                        {
+                            apdat_.resCom_.seb[TYPE_CONTEST_RESULT].DrawFrame(g, (float)(ms + 16), (float)(no + io - 12), apdat_.resCom_.img, 0, -1);
+                        }
+                        else if (lp == 2)
+                        {
+                            apdat_.resCom_.seb[TYPE_CONTEST_RESULT].DrawFrame(g, (float)(ms + 16),
+                                (float)(no + io - 12), apdat_.resCom_.img, TYPE_NOTES, -1);
+                        }
+                    }
+                    if (pc)
+                    {
+                        apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, (float)(os[0] + 1),
+                        (float)(os[1] + 1), apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+                    }
+                    g.PopClip();
+                    if (frame_ >= 5 && pd)
+                    {
+                        apdat_.resCom_.seb[0].Draw(g, (float)(os[0] + os[2]),
+                            (float)(os[1] + os[3] / 2), apdat_.resCom_.img, -1);
+                    }
+                    if (frame_ >= 5 && pb && selectMenu_ == -1)
+                    {
+                        surface.GameView.AddTouch(g, 32, os[0], os[1], os[2], os[3], 131072 | lp);
+                    }
+                }
+                if (apdat_.save_.ints[0] > 0 && apdat_.GetAnimalNum() > 5 && apdat_.save_.ints[51] == 0 && !GameDefines.ISForShenHe)
+                {
+                    int pi = 161;
+                    int pj = 30;
+                    int pk = VIEW_H - pj - 2;
+                    if (VIEW_W < VIEW_H)
+                    {
+                        pk = VIEW_H - pj - 42 + 2;
+                    }
+                    int[] pl = AppData.FillRect2(g, (VIEW_W - pi) / 2 + 1, pk, pi, pj, AppData.COLOR_BLACK, Graphics.GetColorOfRGB(0x64, 0xBC, 0xFF));
+                    g.PushImageClip((float)(pl[0] + 1), (float)(pl[1] + 1), (float)(pl[2] - 2), (float)(pl[3] - 2));
+
+                    apdat_.DrawChipModel(g, apdat_.chipModels_[TYPE_AISYOU_LIST], pl[0] - 4, pl[1] + pl[3] - 20, false, 3);
+                    for (int pm = 0; pm < 3; pm++)
+                    {
+                        Character pn = apdat_.characters_[DLGID_TICKET_PATROL + pm];
+                        Character po = apdat_.characters_[pn.oyako_];
+                        po.Draw(g, pl[0] + 4 + 12 * pm, pl[1] + pl[3], 9, 0);
+                    }
+                    VehicleData pp = apdat_.vehicleData_[1];
+                    VehicleData pq = apdat_.vehicleData_[2];
+                    apdat_.resVehicle_.seb[pp.seb_ + 2].DrawFrame(g, (float)(pl[0] + pl[2] - 24), (float)(pl[1] + pl[3]),
+                        apdat_.resVehicle_.img, 0, 0);
+                    apdat_.resVehicle_.seb[pp.seb_ + 2].DrawFrame(g, (float)(pl[0] + pl[2] - 24), (float)(pl[1] + pl[3]),
+                        apdat_.resVehicle_.img, 0, 1);
+                    apdat_.resVehicle_.seb[pq.seb_ + 2].DrawFrame(g, (float)(pl[0] + pl[2] - 24 + 12), (float)(pl[1] + pl[3]),
+                        apdat_.resVehicle_.img, 0, 0);
+                    apdat_.resVehicle_.seb[pq.seb_ + 2].DrawFrame(g, (float)(pl[0] + pl[2] - 24 + 12), (float)(pl[1] + pl[3]),
+                        apdat_.resVehicle_.img, 0, 1);
+                    string pr = LT("ｶｲﾛｸﾗﾌﾞをｲﾝｽﾄｰﾙして\nﾌﾟﾚｾﾞﾝﾄGET!!");
+                    AppData.DrawTextLayoutShadow(g, pr, (float)(pl[0] + 1), (float)(pl[1] + 1), (float)(pl[2] - 2), (float)(pl[3] - 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 1, 34, 9);
+                    surface.GameView.AddTouch(g, 32, pl[0], pl[1], pl[2], pl[3], 786433);
+                    g.PopImageClip();
+                }
+            }
+            else if (type_ == TYPE_INFO_MENU)
+            {
+                apdat_.DrawZaikoNum3(g, (VIEW_W - 240) / 2, 0, 240, update_, true);
+                int ps = 114;
+                int pt = TYPE_TUUSAN_RAIJYOUSYASUU;
+                string[] pu = new string[] { LT("スタッフ一覧"), LT("お客さん一覧"), LT("育てるモノ一覧"), LT("施設一覧"), LT("スポット辞典"), LT("商品一覧") };
+                int pv = 2;
+                int pw = pu.Length / pv;
+                int px = ps + 4;
+                int py = pt + 4;
+                for (int pz = pu.Length - 1; pz >= 0; pz--)
+                {
+                    int qa = pz % pv;
+                    int qb = pz / pv;
+                    if (pv == 1)
+                    {
+                        qb = pz;
+                    }
+                    int qc = (VIEW_W - px * pv + (px - ps)) / 2 + qa * px;
+                    int qd = (VIEW_H - py * pw + (py - pt)) / 2 + qb * py;
+                    int qe = Graph.Easing(1, ps, 5, frame_, 80);
+                    int qf = Graph.Easing(1, pt, 5, frame_, 80);
+                    if (frame2_ > 0 && pz != selectMenu_)
+                    {
+                        qe = Graph.Easing(ps, 0, 5, frame2_, 80);
+                        qf = Graph.Easing(pt, 0, 5, frame2_, 80);
+                        if (qe <= 0)
+                        {
+                            continue;
+                        }
+                    }
+                    int[] qg = DrawMenuBox(g, qc, qd, qe, qf);
+                    bool qh = true;
+                    bool qi = false;
+                    bool qj = false;
+                    int qk = 0;
+                    string ql = pu[pz];
+                    if (pz == 0)
+                    {
+                        qk = apdat_.GetResidentNum();
+                        if (apdat_.yuudouTextData_[10].state_ == 1)
+                        {
+                            qj = true;
+                        }
+                        if (apdat_.yuudouTextData_[11].state_ == 1)
+                        {
+                            qj = true;
+                        }
+                    }
+                    if (pz == 1)
+                    {
+                        qk = apdat_.GetFindCustomerNum();
+                        for (int qm = 0; qm < ary2_.Size(); qm++)
+                        {
+                            Character qn = (Character)ary2_.ElementAt(qm);
+                            if (qn.new_)
+                            {
+                                qi = true;
+                                break;
+                            }
+                        }
+                        if (apdat_.GetFindCustomerNum() == 0)
+                        {
+                            qh = false;
+                        }
+                    }
+                    if (pz == 2)
+                    {
+                        qk = apdat_.GetFindHatakeNum();
+                        for (int qo = 0; qo < apdat_.hatakeData_.Length; qo++)
+                        {
+                            if (apdat_.hatakeData_[qo] == null)
+                            {
+                                continue;
+                            }
+                            if (apdat_.hatakeData_[qo].state_ != 1)
+                            {
+                                continue;
+                            }
+                            if (apdat_.hatakeData_[qo].new_)
+                            {
+                                qi = true;
+                                break;
+                            }
+                        }
+                    }
+                    if (pz == 4)
+                    {
+                        qk = apdat_.GetFindAisyouNum();
+                        for (int qp = 0; qp < apdat_.combinationData_.Length; qp++)
+                        {
+                            if (apdat_.combinationData_[qp] == null)
+                            {
+                                continue;
+                            }
+                            if (apdat_.combinationData_[qp].state_ != 1)
+                            {
+                                continue;
+                            }
+                            if (!apdat_.combinationData_[qp].Check(4))
+                            {
+                                continue;
+                            }
+                            if (apdat_.combinationData_[qp].new_)
+                            {
+                                qi = true;
+                                break;
+                            }
+                        }
+                    }
+                    if (pz == 5)
+                    {
+                        qk = apdat_.GetFindSyouhinNum();
+                        for (int qq = 0; qq < apdat_.syouhinData_.Length; qq++)
+                        {
+                            if (apdat_.syouhinData_[qq] == null)
+                            {
+                                continue;
+                            }
+                            if (apdat_.syouhinData_[qq].state_ != 1)
+                            {
+                                continue;
+                            }
+                            if (apdat_.syouhinData_[qq].new_)
+                            {
+                                qi = true;
+                                break;
+                            }
+                        }
+                    }
+                    if (!qh)
+                    {
+                        qi = false;
+                        qj = false;
+                        qk = 0;
+                        ql = LT("？？？？？");
+                    }
+                    g.ClipRect((float)qg[0], (float)qg[1], (float)qg[2], (float)qg[3], true);
+                    g.ClipRect((float)(qg[0] + 1), (float)qg[1], (float)(qg[2] - 3), (float)(qg[3] - 2), true);
+                    if (pz == 0)
+                    {
+                        for (int qr = 0; qr < ary1_.Size() && qr < 3; qr++)
+                        {
+                            global::game.Human qs = (global::game.Human)ary1_.ElementAt(qr);
+                            int qt = qc + 10 + qr * 14;
+                            int qu = qd + pt + 5;
+                            qs.Draw(g, (float)qt, (float)qu, 9, 0, null);
+                        }
+                    }
+                    else if (pz == 1)
+                    {
+                        for (int qv = 0; qv < ary2_.Size() && qv < 3; qv++)
+                        {
+                            Character qw = (Character)ary2_.ElementAt(qv);
+                            int qx = qc + ps - 10 - qv * 14;
+                            int qy = qd + pt + 5;
+                            qw.Draw(g, qx, qy, 10, 0);
+                        }
+                    }
+                    else if (pz == 2)
+                    {
+                        int qz = qc - 10;
+                        int ra = qd + pt - 16;
+                        ChipModel rb = apdat_.chipModels_[32];
+                        apdat_.resChip_.seb[rb.seb_].DrawFrame(g, (float)qz, (float)ra, apdat_.resChip_.img, rb.frame_, -1);
+                        qz = qc - 10 + 12;
+                        ra = qd + pt - 10;
+                        rb = apdat_.chipModels_[TYPE_HUKUSOU_SENTAKU2];
+                        apdat_.resChip_.seb[rb.seb_].DrawFrame(g, (float)qz, (float)ra, apdat_.resChip_.img, rb.frame_, -1);
+                        int rc = qc + ps - 14;
+                        int rd = qd + pt + 6;
+                        apdat_.characters_[DLGID_TICKET_PATROL].Draw(g, rc, rd, 10, 0);
+                    }
+                    else if (pz == 3)
+                    {
+                        int re = qc - 12;
+                        int rf = qd + pt - 10;
+                        ChipModel rg = apdat_.chipModels_[109];
+                        apdat_.resChip_.seb[rg.seb_].DrawFrame(g, (float)re, (float)rf, apdat_.resChip_.img, 3, 0);
+                        rg = apdat_.chipModels_[128];
+                        re = qc + ps - 36;
+                        apdat_.resChip_.seb[rg.seb_].DrawFrame(g, (float)re, (float)rf, apdat_.resChip_.img, rg.frame_, 0);
+                    }
+                    else if (pz != 4)
+                    {
+                        if (pz == 5)
+                        {
+                            int rh = 0;
+                            if (bririlin.unity.util.Language.English())
+                            {
+                                rh = 4;
+                            }
+                            apdat_.resBody_.seb[206].DrawFrame(g, (float)(qc + 6 - rh), (float)(qd + (pt - 16) / 2), apdat_.resBody_.img, TYPE_RESIDENT_LIST, 0);
+                            apdat_.resBody_.seb[206].DrawFrame(g, (float)(qc + ps - 16 - 6 + rh), (float)(qd + (pt - 16) / 2), apdat_.resBody_.img, TYPE_RESIDENT_LIST, 0);
+                        }
+                    }
+                    g.PopClip();
+                    if (qi)
+                    {
+                        apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, (float)(qg[0] + 1), (float)(qg[1] + 1), apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+                    }
+                    if (pz != pu.Length - 1)
+                    {
+                        if (qk > 0)
+                        {
+                            apdat_.resInterface_.seb[4].DrawFrame(g, (float)(qc + ps - 12), (float)(qd + pt / 2), apdat_.resInterface_.img, 0, -1);
+                            apdat_.DrawNumImage(g, TYPE_ITEM_SHOP, string.Empty, (long)qk, string.Empty, qc + ps - 12, qd + pt / 2, 0, 34);
+                        }
+                        AppData.DrawStringShadow(g, ql, (float)(qc + (ps - (bririlin.unity.util.Language.Japanese() ? TYPE_AISYOU_LIST : 0)) / 2), (float)(qd + pt / 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34);
+                    }
+                    else
+                    {
+                        AppData.DrawStringShadow(g, ql, (float)(qc + ps / 2), (float)(qd + pt / 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34);
+                    }
+                    g.PopClip();
+                    if (frame_ >= 5 && qj)
+                    {
+                        apdat_.resCom_.seb[0].Draw(g, (float)(qg[0] + qg[2]), (float)(qg[1] + qg[3] / 2), apdat_.resCom_.img, -1);
+                    }
+                    if (frame_ >= 5 && selectMenu_ == -1)
+                    {
+                        surface.GameView.AddTouch(g, 32, qg[0], qg[1], qg[2], qg[3], 131072 | pz);
+                    }
+                }
+            }
+            else if (type_ == 50)
+            {
+                apdat_.DrawZaikoNum3(g, (VIEW_W - 240) / 2, 0, 240, update_, true);
+                int ri = 114;
+                int rj = TYPE_TUUSAN_RAIJYOUSYASUU;
+                int rk = 232;
+                string[] rl = new string[] { LT("全体情報"), LT("実績"), LT("コンテスト"), LT("イベントコーナー"), LT("大会に出場する") };
+                int rm = 2;
+                int rn = rl.Length / 2 + 1;
+                int ro = ri + 4;
+                int rp = rj + 4;
+                for (int rq = rl.Length - 1; rq >= 0; rq--)
+                {
+                    int rr, rs, rt, ru;
+                    rr = rq % rm;
+                    rs = rq / rm;
+                    if (rq == 0)
+                    {
+                        rr = 0;
+                        rs = 0;
+                    }
+                    else
+                    {
+                        rr = (rq + 1) % rm;
+                        rs = (rq + 1) / rm;
+                    }
+                    rt = (VIEW_W - ro * rm + (ro - ri)) / 2 + rr * ro;
+                    ru = (VIEW_H - rp * rn + (rp - rj)) / 2 + rs * rp;
+                    int rv = rq == 0 ? rk : ri;
+                    int rw = Graph.Easing(1, rv, 5, frame_, 80);
+                    int rx = Graph.Easing(1, rj, 5, frame_, 80);
+                    if (frame2_ > 0 && rq != selectMenu_)
+                    {
+                        rw = Graph.Easing(ri, 0, 5, frame2_, 80);
+                        rx = Graph.Easing(rj, 0, 5, frame2_, 80);
+                        if (rw <= 0)
+                        {
+                            continue;
+                        }
+                    }
+                    int[] ry = DrawMenuBox(g, rt, ru, rw, rx);
+                    bool rz = true;
+                    bool sa = false;
+                    bool sb = false;
+                    int sc = 0;
+                    string sd = rl[rq];
+                    if (rq == 0)
+                    {
+                        sa = false;
+                    }
+                    else if (rq == 1)
+                    {
+                        sc = 0;
+                        for (int se = 0; se < apdat_.zissekiData_.Length; se++)
+                        {
+                            if (apdat_.zissekiData_[se] == null)
+                            {
+                                continue;
+                            }
+                            if (apdat_.zissekiData_[se].state_ == 2)
+                            {
+                                sc++;
+                            }
+                        }
+                        if (!apdat_.CheckAlreadyEvent(10))
+                        {
+                            rz = false;
+                        }
+                        if (apdat_.yuudouTextData_[6].state_ == 1)
+                        {
+                            sb = true;
+                        }
+                        if (sc > 0)
+                        {
+                            sa = true;
+                        }
+                    }
+                    else if (rq == 2)
+                    {
+                        if (!apdat_.CheckAlreadyEvent(50))
+                        {
+                            rz = false;
+                        }
+                        if (apdat_.yuudouTextData_[9].state_ == 1)
+                        {
+                            sb = true;
+                        }
+                        for (int sf = 0; sf < apdat_.contestData_.Length; sf++)
+                        {
+                            if (apdat_.contestData_[sf] == null)
+                            {
+                                continue;
+                            }
+                            if (apdat_.contestData_[sf].state_ != 1)
+                            {
+                                continue;
+                            }
+                            if (apdat_.contestData_[sf].new_)
+                            {
+                                sa = true;
+                                break;
+                            }
+                            if (apdat_.contestData_[sf].best_ == -1)
+                            {
+                                sa = true;
+                                break;
+                            }
+                        }
+                        if (apdat_.contest_ != null)
+                        {
+                            sd = LT("参加中");
+                            sa = false;
+                        }
+                    }
+                    else if (rq == 3)
+                    {
+                        if (!apdat_.CheckAlreadyEvent(105))
+                        {
+                            rz = false;
+                        }
+                        if (apdat_.yuudouTextData_[14].state_ == 1)
+                        {
+                            sb = true;
+                        }
+                    }
+                    else if (rq == 4)
+                    {
+                        if (!apdat_.CheckAlreadyEvent(TAIKAI_LIST_W))
+                        {
+                            rz = false;
+                        }
+                        for (int sg = 0; sg < apdat_.taikaiData_.Length; sg++)
+                        {
+                            if (apdat_.taikaiData_[sg] == null)
+                            {
+                                continue;
+                            }
+                            if (apdat_.taikaiData_[sg].state_ != 1)
+                            {
+                                continue;
+                            }
+                            sa = true;
+                            break;
+                        }
+                        if (apdat_.yuudouTextData_[TYPE_RESIDENT_LIST].state_ == 1)
+                        {
+                            sb = true;
+                        }
+                    }
+                    g.ClipRect((float)ry[0], (float)ry[1], (float)ry[2], (float)ry[3], true);
+                    if (!rz)
+                    {
+                        sc = 0;
+                        sa = false;
+                        sb = false;
+                        sd = LT("？？？？？");
+                        apdat_.resInterface_.seb[TYPE_BUILD_CONFIRM].DrawFrame(g, (float)rt, (float)ru, apdat_.resInterface_.img, 4, -1);
+                        apdat_.resCom_.seb[99].DrawFrame(g, (float)(rt + 6 + 10), (float)(ru + 12), apdat_.resCom_.img, 0, -1);
+                        if (bririlin.unity.util.Language.Japanese())
+                        {
+                            TextLayout.Draw(g, sd, (float)(rt + 6 + 10 + 20), (float)(ru + 2), (float)(rv - 6 - 10 - 20), (float)(rj - 4), AppData.COLOR_BLACK, 0, 33);
+                        }
+                        else
+                        {
+                            TextLayout.Draw(g, sd, (float)rt, (float)(ru + 2), (float)rv, (float)(rj - 4), AppData.COLOR_BLACK, 0, 34);
+                        }
+                    }
+                    else
+                    {
+                        if (rq == 0)
+                        {
+                            apdat_.resInterface_.seb[64].DrawFrame(g, (float)rt, (float)ru, apdat_.resInterface_.img, 0, -1);
+                        }
+                        else
+                        {
+                            apdat_.resInterface_.seb[TYPE_BUILD_CONFIRM].DrawFrame(g, (float)rt, (float)ru, apdat_.resInterface_.img, rq - 1, -1);
+                        }
+                        if (bririlin.unity.util.Language.Japanese())
+                        {
+                            TextLayout.Draw(g, sd, (float)(rt + 2), (float)(ru + 2), (float)(rv - 4), (float)(rj - 4),
+                                AppData.COLOR_BLACK, 0, 34);
+                        }
+                        else
+                        {
+                            g.SetColor(AppData.COLOR_BLACK);
+                            g.DrawStringBold(sd, (float)(rt + rv / 2), (float)(ru + rj / 2), AppData.COLOR_WHITE, 34);
+                        }
+                    }
+                    if (sc > 0)
+                    {
+                        apdat_.resInterface_.seb[4].DrawFrame(g, (float)(rt + ri - 12), (float)(ru + rj / 2), apdat_.resInterface_.img, 0, -1);
+                        apdat_.DrawNumImage(g, TYPE_ITEM_SHOP, string.Empty, (long)sc, string.Empty, rt + ri - 12, ru + rj / 2, 0, 34);
+                    }
+                    if (sa)
+                    {
+                        apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, (float)(ry[0] + 1), (float)(ry[1] + 1), apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+                    }
+                    g.PopClip();
+                    if (frame_ >= 5 && sb)
+                    {
+                        apdat_.resCom_.seb[0].Draw(g, (float)(ry[0] + ry[2]), (float)(ry[1] + ry[3] / 2), apdat_.resCom_.img, -1);
+                    }
+                    if (frame_ >= 5 && rz && selectMenu_ == -1)
+                    {
+                        surface.GameView.AddTouch(g, 32, ry[0], ry[1], ry[2], ry[3], 131072 | rq);
+                    }
+                }
+                if (apdat_.GetHighScore() > 0L)
+                {
+                    int sh = 160;
+                    int si = TYPE_NEW_CUSTOMER;
+                    int sj = (VIEW_H - rp * rn + (rp - rj)) / 2 + 3 * rp;
+                    int sk = (VIEW_W - sh) / 2;
+                    int[] sl = AppData.FillRect3(g, sk, sj, sh, si, Graphics.GetColorOfRGB(128, 69, 0), Graphics.GetColorOfRGB(229, 136, 26), Graphics.GetColorOfRGB(255, 252, 174));
+                    g.SetColor(AppData.COLOR_WHITE);
+                    g.DrawStringBold(LT("ハイスコア"), (float)(sl[0] + 10), (float)(sl[1] + sl[3] / 2), AppData.COLOR_BLACK, 32);
+                    apdat_.DrawNumImage(g, 0, string.Empty, apdat_.GetHighScore(), string.Empty, sl[0] + sl[2] - 16, sl[1] + sl[3] / 2, 0, 36);
+                    surface.GameView.AddTouch(g, 32, sl[0], sl[1], sl[2], sl[3], 786433);
+                }
+            }
+            else if (type_ == TYPE_RESIDENT_MENU)
+            {
+                int sm = 160;
+                int sn = TYPE_TUUSAN_RAIJYOUSYASUU;
+                string[] so = new string[] { LT("引っ越し"), LT("お別れ") };
+                int sp = 1;
+                int sq = so.Length;
+                int sr = sm + 10;
+                int ss = sn + 4;
+                for (int st = 0; st < so.Length; st++)
+                {
+                    int su = st % sp;
+                    int sv = st / sp;
+                    if (sp == 1)
+                    {
+                        sv = st;
+                    }
+                    int sw = (VIEW_W - sr * sp + (sr - sm)) / 2 + su * sr;
+                    int sx = (VIEW_H - ss * sq + (ss - sn)) / 2 + sv * ss;
+                    int sy = Graph.Easing(1, sm, 5, frame_, 80);
+                    int sz = Graph.Easing(1, sn, 5, frame_, 80);
+                    if (frame2_ > 0 && st != selectMenu_)
+                    {
+                        sy = Graph.Easing(sm, 0, 5, frame2_, 80);
+                        sz = Graph.Easing(sn, 0, 5, frame2_, 80);
+                        if (sy <= 0)
+                        {
+                            continue;
+                        }
+                    }
+                    int[] ta = DrawMenuBox(g, sw, sx, sy, sz);
+                    string tb = so[st];
+                    g.ClipRect((float)ta[0], (float)ta[1], (float)ta[2], (float)ta[3], true);
+                    TextLayout.Draw(g, tb, (float)(sw + 2), (float)(sx + 2), (float)(sm - 4),
+                        (float)(sn - 4), AppData.COLOR_BLACK, 0, 34);
+                    g.PopClip();
+                    if (frame_ >= 5)
+                    {
+                        surface.GameView.AddTouch(g, 32, ta[0], ta[1], ta[2], ta[3], 131072 | st);
+                    }
+                }
+            }
+            else if (type_ == TYPE_HUKUSOU_MENU)
+            {
+                int tc = 160;
+                int td = TYPE_TUUSAN_RAIJYOUSYASUU;
+                string[] te = new string[] { LT("名前を変更する"), LT("見た目を変更する"), LT("帽子を変更する") };
+                int tf = 1;
+                int tg = te.Length;
+                int th = tc + 10;
+                int ti = td + 4;
+                for (int tj = 0; tj < te.Length; tj++)
+                {
+                    int tk = tj % tf;
+                    int tl = tj / tf;
+                    if (tf == 1)
+                    {
+                        tl = tj;
+                    }
+                    int tm = (VIEW_W - th * tf + (th - tc)) / 2 + tk * th;
+                    int tn = (VIEW_H - ti * tg + (ti - td)) / 2 + tl * ti;
+                    int to = Graph.Easing(1, tc, 5, frame_, 80);
+                    int tp = Graph.Easing(1, td, 5, frame_, 80);
+                    if (frame2_ > 0 && tj != selectMenu_)
+                    {
+                        to = Graph.Easing(tc, 0, 5, frame2_, 80);
+                        tp = Graph.Easing(td, 0, 5, frame2_, 80);
+                        if (to <= 0)
+                        {
+                            continue;
+                        }
+                    }
+                    int[] tq = DrawMenuBox(g, tm, tn, to, tp);
+                    string tr = te[tj];
+                    g.ClipRect((float)tq[0], (float)tq[1], (float)tq[2], (float)tq[3], true);
+                    TextLayout.Draw(g, tr, (float)(tm + 2), (float)(tn + 2), (float)(tc - 4),
+                        (float)(td - 4), AppData.COLOR_BLACK, 0, 34);
+                    g.PopClip();
+                    if (frame_ >= 5)
+                    {
+                        surface.GameView.AddTouch(g, 32, tq[0], tq[1], tq[2], tq[3], 131072 | tj);
+                    }
+                }
+            }
+            else if (type_ == 0)
+            {
+                Character ts = apdat_.characters_[humanCharaIndex_];
+                int tt = apdat_.resInterface_.seb[TYPE_SOUBI_KAIHATSU_CONFIRM].GetBoundingRect()[3];
+                apdat_.resInterface_.seb[TYPE_SOUBI_KAIHATSU_CONFIRM].DrawFrame(g, (float)(VIEW_W / 2), (float)((VIEW_H - tt) / 2), apdat_.resInterface_.img, 0, -1);
+                int[] tu = apdat_.resInterface_.seb[TYPE_SOUBI_KAIHATSU_CONFIRM].GetSprite(0, 0);
+                int tv = VIEW_W / 2 + tu[6];
+                int tw = (VIEW_H - tt) / 2 + tu[7];
+                tu = apdat_.resInterface_.seb[TYPE_SOUBI_KAIHATSU_CONFIRM].GetSprite(0, 1);
+                textLay_.Draw(g, (float)(VIEW_W / 2 + tu[6]), (float)((VIEW_H - tt) / 2 + tu[7]));
+                if (textLay_.IsEnd())
+                {
+                    apdat_.resCom_.seb[8].Draw(g, (float)(VIEW_W / 2 + tu[6] + tu[4]), (float)((VIEW_H - tt) / 2 + tu[7] + tu[5]), apdat_.resCom_.img, -1);
+                }
+                g.SetColor(Graphics.GetColorOfRGB(TYPE_NEW_CUSTOMER, 61, TYPE_BUILD_INFO2));
+                if (human_ != null)
+                {
+                    int tx = 1;
+                    g.DrawString(human_.GetName(), (float)(tv + 134), (float)(tw + tt - 16 - 4), 66);
+                    human_.Draw(g, (float)(tv + TYPE_SOUBI_HENKOU), (float)(tw + tt - 16), tx, 0, null);
+                }
+                else
+                {
+                    if (ts == null)
+                    {
+                        ts = apdat_.characters_[0];
+                    }
+                    g.DrawString(LF("11,,"), ts.GetName(), (float)(tv + 134), (float)(tw + tt - 16 - 4), 66);
+                    if (ts.talk_ == -2)
+                    {
+                        apdat_.resCom_.seb[95].DrawFrame(g, (float)(tv + TYPE_SOUBI_HENKOU), (float)(tw + tt - 16), apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[95].GetMaxFrame(), -1);
+                    }
+                    else if (ts.talk_ == -3)
+                    {
+                        apdat_.resCom_.seb[TAIKAI_LIST_W].DrawFrame(g, (float)(tv + TYPE_SOUBI_HENKOU), (float)(tw + tt - 16), apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[TAIKAI_LIST_W].GetMaxFrame(), -1);
+                    }
+                    else if (ts.talk_ == -4)
+                    {
+                        apdat_.resCom_.seb[118].DrawFrame(g, (float)(tv + TYPE_SOUBI_HENKOU), (float)(tw + tt - 16), apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[TAIKAI_LIST_W].GetMaxFrame(), -1);
+                    }
+                    else if (ts.talk_ != -1)
+                    {
+                        apdat_.DrawCommonCharacter(g, tv + TYPE_SOUBI_HENKOU, tw + tt - 16, TYPE_CONTEST_RESULT, ts.talk_);
+                    }
+                    else
+                    {
+                        ts.Draw(g, tv + TYPE_SOUBI_HENKOU, tw + tt - 16, 9, 0);
+                    }
+                }
+                surface.GameView.AddTouch(2);
+            }
+            else if (type_ == 3 || type_ == TYPE_EVENT_ZENGAMEN)
+            {
+                int ty = eventIds_[page_];
+                if (ty == 0 || ty == 2)
+                {
+                    if (!apdat_.IsTopForm(this))
+                    {
+                        return;
+                    }
+                    int[] tz = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, LT("イベント"), 10, 122, 7, WNDFLAG_BOX);
+                    int ua = update_ / 10 % 2;
+                    int[] ub = resEvents_[ty].seb[0].GetSprite(ua, 0);
+                    int uc = tz[WNDRET_LEFT] + 11;
+                    int ud = tz[WNDRET_TOP] + TYPE_AISYOU_LIST;
+                    int ue = ub[4];
+                    int uf = ub[5];
+                    resEvents_[ty].seb[0].DrawFrame(g, (float)uc, (float)ud, resEvents_[ty].img, 0, 0);
+                    g.ClipRect((float)(uc + 1), (float)(ud + 1), (float)(ue - 2), (float)(uf - 2), true);
+                    resEvents_[ty].seb[0].DrawFrame(g, (float)uc, (float)ud, resEvents_[ty].img, ua, 1);
+                    resEvents_[ty].seb[0].DrawFrame(g, (float)uc, (float)ud, resEvents_[ty].img, ua, 2);
+                    resEvents_[ty].seb[0].DrawFrame(g, (float)uc, (float)ud, resEvents_[ty].img, ua, 3);
+                    g.PopClip();
+                    resEvents_[ty].seb[0].DrawFrame(g, (float)uc, (float)ud, resEvents_[ty].img, 0, 4);
+                    resEvents_[ty].seb[0].DrawFrame(g, (float)uc, (float)ud, resEvents_[ty].img, 0, 5);
+                    frame_++;
+                    int ug = frame_ * 4;
+                    if (ug >= TYPE_RESIDENT_MENU)
+                    {
+                        ug = TYPE_RESIDENT_MENU;
+                    }
+                    g.ClipRect((float)(tz[WNDRET_BOX_LEFT] + 2), (float)(tz[WNDRET_BOX_TOP] + 2), 220f, (float)ug, true);
+                    TextLayout.Draw(g, eventTexts_[page_], (float)(tz[WNDRET_BOX_LEFT] + 2), (float)(tz[WNDRET_BOX_TOP] + 2),
+                        (float)(tz[WNDRET_BOX_WIDTH] - 4), (float)(tz[WNDRET_BOX_HEIGHT] - 4), AppData.COLOR_BLACK, 4, 34);
+                    g.PopClip();
+                    if (frame_ >= 70)
+                    {
+                        apdat_.resCom_.seb[8].Draw(g, (float)(tz[WNDRET_BOX_LEFT] + tz[WNDRET_BOX_WIDTH] - 8), (float)(tz[WNDRET_BOX_TOP] + tz[WNDRET_BOX_HEIGHT] - 5), apdat_.resCom_.img, -1);
+                    }
+                    int[] uh, ui;
+                    if (ty == 0)
+                    {
+                        uh = new int[] { 10, 9, 8, 7, 6, 5, 4, 3, 2, 1, 0, 0, 0, 0, 0, 0, 1, 2, 3, 4, 4, 3, 2, 1, 2, 3, 4, 3, 2, 1, 0 };
+                        ui = new int[] { 5, 6, 7, 8, 9, 10, 9, 8, 7, 6, 5, 4, 3, 2, 1, 0, 0, 0, 1, 2, 3, 4, 5, 6, 6, 5, 4, 3, 2, 1, 0 };
+                    }
+                    else
+                    {
+                        uh = new int[] { 0, 0, 1, 1, 2, 2, 3, 4, 4, 5, 5, 6, 6, 7, 7, 6, 5, 4, 3, 2, 1, 1, 1, 2, 3 };
+                        ui = new int[] { 5, 5, 6, 6, 7, 7, 6, 5, 4, 3, 2, 1, 0, 0, 1, 1, 2, 3, 4, 5, 6, 6, 5, 4, 3 };
+                    }
+                    g.ClipRect((float)(uc + 1), (float)(ud + 1), (float)(ue - 2), (float)(uf - 2), true);
+                    for (int uj = 0; uj < eventAnim_.Length; uj++)
+                    {
+                        int uk = uh[0], ul = ui[0];
+                        if (eventAnim_[uj] >= 0) {
+                            if (uh.Length > eventAnim_[uj] / 2) {
+                                uk = uh[eventAnim_[uj] / 2];
+                                ul = ui[eventAnim_[uj] / 2];
+                            }else {
+                                uk = uh[uh.Length - 1];
+                                ul = ui[ui.Length - 1];
+                            }
+                        }
+                        resEvents_[ty].seb[1].DrawFrame(g, (float)(VIEW_W / 2), (float)(ud + uf - 1 + ul), resEvents_[ty].img, 0, 1);
+                        resEvents_[ty].seb[1].DrawFrame(g, (float)(VIEW_W / 2), (float)(ud + uf - 1 + uk), resEvents_[ty].img, 0, 0);
+                        resEvents_[ty].seb[1].DrawFrame(g, (float)(VIEW_W / 2), (float)(ud + uf - 1 + uk), resEvents_[ty].img, 0, 2);
+
+                        eventAnim_[uj]++;
+                        break;
+                    }
+                    g.PopClip();
+                }
+                else if (ty == 1)
+                {
+                    g.SetColor(TYPE_ITEM_KOUKA_KODOMO, 162, 255);
+                    g.FillRect(0f, 0f, (float)VIEW_W, (float)(view_.GetGameHeight() - 400));
+                    int um = (VIEW_W - 240) / 2;
+                    int un = VIEW_W / 2;
+                    int uo = view_.GetGameHeight();
+                    int up = update_ / 10 % 2;
+                    resEvents_[ty].seb[0].DrawFrame(g, (float)un, (float)uo, resEvents_[ty].img, 0, 0);
+                    resEvents_[ty].seb[0].DrawFrame(g, (float)un, (float)uo, resEvents_[ty].img, 0, 1);
+                    resEvents_[ty].seb[0].DrawFrame(g, (float)un, (float)uo, resEvents_[ty].img, 0, 2);
+                    apdat_.DrawSebScale(g, 0, 0, resEvents_[ty].seb[0], 1, VIEW_W, -1);
+                    int ut = frame_ % apdat_.resCom_.seb[59].GetMaxFrame();
+                    int uq = um + TYPE_HUKUSOU_MENU;
+                    int ur = uo - 67;
+                    apdat_.resCom_.seb[59].DrawFrame(g, (float)uq, (float)ur, apdat_.resCom_.img, ut, -1);
+                    uq = um + 240 - TYPE_HUKUSOU_MENU;
+                    apdat_.resCom_.seb[136].DrawFrame(g, (float)uq, (float)ur, apdat_.resCom_.img, ut, -1);
+                    global::game.Human uu = apdat_.GetFirstResident();
+                    ut = 0;
+                    uq = um + 120;
+                    ur = uo - 66;
+                    int us = 0;
+                    uu.DrawHuman(g, (float)uq, (float)ur, 9, ut, us);
+                    int[][] uv = new int[][]
+                    {
+                        new int[]{um + TYPE_SOUBI_HENKOU, uo - 51},
+                        new int[]{um + 66, uo - TYPE_TUUSAN_RAIJYOUSYASUU},
+                        new int[]{um + 14, uo - TYPE_SOUBI_LIST},
+                        new int[]{um + TYPE_MANZOKU_LEVEL_UP, uo - 34},
+                        new int[]{um + 240 - 26, uo - TYPE_CONTEST_CONFIRM},
+                        new int[]{um + 240 - TYPE_NENMATSU_RANKING, uo - 51},
+                        new int[]{um + 240 - 14, uo - TYPE_SOUBI_KAIHATSU_CONFIRM},
+                        new int[]{um + 240 - TYPE_MANZOKU_LEVEL_UP, uo - 36}
+                    };
+                    ut = 0;
+                    for (int uw = 0; uw < uv.Length; uw++)
+                    {
+                        int ux = DLGID_TICKET_PATROL + uw % 3;
+                        int uy = 9;
+                        if (uw >= uv.Length / 2)
+                        {
+                            uy = 10;
+                        }
+                        apdat_.characters_[ux].Draw(g, uv[uw][0], uv[uw][1], uy, 0);
+                    }
+                    resEvents_[ty].seb[0].DrawFrame(g, (float)um, 0f, resEvents_[ty].img, 2 + up, -1);
+                    int uz = frame_ * 3;
+                    if (uz >= TYPE_TUUSAN_RAIJYOUSYASUU)
+                    {
+                        uz = TYPE_TUUSAN_RAIJYOUSYASUU;
+                    }
+                    resEvents_[ty].seb[1].DrawFrame(g, (float)(um + 120), 14f, resEvents_[ty].img, 0, 0);
+                    int[] va = resEvents_[ty].seb[1].GetSprite(0, 1);
+                    int vb = um + 120 + va[6];
+                    int vc = 14 + va[7];
+                    int vd = va[4];
+                    int ve = va[5];
+                    g.ClipRect((float)vb, (float)vc, (float)vd, (float)uz, true);
+                    TextLayout.Draw(g, eventTexts_[page_], (float)vb, (float)vc,
+                        (float)vd, (float)ve, AppData.COLOR_BLACK, 4, 34);
+                    g.PopClip();
+                    if (frame_ >= 70)
+                    {
+                        apdat_.resCom_.seb[8].Draw(g, (float)(vb + vd - 3), (float)(vc + ve - 1), apdat_.resCom_.img, -1);
+                    }
+                }
+                surface.GameView.AddTouch(2);
+            }
+            else if (type_ == 4)
+            {
+                int[] vf = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, LT("設定"), 16, 5, TYPE_NEW_HATAKE, WNDFLAG_BOX);
+                int vg = vf[WNDRET_BOX_LEFT] + 10;
+                int vh = vf[WNDRET_BOX_TOP] + 12;
+                int vi = TYPE_NEW_CUSTOMER;
+                int vj = vg + TYPE_BUILD_CONFIRM;
+                int vk = vf[WNDRET_BOX_RIGHT] - TYPE_RESIDENT_LIST;
+                int vl = 0;
+                while (vl < CONFIG_NAMES.Length)
+                {
+                    int vm = 36;
+                    if (vl == CONFIG_BGM || vl == CONFIG_SE)
+                    {
+                        vm = TYPE_NENMATSU_RANKING;
+                    }
+                    else if (vl == CONFIG_ORIENTATION)
+                    {
+                        vm = TYPE_TUUSAN_RAIJYOUSYASUU;
+                    }
+                    if (select_ == vl)
+                    {
+                        g.SetColor(159, 189, 255);
+                        if (Jp())
+                        {
+                            g.FillRect((float)(vg - 1), (float)(vh - 1), (float)(vm + 2), 14f);
+                        }
+                        else
+                        {
+                            g.FillRect((float)(vg - 1), (float)(vh - 1), 56f, 14f);
+                        }
+                    }
+                    int vn = vg + 30;
+                    surface.GameView.AddTouch(g, 6, -120, vh - 6, 120 + vn, vi, 131072 | vl);
+                    g.SetColor(30, 30, 30);
+                    g.DrawString(CONFIG_NAMES[vl], (float)vg, (float)vh);
+                    int vo = GetTouchValue(CONFIG_VALUES[vl], 0);
+                    if (CONFIG_VALUE_REVERSE[vl])
+                    {
+                        vo = (vo + 1) % 2;
+                    }
+                    if (vl == CONFIG_BGM || vl == CONFIG_SE)
+                    {
+                        g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+                        g.DrawString((long)vo, (float)(vj - 12), (float)vh, 4);
+                        surface.GameView.AddTouch(g, TYPE_ITEM_SHOP, vn, vh - 6, vj + 20 - vn, vi, 131072 | vl, TouchOption.Create().ExtendValues(65552));
+                        surface.GameView.AddTouch(g, 20, vk - 20, vh - 6, 240, vi, 131072 | vl, TouchOption.Create().ExtendValues(65554));
+                        surface.GameView.AddTouch(g, TYPE_GET_ITEM, vj + TYPE_BUILD_INFO2, vh - 6, vk - vj - 50, vi, CONFIG_VALUES[vl],
+                            TouchOption.Drag(g.GetOriginX() + vj + TYPE_BUILD_INFO2, g.GetOriginY(), vk - vj - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | vl));
+                    }
+                    else
+                    {
+                        for (int vp = 0; vp < CONFIG_VALUE_NAMES[vl].Length; vp++)
+                        {
+                            int[] vq = apdat_.GetEvenlyDivisionArea(vj, vk, 2, vp, AppData.ClampMin(CONFIG_VALUE_NAMES[vl].Length, 2));
+                            bool vr = false;
+                            if (vl == CONFIG_ORIENTATION)
+                            {
+                                if (vp == 0 && vo == -1)
+                                {
+                                    vr = true;
+                                }
+                                if (vp == 1 && vo != -1)
+                                {
+                                    vr = true;
+                                }
+                            }
+                            else if (vo == vp)
+                            {
+                                vr = true;
+                            }
+                            if (vr)
+                            {
+                                int vs = TYPE_TUUSAN_RAIJYOUSYASUU;
+                                if (CONFIG_VALUE_NAMES[vl].Length == 3)
+                                {
+                                    vs = 24;
+                                }
+                                g.SetColor(159, 189, 255);
+                                g.FillRect((float)(vq[0] + (vq[1] - vq[0]) / 2 - (vs + 4) / 2 - 1), (float)(vh - 1), (float)(vs + 4 + 2), 14f);
+                            }
+                            g.SetColor(30, 30, 30);
+                            if (vl == CONFIG_SPEED && vp == 0 && apdat_.sysSave_.ints[11] == 0)
+                            {
+                                g.SetColor(128, 128, 128);
+                            }
+                            if (vl == CONFIG_ORIENTATION && vp == 0 && GameDefines.ADMOB_ENABLE && bririlin.common.cfg.Config.TRIAL_VERSION)
+                            {
+                                g.SetColor(128, 128, 128);
+                            }
+                            g.DrawString(CONFIG_VALUE_NAMES[vl][vp], (float)(vq[0] + (vq[1] - vq[0]) / 2), (float)vh, 2);
+                            if (vl == CONFIG_SPEED && vp == 0 && apdat_.sysSave_.ints[11] == 0)
+                            {
+                                continue;
+                            }
+                            int vt;
+                            if (vl == CONFIG_ORIENTATION)
+                            {
+                                if (vp == 0)
+                                {
+                                    vt = -1;
+                                }
+                                else
+                                {
+                                    vt = app_.GetOrientation();
+                                }
+                            }
+                            else
+                            {
+                                vt = vp;
+                                if (CONFIG_VALUE_REVERSE[vl])
+                                {
+                                    vt = (vt + 1) % 2;
+                                }
+                            }
+                            if (vp == 0)
+                            {
+                                surface.GameView.AddTouch(g, 6, vn, vh - 6, vq[1] + 2 - vn, vi, Tv(CONFIG_VALUES[vl], vt), TouchOption.Create().ExtendValues(131072 | vl));
+                            }
+                            else if (vp == CONFIG_VALUE_NAMES[vl].Length - 1)
+                            {
+                                surface.GameView.AddTouch(g, 6, vq[0] - 2, vh - 6, 240, vi, Tv(CONFIG_VALUES[vl], vt), TouchOption.Create().ExtendValues(131072 | vl));
+                            }
+                            else
+                            {
+                                surface.GameView.AddTouch(g, 6, vq[0] - 2, vh - 6, vq[1] - vq[0] + 4, vi, Tv(CONFIG_VALUES[vl], vt), TouchOption.Create().ExtendValues(131072 | vl));
+                            }
+                        }
+                        apdat_.resCom_.DrawSeb(g, (float)(vj - 7 - loopCounter_ % 20 / 5), (float)(vh + 4), 9, 3);
+                        apdat_.resCom_.DrawSeb(g, (float)(vk + loopCounter_ % 20 / 5), (float)(vh + 4), 9, 1);
+                    }
+                    vl++;
+                    vh += vi;
+                }
+                vh = GetBoxFooterY(vf[WNDRET_BOX_BOTTOM]);
+                if (select_ == CONFIG_QUALITY)
+                {
+                    g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+                    g.DrawString(LT("速度優先にすると一部の演出や"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)vh, TYPE_SHOP_MENU);
+                    g.DrawString(LT("表示が削除されます"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)(vh + TYPE_BUILD_GROUP_LIST), TYPE_SHOP_MENU);
+                }
+                else if (select_ == CONFIG_SPEED)
+                {
+                    g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+                    g.DrawString(LT("ゲームの動作速度を変更します"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)vh, TYPE_SHOP_MENU);
+                    g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
+                    g.DrawString(LT("ｹﾞｰﾑをｸﾘｱすると変更できます"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)(vh + TYPE_BUILD_GROUP_LIST));
+                }
+                else if (select_ == CONFIG_BGM || select_ == CONFIG_SE)
+                {
+                    g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+                    g.DrawString(LT("ゲーム中のボリュームを"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)vh, TYPE_SHOP_MENU);
+                    g.DrawString(LT("設定します"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)(vh + TYPE_BUILD_GROUP_LIST), TYPE_SHOP_MENU);
+                }
+                else if (select_ == CONFIG_ORIENTATION)
+                {
+                    if (bririlin.common.cfg.Config.TRIAL_VERSION)
+                    {
+                        g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
+                        g.DrawString(LT("横画面モードは"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)vh, TYPE_SHOP_MENU);
+                        g.DrawString(LT("正式版でご利用頂けます!!"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)(vh + TYPE_BUILD_GROUP_LIST), TYPE_SHOP_MENU);
+                    }
+                    else
+                    {
+                        g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+                        g.DrawString(LT("本体の向きに合わせて"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)vh, TYPE_SHOP_MENU);
+                        g.DrawString(LT("画面を回転するか設定します"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)(vh + TYPE_BUILD_GROUP_LIST), TYPE_SHOP_MENU);
+                    }
+                }
+            }
+            else if (type_ == 5)
+            {
+                int[] vu = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, LT("遊び方"), 16, 5, 9, WNDFLAG_BOX, page_, apdat_.manualTexts_.Length);
+                if (page_ == apdat_.manualTexts_.Length - 1)
+                {
+                    g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
+                    g.DrawString(LT("このゲームについて"), (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2), (float)(vu[WNDRET_BOX_TOP] + 8), 2);
+                    g.SetColor(AppData.COLOR_BLACK);
+                    g.DrawString(LT("開園ピクセル牧場") + " " + (bririlin.common.cfg.Config.TRIAL_VERSION ? LT("Lite版") : string.Empty), (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2), (float)(vu[WNDRET_BOX_TOP] + 8 + 100), 2);
+                    g.DrawString(LT("(C)カイロソフト"), (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2), (float)(vu[WNDRET_BOX_TOP] + 8 + CORNER_LIST_SEASON_W), 2);
+                    int vv = eventIds_[0];
+                    resEvents_[vv].seb[0].DrawFrame(g, (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2),
+                        (float)(vu[WNDRET_BOX_TOP] + TYPE_AISYOU_LIST), resEvents_[vv].img, 0, -1);
+                }
+                else
+                {
+                    textLay_.Draw(g, (float)(vu[WNDRET_BOX_LEFT] + 8), (float)(vu[WNDRET_BOX_TOP] + 14));
+                }
+                surface.GameView.AddTouch(2, TouchOption.Create(2));
+            }
+            else if (type_ == 7)
+            {
+                int vw = 196;
+                int vx = 183;
+                int vy = 120 - vx / 2;
+                int vz = 120 - vw / 2;
+                int wa = Graphics.GetColorOfRGB(34, 34, 34);
+                int wb = Graphics.GetColorOfRGB(179, 179, 179);
+                int wc = Graphics.GetColorOfRGB(0, 162, 24);
+                AppData.FillRect3(g, vz, vy, vw, vx, wa, wb, wc);
+                AppData.DrawGradation(g, (float)(vz + 3), (float)(vy + 3), (float)(vw - 6), (float)(vx - 5), Graphics.GetColorOfRGB(0, TYPE_LOBI, TYPE_RESIDENT_LIST), Graphics.GetColorOfRGB(0, 151, TYPE_BUILD_INFO));
+                int wd = 178;
+                int we = 164;
+                int wf = 120 - wd / 2;
+                int wg = vy + TYPE_BUILD_INFO;
+                int wh = wg + we;
+                int wi = Graphics.GetColorOfRGB(96, 108, 105);
+                int wj = Graphics.GetColorOfRGB(202, 214, 205);
+                int wk = Graphics.GetColorOfRGB(247, 253, 247);
+                int wl = Graphics.GetColorOfRGB(TAIKAI_LIST_W, 134, 212);
+                AppData.FillRect3(g, wf, wg, wd, we, wi, wj, wk);
+                g.SetColor(wl);
+                g.DrawRect((float)(wf + 5), (float)(wg + 3), (float)(wd - 10 - 1), (float)(we - 6 - 2));
+                int wm = 0;
+                if (pagesNum_ > 1)
+                {
+                    wm = WNDFLAG_LEFT_ARW | WNDFLAG_RIGHT_ARW;
+                }
+                if (apdat_.IsTopForm(this))
+                {
+                    surface.GameView.AddTouch(g, 1, TYPE_MANZOKU_LEVEL_UP - frame_ % 20 / 5, vy + 35, apdat_.resCom_.seb[9], 3, 16);
+                    surface.GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5, vy + 35, apdat_.resCom_.seb[9], 1, TYPE_BUILD_GROUP_LIST);
+                }
+                g.SetColor(Graphics.GetColorOfRGB(246, 245, 243));
+                g.DrawString(bririlin.unity.util.StringUtil.Replace(text_, "<name>", apdat_.save_.strs[0]), 120f, (float)(vy + TYPE_NEW_SOUBI), 2);
+                textLay_.Draw(g, (float)(wf + 10), (float)(wg + 37), page_ * TYPE_BUILD_GROUP_LIST * 6);
+                g.SetColor(Graphics.GetColorOfRGB(TYPE_SOUBI_LIST, TYPE_CONTEST_CONFIRM, TYPE_HUKUSOU_SENTAKU2));
+                g.DrawString((page_ + 1) + "/" + pagesNum_, 120f, (float)(wh - 20), 2);
+                surface.GameView.AddTouch(2, TouchOption.Create(2));
+            }
+            else
+            {
+                if (type_ == 8)
+                {
+                    return;
+                }
+                if (type_ == 10 || type_ == TYPE_BUILD_GROUP_LIST)
+                {
+                    DrawWindowFull(g, null, 0, 0);
+                    int wn = 35;
+                    int wo = (VIEW_W - (103 * numMaxViewW_ - 8)) / 2 - 5;
+                    int wp = numMaxViewH_;
+                    int wq = 4;
+                    string[] wr = ChipModel.CATEGORY_NAME;
+                    int[] ws = new int[] { 0, 1, 2 };
+                    int wt = VIEW_W / wr.Length;
+                    int wu = 30;
+                    for (int wv = ws.Length - 1; wv >= 0; wv--)
+                    {
+                        int ww = wv * wt;
+                        int wx = 0;
+                        int wy = Graphics.GetColorOfRGB(198, 242, 213);
+                        if (wv != buildCategory_)
+                        {
+                            g.SetRenderMode(0, 128, 127);
+                        }
+                        int[] wz = AppData.DrawGradationBox(g, (float)ww, (float)wx, (float)wt, (float)wu,
+                            Graphics.GetColorOfRGB(63, TYPE_SOUBI_LIST, 16), Graphics.GetColorOfRGB(198, 115, 6),
+                            Graphics.GetColorOfRGB(207, 136, TYPE_EVENT_ZENGAMEN), Graphics.GetColorOfRGB(131, 86, TYPE_NEW_HATAKE), 0f);
+                        if (wv != buildCategory_)
+                        {
+                            g.SetRenderMode(0, 255, 0);
+                        }
+                        if (wv >= wr.Length)
+                        {
+                            continue;
+                        }
+                        if (buildList_[wv].Length > 0)
+                        {
+                            surface.GameView.AddTouch(g, 33, wz[0], wz[1], wz[2], wz[3], 327680 | wv, TouchOption.Create().Margin(0, 0, 0, 0));
+                        }
+                        int xa = AppData.COLOR_WHITE;
+                        if (wv != buildCategory_)
+                        {
+                            xa = AppData.COLOR_WHITE;
+                        }
+                        string xb = wr[wv];
+                        if (buildList_[wv].Length == 0)
+                        {
+                            xb = LT("？？？");
+                        }
+                        TextLayout.Draw(g, xb, (float)(wz[0] + 4 + 8), (float)(wz[1] + 4), (float)(wz[2] - 8 - 3), (float)(wz[3] - 8 + 4), xa, 0, 34);
+                        apdat_.resCom_.seb[130].DrawFrame(g, (float)(wz[0] + 4), (float)(wz[1] + 7), apdat_.resCom_.img, wv, -1);
+                        bool xc = false;
+                        if (type_ == 10)
+                        {
+                            for (int xd = 0; xd < apdat_.chipModels_.Length; xd++)
+                            {
+                                if (apdat_.chipModels_[xd] == null)
+                                {
+                                    continue;
+                                }
+                                if (apdat_.chipModels_[xd].state_ != 1)
+                                {
+                                    continue;
+                                }
+                                if (apdat_.chipModels_[xd].new_ && apdat_.chipModels_[xd].category_ == ws[wv])
+                                {
+                                    xc = true;
+                                    break;
+                                }
+                                if (xc)
+                                {
+                                    break;
+                                }
+                            }
+                        }
+                        if (xc)
+                        {
+                            int xe = 0;
+                            if (loopCounter_ % 20 / 10 == 0)
+                            {
+                                apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g,
+                                (float)(wz[0] + 1), (float)(wz[1] + 1), apdat_.resCom_.img, xe, -1);
+                            }
+                        }
+                        if (buildList_[wv].Length > 0)
+                        {
+                            apdat_.DrawNumImage(g, 8, string.Empty, (long)buildList_[wv].Length,
+                                string.Empty, wz[0] + wt, wz[1] + 1, 0, 4);
+                        }
+                    }
+                    ScrollList(66, wq, false, false);
+                    int xf = 0;
+                    int xg = listViewH_;
+                    int xh = GetLinesNum();
+                    int xi = xh * 70 - 4;
+                    if (numElements_ > numMaxViewW_ * numMaxViewH_)
+                    {
+                        apdat_.DrawVerticalScroll00(g, wo + (numMaxViewW_ * 103 - 8) + 3, wn,
+                            8, xg + xf, -touchScroll_, xi, xg);
+                    }
+                    g.ClipRect(0f, (float)(wn - 5), (float)VIEW_W, (float)(listViewH_ + 5), true);
+                    if (view_.CheckFirstTouch(TYPE_SHOP_MENU))
+                    {
+                        surface.GameView.AddTouch(g, TYPE_SHOP_MENU, -1000, -1000, 2000, 2000, 0, TouchOption.Drag(1, 1).Flag(32));
+                    }
+                    else
+                    {
+                        surface.GameView.AddTouch(g, TYPE_SHOP_MENU, wo, wn, 103 * numMaxViewW_ + 20, xg, 0, TouchOption.Drag(1, 1).Flag(1));
+                    }
+                    string xj = LT("2回ﾀｯﾁすると詳細が見れます");
+                    string xk = string.Empty;
+                    for (int xl = 0; xl < numElements_; xl++)
+                    {
+                        if (xl / numMaxViewW_ < scrollValue_ - 1 || xl / numMaxViewW_ > scrollValue_ + numMaxViewH_ + 1)
+                        {
+                            continue;
+                        }
+                        int xm = wo + xl % numMaxViewW_ * 103;
+                        int xn = wn + xl / numMaxViewW_ * 70 + touchScroll_;
+                        int xo = xm;
+                        int xp = xn;
+                        int xq = Graphics.GetColorOfRGB(222, 243, 239);
+                        if (select_ == xl)
+                        {
+                            xq = AppData.COLOR_LIGHT_YELLOW;
+                        }
+                        if (xl < buildList_[buildCategory_].Length)
+                        {
+                            int[] xr = buildList_[buildCategory_][xl];
+                            int xs = -1;
+                            int xt = -1;
+                            ChipModel xu = null;
+                            if (xr[0] == -1)
+                            {
+                                int[] xv = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, true);
+                                int xw = xp + TYPE_NEW_CUSTOMER;
+                                apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)xw, apdat_.resCom_.img, 1, -1);
+                                if (select_ == xl)
+                                {
+                                    xj = LT("撤去");
+                                    xk = LT("施設を撤去します。");
+                                }
+                            }
+                            else if (xr[0] == -2)
+                            {
+                                int[] xx = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, true);
+                                int xy = xp + TYPE_NEW_CUSTOMER;
+                                apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)xy, apdat_.resCom_.img, 0, -1);
+                                if (select_ == xl)
+                                {
+                                    xj = LT("配置換え");
+                                    xk = LT("施設を移動します。\n施設ごとに費用が異なります。");
+                                }
+                            }
+                            else
+                            {
+                                xu = apdat_.chipModels_[xr[1]];
+                                if (select_ == xl)
+                                {
+                                    xj = xu.name_;
+                                    xk = xu.explain_;
+                                }
+                                xt = xu.GetPrice();
+                                bool xz = true;
+                                if (type_ == 10)
+                                {
+                                    if (xu.Check(64))
+                                    {
+                                        int ya = apdat_.haveChipModels_[xr[1]];
+                                        if (ya == 0)
+                                        {
+                                            xz = false;
+                                        }
+                                    }
+                                    if (apdat_.GetMoney() < xu.GetPrice())
+                                    {
+                                        xz = false;
+                                    }
+                                }
+                                if (xu.id_ == TYPE_GET_ITEM)
+                                {
+                                    int[] yb = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, xz);
+                                    int yc = xp + TYPE_NEW_CUSTOMER;
+                                    if (!xz)
+                                    {
+                                        g.SetRenderMode(0, 128, 127);
+                                    }
+                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)yc, apdat_.resCom_.img, 3, -1);
+                                    if (!xz)
+                                    {
+                                        g.SetRenderMode(0, 255, 0);
+                                    }
+                                }
+                                else if (xu.id_ == TYPE_SHOP_MENU)
+                                {
+                                    int[] yd = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, xz);
+                                    int ye = xp + TYPE_NEW_CUSTOMER;
+                                    if (!xz)
+                                    {
+                                        g.SetRenderMode(0, 128, 127);
+                                    }
+                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)ye, apdat_.resCom_.img, 4, -1);
+                                    if (!xz)
+                                    {
+                                        g.SetRenderMode(0, 255, 0);
+                                    }
+                                }
+                                else if (xu.id_ == 266)
+                                {
+                                    int[] yf = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, xz);
+                                    int yg = xp + TYPE_NEW_CUSTOMER;
+                                    if (!xz)
+                                    {
+                                        g.SetRenderMode(0, 128, 127);
+                                    }
+                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)yg, apdat_.resCom_.img, 9, -1);
+                                    if (!xz)
+                                    {
+                                        g.SetRenderMode(0, 255, 0);
+                                    }
+                                }
+                                else if (xu.id_ == TYPE_BUILD_GROUP_LIST)
+                                {
+                                    int[] yh = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, xz);
+                                    int yi = xp + TYPE_NEW_CUSTOMER;
+                                    if (!xz)
+                                    {
+                                        g.SetRenderMode(0, 128, 127);
+                                    }
+                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)yi, apdat_.resCom_.img, 5, -1);
+                                    if (!xz)
+                                    {
+                                        g.SetRenderMode(0, 255, 0);
+                                    }
+                                }
+                                else if (xu.id_ == TYPE_BUILD_GROUP_HATAKE_LIST)
+                                {
+                                    int[] yj = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, xz);
+                                    int yk = xp + TYPE_NEW_CUSTOMER;
+                                    if (!xz)
+                                    {
+                                        g.SetRenderMode(0, 128, 127);
+                                    }
+                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)yk, apdat_.resCom_.img, 6, -1);
+                                    if (!xz)
+                                    {
+                                        g.SetRenderMode(0, 255, 0);
+                                    }
+                                }
+                                else if (xu.id_ == 1)
+                                {
+                                    int[] yl = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, xz);
+                                    int ym = xp + TYPE_NEW_CUSTOMER;
+                                    if (!xz)
+                                    {
+                                        g.SetRenderMode(0, 128, 127);
+                                    }
+                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)ym, apdat_.resCom_.img, 2, -1);
+                                    if (!xz)
+                                    {
+                                        g.SetRenderMode(0, 255, 0);
+                                    }
+                                }
+                                else
+                                {
+                                    DrawChipModelPanel(g, xo, xp, 95, 58, xu.id_, -1, true, xz, select_ == xl, false);
+                                    if (xu.type_ == 16 && update_ / 10 % 2 == 0)
+                                    {
+                                        apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO), (float)(xp + 20), apdat_.resCom_.img, 7, -1);
+                                    }
+                                }
+                                if (type_ == 10)
+                                {
+                                    int yn = 20;
+                                    if (apdat_.GetMoney() < xu.GetPrice())
+                                    {
+                                        yn = TYPE_AISYOU_LIST;
+                                    }
+                                    apdat_.DrawNumMoneyImage(g, yn, string.Empty, xu.GetPrice(), string.Empty, xo + 95 + 3, xp - 2, 0, 4);
+                                    if (xu.new_)
+                                    {
+                                        int yo = 0;
+                                        if (loopCounter_ % 20 / 10 == 0)
+                                        {
+                                            apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, (float)(xo - 3),
+                                            (float)(xp - 3), apdat_.resCom_.img, yo, -1);
+                                        }
+                                    }
+                                    if (xu.Check(64))
+                                    {
+                                        int yp = apdat_.haveChipModels_[xr[1]];
+                                        yn = 4;
+                                        if (yp == 0)
+                                        {
+                                            yn = 9;
+                                        }
+                                        apdat_.DrawNumImage(g, yn, ":" + yp, xo + 95 + 3, xp + 58 - 3 + 6, 0, TYPE_RESIDENT_MENU);
+                                    }
+                                    xs = xu.GetWidthNum();
+                                    if (xu.GetWidthNum() < xu.GetHeightNum())
+                                    {
+                                        xs = xu.GetHeightNum();
+                                    }
+                                }
+                                else if (type_ == TYPE_BUILD_GROUP_LIST)
+                                {
+                                    int yq = xr[0];
+                                    string yr = bririlin.unity.util.StringUtil.Replace(LT("設置<0>"), java.lang.JString.ValueOf(yq));
+                                    if (AppData.IsWeakDrawDevice())
+                                    {
+                                        AppData.DrawStringShadow(g, yr, (float)(xo + 95 + 5), (float)(xp - 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 4, 9);
+                                    }
+                                    else
+                                    {
+                                        AppData.DrawStringBold(g, yr, (float)(xo + 95 + 5), (float)(xp - 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 4, 9);
+                                    }
+                                }
+                            }
+                            if (type_ == 10 && apdat_.yuudouTextData_[0].state_ == 1)
+                            {
+                                if (xu != null && xu.id_ == TYPE_GET_ITEM)
+                                {
+                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + TYPE_NEW_SOUBI + 6), apdat_.resCom_.img, -1);
+                                }
+                            }
+                            else if (type_ == 10 && apdat_.yuudouTextData_[3].state_ == 1)
+                            {
+                                if (xu != null && xu.id_ == TYPE_SHOP_MENU)
+                                {
+                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + TYPE_NEW_SOUBI + 6), apdat_.resCom_.img, -1);
+                                }
+                            }
+                            else if (apdat_.yuudouTextData_[12].state_ == 1)
+                            {
+                                if (xu != null && xu.id_ == TYPE_BUILD_GROUP_LIST)
+                                {
+                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + TYPE_NEW_SOUBI + 6), apdat_.resCom_.img, -1);
+                                }
+                            }
+                            else if (type_ == 10 && apdat_.yuudouTextData_[5].state_ == 1)
+                            {
+                                if (xu != null && xu.type_ == 16)
+                                {
+                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + TYPE_NEW_SOUBI + 6), apdat_.resCom_.img, -1);
+                                }
+                            }
+                            else if (xl == select_)
+                            {
+                                apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + TYPE_NEW_SOUBI + 6), apdat_.resCom_.img, -1);
+                            }
+                        }
+                        AddScrollListTouch(g, xo, xp, 95, 58, wn, xg, xl, TYPE_ITEM_SHOP);
+                    }
+                    g.PopClip();
+                    string ys = "<co=0,0,255>" + xj + "</co>\n" + xk;
+                    int[] yt = apdat_.DrawBottomBox(g, (VIEW_W - 240) / 2 + 60, VIEW_H - 42 + 1);
+                    g.PushFont(8);
+                    TextLayout.Draw(g, ys, (float)(yt[0] + 3), (float)(yt[1] + 2), (float)(yt[2] - 6), (float)(yt[3] - 4), AppData.COLOR_BLACK, 1, TYPE_SHOP_MENU);
+                    g.PopFont();
+                }
+                else
+                {
+                    _draw2(g);
+                }
+            }
+        }
+    }
+}
