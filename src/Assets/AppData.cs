@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using kairo.common.unityEngine;
 using kairo.unity.ui;
 using kairo.unity.util;
 using game;

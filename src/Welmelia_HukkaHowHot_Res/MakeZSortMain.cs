@@ -7,8 +7,8 @@ using main;
 using surface;
 using System;
 using UnityEngine;
-using Canvas = kairo.real.Canvas;
-using Image = kairo.real.Image;
+using Canvas = kairo.unity.ui.Canvas;
+using Image = kairo.unity.ui.Image;
 
 namespace form
 {

@@ -1,9 +1,8 @@
 using System;
 using java.io;
 using java.lang;
-using bririlin.unity.ui;
-using bririlin.unity.util;
-using bririlin.util;
+using kairo.unity.ui;
+using kairo.unity.util;
 using main;
 using java.util;
 

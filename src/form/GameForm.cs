@@ -1,32 +1,14 @@
-using bririlin.unity.m3d4.util3d;
-using bririlin.unity.ui;
+using kairo.unity.m3d4.util3d;
+using kairo.unity.ui;
 using UnityEngine;
-using bririlin.unity.m3d4.util2d;
-using bririlin.unity.m3d4;
-using bririlin.unity.graphics;
+using kairo.unity.m3d4;
+using kairo.unity.graphics;
 using game;
-using line;
-using util;
-using common;
-using bririlin.unity;
-using furniture;
-using map;
+using kairo.unity;
 using data;
-using ev;
 using main;
-using bririlin;
-using building;
-using res;
-using bririlin.unity.audio;
-using bririlin.unity.util;
-using job;
-using bgm;
-using staff;
-using qst;
-using hatake;
-using enlarge;
-using bld2;
-using cpn;
+using kairo;
+using kairo.unity.util;
 
 namespace form
 {
@@ -72,7 +54,7 @@ namespace form
 				
 				private main.AppData apdat_;
 				
-				private bririlin.unity.ui.Canvas canvas_;
+				private kairo.unity.ui.Canvas canvas_;
 				
 				private FormManager formMan_;
 				
@@ -186,11 +168,11 @@ namespace form
 				
 				public int pinchScaleValue_;
 				
-				private bririlin.unity.graphics.Offscreen offGameScreen_;
+				private kairo.unity.graphics.Offscreen offGameScreen_;
 				
 				private bool resetOffscreen_;
 				
-				private bririlin.unity.ui.Image.Format offscreenImageFormat_;
+				private kairo.unity.ui.Image.Format offscreenImageFormat_;
 				
 				public bool isBuildTrack_;
 				
@@ -202,11 +184,11 @@ namespace form
 				
 				public bool buildLock_;
 				
-				internal bririlin.unity.m3d4.util3d.Vector3D touchCameraSpeed_ = new bririlin.unity.m3d4.util3d.Vector3D();
+				internal kairo.unity.m3d4.util3d.Vector3D touchCameraSpeed_ = new kairo.unity.m3d4.util3d.Vector3D();
 				
-				internal bririlin.unity.m3d4.util3d.Vector3D touchCameraDecimal_ = new bririlin.unity.m3d4.util3d.Vector3D();
+				internal kairo.unity.m3d4.util3d.Vector3D touchCameraDecimal_ = new kairo.unity.m3d4.util3d.Vector3D();
 				
-				internal bririlin.unity.util.FastVector touchCameraPoint_ = new bririlin.unity.util.FastVector();
+				internal kairo.unity.util.FastVector touchCameraPoint_ = new kairo.unity.util.FastVector();
 				
 				public int touchBuildDragFrame_;
 				
@@ -353,14 +335,14 @@ namespace form
 					: base(2)
 				{
 						apdat_ = main.AppData.GetInstance();
-						canvas_ = bririlin.unity.ui.Canvas.GetInstance();
+						canvas_ = kairo.unity.ui.Canvas.GetInstance();
 						formMan_ = FormManager.GetInstance();
 				}
 
 				public override bool Init()
 				{
 						base.Init();
-						bririlin.unity.graphics.Offscreen.SetLowDepthScaling(102.4f);
+						kairo.unity.graphics.Offscreen.SetLowDepthScaling(102.4f);
 						canvas_.DecideKeyState();
 						scale_ = DLGID_TESTLIMIT;
 						pinchScaleValue_ = 120;
@@ -376,32 +358,32 @@ namespace form
 						VIEW_H = view_.GetGameHeight() - VIEW_Y;
 						if (apdat_.save_.ints[STATE_BUILD_HATAKE_AROUND] == 0)
 						{
-								SetRenderTextureFormat(bririlin.unity.ui.Image.Format.RGB565);
+								SetRenderTextureFormat(kairo.unity.ui.Image.Format.RGB565);
 						}
 						else
 						{
-								SetRenderTextureFormat(bririlin.unity.ui.Image.Format.ARGB32);
+								SetRenderTextureFormat(kairo.unity.ui.Image.Format.ARGB32);
 						}
-						offGameScreen_ = bririlin.unity.graphics.Offscreen.CreateOffscreen(new bririlin.unity.graphics.Offscreen.RenderMethod(RenderGameScreen), new bririlin.unity.graphics.Offscreen.RenderMethod(StaticRender), new bririlin.unity.graphics.Offscreen.GetLayoutMethod(GameScreenLayout), 0);
+						offGameScreen_ = kairo.unity.graphics.Offscreen.CreateOffscreen(new kairo.unity.graphics.Offscreen.RenderMethod(RenderGameScreen), new kairo.unity.graphics.Offscreen.RenderMethod(StaticRender), new kairo.unity.graphics.Offscreen.GetLayoutMethod(GameScreenLayout), 0);
 						apdat_.UpdateSoftMenuNew();
 						return true;
 				}
 
-				public void GameScreenLayout(out int width, out int height, out bririlin.unity.ui.Image.Format format, out bririlin.unity.ui.Image.Filter filterMode)
+				public void GameScreenLayout(out int width, out int height, out kairo.unity.ui.Image.Format format, out kairo.unity.ui.Image.Filter filterMode)
 				{
 						width = view_.GetGameWidth() * DLGID_TESTLIMIT / SCALE_MIN_DEFFALT + 1;
 						height = view_.GetGameHeight() * DLGID_TESTLIMIT / SCALE_MIN_DEFFALT + 1;
 						format = offscreenImageFormat_;
-						filterMode = bririlin.unity.ui.Image.Filter.POINT;
+						filterMode = kairo.unity.ui.Image.Filter.POINT;
 				}
 
-				public void SetRenderTextureFormat(bririlin.unity.ui.Image.Format format)
+				public void SetRenderTextureFormat(kairo.unity.ui.Image.Format format)
 				{
-						RenderTextureFormat renderTextureFormat = format == bririlin.unity.ui.Image.Format.ARGB4444 ? UnityEngine.RenderTextureFormat.ARGB4444 : format == bririlin.unity.ui.Image.Format.RGB24 ? UnityEngine.RenderTextureFormat.ARGB32 : format == bririlin.unity.ui.Image.Format.RGB565 ? UnityEngine.RenderTextureFormat.RGB565 : UnityEngine.RenderTextureFormat.ARGB32;
+						RenderTextureFormat renderTextureFormat = format == kairo.unity.ui.Image.Format.ARGB4444 ? UnityEngine.RenderTextureFormat.ARGB4444 : format == kairo.unity.ui.Image.Format.RGB24 ? UnityEngine.RenderTextureFormat.ARGB32 : format == kairo.unity.ui.Image.Format.RGB565 ? UnityEngine.RenderTextureFormat.RGB565 : UnityEngine.RenderTextureFormat.ARGB32;
 						if (!SystemInfo.SupportsRenderTextureFormat(renderTextureFormat))
 						{
-								offscreenImageFormat_ = bririlin.unity.ui.Image.Format.ARGB32;
-								bririlin.unity.util.Log.Println("RenderTextureFormat " + format + " is unsupported.");
+								offscreenImageFormat_ = kairo.unity.ui.Image.Format.ARGB32;
+								kairo.unity.util.Log.Println("RenderTextureFormat " + format + " is unsupported.");
 						}
 						else
 						{
@@ -409,7 +391,7 @@ namespace form
 						}
 				}
 
-				public bool StaticRender(bririlin.unity.ui.Graphics g, bririlin.unity.graphics.Offscreen offscreen)
+				public bool StaticRender(kairo.unity.ui.Graphics g, kairo.unity.graphics.Offscreen offscreen)
 				{
 						UpdateOffscreen();
 						apdat_.DrawZSortObjects(g, 1, 2147483647);

@@ -1,7 +1,6 @@
 namespace form
 {
     using main;
-    using menu;
     using kairo.unity.form;
     using kairo.unity.util;
     using data;

@@ -1,4 +1,3 @@
-using event_system;
 using game;
 using java.lang;
 
@@ -100,7 +99,7 @@ namespace form
 			{
 				for (int m = 0; m < formMan_.GetFormsNum(); m++)
 				{
-					bririlin.unity.form.FormBase form = formMan_.GetForm(m);
+					kairo.unity.form.FormBase form = formMan_.GetForm(m);
 					if (form == this)
 					{
 						continue;
@@ -132,7 +131,7 @@ namespace form
 		public override bool Update()
 		{
 			base.Update();
-			if (bririlin.common.cfg.Config.DEBUG_CMD_DEV && canvas_.CheckKeyPulse(1))
+			if (kairo.common.cfg.Config.DEBUG_CMD_DEV && canvas_.CheckKeyPulse(1))
 			{
 				return formMan_.Push(new DebugForm());
 			}
@@ -158,7 +157,7 @@ namespace form
 			bool flag = false;
 			for (int i = 0; i < formMan_.GetFormsNum(); i++)
 			{
-				bririlin.unity.form.FormBase form = formMan_.GetForm(i);
+				kairo.unity.form.FormBase form = formMan_.GetForm(i);
 				if (form.GetId() == 0)
 				{
 					notes = true;
@@ -270,7 +269,7 @@ namespace form
 			apdat_.resCom_.seb[0].Frame();
 			apdat_.resCom_.seb[1].Frame();
 			int updateNum = 1;
-			if (bririlin.common.cfg.Config.DEBUG_FAST && canvas_.CheckKeyState(16))
+			if (kairo.common.cfg.Config.DEBUG_FAST && canvas_.CheckKeyState(16))
 			{
 				updateNum = 20;
 				if (canvas_.CheckKeyState(32))
@@ -278,7 +277,7 @@ namespace form
 					updateNum *= 20;
 				}
 			}
-			if (bririlin.common.cfg.Config.DEBUG_FAST && canvas_.CheckKeyState(32))
+			if (kairo.common.cfg.Config.DEBUG_FAST && canvas_.CheckKeyState(32))
 			{
 				updateNum = 4;
 				if (canvas_.CheckKeyState(32))

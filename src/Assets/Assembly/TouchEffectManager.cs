@@ -5,7 +5,7 @@ namespace surface
 	using TouchComponent = kairo.unity.surface.TouchComponent;
 	using SurfaceBase = kairo.unity.surface.SurfaceBase;
 	using Graphics = kairo.unity.ui.Graphics;
-	using FastVector = kairo.unity.util.FastVector;
+	using kairo.unity.util;
 	using Log = kairo.unity.util.Log;
 	using Config = kairo.common.cfg.Config;
 

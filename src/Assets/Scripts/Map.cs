@@ -1,5 +1,5 @@
 using System;
-using bririlin.unity.util;
+using kairo.unity.util;
 using main;
 using java.util;
 using java.io;
@@ -228,10 +228,10 @@ namespace game
 				trace = 60;
 				
 			} catch (Exception e) {
-				if (bririlin.common.cfg.Config.PRINT) {
+				if (kairo.common.cfg.Config.PRINT) {
 					Log.Info("trace:" + trace);
 				}
-				if (bririlin.common.cfg.Config.PRINT) {
+				if (kairo.common.cfg.Config.PRINT) {
 					Log.Info(e);
 				}
 				throw e;
@@ -2451,7 +2451,7 @@ namespace game
 		
 		public static void PrintRouteNode(int[][][] nodes)
 		{
-			if (bririlin.common.cfg.Config.DEBUG) {
+			if (kairo.common.cfg.Config.DEBUG) {
 				String str = String.Empty;
 				for (int j = 0; j < nodes.Length; ++j) {
 					for (int i = 0; i < nodes[j].Length; ++i) {
@@ -2469,7 +2469,7 @@ namespace game
 
 		public void PrintUnderStack()
 		{
-			if (bririlin.common.cfg.Config.DEBUG) {
+			if (kairo.common.cfg.Config.DEBUG) {
 				Log.Info("@@@ " + "printUnderStack");
 				for (int j = 0; j < mapchips_.Length; ++j) {
 					for (int i = 0; i < mapchips_[j].Length; ++i) {

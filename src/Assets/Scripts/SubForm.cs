@@ -1,7 +1,7 @@
 using System;
-using bririlin.unity.ui;
-using bririlin.unity.surface;
-using bririlin.unity.graph;
+using kairo.unity.ui;
+using kairo.unity.surface;
+using kairo.unity.graph;
 using main;
 using data;
 
@@ -292,7 +292,7 @@ namespace form
                         pc = false;
                         pe = LT("？？？？？");
                         apdat_.resCom_.seb[99].DrawFrame(g, (float)(ms + 36), (float)(no + 12), apdat_.resCom_.img, 0, -1);
-                        if (bririlin.unity.util.Language.Japanese())
+                        if (kairo.unity.util.Language.Japanese())
                         {
                             TextLayout.Draw(g, pe, (float)(ms + 36 + 20), (float)(no + 2), (float)(@in - 36 - 20),
                                 (float)(io - 4), AppData.COLOR_BLACK, 0, 33);
@@ -560,7 +560,7 @@ namespace form
                         if (pz == 5)
                         {
                             int rh = 0;
-                            if (bririlin.unity.util.Language.English())
+                            if (kairo.unity.util.Language.English())
                             {
                                 rh = 4;
                             }
@@ -580,7 +580,7 @@ namespace form
                             apdat_.resInterface_.seb[4].DrawFrame(g, (float)(qc + ps - 12), (float)(qd + pt / 2), apdat_.resInterface_.img, 0, -1);
                             apdat_.DrawNumImage(g, TYPE_ITEM_SHOP, string.Empty, (long)qk, string.Empty, qc + ps - 12, qd + pt / 2, 0, 34);
                         }
-                        AppData.DrawStringShadow(g, ql, (float)(qc + (ps - (bririlin.unity.util.Language.Japanese() ? TYPE_AISYOU_LIST : 0)) / 2), (float)(qd + pt / 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34);
+                        AppData.DrawStringShadow(g, ql, (float)(qc + (ps - (kairo.unity.util.Language.Japanese() ? TYPE_AISYOU_LIST : 0)) / 2), (float)(qd + pt / 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34);
                     }
                     else
                     {
@@ -755,7 +755,7 @@ namespace form
                         sd = LT("？？？？？");
                         apdat_.resInterface_.seb[TYPE_BUILD_CONFIRM].DrawFrame(g, (float)rt, (float)ru, apdat_.resInterface_.img, 4, -1);
                         apdat_.resCom_.seb[99].DrawFrame(g, (float)(rt + 6 + 10), (float)(ru + 12), apdat_.resCom_.img, 0, -1);
-                        if (bririlin.unity.util.Language.Japanese())
+                        if (kairo.unity.util.Language.Japanese())
                         {
                             TextLayout.Draw(g, sd, (float)(rt + 6 + 10 + 20), (float)(ru + 2), (float)(rv - 6 - 10 - 20), (float)(rj - 4), AppData.COLOR_BLACK, 0, 33);
                         }
@@ -774,7 +774,7 @@ namespace form
                         {
                             apdat_.resInterface_.seb[TYPE_BUILD_CONFIRM].DrawFrame(g, (float)rt, (float)ru, apdat_.resInterface_.img, rq - 1, -1);
                         }
-                        if (bririlin.unity.util.Language.Japanese())
+                        if (kairo.unity.util.Language.Japanese())
                         {
                             TextLayout.Draw(g, sd, (float)(rt + 2), (float)(ru + 2), (float)(rv - 4), (float)(rj - 4),
                                 AppData.COLOR_BLACK, 0, 34);
@@ -1178,7 +1178,7 @@ namespace form
                             {
                                 g.SetColor(128, 128, 128);
                             }
-                            if (vl == CONFIG_ORIENTATION && vp == 0 && GameDefines.ADMOB_ENABLE && bririlin.common.cfg.Config.TRIAL_VERSION)
+                            if (vl == CONFIG_ORIENTATION && vp == 0 && GameDefines.ADMOB_ENABLE && kairo.common.cfg.Config.TRIAL_VERSION)
                             {
                                 g.SetColor(128, 128, 128);
                             }
@@ -1248,7 +1248,7 @@ namespace form
                 }
                 else if (select_ == CONFIG_ORIENTATION)
                 {
-                    if (bririlin.common.cfg.Config.TRIAL_VERSION)
+                    if (kairo.common.cfg.Config.TRIAL_VERSION)
                     {
                         g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
                         g.DrawString(LT("横画面モードは"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)vh, TYPE_SHOP_MENU);
@@ -1270,7 +1270,7 @@ namespace form
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                     g.DrawString(LT("このゲームについて"), (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2), (float)(vu[WNDRET_BOX_TOP] + 8), 2);
                     g.SetColor(AppData.COLOR_BLACK);
-                    g.DrawString(LT("開園ピクセル牧場") + " " + (bririlin.common.cfg.Config.TRIAL_VERSION ? LT("Lite版") : string.Empty), (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2), (float)(vu[WNDRET_BOX_TOP] + 8 + 100), 2);
+                    g.DrawString(LT("開園ピクセル牧場") + " " + (kairo.common.cfg.Config.TRIAL_VERSION ? LT("Lite版") : string.Empty), (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2), (float)(vu[WNDRET_BOX_TOP] + 8 + 100), 2);
                     g.DrawString(LT("(C)カイロソフト"), (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2), (float)(vu[WNDRET_BOX_TOP] + 8 + CORNER_LIST_SEASON_W), 2);
                     int vv = eventIds_[0];
                     resEvents_[vv].seb[0].DrawFrame(g, (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2),
@@ -1316,7 +1316,7 @@ namespace form
                     surface.GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5, vy + 35, apdat_.resCom_.seb[9], 1, TYPE_BUILD_GROUP_LIST);
                 }
                 g.SetColor(Graphics.GetColorOfRGB(246, 245, 243));
-                g.DrawString(bririlin.unity.util.StringUtil.Replace(text_, "<name>", apdat_.save_.strs[0]), 120f, (float)(vy + TYPE_NEW_SOUBI), 2);
+                g.DrawString(kairo.unity.util.StringUtil.Replace(text_, "<name>", apdat_.save_.strs[0]), 120f, (float)(vy + TYPE_NEW_SOUBI), 2);
                 textLay_.Draw(g, (float)(wf + 10), (float)(wg + 37), page_ * TYPE_BUILD_GROUP_LIST * 6);
                 g.SetColor(Graphics.GetColorOfRGB(TYPE_SOUBI_LIST, TYPE_CONTEST_CONFIRM, TYPE_HUKUSOU_SENTAKU2));
                 g.DrawString((page_ + 1) + "/" + pagesNum_, 120f, (float)(wh - 20), 2);
@@ -1631,7 +1631,7 @@ namespace form
                                 else if (type_ == TYPE_BUILD_GROUP_LIST)
                                 {
                                     int yq = xr[0];
-                                    string yr = bririlin.unity.util.StringUtil.Replace(LT("設置<0>"), java.lang.JString.ValueOf(yq));
+                                    string yr = kairo.unity.util.StringUtil.Replace(LT("設置<0>"), java.lang.JString.ValueOf(yq));
                                     if (AppData.IsWeakDrawDevice())
                                     {
                                         AppData.DrawStringShadow(g, yr, (float)(xo + 95 + 5), (float)(xp - 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 4, 9);

@@ -9,31 +9,24 @@ namespace form
 	using java.io;
 	using java.util;
 
-	using bririlin.unity.form;
-	using bririlin.unity.gra;
-	using bririlin.unity.image;
-	using bririlin.unity.soft;
-	using bririlin.unity.ui;
-	using bririlin.unity.util;
-	using bririlin.model.spobj;
-	using bririlin.platform;
+	using kairo.unity.form;
+	using kairo.unity.ui;
+	using kairo.unity.util;
 
 	using data;
 	using main;
 	using game;
 	using system;
-	using system.panel;
 
-	using bririlin.common;
-	using bririlin.common.cfg;
-	using httpsdk;
+	using kairo.common;
+	using kairo.common.cfg;
 
 	//================================================================
 	// class SubForm
 	//----------------------------------------------------------------
 	// サブフォーム
 	//================================================================
-	public class SubForm : MyFormBase
+	public partial class SubForm : MyFormBase
 	{
 		//----------------------------------------------------------------
 		// (I/F)Update
@@ -254,8 +247,8 @@ namespace form
 						frame_ = 0;
 						if(select_ == 0) {
 							text_ = human_.GetName();
-							InputPanel input = new InputPanel(BririlinText.LT("名前(全角7文字)"), text_, 14, 2, null);
-							input.SetItemName(BririlinText.LT("名前(全角7文字)").Trim());
+							InputPanel input = new InputPanel(Language.LT("名前(全角7文字)"), text_, 14, 2, null);
+							input.SetItemName(Language.LT("名前(全角7文字)").Trim());
 							input.Show(canvas_, delegate(string ret)
 							{	
 								try
@@ -274,12 +267,12 @@ namespace form
 									}
 									if (StringEx.Length(text_.Trim()) == 0)
 									{
-										Push(MakeDialog(BririlinText.LT("空白以外で入力してください")));
+										Push(MakeDialog(Language.LT("空白以外で入力してください")));
 										return;
 									}
 									if (!system.friend.ui.FriendData.IsEffectiveRegistName(text_))
 									{
-										Push(MakeDialog(BririlinText.LT("利用できない文字があります")));
+										Push(MakeDialog(Language.LT("利用できない文字があります")));
 										return;
 									}
 									human_.name_ = text_;

@@ -1,6 +1,6 @@
 using game;
-using game.data;
-using game.form;
+using data;
+using form;
 using kairo.unity.util;
 using System;
 using UnityEngine;

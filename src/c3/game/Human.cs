@@ -1,12 +1,12 @@
-using game.data;
+using data;
 using java.lang;
 using java.util;
-using bririlin.unity.math;
-using bririlin.unity.m3d4.util3d;
-using bririlin.unity.util;
+using kairo.unity.math;
+using kairo.unity.m3d4.util3d;
+using kairo.unity.util;
 using main;
 using UnityEngine;
-using bririlin.unity;
+using kairo.unity;
 using Object = System.Object;
 
 namespace game {
@@ -508,7 +508,7 @@ namespace game {
                 int[] X = (int[]) _lines.ElementAt(i);
                 if (i + 1 < _lines.Size()) {
                     int[] next = (int[]) _lines.ElementAt(i + 1);
-                    int d = BririlinMath.DotProduct(beforeNextX, beforeNextZ, X[0], X[1],
+                    int d = KairoMath.DotProduct(beforeNextX, beforeNextZ, X[0], X[1],
                         next[0], next[1]);
                     if (d < 0 && X[P_VEHICLE] == 0) {
                         /* マスが一緒のならぬく */

@@ -4,14 +4,11 @@ using kairo.unity.m3d4.util3d;
 using kairo.unity.math;
 using form;
 using data;
-using file;
 using kairo.unity.util;
 using game;
 using java.util;
 using java.lang;
-using kairo.unity.@base;
 using surface;
-using kairo.unity.exception;
 using kairo.unity.surface;
 
 namespace main
@@ -21,13 +18,10 @@ namespace main
 	using kairo.unity.math;
 	using form;
 	using data;
-	using file;
 	using kairo.unity.util;
 	using game;
 	using java.lang;
-	using kairo.unity.@base;
 	using surface;
-	using kairo.unity.exception;
 	using kairo.unity.surface;
 
 	/// <summary>

@@ -3,18 +3,13 @@ using System;
 using java.io;
 using java.util;
 using java.lang;
-using java.lang.util;
 
 using kairo;
 using kairo.common;
 using kairo.common.cfg;
-using kairo.common.resource;
-using kairo.midp.extension;
 using kairo.unity.io;
-using kairo.unity.resource;
 using kairo.unity.ui;
 using kairo.unity.util;
-using kairo.common.net;
 using game;
 
 using Sys = System;

@@ -1,10 +1,10 @@
 using java.lang;
 
-using bririlin.unity.form;
-using bririlin.unity.ui;
-using bririlin.unity.surface;
-using bririlin.unity.util;
-using bririlin.unity.graph;
+using kairo.unity.form;
+using kairo.unity.ui;
+using kairo.unity.surface;
+using kairo.unity.util;
+using kairo.unity.graph;
 
 using main;
 using data;
@@ -55,7 +55,7 @@ namespace form
             }
             catch (System.Exception e)
             {
-                if (bririlin.common.cfg.Config.DEBUG)
+                if (kairo.common.cfg.Config.DEBUG)
                 {
                     Log.Info("errLine=" + errLine_, null);
                 }

@@ -6,11 +6,8 @@
   using kairo.unity.ui;
   using kairo.unity.form;
   using data;
-  using script;
   using surface;
   using system;
-  using system.form;
-  using common;
 
   namespace form
   {

@@ -702,7 +702,7 @@ namespace game
 				for(int j = 0; j < building.combinations_.Size(); j++)
 				{
 					int[] ap = (int[])building.combinations_.ElementAt(j);
-					game.data.CombinationData cmb = apdat_.combinationData_[ap[0]];
+					data.CombinationData cmb = apdat_.combinationData_[ap[0]];
 					if(cmb.hatakeParamType_ != p) continue;
 					int pval = cmb.hatakeValue_ * ap[1];
 					
@@ -712,7 +712,7 @@ namespace game
 				}
 				
 				// マップチップがコンビネーション物だったら.
-				game.data.ChipModel model = building.GetModel();
+				data.ChipModel model = building.GetModel();
 				for(int i2 = 0; i2 < model.structure_.Length; i2++)
 				{
 					for(int j2 = 0; j2 < model.structure_[i2].Length; j2++)
@@ -720,9 +720,9 @@ namespace game
 						int xi = building.xi_ - (model.structure_[i2].Length - 1) + j2;
 						int yi = building.yi_ - (model.structure_.Length - 1) + i2;
 						if(building.map_.mapchips_[yi][xi].child_ == null) continue;
-						game.data.ChipModel model2 = building.map_.mapchips_[yi][xi].child_.GetModel();
+						data.ChipModel model2 = building.map_.mapchips_[yi][xi].child_.GetModel();
 						if(model2.childCmb_ == -1) continue;
-						game.data.CombinationData cmb2 = apdat_.combinationData_[model2.childCmb_];
+						data.CombinationData cmb2 = apdat_.combinationData_[model2.childCmb_];
 						if(cmb2.hatakeParamType_ != p) continue;
 						int pval = cmb2.hatakeValue_;
 						param += pval;
@@ -733,7 +733,7 @@ namespace game
 			for(int j = 0; j < combinations_.Size(); j++)
 			{
 				int[] ap = (int[])combinations_.ElementAt(j);
-				game.data.CombinationData cmb = apdat_.combinationData_[ap[0]];
+				data.CombinationData cmb = apdat_.combinationData_[ap[0]];
 				if(cmb.hatakeParamType_ != p) continue;
 				int pval = cmb.hatakeValue_ * ap[1];
 				
@@ -764,7 +764,7 @@ namespace game
 				for(int j = 0; j < building.combinations_.Size(); j++)
 				{
 					int[] ap = (int[])building.combinations_.ElementAt(j);
-					game.data.CombinationData cmb = apdat_.combinationData_[ap[0]];
+					data.CombinationData cmb = apdat_.combinationData_[ap[0]];
 					if(cmb.Check(8))
 					{
 						_cache_exist_combination_item = 1;
@@ -773,7 +773,7 @@ namespace game
 				}
 				
 				// マップチップがコンビネーション物だったら.
-				game.data.ChipModel model = building.GetModel();
+				data.ChipModel model = building.GetModel();
 				for(int i2 = 0; i2 < model.structure_.Length; i2++)
 				{
 					for(int j2 = 0; j2 < model.structure_[i2].Length; j2++)
@@ -781,9 +781,9 @@ namespace game
 						int xi = building.xi_ - (model.structure_[i2].Length - 1) + j2;
 						int yi = building.yi_ - (model.structure_.Length - 1) + i2;
 						if(building.map_.mapchips_[yi][xi].child_ == null) continue;
-						game.data.ChipModel model2 = building.map_.mapchips_[yi][xi].child_.GetModel();
+						data.ChipModel model2 = building.map_.mapchips_[yi][xi].child_.GetModel();
 						if(model2.childCmb_ == -1) continue;
-						game.data.CombinationData cmb2 = apdat_.combinationData_[model2.childCmb_];
+						data.CombinationData cmb2 = apdat_.combinationData_[model2.childCmb_];
 						if(cmb2.Check(8))
 						{
 							_cache_exist_combination_item = 1;
@@ -1187,7 +1187,7 @@ namespace game
 					{
 						Building building = (Building)buildings_.ElementAt(j);
 						MapChip mapchip = building.GetMapChip();
-						game.data.ChipModel model = building.GetModel();
+						data.ChipModel model = building.GetModel();
 						int dx = mapchip.drawX_ + 24;
 						int dy = mapchip.drawY_ - ((model.GetHeightNum() - 1) * 12);
 						AppData.GetInstance().AddEffectGameAnimation(
@@ -1315,7 +1315,7 @@ namespace game
 			{
 				Building building = (Building)buildings_.ElementAt(i);
 
-				game.data.ChipModel model = building.GetModel();
+				data.ChipModel model = building.GetModel();
 				MapChip mapchip = building.GetMapChip();
 
 				if(data_.season_ == AppData.GetInstance().GetSeason())
@@ -1510,7 +1510,7 @@ namespace game
 				for(int k = 0; k < building.combinations_.Size(); k++)
 				{
 					int[] ap = (int[])building.combinations_.ElementAt(k);
-					game.data.CombinationData cd = apdat_.combinationData_[ap[0]];
+					data.CombinationData cd = apdat_.combinationData_[ap[0]];
 					if(cd.hatakeParamType_ == type)
 					{
 						return true;
@@ -1576,7 +1576,7 @@ namespace game
 				}
 
 				// マップチップがコンビネーション物だったら.
-				game.data.ChipModel model = building.GetModel();
+				data.ChipModel model = building.GetModel();
 				for(int i2 = 0; i2 < model.structure_.Length; i2++)
 				{
 					for(int j2 = 0; j2 < model.structure_[i2].Length; j2++)
@@ -1584,9 +1584,9 @@ namespace game
 						int xi = building.xi_ - (model.structure_[i2].Length - 1) + j2;
 						int yi = building.yi_ - (model.structure_.Length - 1) + i2;
 						if(building.map_.mapchips_[yi][xi].child_ == null) continue;
-						game.data.ChipModel model2 = building.map_.mapchips_[yi][xi].child_.GetModel();
+						data.ChipModel model2 = building.map_.mapchips_[yi][xi].child_.GetModel();
 						if(model2.childCmb_ == -1) continue;
-						game.data.CombinationData cmb2 = apdat_.combinationData_[model2.childCmb_];
+						data.CombinationData cmb2 = apdat_.combinationData_[model2.childCmb_];
 						int[]kv = new int[4];
 						kv[0] = cmb2.id_;
 						kv[1] = 0;
@@ -1668,7 +1668,7 @@ namespace game
 
 					int[] range = resident.home_.GetAroundRect(resident.GetWalkRange());
 					
-					game.data.ChipModel model2 = building.GetModel();
+					data.ChipModel model2 = building.GetModel();
 					
 					int left = building.xi_ - (model2.GetWidthNum() - 1);
 					int top = building.yi_ - (model2.GetHeightNum() - 1);

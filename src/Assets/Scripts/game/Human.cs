@@ -1,6 +1,6 @@
 using System;
 using java.util;
-using bririlin.unity.util;
+using kairo.unity.util;
 using main;
 using data;
 

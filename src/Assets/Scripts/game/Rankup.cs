@@ -2,7 +2,6 @@ using System;
 using java.util;
 using kairo.unity.graph;
 using kairo.unity.io;
-using kairo.unity.sound;
 using kairo.unity.ui;
 using kairo.unity.util;
 using kairo.unity;

@@ -2,7 +2,6 @@ using System;
 using java.util;
 using java.lang;
 using kairo.unity.util;
-using kairo.unity.sound;
 using System.Net.Sockets;
 using System.Text;
 

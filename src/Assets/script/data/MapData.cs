@@ -1,10 +1,8 @@
 using UnityEngine;
 
 using kairo.unity.util;
-using kairo.unity.util.decor;
 
 using java.lang;
-using java.awt;
 using java.util;
 using java.io;
 

@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
-using borrowed.com.googlecode.androidannotations.api.ui;
 using data;
-using Hst.Compression;
-using io;
 using java.lang;
 using java.util;
 using kairo.unity.graph;

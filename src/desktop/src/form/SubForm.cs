@@ -2,10 +2,10 @@ using game;
 using java.util;
 using java.lang;
 using String = System.String;
-using bririlin.unity.ui;
-using bririlin.unity.util;
+using kairo.unity.ui;
+using kairo.unity.util;
 using data;
-using bririlin.common.util;
+using kairo.common.util;
 using main;
 				
 namespace form
@@ -20,14 +20,14 @@ namespace form
 
 			base.Init();
 
-			if (bririlin.common.cfg.Config.PRINT)
+			if (kairo.common.cfg.Config.PRINT)
 			{
-				bririlin.unity.util.Log.Info("SubForm.init " + type_, null);
+				kairo.unity.util.Log.Info("SubForm.init " + type_, null);
 			}
 
 			apdat_ = AppData.GetInstance();
 
-			canvas_ = bririlin.unity.ui.Canvas.GetInstance();
+			canvas_ = kairo.unity.ui.Canvas.GetInstance();
 
 			formMan_ = FormManager.GetInstance();
 
@@ -67,7 +67,7 @@ namespace form
 				{
 					for (int i = 0; i < formMan_.GetFormsNum(); i++)
 					{
-						bririlin.unity.form.FormBase formBase = formMan_.GetForm(i);
+						kairo.unity.form.FormBase formBase = formMan_.GetForm(i);
 						if (formBase == this)
 							continue ;
 						
@@ -132,7 +132,7 @@ namespace form
 				textLay_ = new TextLayout();
 				textLay_.SetSize(192, 152);
 				textLay_.SetLineSpace(8);
-				if (bririlin.common.cfg.Config.DEBUG)
+				if (kairo.common.cfg.Config.DEBUG)
 				{
 					textLay_.SetTextCheckSize( - 1);
 				}
@@ -1712,7 +1712,7 @@ namespace form
 				textLayout.SetColor(Graphics.GetColorOfRGB(37, 35, TYPE_NENMATSU_RANKING));
 				textLayout.SetLineSpace(2);
 				textLayout.SetAnchor(34);
-				message = bririlin.unity.util.StringUtil.Replace(MyFormBase.LT("果たして<co=0,0,255><0></co>は\n優勝することができるでしょうか…"), apdat_.save_.strs[0]);
+				message = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("果たして<co=0,0,255><0></co>は\n優勝することができるでしょうか…"), apdat_.save_.strs[0]);
 				textLayout.SetText(message);
 				((java.util.Vector) ary2_).AddElement(textLayout);
 
@@ -1722,10 +1722,10 @@ namespace form
 				textLayout.SetColor(Graphics.GetColorOfRGB(37, 35, TYPE_NENMATSU_RANKING));
 				textLayout.SetLineSpace(2);
 				textLayout.SetAnchor(34);
-				message = bririlin.unity.util.StringUtil.Replace(MyFormBase.LT("残念ながら優勝を逃しました…\nまた挑戦してみましょう!!"), apdat_.save_.strs[0]);
+				message = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("残念ながら優勝を逃しました…\nまた挑戦してみましょう!!"), apdat_.save_.strs[0]);
 				if (value2_ == 0)
 				{
-					message = bririlin.unity.util.StringUtil.Replace(MyFormBase.LT("なんと!優勝することができました!!\nおめでとうございます!!"), apdat_.save_.strs[0]);
+					message = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("なんと!優勝することができました!!\nおめでとうございます!!"), apdat_.save_.strs[0]);
 				}
 				textLayout.SetText(message);
 				((java.util.Vector) ary2_).AddElement(textLayout);
@@ -2002,11 +2002,11 @@ namespace form
 				
 				
 				ary2_ = new java.util.Vector();
-				String str2 = bririlin.unity.util.StringUtil.Replace(MyFormBase.LT("動物の子供たち<co=25,85,255><0>匹</co>による\n合唱発表会を開いたところ"), JString.ValueOf(number));
+				String str2 = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("動物の子供たち<co=25,85,255><0>匹</co>による\n合唱発表会を開いたところ"), JString.ValueOf(number));
 				((java.util.Vector) ary2_).AddElement(str2);
-				str2 = bririlin.unity.util.StringUtil.Replace(MyFormBase.LT("<co=25,85,255><0></co>人の<co=25,85,255><1></co>が来場されました!!"), "" + (poffos) + "\t" + ccd.name_);
+				str2 = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("<co=25,85,255><0></co>人の<co=25,85,255><1></co>が来場されました!!"), "" + (poffos) + "\t" + ccd.name_);
 				((java.util.Vector) ary2_).AddElement(str2);
-				str2 = bririlin.unity.util.StringUtil.Replace(MyFormBase.LT("記念写真を<co=25,85,255><0>枚</co>撮影されて"), JString.ValueOf(num));
+				str2 = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("記念写真を<co=25,85,255><0>枚</co>撮影されて"), JString.ValueOf(num));
 				((java.util.Vector) ary2_).AddElement(str2);
 				((java.util.Vector) ary2_).AddElement(MyFormBase.LT("ご満足いただけたようです!!"));
 				

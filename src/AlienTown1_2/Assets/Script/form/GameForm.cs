@@ -5,11 +5,8 @@ using kairo.unity.graphics;
 using kairo.unity.ui;
 using kairo.unity.util;
 using data;
-using model;
 using game;
 using main;
-using simple;
-using routine;
 using UnityEngine;
 using Graphics = kairo.unity.ui.Graphics;
 

@@ -1,16 +1,10 @@
 using System;
 using game;
-using bririlin.common.cfg;
-using bririlin.unity.content;
-using bririlin.unity.ctrl.key;
-using bririlin.unity.ui;
-using bririlin.unity.ui.sprite;
-using bririlin.unity.util;
+using kairo.common.cfg;
+using kairo.unity.ui;
+using kairo.unity.util;
 using main;
-using mathLib;
 using system;
-using system.friend;
-using system.gadget;
 using UnityEngine;
 
 namespace form

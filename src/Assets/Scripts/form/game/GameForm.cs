@@ -1,13 +1,10 @@
 using UnityEngine;
 using game;
 using data;
-using net;
 using main;
-using util;
-using bririlin;
-using bririlin.unity.ui;
-using bririlin.unity.util;
-using bririlin.util;
+using kairo;
+using kairo.unity.ui;
+using kairo.unity.util;
 namespace form
 {
 	public partial class GameForm : MyFormBase

@@ -1,14 +1,10 @@
 using kairo.unity;
 using kairo.unity.graph;
 using kairo.unity.surface;
-using kairo.unity.sound;
 using kairo.unity.util;
 using kairo.unity.ui;
-using kairo.unity.dat;
 
-using video;
 using main;
-using event_;
 using data;
 
 namespace form

@@ -1,14 +1,13 @@
 using System;
 
-using bririlin.unity.ui;
-using bririlin.unity.form;
-using bririlin.unity.util;
+using kairo.unity.ui;
+using kairo.unity.form;
+using kairo.unity.util;
 using game;
 using surface;
 
 using main;
 using data;
-using cfg;
 
 namespace form
 {
@@ -2172,7 +2171,7 @@ namespace form
                     if (index == 6)
                     {
                         //吹き出し
-                        bririlin.unity.ui.Balloon balloon = new bririlin.unity.ui.Balloon(AppData.FUKIDASHI_TEXT[fukidashi_], -15972869);
+                        kairo.unity.ui.Balloon balloon = new kairo.unity.ui.Balloon(AppData.FUKIDASHI_TEXT[fukidashi_], -15972869);
                         balloon.Draw(g, 200, 10 + i * 10);
                     }
                     else if (index == 7)

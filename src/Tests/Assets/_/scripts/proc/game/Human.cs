@@ -2,17 +2,12 @@ using System;
 using java.lang;
 using java.util;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using System.Linq;
 using main;
 using data;
-using kairo.util;
 using kairo.unity;
-using kairo.unity.draw;
 using kairo.unity.util;
 using kairo.unity.graph;
-using kairo.unity.graph.map;
-using proto;
 
 namespace game
 {
