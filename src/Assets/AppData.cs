@@ -56,6 +56,23 @@ namespace main
 			return a * ((x - p) * (x - p)) + q;
 		}
 
+		// 一日の中の経過秒(0～86399)
+		public int GetTime()
+		{
+			return this.GetTime(this.save_.ints[3]);
+		}
+
+		public int GetTime(int time)
+		{
+			return time % 86400;
+		}
+
+		public bool CheckNightTime()
+		{
+			int hour = this.GetTime() / 3600;
+			return hour >= NIGHT_HOUR || hour < 5;
+		}
+
 		public string GetTimeString(long second)
 		{
 			long num = second / 86400L;
@@ -318,8 +335,8 @@ namespace main
 
 		public long AddMonthSales(long add)
 		{
-			this.save_.lngs[1] = this.ClampMax(this.save_.lngs[1] + add, 2147483647L);
-			this.monthlySales_[this.monthlySales_.Length - 1] = this.ClampMax(this.monthlySales_[this.monthlySales_.Length - 1] + add, 2147483647L);
+			this.save_.lngs[1] = ClampMax(this.save_.lngs[1] + add, 2147483647L);
+			this.monthlySales_[this.monthlySales_.Length - 1] = ClampMax(this.monthlySales_[this.monthlySales_.Length - 1] + add, 2147483647L);
 			if (this.monthlySales_[this.monthlySales_.Length - 1] > this.save_.lngs[5])
 			{
 				this.save_.lngs[5] = this.monthlySales_[this.monthlySales_.Length - 1];
@@ -333,8 +350,8 @@ namespace main
 
 		public long SubMonthSales(long sub)
 		{
-			this.save_.lngs[1] = this.ClampMin(this.save_.lngs[1] - sub, 0L);
-			this.monthlySales_[this.monthlySales_.Length - 1] = this.ClampMin(this.monthlySales_[this.monthlySales_.Length - 1] - sub, 0L);
+			this.save_.lngs[1] = ClampMin(this.save_.lngs[1] - sub, 0L);
+			this.monthlySales_[this.monthlySales_.Length - 1] = ClampMin(this.monthlySales_[this.monthlySales_.Length - 1] - sub, 0L);
 			return this.monthlySales_[this.monthlySales_.Length - 1];
 		}
 
@@ -357,6 +374,21 @@ namespace main
 			return num;
 		}
 
+		public int GetTotalUpkeep()
+		{
+			int num = 0;
+			Map towMap = this.scene_.GetTownMap();
+			for (int i = 0; i < towMap.buildings_.Size(); i++)
+			{
+				Building building = towMap.buildings_.ElementAt(i);
+				if (towMap.CheckLot(building.xi_, building.yi_))
+				{
+					num += building.GetUpkeep();
+				}
+			}
+			return num;
+		}
+
 		public long GetMonthCustomerNum()
 		{
 			return this.monthlyCustomerNum_[this.monthlyCustomerNum_.Length - 1];
@@ -369,9 +401,9 @@ namespace main
 				return this.monthlyCustomerNum_[this.monthlyCustomerNum_.Length - 1];
 			}
 			long num = this.save_.lngs[3];
-			this.save_.lngs[2] = this.ClampMax(this.save_.lngs[2] + add, 2147483647L);
-			this.save_.lngs[3] = this.ClampMax(this.save_.lngs[3] + add, 2147483647L);
-			this.monthlyCustomerNum_[this.monthlyCustomerNum_.Length - 1] = this.ClampMax(this.monthlyCustomerNum_[this.monthlyCustomerNum_.Length - 1] + add, 2147483647L);
+			this.save_.lngs[2] = ClampMax(this.save_.lngs[2] + add, 2147483647L);
+			this.save_.lngs[3] = ClampMax(this.save_.lngs[3] + add, 2147483647L);
+			this.monthlyCustomerNum_[this.monthlyCustomerNum_.Length - 1] = ClampMax(this.monthlyCustomerNum_[this.monthlyCustomerNum_.Length - 1] + add, 2147483647L);
 			if (this.monthlyCustomerNum_[this.monthlyCustomerNum_.Length - 1] > this.save_.lngs[6])
 			{
 				this.save_.lngs[6] = this.monthlyCustomerNum_[this.monthlyCustomerNum_.Length - 1];
@@ -413,14 +445,14 @@ namespace main
 
 		public long AddMonthManzokuNum(long add)
 		{
-			this.save_.lngs[20] = this.ClampMax(this.save_.lngs[20] + add, 2147483647L);
-			this.monthlyManzoku_[this.monthlyManzoku_.Length - 1] = this.ClampMax(this.monthlyManzoku_[this.monthlyManzoku_.Length - 1] + add, 2147483647L);
+			this.save_.lngs[20] = ClampMax(this.save_.lngs[20] + add, 2147483647L);
+			this.monthlyManzoku_[this.monthlyManzoku_.Length - 1] = ClampMax(this.monthlyManzoku_[this.monthlyManzoku_.Length - 1] + add, 2147483647L);
 			return this.monthlyManzoku_[this.monthlyManzoku_.Length - 1];
 		}
 
 		public long AddTotalSyuukakuNum(int add)
 		{
-			this.save_.lngs[4] = this.ClampMax(this.save_.lngs[4] + (long)add, 2147483647L);
+			this.save_.lngs[4] = ClampMax(this.save_.lngs[4] + (long)add, 2147483647L);
 			return this.save_.lngs[4];
 		}
 

@@ -23,8 +23,8 @@ namespace form
 			game.Map currentMap = this.apdat_.scene_.GetCurrentMap();
 			int[] curCellLocation = this.GetCurCellLocation();
 			bool normalMode = !this.sceneMode_;
-			int savedViewW = this.VIEW_W;
-			int savedViewH = this.VIEW_H;
+			int savedViewW = VIEW_W;
+			int savedViewH = VIEW_H;
 			int offsetX = 0 - this.camX_;
 			int offsetY = VIEW_Y - this.camY_;
 			this.apdat_.ClearZSortObjects(0);
@@ -32,8 +32,8 @@ namespace form
 			this.errLine_ = STATE_BUILD_HATAKE_AROUND;
 			try
 			{
-				this.VIEW_W = base.GetGameWidth();
-				this.VIEW_H = base.GetGameHeight();
+				VIEW_W = this.GetGameWidth();
+				VIEW_H = this.GetGameHeight();
 				this.errLine_ = 20;
 				for (int k = 0; k < this.apdat_.humans_.Size(); k++)
 				{
@@ -54,7 +54,7 @@ namespace form
 							rectW = vehicleRect[2];
 							rectH = vehicleRect[3];
 						}
-						if (0 <= offsetX + rectX + rectW && VIEW_Y <= offsetY + rectY + rectH && 0 + this.VIEW_W >= offsetX + rectX && VIEW_Y + this.VIEW_H >= offsetY + rectY)
+						if (0 <= offsetX + rectX + rectW && VIEW_Y <= offsetY + rectY + rectH && 0 + VIEW_W >= offsetX + rectX && VIEW_Y + VIEW_H >= offsetY + rectY)
 						{
 							human.draw_ = true;
 							human.RecordPosition();
@@ -75,9 +75,9 @@ namespace form
 				this.errLine_ = 40;
 				game.MapChip[][] mapChips = currentMap.mapchips_;
 				int minXi = AppData.ClampMin(currentMap.GetCellLocation(this.camX_, this.camY_)[0] - 4, currentMap.lotLeft_);
-				int maxXi = AppData.ClampMax(currentMap.GetCellLocation(this.VIEW_W + this.camX_, this.VIEW_H + this.camY_)[0] + 4, currentMap.lotRight_);
-				int minYi = AppData.ClampMin(currentMap.GetCellLocation(this.VIEW_W + this.camX_, this.camY_)[1], currentMap.lotTop_);
-				int maxYi = AppData.ClampMax(currentMap.GetCellLocation(this.camX_, this.VIEW_H + this.camY_)[1] + 4, currentMap.lotBottom_);
+				int maxXi = AppData.ClampMax(currentMap.GetCellLocation(VIEW_W + this.camX_, VIEW_H + this.camY_)[0] + 4, currentMap.lotRight_);
+				int minYi = AppData.ClampMin(currentMap.GetCellLocation(VIEW_W + this.camX_, this.camY_)[1], currentMap.lotTop_);
+				int maxYi = AppData.ClampMax(currentMap.GetCellLocation(this.camX_, VIEW_H + this.camY_)[1] + 4, currentMap.lotBottom_);
 				this.errLine_ = 50;
 				for (int l = minYi; l <= maxYi; l++)
 				{
@@ -150,7 +150,7 @@ namespace form
 								if (!hidden)
 								{
 									int[] markRect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[3], offsetX + chipX, offsetY + chipY, 8);
-									bool onScreen = 0 <= markRect[0] + markRect[2] && VIEW_Y <= markRect[1] + markRect[3] && 0 + this.VIEW_W >= markRect[0] && VIEW_Y + this.VIEW_H >= markRect[1];
+									bool onScreen = 0 <= markRect[0] + markRect[2] && VIEW_Y <= markRect[1] + markRect[3] && 0 + VIEW_W >= markRect[0] && VIEW_Y + VIEW_H >= markRect[1];
 									if (onScreen)
 									{
 										this.apdat_.InsertGameObject(0, 3, 0, chipY + SCALE_MIN_DEFFALT, 3, 0, chipX, chipY, option, -1, alpha, DLGID_TESTLIMIT);
@@ -210,14 +210,14 @@ namespace form
 								int buildFrame = mapChip.GetBuildFrame();
 								model = this.apdat_.chipModels_[0];
 								int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[model.seb_], offsetX + chipX, offsetY + chipY, buildFrame);
-								if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+								if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 								{
 									this.apdat_.InsertGameObject(0, 8, model.id_ * 10000 + l * DLGID_TESTLIMIT + m, depth, model.seb_, buildFrame, chipX, chipY, 0);
 								}
 								if (this.state_ == 0 && mapChip.GetModel().type_ == STATE_EVENT_CORNER && building.resident_ == null && mapChip.GetParentXi() == -1)
 								{
 									rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[model.seb_], offsetX + chipX + 24, offsetY + chipY + this.apdat_.drawCounter_ / STATE_BUILD_HATAKE_AROUND % 2, mapChip.GetFrame());
-									if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+									if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 									{
 										int iconX = chipX + 24;
 										int iconY = chipY - this.apdat_.drawCounter_ / STATE_BUILD_HATAKE_AROUND % 2 - STATE_CAPTURE_EXE * model.sizeHeight_;
@@ -245,7 +245,7 @@ namespace form
 										stackSeb++;
 									}
 									int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[stackSeb], offsetX + chipX, offsetY + chipY, stackFrame);
-									if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+									if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 									{
 										this.apdat_.InsertGameObject(0, 9, underStackTopModel.id_ * 10000 + l * DLGID_TESTLIMIT + m, stackDepth, stackSeb, stackFrame, chipX, chipY, option, -1, alpha, DLGID_TESTLIMIT);
 									}
@@ -255,13 +255,13 @@ namespace form
 								{
 									int itemDepth = mapChip.drawY_ + STATE_CHANGE_HATAKE_AROUND;
 									int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resCom_.seb[114], offsetX + chipX + 24, offsetY + chipY + STATE_CHANGE_HATAKE_AROUND, 0);
-									if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+									if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 									{
 										this.apdat_.InsertGameObject(0, 23, 0, itemDepth + 4, building.item_.GetMonthFrame(), building.itemFrame_, chipX + 24, chipY + STATE_CHANGE_HATAKE_AROUND, 0);
 									}
 									int markFrame = this.update_ % this.apdat_.resGame_.seb[50].GetMaxFrame();
 									rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[50], offsetX + chipX, offsetY + chipY - (model.GetHeightNum() - 1) * STATE_CHANGE_HATAKE_AROUND, 0);
-									if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+									if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 									{
 										this.apdat_.InsertGameObject(2, 3, 0, itemDepth + 5, 50, markFrame, chipX, chipY - (model.GetHeightNum() - 1) * STATE_CHANGE_HATAKE_AROUND, 0);
 									}
@@ -271,7 +271,7 @@ namespace form
 								{
 									int childDepth = mapChip.drawY_ + STATE_CHANGE_HATAKE_AROUND;
 									int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resCom_.seb[114], offsetX + chipX + 24, offsetY + chipY + STATE_CHANGE_HATAKE_AROUND, 0);
-									if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+									if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 									{
 										this.apdat_.InsertGameObject(0, 23, 0, childDepth + 4, mapChip.child_.item_.GetMonthFrame(), mapChip.child_.itemFrame_, chipX + 24, chipY + STATE_CHANGE_HATAKE_AROUND, 0);
 									}
@@ -281,7 +281,7 @@ namespace form
 								{
 									int markSeb = 3;
 									int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[markSeb], offsetX + mapChip.drawX_, offsetY + mapChip.drawY_, building.GetFrame());
-									if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+									if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 									{
 										int markDepth = mapChip.drawY_ - 24 + SCALE_MIN_DEFFALT;
 										this.apdat_.InsertGameObject(0, 3, 0, markDepth, 3, 4, mapChip.drawX_, mapChip.drawY_, 0);
@@ -329,7 +329,7 @@ namespace form
 													if (j == 0)
 													{
 														int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[outlineSeb], offsetX + partX, offsetY + partY, 3);
-														if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+														if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 														{
 															this.apdat_.InsertGameObject(0, 3, 0, partDepth - 1 - STATE_CHANGE_HATAKE_AROUND, outlineSeb, 3, partX, partY, 0);
 														}
@@ -337,7 +337,7 @@ namespace form
 													if (i == 0)
 													{
 														int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[outlineSeb], offsetX + partX, offsetY + partY, 0);
-														if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+														if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 														{
 															this.apdat_.InsertGameObject(0, 3, 0, partDepth - 1 - STATE_CHANGE_HATAKE_AROUND, outlineSeb, 0, partX, partY, 0);
 														}
@@ -345,7 +345,7 @@ namespace form
 													if (j == model.structure_[0].Length - 1)
 													{
 														int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[outlineSeb], offsetX + partX, offsetY + partY, 1);
-														if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+														if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 														{
 															this.apdat_.InsertGameObject(0, 3, 0, partDepth + 1 + 6, outlineSeb, 1, partX, partY, 0);
 														}
@@ -353,7 +353,7 @@ namespace form
 													if (i == model.structure_.Length - 1)
 													{
 														int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[outlineSeb], offsetX + partX, offsetY + partY, 2);
-														if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+														if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 														{
 															this.apdat_.InsertGameObject(0, 3, 0, partDepth + 1 + 6, outlineSeb, 2, partX, partY, 0);
 														}
@@ -367,7 +367,7 @@ namespace form
 												if (j == 0)
 												{
 													int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[contestSeb], offsetX + partX, offsetY + partY, 3);
-													if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+													if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 													{
 														this.apdat_.InsertGameObject(2, 3, 0, partDepth - 1 - STATE_CHANGE_HATAKE_AROUND, contestSeb, 3, partX, partY, 0);
 													}
@@ -375,7 +375,7 @@ namespace form
 												if (i == 0)
 												{
 													int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[contestSeb], offsetX + partX, offsetY + partY, 0);
-													if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+													if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 													{
 														this.apdat_.InsertGameObject(2, 3, 0, partDepth - 1 - STATE_CHANGE_HATAKE_AROUND, contestSeb, 0, partX, partY, 0);
 													}
@@ -383,7 +383,7 @@ namespace form
 												if (j == model.structure_[0].Length - 1)
 												{
 													int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[contestSeb], offsetX + partX, offsetY + partY, 1);
-													if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+													if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 													{
 														this.apdat_.InsertGameObject(2, 3, 0, partDepth + 1 + 6, contestSeb, 1, partX, partY, 0);
 													}
@@ -391,7 +391,7 @@ namespace form
 												if (i == model.structure_.Length - 1)
 												{
 													int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[contestSeb], offsetX + partX, offsetY + partY, 2);
-													if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+													if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 													{
 														this.apdat_.InsertGameObject(2, 3, 0, partDepth + 1 + 6, contestSeb, 2, partX, partY, 0);
 													}
@@ -401,7 +401,7 @@ namespace form
 											if (this.state_ == 1 && this.itemNo_ != -1 && this.apdat_.itemData_[this.itemNo_].Check(512) && model.type_ == STATE_EVENT_CORNER)
 											{
 												int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[3], offsetX + partX, offsetY + partY, 4);
-												if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+												if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 												{
 													this.apdat_.InsertGameObject(0, 3, 0, partDepth + 1 + 6 + SCALE_MIN_DEFFALT, 3, 4, partX, partY, 0);
 												}
@@ -426,7 +426,7 @@ namespace form
 													if (comboSeb != -1)
 													{
 														int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[comboSeb], offsetX + partX, offsetY + partY, 0);
-														if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+														if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 														{
 															game.MapChip neighbor = currentMap.mapchips_[l - 1][m - 1];
 															int frame = neighbor.GetFrame(false);
@@ -517,7 +517,7 @@ namespace form
 													if (comboSeb != -1)
 													{
 														int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[comboSeb], offsetX + partX, offsetY + partY, 0);
-														if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+														if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 														{
 															this.apdat_.InsertGameObject(0, 3, 0, partDepth - 1 - STATE_CHANGE_HATAKE_AROUND, comboSeb, hatakeFrame, partX, partY, 0, 1);
 															this.apdat_.InsertGameObject(0, 3, 0, partDepth + 1 + STATE_CHANGE_HATAKE_AROUND, comboSeb, hatakeFrame, partX, partY, 0, 3);
@@ -537,7 +537,7 @@ namespace form
 														int targetSeb = 44;
 														int targetFrame = building.GetFrame();
 														int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[targetSeb], offsetX + partX, offsetY + partY, targetFrame);
-														if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+														if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 														{
 															int targetDepth = mapChip.drawY_ + 24;
 															if (building.GetModelId() == STATE_CAPTURE_EXE)
@@ -578,7 +578,7 @@ namespace form
 														int drawSeb = building.hatake_.GetDrawChipSeb();
 														partFrame = building.hatake_.GetDrawChipFrame();
 														int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[drawSeb], offsetX + chipX, offsetY + chipY, partFrame);
-														if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+														if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 														{
 															int hatakeDepth = partChip.drawY_ + 6 - 1;
 															this.apdat_.InsertGameObject(0, 9, model.id_ * 10000 + l * DLGID_TESTLIMIT + m, hatakeDepth, drawSeb, partFrame, partX, partY, option, -1, alpha, DLGID_TESTLIMIT);
@@ -595,7 +595,7 @@ namespace form
 														{
 															int cropSeb = 35;
 															int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[cropSeb], offsetX + chipX, offsetY + chipY, partFrame);
-															if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+															if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 															{
 																int cropDepth = partChip.drawY_ + STATE_CHANGE_HATAKE_AROUND - 2;
 																this.apdat_.InsertGameObject(0, 9, model.id_ * 10000 + l * DLGID_TESTLIMIT + m, cropDepth, cropSeb, partFrame, partX, partY, option, -1, alpha, DLGID_TESTLIMIT);
@@ -701,7 +701,7 @@ namespace form
 												{
 													partDepth = mapChip.drawY_;
 													int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[model.seb_], offsetX + chipX + 24, offsetY + chipY + this.apdat_.drawCounter_ / STATE_BUILD_HATAKE_AROUND % 2, mapChip.GetFrame());
-													if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+													if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 													{
 														int iconX = chipX + 24;
 														int iconY = chipY - this.apdat_.drawCounter_ / STATE_BUILD_HATAKE_AROUND % 2 - STATE_CAPTURE_EXE * model.sizeHeight_;
@@ -716,7 +716,7 @@ namespace form
 												this.errLine_ = 310;
 												partFrame = building.animFrame_ % partSeb.GetMaxFrame();
 												int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[model.seb_], offsetX + chipX, offsetY + chipY, partFrame);
-												if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+												if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 												{
 													this.apdat_.InsertGameObject(0, 9, model.id_ * 10000 + l * DLGID_TESTLIMIT + m, partDepth, model.seb_, partFrame, chipX, chipY, option, -1, alpha, DLGID_TESTLIMIT);
 												}
@@ -801,7 +801,7 @@ namespace form
 							if (this.state_ == 0 && mapBuilding.fukidashiNo_ != -1)
 							{
 								int[] rect = this.apdat_.GetBRectFukidashi(balloonX + 24, balloonY + 23 + offsetY_);
-								if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0] + offsetX, rect[1] + offsetY, rect[2], rect[3]))
+								if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0] + offsetX, rect[1] + offsetY, rect[2], rect[3]))
 								{
 									this.apdat_.InsertGameObject(0, 0, mapBuilding.fukidashiTime_, balloonDepth, 0, mapBuilding.fukidashiNo_, balloonX + 24, balloonY + 23 + offsetY_, 0);
 								}
@@ -816,7 +816,7 @@ namespace form
 								if (showBalloon)
 								{
 									int[] rect = this.apdat_.GetBRectFukidashi(offsetX + balloonX + 24, offsetY + balloonY + 23 + offsetY_);
-									if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+									if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 									{
 										this.apdat_.InsertGameObject(0, 0, mapBuilding.fukidashiTime_, balloonDepth, 0, 27, balloonX + 24, balloonY + 23 + offsetY_);
 									}
@@ -864,7 +864,7 @@ namespace form
 									if (human.type_ != 3)
 									{
 										rect = human.GetBoundingRect();
-										if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, offsetX + rect[0], offsetY + rect[1], rect[2], rect[3]))
+										if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, offsetX + rect[0], offsetY + rect[1], rect[2], rect[3]))
 										{
 											for (int paintIndex = 0; paintIndex < human.paintNum_; paintIndex++)
 											{
@@ -893,7 +893,7 @@ namespace form
 									else
 									{
 										rect = this.apdat_.GetBRectSeb(this.apdat_.resVehicle_.seb[human.vehicle_.seb_ + human.dir_], (int)human.x_, (int)human.y_, 0);
-										if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, offsetX + rect[0], offsetY + rect[1], rect[2], rect[3]))
+										if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, offsetX + rect[0], offsetY + rect[1], rect[2], rect[3]))
 										{
 											for (int paintIndex = 0; paintIndex < human.paintNum_; paintIndex++)
 											{
@@ -916,7 +916,7 @@ namespace form
 										if (human.fukidashiNo_ != -1 && human.addParameterFrame_ <= 0)
 										{
 											rect = this.apdat_.GetBRectFukidashi(offsetX + headX, offsetY + headY);
-											if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+											if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 											{
 												for (int paintIndex = 0; paintIndex < human.paintNum_; paintIndex++)
 												{
@@ -928,7 +928,7 @@ namespace form
 										if (human.addParameterWait_ <= 0 && human.addParameterFrame_ > 0)
 										{
 											rect = this.apdat_.GetBRectFukidashi(offsetX + drawX, offsetY + drawY - STATE_BUILD_HATAKE_AROUND);
-											if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0] - STATE_BUILD_HATAKE_AROUND, rect[1], rect[2] + 20, rect[3]))
+											if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0] - STATE_BUILD_HATAKE_AROUND, rect[1], rect[2] + 20, rect[3]))
 											{
 												for (int paintIndex = 0; paintIndex < human.paintNum_; paintIndex++)
 												{
@@ -978,12 +978,12 @@ namespace form
 							itemFrame = this.update_ % this.apdat_.resChip_.seb[itemModel.seb_].GetMaxFrame();
 						}
 						int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[itemModel.seb_], offsetX + itemX, offsetY + itemY, 0);
-						if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+						if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 						{
 							this.apdat_.InsertGameObject(0, 9, 0, itemDepth, itemModel.seb_, itemFrame, itemX, itemY);
 						}
 						rect = this.apdat_.GetBRectSeb(this.apdat_.resCom_.seb[114], offsetX + itemX + 24, offsetY + itemY + STATE_CHANGE_HATAKE_AROUND, 0);
-						if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+						if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 						{
 							this.apdat_.InsertGameObject(0, 23, 0, itemDepth + 4, currentMap.uniqueItem_[itemIndex].GetMonthFrame(), currentMap.uniqueItemFrame_[itemIndex], itemX + 24, itemY + STATE_CHANGE_HATAKE_AROUND, 0);
 						}
@@ -1000,7 +1000,7 @@ namespace form
 						int contestX = contestChip.drawX_;
 						int contestY = contestChip.drawY_ - contestChip.GetHeight();
 						int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[33], offsetX + contestX, offsetY + contestY, 0);
-						if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+						if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 						{
 							this.apdat_.InsertGameObject(0, 3, 0, contestDepth, 33, contestFrame, contestX, contestY, 0);
 						}
@@ -1062,7 +1062,7 @@ namespace form
 								edgeFrame = 3;
 							}
 							int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[34], offsetX + lotX, offsetY + lotY, edgeFrame);
-							if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+							if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 							{
 								this.apdat_.InsertGameObject(0, 3, 0, lotDepth, 34, edgeFrame, lotX, lotY, 0);
 							}
@@ -1129,7 +1129,7 @@ namespace form
 									edgeFrame = 3;
 								}
 								int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[cornerSeb], offsetX + lotX, offsetY + lotY, edgeFrame);
-								if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+								if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 								{
 									this.apdat_.InsertGameObject(0, 3, 0, lotDepth, cornerSeb, edgeFrame, lotX, lotY, 0);
 								}
@@ -1162,7 +1162,7 @@ namespace form
 											int rangeY = rangeChip.drawY_ - rangeChip.GetHeight();
 											int rangeDepth = rangeChip.drawY_ + STATE_CHANGE_HATAKE_AROUND - SCALE_MIN_DEFFALT + 2;
 											int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[34], offsetX + rangeX, offsetY + rangeY, 4);
-											if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+											if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 											{
 												this.apdat_.InsertGameObject(0, 3, 0, rangeDepth, 3, 4, rangeX, rangeY, 0);
 											}
@@ -1226,7 +1226,7 @@ namespace form
 									edgeFrame = 3;
 								}
 								int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[34], offsetX + areaX, offsetY + areaY, edgeFrame);
-								if (KairoMath.CheckHitRect(0, VIEW_Y, this.VIEW_W, this.VIEW_H, rect[0], rect[1], rect[2], rect[3]))
+								if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 								{
 									this.apdat_.InsertGameObject(0, 3, 0, areaDepth, 34, edgeFrame, areaX, areaY, 0);
 								}
@@ -1238,8 +1238,8 @@ namespace form
 			}
 			finally
 			{
-				this.VIEW_W = savedViewW;
-				this.VIEW_H = savedViewH;
+				VIEW_W = savedViewW;
+				VIEW_H = savedViewH;
 			}
 			this.errLine_ = 470;
 			this.zsortMillis_ = java.lang.JSystem.CurrentTimeMillis() - startMillis;

@@ -398,5 +398,60 @@ namespace form
 						resetOffscreen_ = false;
 						return true;
 				}
+
+				private int[] GetScaleRange()
+				{
+						getScaleRange_tmp[0] = GetScaleMin();
+						getScaleRange_tmp[1] = GetScaleMax();
+						return getScaleRange_tmp;
+				}
+
+				public int GetScaleMin()
+				{
+						return scaleMin_;
+				}
+
+				public int GetScaleMax()
+				{
+						return scaleMax_;
+				}
+
+				// zoom (percent); the camera keeps the centre of the view where it is
+				public void SetScale(int scale)
+				{
+						int[] scaleRange = GetScaleRange();
+						scale = main.AppData.Clamp(scale, scaleRange[0], scaleRange[1]);
+						if (scale == scale_)
+						{
+								return;
+						}
+						int saveGameWidth = GetGameWidth();
+						int saveGameHeight = GetGameHeight();
+						scale_ = scale;
+						SetCameraPosition(camX_ - (GetGameWidth() - saveGameWidth) / 2, camY_ - (GetGameHeight() - saveGameHeight) / 2);
+						ResetOffscreen();
+				}
+
+				// size of the visible map area in map pixels at the current zoom
+				public override int GetGameWidth()
+				{
+						return view_.GetGameWidth() * DLGID_TESTLIMIT / scale_;
+				}
+
+				public override int GetGameHeight()
+				{
+						return view_.GetGameHeight() * DLGID_TESTLIMIT / scale_;
+				}
+
+				// map pixel -> unzoomed view position: view = (map + offset) * scale_ / 100
+				public int GetViewOffsetX()
+				{
+						return VIEW_X - camX_;
+				}
+
+				public int GetViewOffsetY()
+				{
+						return VIEW_Y - camY_;
+				}
 		}
 }

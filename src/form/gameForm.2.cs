@@ -1098,5 +1098,146 @@ namespace form
             return allPrice;
         }
 
+
+        // road (or other continuous ground chip) cells from the start cell to the cursor: one straight line,
+        // along whichever axis the cursor is further from the start; before the start is set, the cursor cell alone
+        public Vector GetBuildRoadList(int modelNo)
+        {
+            Vector list = new Vector();
+            game.Map map = apdat_.scene_.GetCurrentMap();
+            ChipModel m = apdat_.chipModels_[modelNo];
+            int w = m.GetWidthNum();
+            int h = m.GetHeightNum();
+            int[] cur = GetCurCellLocation();
+            int endX = cur[0] + (w - 1) - cur[0] % w;
+            int endY = cur[1] + (h - 1) - cur[1] % h;
+            if (buildRoadStartX_ == -1)
+            {
+                if (map.CheckDataRange(endX, endY))
+                {
+                    list.AddElement(new int[] { endX, endY });
+                }
+                return list;
+            }
+            int startX = buildRoadStartX_;
+            int startY = buildRoadStartY_;
+            if (JMath.Abs(endX - startX) >= JMath.Abs(endY - startY))
+            {
+                endY = startY;
+            }
+            else
+            {
+                endX = startX;
+            }
+            int stepX = endX > startX ? w : endX < startX ? -w : 0;
+            int stepY = endY > startY ? h : endY < startY ? -h : 0;
+            int count = stepX != 0 ? (endX - startX) / stepX : stepY != 0 ? (endY - startY) / stepY : 0;
+            for (int i = 0; i <= count; i++)
+            {
+                int xi = startX + stepX * i;
+                int yi = startY + stepY * i;
+                if (map.CheckDataRange(xi, yi))
+                {
+                    list.AddElement(new int[] { xi, yi });
+                }
+            }
+            return list;
+        }
+
+        // the plots of one field (hatake) inside the rectangle between the start cell and the cursor
+        public Vector GetDestructHatakeList(int modelNo, Hatake hatake)
+        {
+            Vector list = new Vector();
+            if (hatake == null || buildRoadStartX_ == -1)
+            {
+                return list;
+            }
+            ChipModel m = apdat_.chipModels_[modelNo];
+            int w = m.GetWidthNum();
+            int h = m.GetHeightNum();
+            int[] cur = GetCurCellLocation();
+            int left = Math.Min(buildRoadStartX_, cur[0]);
+            int right = Math.Max(buildRoadStartX_, cur[0]);
+            int top = Math.Min(buildRoadStartY_, cur[1]);
+            int bottom = Math.Max(buildRoadStartY_, cur[1]);
+            for (int i = 0; i < hatake.buildings_.Size(); i++)
+            {
+                Building b = hatake.buildings_.ElementAt(i);
+                // a plot's cells run from (xi_-w+1, yi_-h+1) to (xi_, yi_)
+                if (b.xi_ - w + 1 <= right && left <= b.xi_ && b.yi_ - h + 1 <= bottom && top <= b.yi_)
+                {
+                    list.AddElement(new int[] { b.xi_, b.yi_ });
+                }
+            }
+            return list;
+        }
+
+        public int GetDestructHatakePrice(int modelNo, Hatake hatake)
+        {
+            Vector list = GetDestructHatakeList(modelNo, hatake);
+            game.Map map = apdat_.scene_.GetCurrentMap();
+            ChipModel m = apdat_.chipModels_[modelNo];
+            int allPrice = 0;
+            for (int i = 0; i < list.Size(); i++)
+            {
+                int[] position = (int[])list.ElementAt(i);
+                allPrice += m.removal_;
+                // things standing on the plot go too
+                for (int y = 0; y < m.GetHeightNum(); y++)
+                {
+                    for (int x = 0; x < m.GetWidthNum(); x++)
+                    {
+                        int cx = position[0] - x;
+                        int cy = position[1] - y;
+                        if (!map.CheckDataRange(cx, cy))
+                        {
+                            continue;
+                        }
+                        game.MapChip cmc = map.mapchips_[cy][cx];
+                        if (cmc.child_ != null)
+                        {
+                            allPrice += cmc.child_.GetModel().removal_;
+                        }
+                    }
+                }
+            }
+            return allPrice;
+        }
+
+        public bool isCaptureState()
+        {
+            return state_ == STATE_CAPTURE || state_ == STATE_CAPTURE_EXE;
+        }
+
+        // photo mode (STATE_CAPTURE_EXE calls this every frame): the first call hides the HUD and ads and raises the
+        // drawing quality; the next one comes after that clean scene has been drawn, so the picture is taken and photo mode ends
+        public void Capture()
+        {
+            if (!captured_)
+            {
+                captured_ = true;
+                qualityBackup_ = apdat_.save_.ints[10];
+                apdat_.save_.ints[10] = 1;
+                adBackup_ = GameDefines.ADMOB_ENABLE ? 1 : 0;
+                GameDefines.ADMOB_ENABLE = false;
+                sceneMode_ = true;
+                ResetOffscreen();
+                return;
+            }
+            FinishCapture();
+        }
+
+        public void FinishCapture()
+        {
+            if (captured_)
+            {
+                apdat_.save_.ints[10] = qualityBackup_;
+                GameDefines.ADMOB_ENABLE = adBackup_ != 0;
+                sceneMode_ = false;
+                captured_ = false;
+            }
+            ResetOffscreen();
+            ChangeState(0);
+        }
     }
 }

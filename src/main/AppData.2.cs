@@ -335,6 +335,39 @@ namespace main
 			}
 		}
 
+		public void DrawVerticalScroll(Graphics g, int x, int y, int w, int h, int value, int maximum, int largeChange)
+		{
+			DrawVerticalScroll00(g, x, y, w, h, value, maximum, largeChange);
+		}
+
+		// 左右が半径rの丸い矩形(横長のバー)
+		public static void FillArcRect(Graphics g, int x, int y, int w, int h, int r)
+		{
+			g.FillArc(x, y, r * 2, h, 90, 180);
+			g.FillRect(x + r, y, w - r * 2, h);
+			g.FillArc(x + w - r * 2, y, r * 2, h, 270, 180);
+		}
+
+		// 上下が半径rの丸い矩形(縦長のバー)
+		public static void FillArcRectH(Graphics g, int x, int y, int w, int h, int r)
+		{
+			g.FillArc(x, y, w, r * 2, 0, 180);
+			g.FillRect(x, y + r, w, h - r * 2);
+			g.FillArc(x, y + h - r * 2, w, r * 2, 180, 180);
+		}
+
+		// left～rightをnum等分(間隔space)したindex番目の範囲 {始まり, 終わり}
+		public int[] GetEvenlyDivisionArea(int left, int right, int space, int index, int num)
+		{
+			int each = (right - left - space * (num - 1)) / num;
+			int start = left + (each + space) * index;
+			_srect[_srectIndex][0] = start;
+			_srect[_srectIndex][1] = start + each;
+			int[] result = _srect[_srectIndex];
+			_srectIndex = (_srectIndex + 1) % _srect.Length;
+			return result;
+		}
+
 		public int[] DrawWindow00(Graphics g, float x, float y, float w, float h, int edge_color1, int top_color, int bottom_color)
 		{
 			_drawWindow00(g, x, y, w, h, edge_color1);
@@ -594,6 +627,189 @@ namespace main
 			int[] result = _srect[_srectIndex];
 			_srectIndex = (_srectIndex + 1) % _srect.Length;
 			return result;
+		}
+
+		// 部分的に塗るゲージ：frameをvalue/maxの幅だけ描画
+		public void DrawSeb(Graphics g, int x, int y, Seb seb, Image[] img, int frame, int value, int max)
+		{
+			short[] rect = seb.GetBoundingRect(frame);
+			g.ClipRect((float)(x + rect[0]), (float)(y + rect[1]), (float)(rect[2] * value / max), (float)rect[3]);
+			seb.DrawFrame(g, x, y, img, frame, -1);
+			g.PopClip();
+		}
+
+		// (x,y)にframeを描いたときの矩形
+		public int[] GetBRectSeb(Seb seb, int x, int y, int frame)
+		{
+			short[] rect = seb.GetBoundingRect(frame);
+			return SetSRect(x + rect[0], y + rect[1], rect[2], rect[3]);
+		}
+
+		public int[] GetBRectSeb(Seb seb, int x, int y, int frame, int layer)
+		{
+			int[] sp = seb.GetSprite(frame, layer);
+			return SetSRect(x + sp[6], y + sp[7], sp[4], sp[5]);
+		}
+
+		// (x,y)を原点にscale%で描いたときの矩形
+		public int[] GetBRectSebScale(Seb seb, int x, int y, int frame, int scale)
+		{
+			short[] rect = seb.GetBoundingRect(frame);
+			return SetSRect(x + rect[0] * scale / 100, y + rect[1] * scale / 100, rect[2] * scale / 100, rect[3] * scale / 100);
+		}
+
+		private static int[] SetSRect(int x, int y, int w, int h)
+		{
+			_srect[_srectIndex][0] = x;
+			_srect[_srectIndex][1] = y;
+			_srect[_srectIndex][2] = w;
+			_srect[_srectIndex][3] = h;
+			int[] result = _srect[_srectIndex];
+			_srectIndex = (_srectIndex + 1) % _srect.Length;
+			return result;
+		}
+
+		// ふきだし[FUKI_*]を(x,y)に描く
+		public void DrawFukidashi(Graphics g, float x, float y, int id)
+		{
+			if (fukidashi_ == null)
+			{
+				fukidashi_ = new Balloon[FUKIDASHI_TEXT.Length];
+				for (int i = 0; i < fukidashi_.Length; i++)
+				{
+					fukidashi_[i] = new Balloon(FUKIDASHI_TEXT[i], FUKIDASHI_COLOR);
+				}
+			}
+			fukidashi_[id].Draw(g, x, y);
+		}
+
+		// (x,y)に描くふきだしが収まる矩形
+		public int[] GetBRectFukidashi(int x, int y)
+		{
+			return SetSRect(x - 40, y - 24, 80, 24);
+		}
+
+		// 数字画像：resNum_.seb[seb]のフレーム0～9が数字、記号はNUM_FRAME_*
+		// anchor 1:左 2:中央 4:右 / 32:上下中央 64:下、戻り値は描いた数字の反対側の端のx
+		public int DrawNumImage(Graphics g, int seb, string prefix, long num, string suffix, int x, int y, int space, int anchor)
+		{
+			return DrawNumString(g, seb, prefix + java.lang.JString.ValueOf(num) + suffix, x, y, space, anchor, 100);
+		}
+
+		public int DrawNumImage(Graphics g, int seb, long num, int x, int y, int space, int anchor)
+		{
+			return DrawNumString(g, seb, java.lang.JString.ValueOf(num), x, y, space, anchor, 100);
+		}
+
+		public int DrawNumImage(Graphics g, int seb, string text, int x, int y, int space, int anchor)
+		{
+			return DrawNumString(g, seb, text, x, y, space, anchor, 100);
+		}
+
+		public int DrawNumImageScale(Graphics g, int seb, string prefix, long num, string suffix, int x, int y, int space, int anchor, int scale)
+		{
+			return DrawNumString(g, seb, prefix + java.lang.JString.ValueOf(num) + suffix, x, y, space, anchor, scale);
+		}
+
+		// ドット(等倍)の数字画像
+		public int DrawNumDotImage(Graphics g, int seb, string prefix, long num, string suffix, int x, int y, int space, int anchor)
+		{
+			return DrawNumImage(g, seb, prefix, num, suffix, x, y, space, anchor);
+		}
+
+		// 3桁区切り
+		public int DrawNumConnmaImage(Graphics g, int seb, string prefix, long num, string suffix, int x, int y, int space, int anchor)
+		{
+			return DrawNumString(g, seb, prefix + CommaSeparate(num) + suffix, x, y, space, anchor, 100);
+		}
+
+		// 3桁区切り＋円
+		public int DrawNumMoneyImage(Graphics g, int seb, string prefix, long num, string suffix, int x, int y, int space, int anchor)
+		{
+			return DrawNumString(g, seb, prefix + CommaSeparate(num) + NUM_YEN + suffix, x, y, space, anchor, 100);
+		}
+
+		// 符号つき(+/-)
+		public int DrawNumImagePlusMinus(Graphics g, int seb, long num, string suffix, int x, int y, int space, int anchor)
+		{
+			return DrawNumString(g, seb, (num >= 0 ? NUM_PLUS : NUM_NO_SYMBOL) + java.lang.JString.ValueOf(num) + suffix, x, y, space, anchor, 100);
+		}
+
+		private int DrawNumString(Graphics g, int seb, string text, int x, int y, int space, int anchor, int scale)
+		{
+			Seb s = resNum_.seb[seb];
+			int[] rect = s.GetBoundingRect();
+			int w = rect[2] * scale / 100;
+			int h = rect[3] * scale / 100;
+			int width = text.Length * (w + space) - space;
+			int left = x;
+			if ((anchor & 2) != 0)
+			{
+				left = x - width / 2;
+			}
+			else if ((anchor & 4) != 0)
+			{
+				left = x - width;
+			}
+			int top = y;
+			if ((anchor & 32) != 0)
+			{
+				top = y - h / 2;
+			}
+			else if ((anchor & 64) != 0)
+			{
+				top = y - h;
+			}
+			int dx = left;
+			for (int i = 0; i < text.Length; i++)
+			{
+				int frame = GetNumFrame(text[i]);
+				if (frame != -1 && frame < s.GetMaxFrame())
+				{
+					if (scale == 100)
+					{
+						s.DrawFrame(g, dx - rect[0], top - rect[1], resNum_.img, frame, -1);
+					}
+					else
+					{
+						DrawSebScale2(g, dx - rect[0] * scale / 100, top - rect[1] * scale / 100, s, frame, scale);
+					}
+				}
+				dx += w + space;
+			}
+			return (anchor & 4) != 0 ? left : left + width;
+		}
+
+		private static int GetNumFrame(char c)
+		{
+			if (c >= '0' && c <= '9')
+			{
+				return c - '0';
+			}
+			switch (c)
+			{
+			case ',': return NUM_FRAME_COMMA;
+			case '.': return NUM_FRAME_DOT;
+			case '+': return NUM_FRAME_PLUS;
+			case '-': return NUM_FRAME_MINUS;
+			case '円': return NUM_FRAME_YEN;
+			case '人': return NUM_FRAME_NIN;
+			case '%': return NUM_FRAME_PERCENT;
+			case '個': return NUM_FRAME_KO;
+			case '匹': return NUM_FRAME_HIKI;
+			case '×': return NUM_FRAME_MUL;
+			case '/': return NUM_FRAME_SLUSH;
+			case '点': return NUM_FRAME_TEN;
+			case '回': return NUM_FRAME_KAI;
+			}
+			return -1;
+		}
+
+		// 話し相手のキャラクター(talk_)を描く
+		public void DrawCommonCharacter(Graphics g, int x, int y, int seb, int charaId)
+		{
+			data.Character chara = characters_[charaId];
+			DrawCharacter(g, charaId, x, y, seb, 0, chara.height_, chara.body_, chara.accessory1_, chara.accessory2_, 100);
 		}
 	}
 }

@@ -1579,9 +1579,9 @@ namespace game
 
 							if (b2.GetModelId() != model.id_) continue;
 
-							Vector<Building> around = GetAroundHatakeBuilding(b2.xi_, b2.yi_, model.id_, processedBuildings, hatake);
-							for (int j = 0; j < around.Size(); j++) {
-								Building b3 = around.ElementAt(j);
+							Vector<Building> around2 = GetAroundHatakeBuilding(b2.xi_, b2.yi_, model.id_, processedBuildings, hatake);
+							for (int j = 0; j < around2.Size(); j++) {
+								Building b3 = around2.ElementAt(j);
 								if (b3.hatake_ != null) {
 									connection = b3.hatake_;
 									break;
@@ -1768,6 +1768,10 @@ namespace game
 		}
 		
 		//試験栽培状態の時とか、マップの外から始めて入口のルートを調べる用
+		public int[][][] GetRouteMapDFS(int xi, int yi)
+		{
+			return GetRouteMapDFS(xi, yi, true);
+		}
 		public int[][][] GetRouteMapDFS(int xi, int yi, bool lotOnly)
 		{
 			return GetRouteMapDFS(xi, yi, int.MaxValue, null, lotOnly, false);

@@ -311,8 +311,8 @@ namespace game
 								if (paramIndex != -1)
 								{
 									AddParamSub(paramIndex, upValue);
-									apdat_.AddEffectHumanParaUp(effects_, 0f, headOffY_, paramIndex, upValue, 0);
-									apdat_.AddEffectComAnimation(effects_, 60, 0f, headOffY_, 0);
+									apdat_.AddEffectHumanParaUp(effects_, 0, headOffY_, paramIndex, upValue, 0);
+									apdat_.AddEffectComAnimation(effects_, 60, 0, headOffY_, 0);
 									if ((paramIndex == 0 && combinationBonus > 1) || (paramIndex == 1 && combinationBonus2 > 1) || (paramIndex == 2 && combinationBonus3 > 1))
 									{
 										SetItemKouka(paramIndex, upValue);
@@ -657,7 +657,7 @@ namespace game
 									if (apdat_.contest_ != null)
 									{
 										int randomTouhyousuu = apdat_.contest_.GetRandomTouhyousuu(searchCount_);
-										AddParameterTouhyou(randomTouhyousuu, 0f);
+										AddParameterTouhyou(randomTouhyousuu, 0);
 									}
 								}
 								else
@@ -852,7 +852,7 @@ namespace game
 							if (visitTime_ == duration - SCR_GET_ON && apdat_.contest_ != null)
 							{
 								int randomTouhyousuu = apdat_.contest_.GetRandomTouhyousuu(searchCount_);
-								AddParameterTouhyou(randomTouhyousuu, 0f);
+								AddParameterTouhyou(randomTouhyousuu, 0);
 							}
 						}
 						else
@@ -936,7 +936,7 @@ namespace game
 					if (visitTime_ == duration - SCR_GET_ON && BitUtil.Check(flag_, FLAG_SHINSAIN) && apdat_.contest_ != null)
 					{
 						int randomTouhyousuu = apdat_.contest_.GetRandomTouhyousuu(searchCount_);
-						AddParameterTouhyou(randomTouhyousuu, 0f);
+						AddParameterTouhyou(randomTouhyousuu, 0);
 					}
 					if (cameraBuilding_ != null)
 					{
@@ -976,8 +976,8 @@ namespace game
 							{
 								syashin = 9;
 							}
-							apdat_.AddEffectGetSyashin(effects_, 0f, headOffY_, cameraBuilding_.hatake_.data_.type_, syashin, 4);
-							apdat_.AddEffectComAnimation(effects_, 60, 0f, headOffY_, 0);
+							apdat_.AddEffectGetSyashin(effects_, 0, headOffY_, cameraBuilding_.hatake_.data_.type_, syashin, 4);
+							apdat_.AddEffectComAnimation(effects_, 60, 0, headOffY_, 0);
 							apdat_.AddZaiko(cameraBuilding_.hatake_.data_.type_, syashin);
 							cameraBuilding_ = null;
 						}
@@ -1034,7 +1034,7 @@ namespace game
 					if (visitTime_ == duration - SCR_GET_ON && BitUtil.Check(flag_, FLAG_SHINSAIN) && apdat_.contest_ != null)
 					{
 						int randomTouhyousuu = apdat_.contest_.GetRandomTouhyousuu(searchCount_);
-						AddParameterTouhyou(randomTouhyousuu, 0f);
+						AddParameterTouhyou(randomTouhyousuu, 0);
 					}
 					if (visitTime_ > duration)
 					{

@@ -602,6 +602,43 @@ namespace main
 		}
 
 		/// <summary>
+		/// ソフトラベル(SOFT_*)のボタンが押されたか
+		/// </summary>
+		/// <param name="softlabel"></param>
+		/// <returns></returns>
+		public bool IsPushSoftLabel(int softlabel)
+		{
+			return IsPushSoftLabel(softlabel, 0);
+		}
+
+		/// <summary>
+		/// ソフトラベル(SOFT_*)のボタンが押されたか
+		/// メニューボタンのタッチ、またはそのラベルが付いた左右のソフトキー
+		/// </summary>
+		/// <param name="softlabel"></param>
+		/// <param name="key">このキーでも押したことにする(0:なし)</param>
+		/// <returns></returns>
+		public bool IsPushSoftLabel(int softlabel, int key)
+		{
+			if (pushSoftLabel_ == softlabel)
+			{
+				pushSoftLabel_ = -1;
+				return true;
+			}
+			Canvas canvas = Canvas.GetInstance();
+			string label = softLabels_[softlabel];
+			if (canvas.CheckKeyPulse(KEY_SOFT1) && label == canvas.GetSoftLabelL())
+			{
+				return true;
+			}
+			if (canvas.CheckKeyPulse(KEY_SOFT2) && label == canvas.GetSoftLabelR())
+			{
+				return true;
+			}
+			return key != 0 && canvas.CheckKeyPulse(key);
+		}
+
+		/// <summary>
 		/// ソフトメニュー描画
 		/// </summary>
 		/// <param name="g"></param>

@@ -391,7 +391,7 @@ namespace main
 				sysSave_.strs[(auto ? 9 : 5) + currentSaveSlot_] = JString.ValueOf(save_.lngs[0]);
 				sysSave_.strs[(auto ? 7 : 3) + currentSaveSlot_] = save_.strs[0];
 				saveLine_ = 370;
-				base.SaveSystem();
+				SaveSystem();
 
 				saveLine_ = 380;
 				if (Config.PRINT)
@@ -428,6 +428,315 @@ namespace main
 		public void LoadGame(int slot)
 		{
 			LoadGame(slot,false,true);
+		}
+
+		// slotのゲームを開く. auto:オートセーブ側のレコード, load:falseなら読み込まずに新しいゲームを始める
+		public void LoadGame(int slot, bool auto, bool load)
+		{
+			currentSaveSlot_ = slot;
+			loadLine_ = 0;
+			InitGameData();
+			if (!load)
+			{
+				scene_.AddMap(mapData_[0]);
+				return;
+			}
+			loadLine_ = 10;
+			save_.Load(RecordStore.ReadRecord(0, (auto ? 3 : 1) + slot));
+			money_ = new SecureLong(save_.lngs[0]);
+			researchPoint_ = new SecureInt(save_.ints[17]);
+			int[] eventNum = save_.pros[0].ints;
+			JSystem.Arraycopy(eventNum, 0, eventNum_, 0, Sys.Math.Min(eventNum.Length, eventNum_.Length));
+			save_.pros[0].ints = eventNum_;
+
+			loadLine_ = 20;
+			ByteArrayInputStream bin = new ByteArrayInputStream(save_.bins[1]);
+			int num = StreamUtil.ReadInt(bin);
+			for (int i = 0; i < num; i++)
+				strTable_.AddElement(StreamUtil.ReadString(bin));
+			bin.Close();
+
+			loadLine_ = 30;
+			DeserializeData(save_.bins[5], characters_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[6], chipModels_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[7], combinationData_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[15], syouhinData_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[8], equipData_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[9], itemData_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[10], yuudouTextData_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[16], jobData_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[14], zissekiData_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[17], rankingData_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[18], contestData_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[19], hatakeData_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[20], zissekiShopData_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[29], taikaiData_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[13], charaCategoryData_, (d, s) => d.Deserialize(s));
+			DeserializeData(save_.bins[32], boushiData_, (d, s) => d.Deserialize(s));
+
+			loadLine_ = 40;
+			int[] have = ByteArrayToIntArray(save_.bins[3]);
+			JSystem.Arraycopy(have, 0, haveChipModels_, 0, Sys.Math.Min(have.Length, haveChipModels_.Length));
+
+			loadLine_ = 50;
+			bin = new ByteArrayInputStream(save_.bins[4]);
+			for (int i = 0; i < recordReports_.Length; i++)
+			{
+				for (int j = 0; j < recordReports_[i].Length; j++)
+				{
+					for (int k = 0; k < recordReports_[i][j].Length; k++)
+					{
+						recordReports_[i][j][k] = StreamUtil.ReadLong(bin);
+					}
+				}
+			}
+			bin.Close();
+
+			loadLine_ = 60;
+			bin = new ByteArrayInputStream(save_.bins[2]);
+			num = StreamUtil.ReadInt(bin);
+			for (int i = 0; i < num; i++)
+			{
+				DelayEvent de = new DelayEvent();
+				de.Deserialize(bin);
+				delayEvents_.AddElement(de);
+			}
+			bin.Close();
+
+			loadLine_ = 70;
+			bin = new ByteArrayInputStream(save_.bins[11]);
+			humans_ = DeserializeHumans(bin);
+			bin.Close();
+			bin = new ByteArrayInputStream(save_.bins[30]);
+			employHuman_ = DeserializeHumans(bin);
+			bin.Close();
+			bin = new ByteArrayInputStream(save_.bins[31]);
+			hikitsugiHuman_ = DeserializeHumans(bin);
+			bin.Close();
+
+			loadLine_ = 80;
+			bin = new ByteArrayInputStream(save_.bins[12]);
+			scene_.Deserialize(bin);
+			bin.Close();
+
+			loadLine_ = 90;
+			bin = new ByteArrayInputStream(save_.bins[21]);
+			if (StreamUtil.ReadInt(bin) != -1)
+			{
+				contest_ = new Contest();
+				contest_.Deserialize(bin);
+			}
+			bin.Close();
+			bin = new ByteArrayInputStream(save_.bins[22]);
+			if (StreamUtil.ReadInt(bin) != -1)
+			{
+				rankup_ = new Rankup();
+				rankup_.Deserialize(bin);
+			}
+			bin.Close();
+
+			loadLine_ = 100;
+			monthlySales_ = ReadLongArray(save_.bins[23]);
+			monthlyCustomerNum_ = ReadLongArray(save_.bins[24]);
+			monthlyManzoku_ = ReadLongArray(save_.bins[25]);
+			bin = new ByteArrayInputStream(save_.bins[26]);
+			weathers_ = new int[StreamUtil.ReadInt(bin)];
+			for (int i = 0; i < weathers_.Length; i++)
+				weathers_[i] = StreamUtil.ReadInt(bin);
+			bin.Close();
+
+			loadLine_ = 110;
+			itemKoukaGenzai_ = ReadItemKouka(save_.bins[27]);
+			itemKoukaTsuuchi_ = ReadItemKouka(save_.bins[28]);
+
+			// 参照をつなぐ
+			loadLine_ = 120;
+			scene_.DeserializeFinal();
+			for (int i = 0; i < humans_.Size(); i++)
+				humans_.ElementAt(i).Deserialize2();
+
+			loadLine_ = 130;
+			for (int i = 0; i < save_.bins.Length; i++)
+			{
+				save_.bins[i] = new byte[0];
+			}
+		}
+
+		// 新しいゲームの状態にする(セーブデータは初期値、各データはNewGame)
+		private void InitGameData()
+		{
+			save_ = new KairoUnity.Property(defSaveP_, defSaveI_, defSaveL_, defSaveS_, defSaveB_);
+			money_ = new SecureLong(save_.lngs[0]);
+			researchPoint_ = new SecureInt(save_.ints[17]);
+			eventNum_ = new int[eventData_.Length];
+			save_.pros[0].ints = eventNum_;
+			haveChipModels_ = new int[chipModels_.Length];
+			recordReports_ = KairoUnity.JTool.MakeArray<long[][][]>(new int[] { REPORTTERM_END, REPORTTYPE_END, REPORT_END });
+			monthlySales_ = new long[12];
+			monthlyCustomerNum_ = new long[12];
+			monthlyManzoku_ = new long[12];
+			weathers_ = new int[12];
+			ArrayInit(_zaiko_sub_temp, 0);
+			humans_ = new Vector<Human>();
+			employHuman_ = new Vector<Human>();
+			hikitsugiHuman_ = new Vector<Human>();
+			residents_customers_ = new Vector<Human>();
+			residents_ = new Vector<Human>();
+			customers_ = new Vector<Human>();
+			animals_ = new Vector<Human>();
+			itemKoukaGenzai_ = new Vector<ItemKouka>();
+			itemKoukaTsuuchi_ = new Vector<ItemKouka>();
+			delayEvents_ = new Vector();
+			delayForms_.RemoveAllElements();
+			effect_.RemoveAllElements();
+			destructSmokes_.RemoveAllElements();
+			strTable_ = new Vector();
+			contest_ = null;
+			rankup_ = null;
+			scene_ = new Scene();
+			ResetCacheNum();
+
+			ForEachData(characters_, d => d.NewGame());
+			ForEachData(chipModels_, d => d.NewGame());
+			ForEachData(itemData_, d => d.NewGame());
+			ForEachData(equipData_, d => d.NewGame());
+			ForEachData(vehicleData_, d => d.NewGame());
+			ForEachData(mapData_, d => d.NewGame());
+			ForEachData(visitAnimeData_, d => d.NewGame());
+			ForEachData(combinationData_, d => d.NewGame());
+			ForEachData(syouhinData_, d => d.NewGame());
+			ForEachData(yuudouTextData_, d => d.NewGame());
+			ForEachData(jobData_, d => d.NewGame());
+			ForEachData(zissekiData_, d => d.NewGame());
+			ForEachData(hatakeData_, d => d.NewGame());
+			ForEachData(rankingData_, d => d.NewGame());
+			ForEachData(contestData_, d => d.NewGame());
+			ForEachData(cornerData_, d => d.NewGame());
+			ForEachData(zissekiShopData_, d => d.NewGame());
+			ForEachData(taikaiData_, d => d.NewGame());
+			ForEachData(boushiData_, d => d.NewGame());
+			ForEachData(nameData_, d => d.NewGame());
+			ForEachData(charaCategoryData_, d => d.NewGame());
+		}
+
+		private static void ForEachData<T>(T[] list, Sys.Action<T> action) where T : class
+		{
+			for (int i = 0; i < list.Length; i++)
+			{
+				if (list[i] != null)
+					action(list[i]);
+			}
+		}
+
+		// OnSaveGameの表の書き出し(件数、nullでない要素を順に)の読み込み
+		private static void DeserializeData<T>(byte[] bytes, T[] list, Sys.Action<T, InputStream> deserialize) where T : class
+		{
+			ByteArrayInputStream bin = new ByteArrayInputStream(bytes);
+			int num = StreamUtil.ReadInt(bin);
+			for (int i = 0; i < num; i++)
+			{
+				if (list[i] != null)
+					deserialize(list[i], bin);
+			}
+			bin.Close();
+		}
+
+		private static long[] ReadLongArray(byte[] bytes)
+		{
+			ByteArrayInputStream bin = new ByteArrayInputStream(bytes);
+			long[] list = new long[StreamUtil.ReadInt(bin)];
+			for (int i = 0; i < list.Length; i++)
+				list[i] = StreamUtil.ReadLong(bin);
+			bin.Close();
+			return list;
+		}
+
+		private static Vector<ItemKouka> ReadItemKouka(byte[] bytes)
+		{
+			ByteArrayInputStream bin = new ByteArrayInputStream(bytes);
+			Vector<ItemKouka> list = new Vector<ItemKouka>();
+			int num = StreamUtil.ReadInt(bin);
+			for (int i = 0; i < num; i++)
+			{
+				ItemKouka ik = new ItemKouka();
+				ik.Deserialize(bin);
+				list.AddElement(ik);
+			}
+			bin.Close();
+			return list;
+		}
+
+		public void SaveGame(bool auto)
+		{
+			OnSaveGame(auto);
+		}
+
+		// システムセーブを書く(ミラーにも)
+		public void SaveSystem()
+		{
+			byte[] bytes = sysSave_.ToByteArray();
+			RecordStore.WriteRecord(0, RSSYS_SYSSAVE, bytes);
+			RecordStore.WriteRecord(0, RSSYS_SYSSAVE_MIRROR, bytes);
+		}
+
+		// bytesがnullならレコードストアから読む. まだ保存されていなければfalse
+		public bool LoadSystem(byte[] bytes)
+		{
+			if (bytes == null)
+			{
+				RecordStore rs = RecordStore.OpenRecordStore(0);
+				try
+				{
+					if (rs.GetNumRecords() <= RSSYS_SYSSAVE)
+						return false;
+					bytes = rs.ReadRecord(RSSYS_SYSSAVE);
+				}
+				finally
+				{
+					rs.CloseRecordStore();
+				}
+				if (bytes.Length == 0)
+					return false;
+			}
+			KairoUnity.Property p = new KairoUnity.Property(defSysSaveP_, defSysSaveI_, defSysSaveL_, defSysSaveS_, defSysSaveB_);
+			p.Load(bytes);
+			sysSave_ = p;
+			return true;
+		}
+
+		public void InitSystemSaveData()
+		{
+			sysSave_ = new KairoUnity.Property(defSysSaveP_, defSysSaveI_, defSysSaveL_, defSysSaveS_, defSysSaveB_);
+		}
+
+		// 読み込んだ表をid_の位置に並べ直す(sort_には読み込み順が残る). type:DATA_*
+		public object[] AdjustDataList(object[] list, int type)
+		{
+			int max = -1;
+			for (int i = 0; i < list.Length; i++)
+			{
+				if (list[i] != null && GetDataId(list[i], type) > max)
+					max = GetDataId(list[i], type);
+			}
+			object[] result = (object[])Sys.Array.CreateInstance(list.GetType().GetElementType(), max + 1);
+			for (int i = 0; i < list.Length; i++)
+			{
+				if (list[i] != null)
+					result[GetDataId(list[i], type)] = list[i];
+			}
+			return result;
+		}
+
+		private static int GetDataId(object obj, int type)
+		{
+			switch (type)
+			{
+			case DATA_CHIP:
+				return ((data.ChipModel)obj).id_;
+			case DATA_COMBINATION:
+				return ((data.CombinationData)obj).id_;
+			}
+			return ((data.BaseData)obj).id_;
 		}
 	}
 }

@@ -44,7 +44,7 @@ namespace game
 			{
 				rs = RecordStore.OpenRecordStore(1);
 				inflater = new JarInflater(rs.ReadRecord(8));
-				map.LoadMap(JString.New(inflater.GetData(data.filename_)));
+				map.LoadMap(java.lang.JString.New(inflater.GetData(data.filename_)));
 			}
 			catch(Exception e)
 			{

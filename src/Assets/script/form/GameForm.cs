@@ -127,5 +127,113 @@ namespace form
 				camY_ = AppData.ClampMin(apdat_.save_.ints[5] - GetGameHeight() / 2, map.viewY_);
 				camY_ = AppData.ClampMax(camY_, mapb - GetGameHeight());
 			}
+
+			// map cell under the cursor (save_.ints[4], [5] hold the cursor in map pixels)
+			public int[] GetCurCellLocation()
+			{
+				game.Map map = apdat_.scene_.GetCurrentMap();
+				return map.GetCellLocation(apdat_.save_.ints[4], apdat_.save_.ints[5]);
+			}
+
+			// moves the camera alone (touch scrolling), kept inside the map's view range
+			public void SetCameraPosition(int x, int y)
+			{
+				game.Map map = apdat_.scene_.GetCurrentMap();
+				int mapr = map.viewX_ + map.viewW_;
+				int mapb = map.viewY_ + map.viewH_;
+				camX_ = AppData.Clamp(x, map.viewX_, mapr - GetGameWidth());
+				camY_ = AppData.ClampMin(y, map.viewY_);
+				camY_ = AppData.ClampMax(camY_, mapb - GetGameHeight());
+			}
+
+			// drops any touch scrolling in progress and centres the camera on the cursor again
+			public void ResetCursor()
+			{
+				cursorPressCnt_ = 0;
+				cursorHideWait_ = 0;
+				touchCameraSpeed_.Set(0, 0, 0);
+				touchCameraDecimal_.Set(0, 0, 0);
+				touchCameraPoint_.RemoveAllElements();
+				touchDragCamera_ = false;
+				touchBuildDrag_ = false;
+				touchCursorRevision_ = false;
+				SetCursor(apdat_.save_.ints[4], apdat_.save_.ints[5]);
+			}
+
+			public void InitFpsBoost()
+			{
+				nextTime_ = 0L;
+				fpsCount_ = 0;
+				skipFps_ = 0;
+				fpsAveFocus_ = 0;
+				fpsAve_ = new int[5];
+				frameSkip_ = false;
+				aveFps_ = 0;
+				skipCount_ = 0;
+				frameSkipCount_ = 0;
+				frameSkipList_ = new int[] { 1 };
+			}
+
+			// measures the frames per second; below 20 fps some updates run twice (frameSkipList_) to keep the game speed
+			public bool CheckFpsBoost()
+			{
+				if (nextTime_ < JSystem.CurrentTimeMillis())
+				{
+					nextTime_ = JSystem.CurrentTimeMillis() + 1000L;
+					skipFps_ = fpsCount_;
+					fpsCount_ = 1;
+					fpsAve_[fpsAveFocus_] = skipFps_;
+					fpsAveFocus_ = (fpsAveFocus_ + 1) % fpsAve_.Length;
+					aveFps_ = 1;
+					int sample = 0;
+					for (int i = 0; i < fpsAve_.Length; i++)
+					{
+						if (fpsAve_[i] <= 0)
+						{
+							continue;
+						}
+						sample++;
+						aveFps_ += fpsAve_[i];
+					}
+					if (0 < sample)
+					{
+						aveFps_ /= sample;
+						frameSkip_ = aveFps_ < 15;
+						if (aveFps_ <= 12)
+						{
+							frameSkipList_ = new int[] { 2 };
+						}
+						else
+						{
+							frameSkipCount_ = 0;
+							if (aveFps_ < 18)
+							{
+								frameSkipList_ = new int[aveFps_];
+								for (int i = 0; i < frameSkipList_.Length; i++)
+								{
+									frameSkipList_[i] = i < (20 - aveFps_) / 2 ? 2 : 1;
+								}
+								for (int i = 0; i < frameSkipList_.Length; i++)
+								{
+									AppData.ArrayChange(frameSkipList_, i, AppData.Random(frameSkipList_.Length));
+								}
+							}
+							else
+							{
+								frameSkipList_ = new int[] { 1 };
+							}
+						}
+					}
+					else
+					{
+						frameSkip_ = false;
+					}
+				}
+				else
+				{
+					fpsCount_++;
+				}
+				return frameSkip_;
+			}
 		}
 }

@@ -120,7 +120,7 @@ namespace main {
 					}
 
 					int width = 0;
-					width += JString.ValueOf(d[4]).Length() * 8;
+					width += JString.ValueOf(d[4]).Length * 8;
 					width += 8;
 
 					int dx = d[3] - camX;

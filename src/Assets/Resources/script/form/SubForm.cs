@@ -5,6 +5,7 @@ using kairo.unity.ui;
 using kairo.unity.util;
 using main;
 using system;
+using system.friend;
 using UnityEngine;
 
 namespace form

@@ -19,7 +19,7 @@ namespace form
 
 			int offsetX = 0;
 			int offsetY = 0;
-			apdat_.ClearZSortObjects (GameData.SORTING_LAYER_MAP_BACK);
+			apdat_.ClearZSortObjects (AppData.ZLIST_OFFSCREEN);
 			Map map = apdat_.scene_.GetCurrentMap ();
 			errLine_ = 10;
 			int viewX = map.viewX_ - 240;
@@ -45,17 +45,17 @@ namespace form
 					if (y == lotBottom - 4) {
 						frame = 7;
 					}
-					int[] rectInfo = apdat_.GetBRectSeb (apdat_.resChip_.seb [SEB.BEACH_DEFAULT], drawX, drawY, frame);
+					int[] rectInfo = apdat_.GetBRectSeb (apdat_.resChip_.seb [ChipModel.SEB_SOTOGAWA00], drawX, drawY, frame);
 					bool inView = viewX <= rectInfo [0] + rectInfo [2] && viewY <= rectInfo [1] + rectInfo [3]
     && viewR >= rectInfo [0] && viewB >= rectInfo [1];
 						if (inView == false) {
 							break;
 						}
 						if (inView == true) {
-							apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, 0, drawY - 84, SEB.BEACH_DEFAULT, frame,
+							apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, 0, drawY - 84, ChipModel.SEB_SOTOGAWA00, frame,
 						                      drawX, drawY, 0, 0);
 							if (frame == 7) {
-								apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, 0, drawY - 84 + 1, SEB.BEACH_DEFAULT, frame,
+								apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, 0, drawY - 84 + 1, ChipModel.SEB_SOTOGAWA00, frame,
 						                      drawX, drawY, 0,1);
 							}
 					}
@@ -78,17 +78,17 @@ namespace form
 						} else if (x == lotRight - 8) {
 							frame = 4;
 						}
-						int[] rectInfo = apdat_.GetBRectSeb (apdat_.resChip_.seb [SEB.BEACH_DEFAULT], drawX, drawY, frame);
+						int[] rectInfo = apdat_.GetBRectSeb (apdat_.resChip_.seb [ChipModel.SEB_SOTOGAWA00], drawX, drawY, frame);
 						bool inView = viewX <= rectInfo [0] + rectInfo [2] && viewY <= rectInfo [1] + rectInfo [3]
     && viewR >= rectInfo [0] && viewB >= rectInfo [1];
 						if (inView == false) {
 							break;
 						}
 						if (inView == true) {
-							apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, 0, drawY - 84, SEB.BEACH_DEFAULT, frame,
+							apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, 0, drawY - 84, ChipModel.SEB_SOTOGAWA00, frame,
 		                      drawX, drawY, 0, 0);
 							if (frame == 4 || frame == 5) {
-							apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, 0, drawY - 84 + 1, SEB.BEACH_DEFAULT, frame,
+							apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, 0, drawY - 84 + 1, ChipModel.SEB_SOTOGAWA00, frame,
 		                      drawX, drawY, 0,1);
 							}
 						}
@@ -103,14 +103,14 @@ namespace form
 					int y = lotBottom - 4 * j;
 					int drawX = map.GetIsometricX (x, y);
 					int drawY = map.GetIsometricY (x, y);
-					int[] rectInfo = apdat_.GetBRectSeb (apdat_.resChip_.seb [SEB.BEACH_DEFAULT], drawX, drawY, 0);
+					int[] rectInfo = apdat_.GetBRectSeb (apdat_.resChip_.seb [ChipModel.SEB_SOTOGAWA00], drawX, drawY, 0);
 					bool inView = viewX <= rectInfo [0] + rectInfo [2] && viewY <= rectInfo [1] + rectInfo [3]
     && viewR >= rectInfo [0] && viewB >= rectInfo [1];
 					if (inView == false) {
 						continue;
 					}
 					if (inView == true) {
-							apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, 0, drawY, SEB.BEACH_DEFAULT, 0,
+							apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, 0, drawY, ChipModel.SEB_SOTOGAWA00, 0,
 					                      drawX, drawY);
 					}
 				}
@@ -122,14 +122,14 @@ namespace form
 					int x = (lotRight + 16) - 4 * j - 1;
 					int drawX = map.GetIsometricX (x, y);
 					int drawY = map.GetIsometricY (x, y);
-					int[] rectInfo = apdat_.GetBRectSeb (apdat_.resChip_.seb [SEB.BEACH_DEFAULT], drawX, drawY, 0);
+					int[] rectInfo = apdat_.GetBRectSeb (apdat_.resChip_.seb [ChipModel.SEB_SOTOGAWA00], drawX, drawY, 0);
 					bool inView = viewX <= rectInfo [0] + rectInfo [2] && viewY <= rectInfo [1] + rectInfo [3]
     && viewR >= rectInfo [0] && viewB >= rectInfo [1];
 					if (inView == false) {
 						continue;
 					}
 					if (inView == true) {
-							apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, 0, drawY, SEB.BEACH_DEFAULT, 0,
+							apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, 0, drawY, ChipModel.SEB_SOTOGAWA00, 0,
 					                      drawX, drawY);
 					}
 				}
@@ -183,8 +183,8 @@ namespace form
 								depth -= AppConst.ZORDER_OFFSET_MAP;
 							}
 							apdat_.InsertGameObject (
-		                        GameData.SORTING_LAYER_MAP_BACK,
-		                        ZSD.CHIP,
+		                        AppData.ZLIST_OFFSCREEN,
+		                        AppData.GOBJTYPE_MAPCHIP,
 		                        temp_model.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j,
 		                        depth, tempidseb, tempframe,
 		                        drawX, drawY, alpha, -1, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
@@ -197,7 +197,7 @@ namespace form
 					
 					if (mapchip.child_ != null) {
 						ChipModel cmodel = mapchip.child_.GetModel ();
-						int type = ZSD.CHIP;
+						int type = AppData.GOBJTYPE_MAPCHIP;
 						int idseb = cmodel.seb_;
 						int depth = (mapchip.drawY_ + AppConst.ZORDER_OFFSET_MAP);
 
@@ -207,7 +207,7 @@ namespace form
 							depth -= 10;
 						}
 
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, type, cmodel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, type, cmodel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth,
 		                       idseb, mapchip.child_.GetFrame (),
 		                       drawX, drawY, alpha, -1, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 					}
@@ -240,25 +240,25 @@ namespace form
 						MapChip addChip = map.mapchips_ [i - (model.structure_.Length - 1) + k] [j - (model.structure_ [k].Length - 1) + l];
 						drawX = (addChip).drawX_ + offsetX;
 						drawY = (addChip).drawY_ + offsetY - addChip.GetHeight ();
-						int type = ZSD.CHIP;
+						int type = AppData.GOBJTYPE_MAPCHIP;
 						int structureIdSeb = structureModel.seb_;
 						int depth = (addChip.drawY_ + AppConst.ZORDER_OFFSET_MAP);
 						if (structureModel.type_ == ChipModelConst.MODEL_TYPE_AMI || structureModel.type_ == ChipModelConst.MODEL_TYPE_KOUSI) {
 							int layersNum = seb.GetLayersNum ();
 							int depthOffset;
 							depthOffset = depth + mapchip.GetZSortDepthOffset (frame2, layersNum - 2);
-							apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depthOffset, structureIdSeb, frame2,
+							apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depthOffset, structureIdSeb, frame2,
 			                       drawX, drawY, alpha, layersNum - 5, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 							depthOffset = depth + mapchip.GetZSortDepthOffset (frame2, layersNum - 3);
-							apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depthOffset, structureIdSeb, frame2,
+							apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depthOffset, structureIdSeb, frame2,
 			                       drawX, drawY, alpha, layersNum - 6, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 							depthOffset = depth + mapchip.GetZSortDepthOffset (frame2, layersNum - 4);
-							apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depthOffset, structureIdSeb, frame2,
+							apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depthOffset, structureIdSeb, frame2,
 			                       drawX, drawY, alpha, layersNum - 7, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 						} else if (structureModel.type_ == ChipModelConst.MODEL_TYPE_RESOURCE) {
-							apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - AppConst.ISOMETRIC_TILE_HEIGHT, structureIdSeb, frame2,
+							apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - AppConst.ISOMETRIC_TILE_HEIGHT, structureIdSeb, frame2,
 			                       drawX, drawY, alpha, 0, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
-							apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12, structureIdSeb, frame2,
+							apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12, structureIdSeb, frame2,
 			                       drawX, drawY, alpha, 1, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 						} else {
 							if (model.vehicle_ != -1) {
@@ -271,29 +271,29 @@ namespace form
 
 							//タカサ表示特殊処理
 							if (building != null && building.hatake_ != null) {
-								if (model.id_ == OBJ.CHIP_ID_TAKASA) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, addChip.drawY_ - 60 - 1, structureIdSeb, frame2,
+								if (model.id_ == ChipModel.CHIP_HATAKE_HANA) {
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, addChip.drawY_ - 60 - 1, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, 0, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12 + 1, structureIdSeb, frame2,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12 + 1, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, 1, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j,	depth - 12 + 1, structureIdSeb, frame2,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j,	depth - 12 + 1, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, 2, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth, structureIdSeb, frame2,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, 3, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth, structureIdSeb, frame2,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, 4, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 									continue;
 								}
 								if (model.id_ == 17) {
 									depth = addChip.drawY_ - 60 - 1;
-								} else if (model.id_ == OBJ.CHIP_ID_TAKASA2) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, addChip.drawY_ - 84 - 1, structureIdSeb, frame2,
+								} else if (model.id_ == ChipModel.CHIP_HATAKE_DOUBUTSU) {
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, addChip.drawY_ - 84 - 1, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, 0, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, addChip.drawY_ - AppConst.ISOMETRIC_TILE_HEIGHT * 3 - 1, structureIdSeb, frame2,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, addChip.drawY_ - AppConst.ISOMETRIC_TILE_HEIGHT * 3 - 1, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, 1, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j,	addChip.drawY_ - AppConst.ISOMETRIC_TILE_HEIGHT * 3 - 1, structureIdSeb, frame2,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j,	addChip.drawY_ - AppConst.ISOMETRIC_TILE_HEIGHT * 3 - 1, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, 2, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, addChip.drawY_ - 60 - 1, structureIdSeb, frame2,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, addChip.drawY_ - 60 - 1, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, 3, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 
 							int sideSeb = structureIdSeb;
@@ -304,19 +304,19 @@ namespace form
 							int frame = sideChip.GetFrame (false);
 					int[][] atumi = apdat_.resChip_.seb [sideSeb].GetSprites (frame);
 					if (atumi [4] [1] != -1) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 36 + 1, sideSeb, frame,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 36 + 1, sideSeb, frame,
 			                       drawX, drawY - 24, alpha, 4, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 					}
 					if (atumi [5] [1] != -1) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 36 + 1, sideSeb, frame,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 36 + 1, sideSeb, frame,
 			                       drawX, drawY - 24, alpha, 5, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 					}
 					if (atumi [6] [1] != -1) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 36 + 1, sideSeb, frame,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 36 + 1, sideSeb, frame,
 			                       drawX, drawY - 24, alpha, 6, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 					}
 					if (atumi [7] [1] != -1) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 36 + 1, sideSeb, frame,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 36 + 1, sideSeb, frame,
 			                       drawX, drawY - 24, alpha, 7, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 					}
 
@@ -324,19 +324,19 @@ namespace form
 							frame = sideChip.GetFrame (false);
 					atumi = apdat_.resChip_.seb [sideSeb].GetSprites (frame);
 					if (atumi [4] [1] != -1) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 24 + 1, sideSeb, frame,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 24 + 1, sideSeb, frame,
 			                       drawX + 24, drawY - 12, alpha, 4, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 					}
 					if (atumi [5] [1] != -1) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 24 + 1, sideSeb, frame,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 24 + 1, sideSeb, frame,
 			                       drawX + 24, drawY - 12, alpha, 5, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 					}
 					if (atumi [6] [1] != -1) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12 + 1, sideSeb, frame,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12 + 1, sideSeb, frame,
 			                       drawX + 24, drawY - 12, alpha, 6, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 					}
 					if (atumi [7] [1] != -1) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12 + 1, sideSeb, frame,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12 + 1, sideSeb, frame,
 			                       drawX + 24, drawY - 12, alpha, 7, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 					}
 
@@ -345,19 +345,19 @@ namespace form
 							atumi = apdat_.resChip_.seb [sideSeb].GetSprites (frame);
 							
 					if (atumi [4] [1] != -1) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 24 + 1, sideSeb, frame,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 24 + 1, sideSeb, frame,
 			                       drawX - 24, drawY - 12, alpha, 4, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 					}
 					if (atumi [5] [1] != -1) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 24 + 1, sideSeb, frame,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 24 + 1, sideSeb, frame,
 			                       drawX - 24, drawY - 12, alpha, 5, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 					}
 					if (atumi [6] [1] != -1) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12 + 1, sideSeb, frame,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12 + 1, sideSeb, frame,
 			                       drawX - 24, drawY - 12, alpha, 6, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 					}
 					if (atumi [7] [1] != -1) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12 + 1, sideSeb, frame,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12 + 1, sideSeb, frame,
 			                       drawX - 24, drawY - 12, alpha, 7, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 					}
 
@@ -366,45 +366,45 @@ namespace form
 							atumi = apdat_.resChip_.seb [sideSeb].GetSprites (frame);
 							
 							if (atumi [4] [1] != -1) {
-								apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12 + 1, sideSeb, frame,
+								apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12 + 1, sideSeb, frame,
 					                       drawX, drawY, alpha, 4, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 							}
 							if (atumi [5] [1] != -1) {
-								apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12 + 1, sideSeb, frame,
+								apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth - 12 + 1, sideSeb, frame,
 					                       drawX, drawY, alpha, 5, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 							}
 							if (atumi [6] [1] != -1) {
-								apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth + 1, sideSeb, frame,
+								apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth + 1, sideSeb, frame,
 					                       drawX, drawY, alpha, 6, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 							}
 							if (atumi [7] [1] != -1) {
-								apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth + 1, sideSeb, frame,
+								apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth + 1, sideSeb, frame,
 					                       drawX, drawY, alpha, 7, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 							}
 									continue;
 								}
 							} else {
 								if (model.id_ == 92) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth, structureIdSeb, frame2,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, 0, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth + 12, structureIdSeb, frame2,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth + 12, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, 1, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 									continue;
 								}
 								if (model.id_ == 190) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth, structureIdSeb, frame2,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, 2, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth + 2, structureIdSeb, frame2,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth + 2, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, 1, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth + 4, structureIdSeb, frame2,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, type, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth + 4, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, 0, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 									continue;
 								}
 							}
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.CHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth, structureIdSeb, frame2,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_MAPCHIP, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth, structureIdSeb, frame2,
 		                       drawX, drawY, alpha, -1, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 							if (hatake && BitUtil.Check (structureModel.flag_, 8192) == true) {
-						apdat_.InsertGameObject (GameData.SORTING_LAYER_MAP_BACK, ZSD.DEFAULT, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth + 16, structureIdSeb, frame2,
+						apdat_.InsertGameObject (AppData.ZLIST_OFFSCREEN, AppData.GOBJTYPE_LANTERN, structureModel.id_ * AppConst.ZSD_ID_HANDLE_RATE + i * AppConst.ZSD_ID_HANDLE_OFFSET + j, depth + 16, structureIdSeb, frame2,
 			                       drawX, drawY, alpha, -1, 255, AppConst.ZSD_ID_HANDLE_OFFSET);
 							}
 						}

@@ -6,6 +6,7 @@ using kairo.unity.ui;
 
 using main;
 using data;
+using surface;
 
 namespace form
 {

@@ -2354,5 +2354,16 @@ namespace form
             eye_ = -1;
             mouth_ = -1;
         }
+
+        // value right-aligned in a field of `digits` characters
+        private static string Format(int value, int digits)
+        {
+            string s = value.ToString();
+            while (s.Length < digits)
+            {
+                s = " " + s;
+            }
+            return s;
+        }
     }
 }

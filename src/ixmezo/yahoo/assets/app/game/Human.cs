@@ -178,7 +178,7 @@ namespace game {
             }
         }
 
-        public int GetParam(int p, bool equip = true) {
+        public int GetParam(int p, bool _checkOneTime = true) {
             int value = 0;
             if (p == 0) {
                 value += param0_;
@@ -192,7 +192,7 @@ namespace game {
             else if (p == 3) {
                 value += param3_;
             }
-            if (equip) {
+            if (_checkOneTime) {
                 for (int i = 0; i < equip_.Length; i++) {
                     if (equip_[i] != null) {
                         value += equip_[i].GetParam(p);

@@ -1,0 +1,5 @@
+// The game's log wrapper.
+public static class MWDebug
+{
+	public static void LogError(string message) { UnityEngine.Debug.LogError(message); }
+}

@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+
+// Knows each opcode's message type, its precompiled protobuf-net serializer (a TypeModel subclass) and its handler.
+public class PacketManager
+{
+	public delegate void PacketHandler(Packet pak);
+
+	// opcodes whose requests show the network-wait radar
+	public static int[] ShowHideRadarOpcode = new int[0];
+
+	private class Entry
+	{
+		public Type messageType;
+		public Type serializerType;
+		public PacketHandler handler;
+	}
+
+	private Dictionary<PacketOpcode, Entry> entries_ = new Dictionary<PacketOpcode, Entry>();
+	private Queue<Packet> received_ = new Queue<Packet>();
+	private List<PacketOpcode> requested_ = new List<PacketOpcode>();
+
+	public void Register(PacketOpcode opcode, Type messageType, Type serializerType, PacketHandler handler)
+	{
+		entries_[opcode] = new Entry { messageType = messageType, serializerType = serializerType, handler = handler };
+	}
+
+	public Type GetMessageType(PacketOpcode opcode)
+	{
+		Entry e;
+		return entries_.TryGetValue(opcode, out e) ? e.messageType : null;
+	}
+
+	// message: a message object or a message type
+	public Type GetSerializerType(object message)
+	{
+		Type type = message as Type ?? message.GetType();
+		foreach (Entry e in entries_.Values)
+		{
+			if (e.messageType == type) return e.serializerType;
+		}
+		return null;
+	}
+
+	// sequenced mode: remember what was asked, queue what came back, handle it in order on Update
+	public void RequestPacket(Packet pak)
+	{
+		requested_.Add(pak.m_packetType);
+	}
+
+	public void ReceivePacket(Packet pak)
+	{
+		received_.Enqueue(pak);
+	}
+
+	public void Update()
+	{
+		while (received_.Count > 0)
+		{
+			if (requested_.Count > 0) requested_.RemoveAt(0);
+			HandlePacket(received_.Dequeue());
+		}
+	}
+
+	public void HandlePacket(Packet pak)
+	{
+		Entry e;
+		if (entries_.TryGetValue(pak.m_packetType, out e) && e.handler != null)
+		{
+			e.handler(pak);
+		}
+	}
+}

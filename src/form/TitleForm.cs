@@ -1,0 +1,180 @@
+using kairo.unity.io;
+using kairo.unity.ui;
+using main;
+using game;
+using data;
+
+namespace form
+{
+	// The title screen: the game's name over the title picture. A tap or the fire key opens the save menu
+	// (SubForm 63: continue / new game / delete the save); with no save yet the new game starts at once
+	// (SubForm 85: park name, first staff member). The soft key "site" opens the web site.
+	public class TitleForm : MyFormBase
+	{
+		private ResourceManager resTitle_;
+		// the save menu or new game form whose result is awaited
+		private SubForm menu_;
+
+		public TitleForm() : base(AppData.FORMID_TITLE)
+		{
+		}
+
+		public override string ToString()
+		{
+			return "TitleForm:" + (menu_ != null ? menu_.type_ : -1);
+		}
+
+		public override bool Init()
+		{
+			base.Init();
+			canvas_.DecideKeyState();
+			resTitle_ = new ResourceManager(null, null, null, null, null, null, null);
+			resTitle_.Load(RecordStore.ReadRecord(1, AppData.RSRES_TITLE), 3);
+			menu_ = null;
+			SetSoftLabel(AppData.softLabels_[AppData.SOFT_NONE], AppData.softLabels_[11]);
+			apdat_.PlayBgm(AppData.RESSOUND_SND_BOKUJYOU_BGM_TITLE_MAE);
+			return true;
+		}
+
+		public override bool Finish()
+		{
+			base.Finish();
+			if (resTitle_ != null) {
+				resTitle_.Dispose();
+			}
+			resTitle_ = null;
+			return true;
+		}
+
+		public override bool Update()
+		{
+			base.Update();
+			if (menu_ != null) {
+				// the menu / new game form has closed (only the top form is updated)
+				SubForm menu = menu_;
+				menu_ = null;
+				if (menu.type_ == SubForm.TYPE_SAVE_MENU) {
+					if (menu.result_ == 0) {
+						return ContinueGame();
+					} else if (menu.result_ == 1) {
+						return NewGame();
+					} else if (menu.result_ == 2) {
+						DeleteGame();
+					}
+				} else if (menu.type_ == SubForm.TYPE_NEW_GAME && menu.result_ == 0) {
+					return StartNewGame(menu.human_, menu.text2_);
+				}
+				return true;
+			}
+			if (apdat_.IsPushSoftLabel(11)) {
+				if (GameDefines.isOpenSite) {
+					Canvas.OpenBrowser(GameDefines.URL_SITE);
+				}
+				return true;
+			}
+			if (canvas_.CheckKeyPulse(Canvas.key_FIRE)) {
+				if (!HasSave()) {
+					return NewGame();
+				}
+				menu_ = new SubForm(SubForm.TYPE_SAVE_MENU);
+				return Push(menu_);
+			}
+			return true;
+		}
+
+		public override void Draw(Graphics g)
+		{
+			base.Draw(g);
+			int w = view_.GetGameWidth();
+			int h = view_.GetGameHeight();
+			if (resTitle_.seb.Length > 0) {
+				resTitle_.seb[0].DrawFrame(g, w / 2, h / 2, resTitle_.img, 0, -1);
+			}
+			g.PushFont(16);
+			g.DrawStringBold(LT("開園ピクセル牧場"), w / 2, h / 3, AppData.COLOR_BLACK, 2);
+			g.PopFont();
+			if (menu_ == null) {
+				// a tap anywhere is the fire key
+				surface.GameView.AddTouch(2);
+			}
+			if (Active()) {
+				apdat_.DrawSoftMenu(g, canvas_.GetSoftLabelL(), canvas_.GetSoftLabelR());
+			}
+		}
+
+		private int GetSlot()
+		{
+			return apdat_.sysSave_.ints[AppData.SYSSAVEI_CURRENT_SAVE];
+		}
+
+		// a game (saved or auto-saved) exists in the slot: its save date is not -1
+		private bool HasSave()
+		{
+			int slot = GetSlot();
+			return apdat_.sysSave_.ints[AppData.SYSSAVEI_SAVE1_DATE + slot] != -1
+				|| apdat_.sysSave_.ints[AppData.SYSSAVEI_AUTO1_DATE + slot] != -1;
+		}
+
+		// loads the later of the slot's save and auto-save (the dates are year*10000 + month*100 + week)
+		private bool ContinueGame()
+		{
+			int slot = GetSlot();
+			bool auto = apdat_.sysSave_.ints[AppData.SYSSAVEI_AUTO1_DATE + slot] > apdat_.sysSave_.ints[AppData.SYSSAVEI_SAVE1_DATE + slot];
+			apdat_.LoadGame(slot, auto, true);
+			return StartGame();
+		}
+
+		// a fresh game in the slot, then the new game form (its Human needs the new game's data)
+		private bool NewGame()
+		{
+			apdat_.LoadGame(GetSlot(), false, false);
+			menu_ = new SubForm(SubForm.TYPE_NEW_GAME);
+			return Push(menu_);
+		}
+
+		// the park gets its name; the first staff member moves into a free house (or waits among the applicants)
+		private bool StartNewGame(Human human, string parkName)
+		{
+			apdat_.save_.strs[0] = parkName;
+			Map town = apdat_.scene_.GetTownMap();
+			Building home = null;
+			for (int i = 0; i < town.buildings_.Size() && home == null; i++) {
+				Building b = town.buildings_.ElementAt(i);
+				if (b.GetModel().type_ == ChipModel.TYPE_HOME && b.GetHomeResident() == null) {
+					home = b;
+				}
+			}
+			human.map_ = town;
+			if (home != null) {
+				human.home_ = home;
+				home.SetResident(human);
+				apdat_.humans_.AddElement(human);
+				human.Appear(home.xi_, home.yi_);
+			} else {
+				apdat_.employHuman_.AddElement(human);
+			}
+			return StartGame();
+		}
+
+		private bool StartGame()
+		{
+			apdat_.frmGame_ = new GameForm();
+			return formMan_.ChangeCurrentForm(apdat_.frmGame_, false);
+		}
+
+		// empties the slot's save and auto-save records and their entries in the system save
+		private void DeleteGame()
+		{
+			int slot = GetSlot();
+			RecordStore.WriteRecord(0, 1 + slot, new byte[0]);
+			RecordStore.WriteRecord(0, 3 + slot, new byte[0]);
+			apdat_.sysSave_.ints[AppData.SYSSAVEI_SAVE1_DATE + slot] = -1;
+			apdat_.sysSave_.ints[AppData.SYSSAVEI_AUTO1_DATE + slot] = -1;
+			apdat_.sysSave_.strs[AppData.SYSSAVES_SAVE1_NAME + slot] = "";
+			apdat_.sysSave_.strs[AppData.SYSSAVES_SAVE1_MONEY + slot] = "";
+			apdat_.sysSave_.strs[AppData.SYSSAVES_AUTO1_NAME + slot] = "";
+			apdat_.sysSave_.strs[AppData.SYSSAVES_AUTO1_MONEY + slot] = "";
+			apdat_.SaveSystem();
+		}
+	}
+}

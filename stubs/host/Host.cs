@@ -1,0 +1,111 @@
+// Stand-in for the Unity host loop: creates main.Main (the game's IApplication), calls OnCreate once, then one
+// OnUpdate/OnDraw per frame (no waiting between frames), and prints the form stack and the strings drawn.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using kairo.unity.ui;
+using kairo.unity.io;
+
+namespace host
+{
+	public static class Program
+	{
+		public const string USAGE = "options: --frames N  --save DIR  --res DIR  --key FRAME:KEYBITS  --touch FRAME:X,Y  --dump FRAME";
+
+		public static int Main(string[] args)
+		{
+			try {
+				Console.Out.Write(Run(args));
+				return 0;
+			} catch (ArgumentException e) {
+				Console.Error.WriteLine(e.Message);
+				Console.Error.WriteLine(USAGE);
+				return 2;
+			}
+		}
+
+		// Runs one session of the game and returns what it printed.
+		public static string Run(params string[] args)
+		{
+			int frames = 100;
+			var keys = new Dictionary<int, int>();
+			var touches = new Dictionary<int, List<int[]>>();
+			var dumps = new HashSet<int>();
+			string res = null;
+			RecordStore.SaveDir = "save";
+			for (int i = 0; i < args.Length; i++) {
+				string v = i + 1 < args.Length ? args[i + 1] : throw new ArgumentException("missing value after " + args[i]);
+				switch (args[i]) {
+					case "--frames": frames = int.Parse(v); break;
+					case "--save": RecordStore.SaveDir = v; break;
+					case "--res": res = v; break;
+					case "--dump": dumps.Add(int.Parse(v)); break;
+					case "--key": {
+						string[] p = v.Split(':');
+						int f = int.Parse(p[0]);
+						keys[f] = (keys.TryGetValue(f, out int k) ? k : 0) | int.Parse(p[1]);
+						break;
+					}
+					case "--touch": {
+						string[] p = v.Split(':', ',');
+						int f = int.Parse(p[0]);
+						if (!touches.ContainsKey(f)) touches[f] = new List<int[]>();
+						touches[f].Add(new int[] { int.Parse(p[1]), int.Parse(p[2]) });
+						break;
+					}
+					default: throw new ArgumentException("unknown option " + args[i]);
+				}
+				i++;
+			}
+			RecordStore.ResDir = res ?? FindRes();
+
+			var output = new StringBuilder();
+			var app = new main.Main();
+			app.HostCreate();
+			for (int frame = 1; frame <= frames && !app.IsTerminated(); frame++) {
+				Canvas.GetInstance().SetKeys(keys.TryGetValue(frame, out int k) ? k : 0);
+				if (touches.TryGetValue(frame, out var list)) {
+					foreach (int[] t in list) {
+						Canvas.GetInstance().Touch(t[0], t[1]);
+					}
+				}
+				Graphics.DrawnStrings.Clear();
+				app.HostFrame();
+				if (dumps.Contains(frame) || frame == frames || app.IsTerminated()) {
+					Dump(output, frame);
+				}
+			}
+			app.HostDestroy();
+			return output.ToString();
+		}
+
+		private static void Dump(StringBuilder output, int frame)
+		{
+			output.Append("frame ").Append(frame).Append('\n');
+			var manager = form.FormManager.GetInstance();
+			output.Append("forms:");
+			for (int i = 0; i < manager.GetFormsNum(); i++) {
+				output.Append(' ').Append(manager.GetForm(i).GetType().Name);
+			}
+			output.Append('\n');
+			foreach (var s in Graphics.DrawnStrings) {
+				output.Append(s.x).Append(',').Append(s.y).Append(": ").Append(s.text.Replace("\n", "\\n")).Append('\n');
+			}
+		}
+
+		// res/ beside the working folder, or beside the project the program was built from.
+		private static string FindRes()
+		{
+			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
+				for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent) {
+					string path = Path.Combine(dir.FullName, "res");
+					if (Directory.Exists(Path.Combine(path, "1"))) {
+						return path;
+					}
+				}
+			}
+			return "res";
+		}
+	}
+}

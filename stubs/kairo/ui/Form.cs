@@ -1,0 +1,159 @@
+// Stand-in for the kairo framework's forms (FormBase, FormManagerBase): the form stack the application updates and draws each frame.
+using System;
+using System.Collections.Generic;
+using kairo.unity.ui;
+using kairo.unity.surface;
+
+namespace kairo.unity.form
+{
+	public class FormBase
+	{
+		private readonly int id_;
+		internal bool inited_;
+		private readonly Dictionary<int, int> touchValues_ = new Dictionary<int, int>();
+
+		public FormBase()
+		{
+		}
+
+		public FormBase(int id)
+		{
+			id_ = id;
+		}
+
+		public int GetId() { return id_; }
+
+		// life cycle, driven by FormManagerBase
+		public virtual bool Init() { return true; }
+		public virtual bool Update() { return true; }
+		public virtual void Draw(Graphics g) { }
+		public virtual bool Resume() { return true; }
+		public virtual bool Finish() { return true; }
+
+		// values the touch components change (type = the high 16 bits)
+		public virtual int GetTouchValue(int type, int index)
+		{
+			int v;
+			return touchValues_.TryGetValue(type, out v) ? v : 0;
+		}
+
+		public virtual void SetTouchValue(int type, int value) { touchValues_[type] = value; }
+		public virtual bool OnTouchEvent(TouchEvent e) { return false; }
+
+		// the top form of the stack
+		public bool Active() { return FormManagerBase.current_ != null && FormManagerBase.current_.GetTopForm() == this; }
+		public bool Push(FormBase form) { return FormManagerBase.current_.Push(form); }
+		public bool Pop() { return FormManagerBase.current_.Pop(this); }
+		public void SetSoftLabel(string left, string right) { Canvas.GetInstance().SetSoftLabel(left, right); }
+		public void SetSoftLabel(string left, string right, string left2, string right2) { Canvas.GetInstance().SetSoftLabel(left, right); }
+	}
+
+	// forms_[0] is the bottom, the last one the top. A form is Init-ed by the first Execute that finds it on top,
+	// then only the top form is updated each frame; Finish when it leaves the stack, Resume when it is on top again.
+	public class FormManagerBase
+	{
+		internal static FormManagerBase current_;
+
+		private readonly List<FormBase> forms_ = new List<FormBase>();
+		private int targetFps_ = 30;
+		private bool drawAll_;
+
+		public FormManagerBase()
+		{
+			current_ = this;
+		}
+
+		public int GetFormsNum() { return forms_.Count; }
+		public FormBase GetForm(int index) { return forms_[index]; }
+		public FormBase GetTopForm() { return forms_.Count == 0 ? null : forms_[forms_.Count - 1]; }
+		public int GetFormIndex(FormBase form) { return forms_.IndexOf(form); }
+
+		public bool Push(FormBase form)
+		{
+			form.inited_ = false;
+			forms_.Add(form);
+			return true;
+		}
+
+		public bool Pop()
+		{
+			return forms_.Count != 0 && Pop(GetTopForm());
+		}
+
+		public bool Pop(FormBase form)
+		{
+			int index = forms_.IndexOf(form);
+			if (index < 0) return false;
+			bool top = index == forms_.Count - 1;
+			Remove(form);
+			FormBase next = GetTopForm();
+			if (top && next != null && next.inited_) next.Resume();
+			return true;
+		}
+
+		private void Remove(FormBase form)
+		{
+			forms_.Remove(form);
+			if (form.inited_) form.Finish();
+			form.inited_ = false;
+		}
+
+		public bool RemoveAllForms()
+		{
+			while (forms_.Count != 0) Remove(GetTopForm());
+			return true;
+		}
+
+		// makes form the current one: the forms above it leave, or, when it is not on the stack (or reinit), all forms leave and it comes in new
+		public bool ChangeCurrentForm(FormBase form, bool reinit)
+		{
+			if (!reinit && forms_.Contains(form))
+			{
+				while (GetTopForm() != form) Pop();
+				return true;
+			}
+			RemoveAllForms();
+			return Push(form);
+		}
+
+		public void SetTargetFps(int fps) { targetFps_ = fps; }
+		public int GetTargetFps() { return targetFps_; }
+		public bool IsCapturing() { return false; }
+
+		// draw every form (bottom to top) this frame, not only the top one
+		public void DrawAllForms() { drawAll_ = true; }
+
+		public virtual void Execute()
+		{
+			FormBase top = GetTopForm();
+			if (top == null) return;
+			if (!top.inited_)
+			{
+				top.inited_ = true;
+				top.Init();
+				return;
+			}
+			top.Update();
+		}
+
+		public virtual void OnDraw()
+		{
+			Canvas canvas = Canvas.GetInstance();
+			Graphics g = canvas.GetGraphics();
+			g.Reset();
+			int top = forms_.Count - 1;
+			while (top >= 0 && !forms_[top].inited_) top--;
+			for (int i = drawAll_ ? 0 : top; i >= 0 && i <= top; i++)
+			{
+				if (forms_[i].inited_) forms_[i].Draw(g);
+			}
+			drawAll_ = false;
+			SurfaceManagerBase surfaces = canvas.GetSurfaceManager();
+			if (surfaces != null)
+			{
+				surfaces.Draw(g);
+				surfaces.DrawComponents(g);
+			}
+		}
+	}
+}
