@@ -7,8 +7,8 @@ using data;
 namespace form
 {
 	// The title screen: the game's name over the title picture. A tap or the fire key opens the save menu
-	// (SubForm 63: continue / new game / delete the save); with no save yet the new game starts at once
-	// (SubForm 85: park name, first staff member). The soft key "site" opens the web site.
+	// (SubForm 63: continue / new game / delete the save); new game, or continue with no save yet, opens
+	// SubForm 85 (park name, first staff member). The soft key "site" opens the web site.
 	public class TitleForm : MyFormBase
 	{
 		private ResourceManager resTitle_;
@@ -55,7 +55,7 @@ namespace form
 				menu_ = null;
 				if (menu.type_ == SubForm.TYPE_SAVE_MENU) {
 					if (menu.result_ == 0) {
-						return ContinueGame();
+						return HasSave() ? ContinueGame() : NewGame();
 					} else if (menu.result_ == 1) {
 						return NewGame();
 					} else if (menu.result_ == 2) {
@@ -73,9 +73,6 @@ namespace form
 				return true;
 			}
 			if (canvas_.CheckKeyPulse(Canvas.key_FIRE)) {
-				if (!HasSave()) {
-					return NewGame();
-				}
 				menu_ = new SubForm(SubForm.TYPE_SAVE_MENU);
 				return Push(menu_);
 			}

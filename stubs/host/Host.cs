@@ -11,7 +11,7 @@ namespace host
 {
 	public static class Program
 	{
-		public const string USAGE = "options: --frames N  --save DIR  --res DIR  --key FRAME:KEYBITS  --touch FRAME:X,Y  --dump FRAME";
+		public const string USAGE = "options: --frames N  --save DIR  --res DIR  --key FRAME:KEYBITS  --touch FRAME:X,Y  --dump FRAME  --log on|off";
 
 		public static int Main(string[] args)
 		{
@@ -41,6 +41,7 @@ namespace host
 					case "--save": RecordStore.SaveDir = v; break;
 					case "--res": res = v; break;
 					case "--dump": dumps.Add(int.Parse(v)); break;
+					case "--log": kairo.common.cfg.Config.PRINT = v == "on"; break;
 					case "--key": {
 						string[] p = v.Split(':');
 						int f = int.Parse(p[0]);
@@ -72,6 +73,10 @@ namespace host
 				}
 				Graphics.DrawnStrings.Clear();
 				app.HostFrame();
+				foreach (string message in Dialog.Messages) {
+					output.Append("dialog ").Append(frame).Append(": ").Append(message.Replace("\n", "\\n")).Append('\n');
+				}
+				Dialog.Messages.Clear();
 				if (dumps.Contains(frame) || frame == frames || app.IsTerminated()) {
 					Dump(output, frame);
 				}

@@ -1,0 +1,37 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace Game.Tests
+{
+	// Starts the program (the host stand-in around main.Main) as a user would, in its own process and save folder.
+	public static class GameRun
+	{
+		public static string NewSaveDir()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "farm-test-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+
+		public static string Run(string saveDir, params string[] args)
+		{
+			var info = new ProcessStartInfo("dotnet") {
+				RedirectStandardOutput = true,
+				RedirectStandardError = true,
+				WorkingDirectory = AppContext.BaseDirectory,
+			};
+			info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Game.dll"));
+			info.ArgumentList.Add("--save");
+			info.ArgumentList.Add(saveDir);
+			foreach (string a in args) {
+				info.ArgumentList.Add(a);
+			}
+			using var process = Process.Start(info);
+			var stderr = process.StandardError.ReadToEndAsync();
+			string stdout = process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
+			return stdout + stderr.Result;
+		}
+	}
+}
