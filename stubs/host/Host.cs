@@ -62,6 +62,7 @@ namespace host
 			RecordStore.ResDir = res ?? FindRes();
 
 			var output = new StringBuilder();
+			if (Environment.GetEnvironmentVariable("TRACEX") != null) AppDomain.CurrentDomain.FirstChanceException += (o, e) => Console.Error.WriteLine("FIRSTCHANCE " + e.Exception + "\n" + Environment.StackTrace);
 			var app = new main.Main();
 			app.HostCreate();
 			for (int frame = 1; frame <= frames && !app.IsTerminated(); frame++) {
