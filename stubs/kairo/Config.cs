@@ -14,8 +14,8 @@ namespace kairo.common.cfg
 		public static bool FPS_UNLIMITED = false;
 		public static bool UNITY_EDITOR = false;
 		public static bool TRIAL_VERSION = false;
-		// no registration server: the boot never enters the server-registration state
-		public static bool REGIST_ENABLE = false;
+		// the release build registers with the server every REGIST_WAIT launches (the server stand-in always refuses)
+		public static bool REGIST_ENABLE = true;
 		public static int AD_SIZE = 0;
 		// empty: no licence key is made
 		public static string BASE64_PUBLIC_KEY = "";

@@ -70,12 +70,6 @@ namespace kairo.unity.ui
 	{
 		public void SaveGame(bool auto) { OnSaveGame(auto); }
 		public virtual void OnSaveGame(bool auto) { }
-
-		// the system save (settings, slots)
-		public void SaveSystem() { OnSaveSystem(); }
-		protected virtual void OnSaveSystem() { }
-		public bool LoadSystem(byte[] data) { return OnLoadSystem(data); }
-		protected virtual bool OnLoadSystem(byte[] data) { return false; }
 	}
 
 	// native message box: nothing to show, the host prints the messages

@@ -666,11 +666,6 @@ namespace main
 			return list;
 		}
 
-		public void SaveGame(bool auto)
-		{
-			OnSaveGame(auto);
-		}
-
 		// システムセーブを書く(ミラーにも)
 		public void SaveSystem()
 		{
