@@ -150,6 +150,10 @@ namespace form
 			} else {
 				apdat_.employHuman_.AddElement(human);
 			}
+			// the game screen opens over the home (or the gate)
+			MapChip look = home != null ? home.GetMapChip() : town.gates_.FirstElement();
+			apdat_.save_.ints[AppData.SAVEI_CURSOR_X] = look.drawX_;
+			apdat_.save_.ints[AppData.SAVEI_CURSOR_Y] = look.drawY_;
 			return StartGame();
 		}
 

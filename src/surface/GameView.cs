@@ -171,6 +171,10 @@ namespace surface
 			if (touched_ == null) {
 				return;
 			}
+			// the tapped area lights up (a box that grows and fades); a touch of the whole view has no area to light
+			if (components_.Contains(touched_)) {
+				AddEffect(TouchEffect.ID_GRADATION_BOX, x, y, touched_.GetKey(), new int[] { touched_.x_, touched_.y_, touched_.width_, touched_.height_ });
+			}
 			int value = touched_.value_;
 			TouchOption option = touched_.option_;
 			int[] slider = option.dragArgs_;

@@ -11,7 +11,7 @@ namespace host
 {
 	public static class Program
 	{
-		public const string USAGE = "options: --frames N  --save DIR  --res DIR  --key FRAME:KEYBITS  --touch FRAME:X,Y  --dump FRAME  --log on|off";
+		public const string USAGE = "options: --frames N  --save DIR  --res DIR  --key FRAME:KEYBITS  --touch FRAME:X,Y  --dump FRAME  --log on|off  --surfaces on|off  --wait FRAME:MS  --input FRAME:TEXT";
 
 		public static int Main(string[] args)
 		{
@@ -32,6 +32,9 @@ namespace host
 			var keys = new Dictionary<int, int>();
 			var touches = new Dictionary<int, List<int[]>>();
 			var dumps = new HashSet<int>();
+			var waits = new Dictionary<int, int>();
+			var inputs = new Dictionary<int, string>();
+			bool surfaces = false;
 			string res = null;
 			RecordStore.SaveDir = "save";
 			for (int i = 0; i < args.Length; i++) {
@@ -41,7 +44,18 @@ namespace host
 					case "--save": RecordStore.SaveDir = v; break;
 					case "--res": res = v; break;
 					case "--dump": dumps.Add(int.Parse(v)); break;
-					case "--log": kairo.common.cfg.Config.PRINT = v == "on"; break;
+					case "--log": kairo.common.cfg.Config.PRINT = UnityEngine.AndroidJNIHelper.debug = v == "on"; break;
+					case "--surfaces": surfaces = v == "on"; break;
+					case "--wait": {
+						string[] p = v.Split(':');
+						waits[int.Parse(p[0])] = int.Parse(p[1]);
+						break;
+					}
+					case "--input": {
+						string[] p = v.Split(':', 2);
+						inputs[int.Parse(p[0])] = p[1];
+						break;
+					}
 					case "--key": {
 						string[] p = v.Split(':');
 						int f = int.Parse(p[0]);
@@ -72,6 +86,9 @@ namespace host
 						Canvas.GetInstance().Touch(t[0], t[1]);
 					}
 				}
+				if (inputs.TryGetValue(frame, out string typed)) {
+					InputPanel.NextText = typed;
+				}
 				Graphics.DrawnStrings.Clear();
 				app.HostFrame();
 				foreach (string message in Dialog.Messages) {
@@ -80,6 +97,12 @@ namespace host
 				Dialog.Messages.Clear();
 				if (dumps.Contains(frame) || frame == frames || app.IsTerminated()) {
 					Dump(output, frame);
+					if (surfaces) {
+						DumpSurfaces(output);
+					}
+				}
+				if (waits.TryGetValue(frame, out int wait)) {
+					System.Threading.Thread.Sleep(wait);
 				}
 			}
 			app.HostDestroy();
@@ -95,8 +118,40 @@ namespace host
 				output.Append(' ').Append(manager.GetForm(i).GetType().Name);
 			}
 			output.Append('\n');
+			if (Environment.GetEnvironmentVariable("TRACEX") != null) {
+				var ad = main.AppData.GetInstance();
+				if (ad.save_ != null) {
+					output.Append("DBG date y" + ad.save_.ints[0] + " m" + ad.save_.ints[1] + " w" + ad.save_.ints[2] + " t" + ad.save_.ints[3] + " money " + ad.GetMoney() + " humans " + ad.humans_.Size());
+					int[] types = new int[8];
+					for (int i = 0; i < ad.humans_.Size(); i++) types[ad.humans_.ElementAt(i).type_]++;
+					output.Append(" types " + string.Join(",", types) + " ev66 " + ad.CheckAlreadyEvent(66) + " i23 " + ad.save_.ints[23] + " gf " + (ad.frmGame_ != null ? ad.frmGame_.state_ + " cell " + string.Join(",", ad.frmGame_.GetCurCellLocation()) + " cur " + ad.save_.ints[4] + "," + ad.save_.ints[5] + " cam " + typeof(form.GameForm).GetField("camX_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(ad.frmGame_) + "," + typeof(form.GameForm).GetField("camY_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(ad.frmGame_) + " scale " + typeof(form.GameForm).GetField("scale_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(ad.frmGame_) + " view " + ad.scene_.GetTownMap().viewX_ + "," + ad.scene_.GetTownMap().viewY_ + "," + ad.scene_.GetTownMap().viewW_ + "," + ad.scene_.GetTownMap().viewH_ : "") + " sales " + string.Join(",", ad.monthlySales_) + " cust " + string.Join(",", ad.monthlyCustomerNum_) + "\n");
+				}
+			}
+			if (Environment.GetEnvironmentVariable("TRACET") != null) {
+				var f = typeof(surface.GameView).GetField("components_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+				foreach (kairo.unity.surface.TouchComponent c in (System.Collections.Generic.List<kairo.unity.surface.TouchComponent>)f.GetValue(surface.GameView.GetInstance()))
+					output.Append("TOUCH id" + c.id_ + " " + c.x_ + "," + c.y_ + " " + c.width_ + "x" + c.height_ + " v" + c.value_ + "\n");
+			}
 			foreach (var s in Graphics.DrawnStrings) {
 				output.Append(s.x).Append(',').Append(s.y).Append(": ").Append(s.text.Replace("\n", "\\n")).Append('\n');
+			}
+		}
+
+		// the surfaces' layout (x,y wxh on the screen) and the touch effects alive (kind, where, age in ms)
+		private static void DumpSurfaces(StringBuilder output)
+		{
+			var surfaces = new kairo.unity.surface.SurfaceBase[] { surface.SurfaceManager.view_, surface.SurfaceManager.gpad_, surface.SurfaceManager.gban_ };
+			foreach (var s in surfaces) {
+				if (s != null) {
+					output.Append("surface ").Append(s.GetType().Name).Append(' ').Append(s.GetX()).Append(',').Append(s.GetY())
+						.Append(' ').Append(s.GetWidth()).Append('x').Append(s.GetHeight()).Append('\n');
+				}
+			}
+			var effects = surface.TouchEffectManager.GetInstance().effects;
+			for (int i = 0; i < effects.Size(); i++) {
+				surface.TouchEffect e = effects.ElementAt(i);
+				output.Append("touch effect ").Append(e.id_).Append(" on ").Append(e.surface_.GetType().Name).Append(' ').Append((int)e.x_).Append(',').Append((int)e.y_)
+					.Append(" age ").Append(java.lang.JSystem.CurrentTimeMillis() - e.time_).Append(" ms\n");
 			}
 		}
 

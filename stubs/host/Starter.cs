@@ -5,9 +5,10 @@ namespace kairo.unity.ui
 {
 	public static class Starter
 	{
-		// The framework's global script is what lays out the surfaces; the game's SurfaceManager is the one it installs.
+		// The framework's global script brings up the kairo service and lays out the surfaces; the game's SurfaceManager is the one it installs.
 		public static void CreateGlobalScript()
 		{
+			global::system.KairoService.GetInstance().Init();
 			global::surface.SurfaceManager.Setup();
 		}
 	}

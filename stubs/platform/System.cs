@@ -3,13 +3,14 @@ using System.Collections.Generic;
 
 namespace system
 {
-	// The native kairo service; on this platform it is never brought up.
+	// The native kairo service (ads, billing); the framework's start-up brings it up. No store or ad server stands behind it.
 	public class KairoService
 	{
 		private static KairoService instance_ = new KairoService();
 		private bool init_;
 
 		public static KairoService GetInstance() { return instance_; }
+		public void Init() { init_ = true; }
 		public bool IsInit() { return init_; }
 	}
 }
@@ -43,7 +44,7 @@ namespace system.billing
 
 namespace system.surface
 {
-	// The ad banner strip under the game view; no ad network here, so it shows nothing.
+	// The ad banner strip under the game view (SurfaceManager gives it its place while ads are on); no ad network here, so it stays blank.
 	public class GameBanner : kairo.unity.surface.SurfaceBase
 	{
 		private static GameBanner instance_;

@@ -1,7 +1,8 @@
-// Stand-in for the UnityEngine types the game uses (MonoBehaviour with pumped coroutines, HideInInspector, AndroidJava*, QualitySettings, Application, SystemInfo, RenderTextureFormat).
+// Stand-in for the UnityEngine types the game uses (MonoBehaviour with pumped coroutines and messages, GameObject, HideInInspector, AndroidJava*, QualitySettings, Application, SystemInfo, RenderTextureFormat).
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -24,6 +25,40 @@ namespace UnityEngine
 			{
 				if (!c.Step()) running_.Remove(c);
 			}
+		}
+
+		// Unity's message call: runs the behaviour's method of that name (public or not, anywhere up its class chain); an exception is logged, as in Unity
+		public void SendMessage(string methodName)
+		{
+			for (Type t = GetType(); t != null; t = t.BaseType)
+			{
+				MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				if (m == null) continue;
+				try { m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null); }
+				catch (Exception e) { Debug.LogError(e); }
+				return;
+			}
+		}
+
+		// Object.Destroy: the behaviour gets OnDestroy
+		public static void Destroy(MonoBehaviour behaviour) { behaviour.SendMessage("OnDestroy"); }
+
+		// one fixed-rate step of the host for these behaviours: FixedUpdate of each, then the waiting coroutines resume
+		public static void FixedFrame(params MonoBehaviour[] behaviours)
+		{
+			foreach (MonoBehaviour b in behaviours) b.SendMessage("FixedUpdate");
+			StepCoroutines();
+		}
+	}
+
+	// a scene object, as far as adding a behaviour goes: Awake runs at once, as in Unity
+	public class GameObject
+	{
+		public T AddComponent<T>() where T : MonoBehaviour, new()
+		{
+			T c = new T();
+			c.SendMessage("Awake");
+			return c;
 		}
 	}
 
@@ -98,6 +133,20 @@ namespace UnityEngine
 		public T Get<T>(string field) { return default(T); }
 	}
 
+	public static class AndroidJNIHelper
+	{
+		// Unity's switch that logs the calls made through the JNI helpers
+		public static bool debug;
+
+		internal static void LogCall(string className, string method, object[] args)
+		{
+			if (!debug) return;
+			var shown = new List<string>();
+			foreach (object a in args) shown.Add(a is string ? "\"" + a + "\"" : "" + a);
+			Debug.Log("AndroidJNI: " + className + "." + method + "(" + string.Join(", ", shown) + ")");
+		}
+	}
+
 	public class AndroidJavaClass : AndroidJavaObject
 	{
 		private readonly string className_;
@@ -107,8 +156,8 @@ namespace UnityEngine
 			className_ = className;
 		}
 
-		public void CallStatic(string method, params object[] args) { }
-		public T CallStatic<T>(string method, params object[] args) { return default(T); }
+		public void CallStatic(string method, params object[] args) { AndroidJNIHelper.LogCall(className_, method, args); }
+		public T CallStatic<T>(string method, params object[] args) { AndroidJNIHelper.LogCall(className_, method, args); return default(T); }
 		public T GetStatic<T>(string field) { return default(T); }
 	}
 

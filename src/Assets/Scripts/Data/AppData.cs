@@ -439,6 +439,7 @@ namespace main
 			if (!load)
 			{
 				scene_.AddMap(mapData_[0]);
+				scene_.UpdateViewRange();
 				return;
 			}
 			loadLine_ = 10;

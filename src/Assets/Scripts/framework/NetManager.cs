@@ -248,7 +248,7 @@ public abstract class NetManager : MonoBehaviour
 		}
 
 		m_socket.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.NoDelay, true);
-		m_socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontLinger, true);
+		m_socket.LingerState = new LingerOption(false, 0);		// DontLinger: .NET on Linux has no SO_DONTLINGER, this is the same (linger off)
 		IAsyncResult ar = null;
 		try
 		{
@@ -307,7 +307,7 @@ public abstract class NetManager : MonoBehaviour
 		}
 
 		m_socket.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.NoDelay, true);
-		m_socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontLinger, true);
+		m_socket.LingerState = new LingerOption(false, 0);		// DontLinger: .NET on Linux has no SO_DONTLINGER, this is the same (linger off)
 		
 		
 		try

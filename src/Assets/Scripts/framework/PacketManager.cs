@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-// Knows each opcode's message type, its precompiled protobuf-net serializer (a TypeModel subclass) and its handler.
+// Knows each opcode's request and reply types, their precompiled protobuf-net serializer (a TypeModel subclass) and the reply's handler.
 public class PacketManager
 {
 	public delegate void PacketHandler(Packet pak);
@@ -11,7 +11,8 @@ public class PacketManager
 
 	private class Entry
 	{
-		public Type messageType;
+		public Type requestType;
+		public Type replyType;
 		public Type serializerType;
 		public PacketHandler handler;
 	}
@@ -20,15 +21,16 @@ public class PacketManager
 	private Queue<Packet> received_ = new Queue<Packet>();
 	private List<PacketOpcode> requested_ = new List<PacketOpcode>();
 
-	public void Register(PacketOpcode opcode, Type messageType, Type serializerType, PacketHandler handler)
+	public void Register(PacketOpcode opcode, Type requestType, Type replyType, Type serializerType, PacketHandler handler)
 	{
-		entries_[opcode] = new Entry { messageType = messageType, serializerType = serializerType, handler = handler };
+		entries_[opcode] = new Entry { requestType = requestType, replyType = replyType, serializerType = serializerType, handler = handler };
 	}
 
+	// the type of what arrives under this opcode
 	public Type GetMessageType(PacketOpcode opcode)
 	{
 		Entry e;
-		return entries_.TryGetValue(opcode, out e) ? e.messageType : null;
+		return entries_.TryGetValue(opcode, out e) ? e.replyType : null;
 	}
 
 	// message: a message object or a message type
@@ -37,7 +39,7 @@ public class PacketManager
 		Type type = message as Type ?? message.GetType();
 		foreach (Entry e in entries_.Values)
 		{
-			if (e.messageType == type) return e.serializerType;
+			if (e.requestType == type || e.replyType == type) return e.serializerType;
 		}
 		return null;
 	}
