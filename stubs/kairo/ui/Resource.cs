@@ -60,7 +60,7 @@ namespace kairo.unity.ui
 	{
 		public const int SIZE = 16;
 		private const int MAX_FRAME = 64;
-		private const int LAYERS = 9; // the character sprites use layers 0-8 (icon, ears, legs, body, eyes, ... head icon)
+		private const int LAYERS = 13; // the most any sheet is read with: characters use layers 0-8, the visit animations up to 12
 
 		private readonly ResourceManager manager_;
 		private int frame_;

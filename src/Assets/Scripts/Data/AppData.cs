@@ -571,7 +571,13 @@ namespace main
 			researchPoint_ = new SecureInt(save_.ints[17]);
 			eventNum_ = new int[eventData_.Length];
 			save_.pros[0].ints = eventNum_;
+			// 設置できる数の初期値(chips.txtのhaveNum)
 			haveChipModels_ = new int[chipModels_.Length];
+			for (int i = 0; i < chipModels_.Length; i++)
+			{
+				if (chipModels_[i] != null)
+					haveChipModels_[i] = chipModels_[i].haveNum_;
+			}
 			recordReports_ = KairoUnity.JTool.MakeArray<long[][][]>(new int[] { REPORTTERM_END, REPORTTYPE_END, REPORT_END });
 			monthlySales_ = new long[12];
 			monthlyCustomerNum_ = new long[12];

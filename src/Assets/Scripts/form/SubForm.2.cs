@@ -1085,9 +1085,9 @@ namespace form
 				}
 			}
 			SubForm form = null;
-			if (apdat_.IsPushSoftLabel(25)) {
+			if (apdat_.IsPushSoftLabel(AppData.SOFT_HUKUSOU)) {
 				form = new SubForm(TYPE_HUKUSOU_MENU);
-			} else if (apdat_.IsPushSoftLabel(38)) {
+			} else if (apdat_.IsPushSoftLabel(AppData.SOFT_TSUISEKI)) {
 				form = new SubForm(TYPE_JOB_RANKUP_CONFIRM);
 			} else if (apdat_.IsPushSoftLabel(32)) {
 				form = new SubForm(TYPE_RESIDENT_MENU);
@@ -1336,10 +1336,8 @@ namespace form
 				dialog_ = new SubForm(type_ == 32 ? 34 : 35);
 				dialog_.ary1_ = CurrentList();
 				dialog_.select_ = select_;
+				// (no mapchip_ on the dialog: its Init would take the field's present crop, none yet, as the one shown)
 				dialog_.hatakedata_ = data;
-				if (type_ == 32) {
-					dialog_.mapchip_ = mapchip_;
-				}
 				return Push(dialog_);
 			}
 			return true;
@@ -1442,6 +1440,11 @@ namespace form
 				input.SetItemName(label.Trim());
 				input.Show(canvas_, delegate(string ret) {
 					if (ret == null || StringEx.Length(ret.Trim()) == 0) {
+						return;
+					}
+					// a name with a banned word is refused as the outfit menu's rename refuses it
+					if (StreamingData.GetInstance().CheckIfHaveBanWord(ret)) {
+						Push(MakeDialog("不可使用禁用词，请重试"));
 						return;
 					}
 					if (park) {

@@ -22,19 +22,19 @@ namespace game
 				MapChip mapchip0 = GetMapChip();
 				int[] usePos = mapchip0.GetUsePos();
 				int[] useCell = map_.GetCellLocation(usePos[0], usePos[1]);
-				if(visit_.GetFrame() == 0) {
+				if(visit.GetFrame() == 0) {
 					effectXi = useCell[0];
 					effectYi = useCell[1]-1;
 				}
-				else if(visit_.GetFrame() == 3) {
+				else if(visit.GetFrame() == 3) {
 					effectXi = useCell[0]-1;
 					effectYi = useCell[1];
 				}
-				else if(visit_.GetFrame() == 1) {
+				else if(visit.GetFrame() == 1) {
 					effectXi = useCell[0];
 					effectYi = useCell[1];
 				}
-				else if(visit_.GetFrame() == 2){
+				else if(visit.GetFrame() == 2){
 					effectXi = useCell[0];
 					effectYi = useCell[1];
 				}
