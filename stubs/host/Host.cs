@@ -76,7 +76,6 @@ namespace host
 			RecordStore.ResDir = res ?? FindRes();
 
 			var output = new StringBuilder();
-			if (Environment.GetEnvironmentVariable("TRACEX") != null) AppDomain.CurrentDomain.FirstChanceException += (o, e) => Console.Error.WriteLine("FIRSTCHANCE " + e.Exception + "\n" + Environment.StackTrace);
 			var app = new main.Main();
 			app.HostCreate();
 			for (int frame = 1; frame <= frames && !app.IsTerminated(); frame++) {
@@ -118,20 +117,6 @@ namespace host
 				output.Append(' ').Append(manager.GetForm(i).GetType().Name);
 			}
 			output.Append('\n');
-			if (Environment.GetEnvironmentVariable("TRACEX") != null) {
-				var ad = main.AppData.GetInstance();
-				if (ad.save_ != null && ad.humans_ != null && ad.humans_.Size() > 0 && ad.frmGame_ != null && ad.scene_ != null && ad.scene_.GetTownMap() != null) {
-					output.Append("DBG date y" + ad.save_.ints[0] + " m" + ad.save_.ints[1] + " w" + ad.save_.ints[2] + " t" + ad.save_.ints[3] + " money " + ad.GetMoney() + " humans " + ad.humans_.Size());
-					int[] types = new int[8];
-					for (int i = 0; i < ad.humans_.Size(); i++) types[ad.humans_.ElementAt(i).type_]++;
-					output.Append(" types " + string.Join(",", types) + " ev66 " + ad.CheckAlreadyEvent(66) + " i23 " + ad.save_.ints[23] + " gf " + (ad.frmGame_ != null ? ad.frmGame_.state_ + " cell " + string.Join(",", ad.frmGame_.GetCurCellLocation()) + " cur " + ad.save_.ints[4] + "," + ad.save_.ints[5] + " cam " + typeof(form.GameForm).GetField("camX_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(ad.frmGame_) + "," + typeof(form.GameForm).GetField("camY_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(ad.frmGame_) + " scale " + typeof(form.GameForm).GetField("scale_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(ad.frmGame_) + " view " + ad.scene_.GetTownMap().viewX_ + "," + ad.scene_.GetTownMap().viewY_ + "," + ad.scene_.GetTownMap().viewW_ + "," + ad.scene_.GetTownMap().viewH_ : "") + " hatake " + ad.scene_.GetTownMap().hatakeList_.Size() + (ad.scene_.GetTownMap().hatakeList_.Size() > 0 ? "/" + (ad.scene_.GetTownMap().hatakeList_.ElementAt(0).data_ == null ? "nodata" : ad.scene_.GetTownMap().hatakeList_.ElementAt(0).data_.name_) : "") + " hst " + (ad.scene_.GetTownMap().hatakeList_.Size() > 0 ? ad.scene_.GetTownMap().hatakeList_.ElementAt(0).state_ + "/" + ad.scene_.GetTownMap().hatakeList_.ElementAt(0).frame_ : "") + " h0 " + ad.humans_.ElementAt(0).state_ + "@" + (int)ad.humans_.ElementAt(0).x_ + "," + (int)ad.humans_.ElementAt(0).y_ + " st " + ad.humans_.ElementAt(0).stamina_ + " scr " + ad.humans_.ElementAt(0).script_.Size() + (ad.humans_.ElementAt(0).script_.Size() > 0 ? "[" + string.Join(",", (int[])ad.humans_.ElementAt(0).script_.ElementAt(0)) + "]" : "") + " q " + ad.humans_.ElementAt(0).queueType_ + " home " + (ad.humans_.ElementAt(0).home_ != null ? ad.humans_.ElementAt(0).home_.xi_ + "," + ad.humans_.ElementAt(0).home_.yi_ : "-") + " ev6 " + ad.CheckAlreadyEvent(6) + " ev8 " + ad.CheckAlreadyEvent(8) + " ev81 " + ad.CheckAlreadyEvent(81) + " htn " + ad.GetHatakeTypeNum(0) + "," + ad.GetHatakeTypeNum(1) + "," + ad.GetHatakeTypeNum(2) + "," + ad.GetHatakeTypeNum(3) + " cl " + string.Join(",", System.Linq.Enumerable.Select(ad.GetAllCustomerList2(), v => v.Size())) + " sales " + string.Join(",", ad.monthlySales_) + " cust " + string.Join(",", ad.monthlyCustomerNum_) + "\n");
-				}
-			}
-			if (Environment.GetEnvironmentVariable("TRACET") != null) {
-				var f = typeof(surface.GameView).GetField("components_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-				foreach (kairo.unity.surface.TouchComponent c in (System.Collections.Generic.List<kairo.unity.surface.TouchComponent>)f.GetValue(surface.GameView.GetInstance()))
-					output.Append("TOUCH id" + c.id_ + " " + c.x_ + "," + c.y_ + " " + c.width_ + "x" + c.height_ + " v" + c.value_ + "\n");
-			}
 			foreach (var s in Graphics.DrawnStrings) {
 				output.Append(s.x).Append(',').Append(s.y).Append(": ").Append(s.text.Replace("\n", "\\n")).Append('\n');
 			}

@@ -1438,19 +1438,29 @@ namespace form
 				string label = park ? Language.LT("牧場名(全角7文字)") : Language.LT("名前(全角7文字)");
 				InputPanel input = new InputPanel(label, park ? text2_ : human_.name_, 14, 2, null);
 				input.SetItemName(label.Trim());
+				// checked as the outfit menu's rename checks a name: no answer keeps the name; a banned word, a blank
+				// name or one with characters that cannot be used is refused with a dialog
 				input.Show(canvas_, delegate(string ret) {
-					if (ret == null || StringEx.Length(ret.Trim()) == 0) {
+					string name = park ? text2_ : human_.name_;
+					if (ret != null && StringEx.Length(ret) > 0) {
+						if (StreamingData.GetInstance().CheckIfHaveBanWord(ret)) {
+							Push(MakeDialog("不可使用禁用词，请重试"));
+							return;
+						}
+						name = ret;
+					}
+					if (StringEx.Length(name.Trim()) == 0) {
+						Push(MakeDialog(Language.LT("空白以外で入力してください")));
 						return;
 					}
-					// a name with a banned word is refused as the outfit menu's rename refuses it
-					if (StreamingData.GetInstance().CheckIfHaveBanWord(ret)) {
-						Push(MakeDialog("不可使用禁用词，请重试"));
+					if (!system.friend.ui.FriendData.IsEffectiveRegistName(name)) {
+						Push(MakeDialog(Language.LT("利用できない文字があります")));
 						return;
 					}
 					if (park) {
-						text2_ = ret;
+						text2_ = name;
 					} else {
-						human_.name_ = ret;
+						human_.name_ = name;
 					}
 				});
 			}

@@ -222,7 +222,6 @@ namespace game
 						check = false;
 						placeCheck = true;
 					}
-					if (System.Environment.GetEnvironmentVariable("TRACEX") != null) System.Console.Error.WriteLine("Q9 type" + type_ + " qt" + queueType_ + " check" + check + " place" + placeCheck + " qi" + queueIndex_ + " lot" + map_.CheckLot(queueXi_, queueYi_) + " model" + queueModelId_);
 					//並び番号を0から設定
 					if (check && queueIndex_ == -1) {
 						int queueIndex = GetLastQueueIndex (map_, queueXi_, queueYi_, type_, queueVisitPos_) + 1;

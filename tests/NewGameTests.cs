@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+	// A new game and the park running, as a user starts and plays it.
+	public class NewGameTests
+	{
+		// title, 最初から, はい, then 決定 on the new-game form (park すこやか牧場, first staff 野山かける)
+		private static readonly string[] NewGame = {
+			"--touch", "60:120,140", "--touch", "70:300,260", "--touch", "95:40,153", "--touch", "110:75,222",
+		};
+
+		// the new game, then a tap off the map every 10 frames up to frame 300 closes the secretary's talks
+		private static string[] Play(params string[] more)
+		{
+			var args = new List<string>(NewGame);
+			for (int f = 130; f <= 300; f += 10) {
+				args.Add("--touch");
+				args.Add(f + ":40,60");
+			}
+			args.AddRange(more);
+			return args.ToArray();
+		}
+
+		// money shown in the top bar on each dump, in order
+		private static List<long> Money(string output)
+		{
+			var money = new List<long>();
+			foreach (Match m in Regex.Matches(output, @"\n239,5: ([0-9,]+)円\n")) {
+				money.Add(long.Parse(m.Groups[1].Value.Replace(",", "")));
+			}
+			return money;
+		}
+
+		[Fact]
+		public void NewGameOpensTheGameScreen()
+		{
+			string output = GameRun.Run(GameRun.NewSaveDir(), Play("--frames", "400"));
+			Assert.Contains("forms: GameForm\n", output);
+			Assert.Contains("20,264: すこやか牧場\n", output);
+			Assert.Contains("50,3: 1\n81,3: 1\n239,5: 50,000円\n", output);
+			Assert.DoesNotContain("dialog", output);
+		}
+
+		[Fact]
+		public void MonthsGoByAndTheMonthEndPaymentShows()
+		{
+			// a week is 360 frames, a month 4 weeks; the month's salaries and upkeep are paid at its end
+			string output = GameRun.Run(GameRun.NewSaveDir(), Play("--frames", "1700", "--dump", "1000"));
+			int second = output.IndexOf("frame 1700\n");
+			Assert.Contains("81,3: 1\n239,5: 50,000円\n", output.Substring(0, second));
+			Assert.Contains("81,3: 2\n239,5: 48,970円\n", output.Substring(second));
+			Assert.Contains("維持費が引かれました。", output.Substring(second));
+		}
+
+		[Fact]
+		public void VisitorsComeToTheGrownFieldAndMoneyComesIn()
+		{
+			// build menu, 建築する, 畑, 建てる (taps between close the secretary's talks); a one-cell field by the road next to the house; leave build mode
+			// (soft key 2); tap the field, キャベツ, 育てる. The staff grows it, then visitors come and pay.
+			var args = new List<string>(Play("--frames", "9000",
+				"--touch", "400:222,193", "--touch", "410:120,200", "--touch", "420:120,200", "--touch", "430:120,200",
+				"--touch", "450:120,86", "--touch", "480:120,200", "--touch", "490:120,200", "--touch", "500:120,230",
+				"--touch", "520:96,147", "--touch", "540:96,147", "--key", "560:4194304",
+				"--touch", "600:96,147", "--touch", "620:50,82", "--touch", "640:120,230"));
+			for (int f = 700; f < 9000; f += 100) {
+				args.Add("--touch");
+				args.Add(f + ":40,60");
+				args.Add("--dump");
+				args.Add((f + 50).ToString());
+			}
+			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
+			Assert.Contains("『キャベツ』</co>が\\n完成しました!!", output);
+			Assert.Contains("28,264: お父さん\n", output);
+			List<long> money = Money(output);
+			bool rose = false;
+			for (int i = 1; i < money.Count; i++) {
+				rose |= money[i] > money[i - 1];
+			}
+			Assert.True(rose, "money never rose: " + string.Join(" ", money));
+			Assert.DoesNotContain("dialog", output);
+		}
+
+		[Fact]
+		public void EmptyOrBlankParkNameIsRefused()
+		{
+			string output = GameRun.Run(GameRun.NewSaveDir(), "--frames", "140",
+				"--touch", "60:120,140", "--touch", "70:300,260", "--touch", "95:40,153",
+				"--input", "110:", "--touch", "110:60,92", "--dump", "115",
+				"--input", "130:   ", "--touch", "130:60,92");
+			int blank = output.IndexOf("frame 140\n");
+			Assert.Contains("198,92: すこやか牧場\n", output.Substring(0, blank));
+			Assert.DoesNotContain("空白以外で入力してください", output.Substring(0, blank));
+			Assert.Contains("112,132: 空白以外で入力してください\n", output.Substring(blank));
+			Assert.Contains("198,92: すこやか牧場\n", output.Substring(blank));
+		}
+	}
+}
