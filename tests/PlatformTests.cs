@@ -66,7 +66,8 @@ namespace Game.Tests
 			}
 			string output = GameRun.Run(save, "--frames", "10");
 			Assert.Contains(": ｴﾗｰ: 通信を許可し電波状況\\nを確認して下さい\n", output);
-			Assert.EndsWith("frame 10\nforms:\n", output);
+			// no form is left: the program ends
+			Assert.EndsWith("\nforms:\n", output);
 		}
 
 		[Fact]

@@ -147,8 +147,14 @@ namespace data
 			return apdat_.chipModels_[chip_];
 		}
 
+		// a placed item shows its chip; one with no chip (used, not placed) its icon, the item effect frame id_
 		public void Draw(Graphics g, int x, int y)
 		{
+			if (chip_ < 0)
+			{
+				apdat_.resGame_.seb[AppData.RESGAME_SEB_EFFECT01_ITEM].DrawFrame(g, x, y, apdat_.resGame_.img, id_, -1);
+				return;
+			}
 			apdat_.DrawChipModel(g, GetChipModel(), x, y, false);
 		}
 	}

@@ -32,6 +32,9 @@ namespace form
 			resTitle_.Load(RecordStore.ReadRecord(1, AppData.RSRES_TITLE), 3);
 			menu_ = null;
 			SetSoftLabel(AppData.softLabels_[AppData.SOFT_NONE], AppData.softLabels_[11]);
+			// the music and sound volumes kept in the system save
+			SetTouchValue(TOUCH_BGM, GetTouchValue(TOUCH_BGM, 0));
+			SetTouchValue(TOUCH_SE, GetTouchValue(TOUCH_SE, 0));
 			apdat_.PlayBgm(AppData.RESSOUND_SND_BOKUJYOU_BGM_TITLE_MAE);
 			return true;
 		}
@@ -132,6 +135,8 @@ namespace form
 		// the park gets its name; the first staff member moves into a free house (or waits among the applicants)
 		private bool StartNewGame(Human human, string parkName)
 		{
+			// the slot's old game goes, as the save menu warned (else its later-dated saves would win at the next continue)
+			DeleteGame();
 			apdat_.save_.strs[0] = parkName;
 			Map town = apdat_.scene_.GetTownMap();
 			Building home = null;

@@ -438,6 +438,10 @@ public class Building {
 		for (int i = 0; i < _cache_combination_bonus.Length; i++) {
 			_cache_combination_bonus[i] = int.MinValue;
 		}
+		// a field's values are its Hatake's (a contest bonus on the crop changes them too)
+		if (hatake_ != null) {
+			hatake_.ClearCacheValue();
+		}
 	}
 
 	// //////////////////////////////////////////////////////////////////////////

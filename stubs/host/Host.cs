@@ -11,7 +11,7 @@ namespace host
 {
 	public static class Program
 	{
-		public const string USAGE = "options: --frames N  --save DIR  --res DIR  --key FRAME:KEYBITS  --touch FRAME:X,Y  --dump FRAME  --log on|off  --surfaces on|off  --wait FRAME:MS  --input FRAME:TEXT";
+		public const string USAGE = "options: --frames N  --save DIR  --res DIR  --key FRAME:KEYBITS  --touch FRAME:X,Y  --dump FRAME  --log on|off  --surfaces on|off  --wait FRAME:MS  --input FRAME:TEXT  --debug-commands on|off";
 
 		public static int Main(string[] args)
 		{
@@ -46,6 +46,8 @@ namespace host
 					case "--dump": dumps.Add(int.Parse(v)); break;
 					case "--log": kairo.common.cfg.Config.PRINT = UnityEngine.AndroidJNIHelper.debug = v == "on"; break;
 					case "--surfaces": surfaces = v == "on"; break;
+					// the maker's development build settings: the debug menu on the game screen's debug key (key mask 1)
+					case "--debug-commands": kairo.common.cfg.Config.DEBUG_CMD_DEV = v == "on"; break;
 					case "--wait": {
 						string[] p = v.Split(':');
 						waits[int.Parse(p[0])] = int.Parse(p[1]);

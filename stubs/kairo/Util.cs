@@ -30,9 +30,10 @@ namespace kairo.unity.util
 			return ret.ToArray();
 		}
 
-		// Replaces <0>, <1>, ... with the tab-separated args.
+		// Replaces <0>, <1>, ... with the tab-separated args; null args (no arguments) leave the text as it is.
 		public static string Replace(string text, string args)
 		{
+			if (args == null) return text;
 			string[] a = Split(args, "\t");
 			for (int i = 0; i < a.Length; i++)
 			{

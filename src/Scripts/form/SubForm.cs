@@ -214,6 +214,9 @@ namespace form
 							if(human_ == apdat_.GetFirstResident()) {
 								return Push(MakeDialog(LT("最初のスタッフとは\nお別れできません。")));
 							}
+							if(apdat_.rankup_ != null && apdat_.rankup_.human_ == human_) {
+								return Push(MakeDialog(LT("ランクアップ挑戦中のため、\nお別れできません。")));
+							}
 							dialog_ = apdat_.ExecEvent(TYPE_CONTEST_RESULT, null, new int[]{human_.id_});
 							dialog_.dialogId_ = TYPE_CONTEST_RESULT;
 						}
@@ -468,10 +471,10 @@ namespace form
 			} else if(type_ == 4) {
 				// 設定
 				frame_ = (frame_ + 1) % 20;
-				if(canvas_.CheckKeyRepeat(Canvas.key_LEFT)) {
+				if(canvas_.CheckKeyRepeat(Canvas.key_UP)) {
 					select_ = (select_ + CONFIG_NAMES.Length - 1) % CONFIG_NAMES.Length;
 				}
-				if(canvas_.CheckKeyRepeat(Canvas.key_RIGHT)) {
+				if(canvas_.CheckKeyRepeat(Canvas.key_DOWN)) {
 					select_ = (select_ + 1) % CONFIG_NAMES.Length;
 				}
 				int value = GetTouchValue(CONFIG_VALUES[select_], 0);
@@ -488,10 +491,10 @@ namespace form
 				int oldValue = value;
 
 				if (select_ != CONFIG_SPEED  || apdat_.sysSave_.ints[11] != 0) {
-					if (canvas_.CheckKeyRepeat(Canvas.key_UP)) {
+					if (canvas_.CheckKeyRepeat(Canvas.key_LEFT)) {
 						value = (value + CONFIG_VALUE_MAX[select_] - 1) % CONFIG_VALUE_MAX[select_];
 					}
-					if (canvas_.CheckKeyRepeat(Canvas.key_DOWN)) {
+					if (canvas_.CheckKeyRepeat(Canvas.key_RIGHT)) {
 						value = (value + 1) % CONFIG_VALUE_MAX[select_];
 					}
 				}
@@ -523,10 +526,10 @@ namespace form
 				frame_ = (frame_ + 1) % 20;
 				frame2_ = (frame2_ + 1) % Int32.MaxValue;
 				int pageOld = page_;
-				if(canvas_.CheckKeyRepeat(Canvas.key_DOWN)) {
+				if(canvas_.CheckKeyRepeat(Canvas.key_DOWN | Canvas.key_RIGHT)) {
 					page_ = (page_ + 1) % apdat_.manualTexts_.Length;
 				}
-				if(canvas_.CheckKeyRepeat(Canvas.key_UP)) {
+				if(canvas_.CheckKeyRepeat(Canvas.key_UP | Canvas.key_LEFT)) {
 					page_ = (page_ + apdat_.manualTexts_.Length - 1) % apdat_.manualTexts_.Length;
 				}
 				if(pageOld != page_) {
@@ -625,7 +628,7 @@ namespace form
 					return Pop();
 				}
 			} else if(type_ == TYPE_BUILD_GROUP_LIST) {
-				if(canvas_.CheckKeyPulse(Canvas.key_FIRE)) {
+				if(canvas_.CheckKeyPulse(Canvas.key_FIRE) && select_ >= 0 && select_ < buildList_[buildCategory_].Length) {
 					ChipModel cm = apdat_.chipModels_[buildList_[buildCategory_][select_][1]];
 					if(cm.type_ == 4) {
 						SubForm subform = new SubForm(TYPE_BUILD_GROUP_HATAKE_LIST);

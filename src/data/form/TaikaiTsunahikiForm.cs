@@ -278,7 +278,7 @@ namespace form
             {
                 chara_id = data_.chara_;
             }
-            enemy_.human_ = new Human(1, 100);
+            enemy_.human_ = new Human(1, chara_id);
             player_.target_ = enemy_;
             enemy_.target_ = player_;
 

@@ -625,14 +625,18 @@ namespace main
 				pushSoftLabel_ = -1;
 				return true;
 			}
+			// a press counts once: the key is used up, so a form that relabels the key on it (自動 -> 手動) does not
+			// read the same press again under the new label
 			Canvas canvas = Canvas.GetInstance();
 			string label = softLabels_[softlabel];
 			if (canvas.CheckKeyPulse(KEY_SOFT1) && label == canvas.GetSoftLabelL())
 			{
+				canvas.ClearKeyBuffer();
 				return true;
 			}
 			if (canvas.CheckKeyPulse(KEY_SOFT2) && label == canvas.GetSoftLabelR())
 			{
+				canvas.ClearKeyBuffer();
 				return true;
 			}
 			return key != 0 && canvas.CheckKeyPulse(key);

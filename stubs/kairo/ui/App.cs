@@ -13,6 +13,8 @@ namespace kairo.unity.ui
 		private int[] viewport_ = { 240, 320 };
 		// -1: follow the device
 		private int orientation_ = -1, defaultOrientation_ = -1;
+		// UnityEngine.ScreenOrientation.Portrait
+		private const int DEVICE_ORIENTATION = 1;
 		private bool terminated_;
 		private string packageName_ = "net.kairosoft.android.app";
 
@@ -37,7 +39,8 @@ namespace kairo.unity.ui
 		public float GetScaleRatio(bool fit) { return 100f; }
 		public bool IsSide() { return false; }
 		public void SetOrientation(int orientation) { orientation_ = orientation; }
-		public int GetOrientation() { return orientation_; }
+		// the orientation fixed, else the one the device shows now (the stand-in device stands portrait)
+		public int GetOrientation() { return orientation_ != -1 ? orientation_ : DEVICE_ORIENTATION; }
 		public void ResetOrientation() { orientation_ = defaultOrientation_; }
 		public string GetPackageName() { return packageName_; }
 

@@ -44,8 +44,19 @@ namespace kairo.unity.form
 		public bool Active() { return FormManagerBase.current_ != null && FormManagerBase.current_.GetTopForm() == this; }
 		public bool Push(FormBase form) { return FormManagerBase.current_.Push(form); }
 		public bool Pop() { return FormManagerBase.current_.Pop(this); }
-		public void SetSoftLabel(string left, string right) { Canvas.GetInstance().SetSoftLabel(left, right); }
-		public void SetSoftLabel(string left, string right, string left2, string right2) { Canvas.GetInstance().SetSoftLabel(left, right); }
+		// the form keeps its soft labels: they show again when the form is back on top (FormManagerBase.Pop)
+		internal string softLabelL_, softLabelR_;
+		internal bool softLabelSet_;
+
+		public void SetSoftLabel(string left, string right)
+		{
+			softLabelL_ = left;
+			softLabelR_ = right;
+			softLabelSet_ = true;
+			Canvas.GetInstance().SetSoftLabel(left, right);
+		}
+
+		public void SetSoftLabel(string left, string right, string left2, string right2) { SetSoftLabel(left, right); }
 	}
 
 	// forms_[0] is the bottom, the last one the top. A form is Init-ed by the first Execute that finds it on top,
@@ -87,6 +98,7 @@ namespace kairo.unity.form
 			bool top = index == forms_.Count - 1;
 			Remove(form);
 			FormBase next = GetTopForm();
+			if (top && next != null && next.softLabelSet_) Canvas.GetInstance().SetSoftLabel(next.softLabelL_, next.softLabelR_);
 			if (top && next != null && next.inited_) next.Resume();
 			return true;
 		}
@@ -126,7 +138,12 @@ namespace kairo.unity.form
 		public virtual void Execute()
 		{
 			FormBase top = GetTopForm();
-			if (top == null) return;
+			// no form left (the game quit, or gave up after an error): the application ends
+			if (top == null)
+			{
+				IApplication.GetCurrentApp().Terminate();
+				return;
+			}
 			if (!top.inited_)
 			{
 				top.inited_ = true;

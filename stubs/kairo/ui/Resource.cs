@@ -24,17 +24,31 @@ namespace kairo.unity.ui
 			return this;
 		}
 
-		// placeholder data: plain text "sebs images [sounds]", e.g. "64 8"
+		// placeholder data: plain text, first line "sebs images [sounds]", e.g. "64 8"; each further line
+		// "seb layer w h offsetX offsetY" gives that layer of that sprite set its size where the game lays things out by it,
+		// "seb layer -" says the sprite set has no image on that layer (seb "*": every set of the sheet)
 		public void Load(byte[] data, int flags)
 		{
 			if (data == null) throw new System.IO.IOException("resource data missing");
-			string[] v = System.Text.Encoding.UTF8.GetString(data).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			string[] lines = System.Text.Encoding.UTF8.GetString(data).Split('\n');
+			string[] v = lines[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			int sebs = int.Parse(v[0]), images = v.Length > 1 ? int.Parse(v[1]) : 0, sounds = v.Length > 2 ? int.Parse(v[2]) : 0;
 			seb = new Seb[sebs];
 			img = new Image[images];
 			sound = new SoundBase[sounds];
 			list_ = new string[][] { new string[sebs], new string[images], new string[sounds] };
 			for (int i = 0; i < sebs; i++) { seb[i] = new Seb(this); list_[0][i] = "seb" + i; }
+			for (int l = 1; l < lines.Length; l++)
+			{
+				string[] r = lines[l].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+				if (r.Length == 3 && r[2] == "-")
+				{
+					for (int i = 0; i < sebs; i++) if (r[0] == "*" || int.Parse(r[0]) == i) seb[i].SetLayerNone(int.Parse(r[1]));
+					continue;
+				}
+				if (r.Length < 6) continue;
+				seb[int.Parse(r[0])].SetLayerSize(int.Parse(r[1]), int.Parse(r[2]), int.Parse(r[3]), int.Parse(r[4]), int.Parse(r[5]));
+			}
 			for (int i = 0; i < images; i++) { img[i] = new Image(Seb.SIZE, Seb.SIZE); list_[1][i] = "img" + i; }
 			for (int i = 0; i < sounds; i++) { sound[i] = new SoundBase(); list_[2][i] = "sound" + i; }
 		}
@@ -55,7 +69,8 @@ namespace kairo.unity.ui
 		}
 	}
 
-	// sprite set: every frame of every layer is one blank 16x16 sprite anchored at its bottom centre
+	// sprite set: every frame of every layer is one blank 16x16 sprite anchored at its bottom centre, unless the
+	// placeholder data gives the layer a size (then the bounding rect covers the layers given)
 	public class Seb
 	{
 		public const int SIZE = 16;
@@ -64,6 +79,19 @@ namespace kairo.unity.ui
 
 		private readonly ResourceManager manager_;
 		private int frame_;
+		private readonly Dictionary<int, int[]> sizes_ = new Dictionary<int, int[]>(); // layer -> {w, h, offset x, y}
+
+		private readonly HashSet<int> none_ = new HashSet<int>(); // layers with no image
+
+		public void SetLayerSize(int layer, int w, int h, int offsetX, int offsetY)
+		{
+			sizes_[layer] = new int[] { w, h, offsetX, offsetY };
+		}
+
+		public void SetLayerNone(int layer)
+		{
+			none_.Add(layer);
+		}
 
 		public Seb(ResourceManager manager)
 		{
@@ -77,7 +105,16 @@ namespace kairo.unity.ui
 		// {layer, image, src x, y, w, h, offset x, y, flip x, flip y}; image -1 when there is none
 		public int[] GetSprite(int frame, int layer)
 		{
-			return new int[] { layer, manager_.img.Length > 0 ? 0 : -1, 0, 0, SIZE, SIZE, -SIZE / 2, -SIZE, 0, 0 };
+			int[] r = Rect(layer);
+			return new int[] { layer, manager_.img.Length > 0 && !none_.Contains(layer) ? 0 : -1, 0, 0, r[2], r[3], r[0], r[1], 0, 0 };
+		}
+
+		// {x, y, w, h} of a layer relative to the draw point
+		private int[] Rect(int layer)
+		{
+			int[] s;
+			if (sizes_.TryGetValue(layer, out s)) return new int[] { s[2], s[3], s[0], s[1] };
+			return new int[] { -SIZE / 2, -SIZE, SIZE, SIZE };
 		}
 
 		public int[] GetSprite(int index) { return GetSprite(0, 0); }
@@ -89,8 +126,24 @@ namespace kairo.unity.ui
 			return sprites;
 		}
 
-		public short[] GetBoundingRect(int frame) { return new short[] { -SIZE / 2, -SIZE, SIZE, SIZE }; }
-		public int[] GetBoundingRect() { return new int[] { -SIZE / 2, -SIZE, SIZE, SIZE }; }
+		public short[] GetBoundingRect(int frame)
+		{
+			int[] b = GetBoundingRect();
+			return new short[] { (short)b[0], (short)b[1], (short)b[2], (short)b[3] };
+		}
+
+		public int[] GetBoundingRect()
+		{
+			if (sizes_.Count == 0) return Rect(0);
+			int x0 = int.MaxValue, y0 = int.MaxValue, x1 = int.MinValue, y1 = int.MinValue;
+			foreach (int layer in sizes_.Keys)
+			{
+				int[] r = Rect(layer);
+				x0 = Math.Min(x0, r[0]); y0 = Math.Min(y0, r[1]);
+				x1 = Math.Max(x1, r[0] + r[2]); y1 = Math.Max(y1, r[1] + r[3]);
+			}
+			return new int[] { x0, y0, x1 - x0, y1 - y0 };
+		}
 
 		// animation: Frame() steps the current frame that Draw shows
 		public void Frame() { frame_ = (frame_ + 1) % MAX_FRAME; }

@@ -87,7 +87,9 @@ namespace kairo.unity.surface
 		public static TouchOption Drag(int x, int y, int w, int h, int a, int b) { return new TouchOption { drag_ = true, dragArgs_ = new int[] { x, y, w, h, a, b } }; }
 
 		public TouchOption Flag(int flag) { flag_ |= flag; return this; }
-		public TouchOption Margin(int left, int top, int right, int bottom) { margin_ = new int[] { left, top, right, bottom }; return this; }
+		// the margins are given left, right, top, bottom (the tournaments widen their wide bottom button 40 to each side, 5 up, 10 down,
+		// and their skill boxes in a row 10 up, 5 down); margin_ keeps them left, top, right, bottom
+		public TouchOption Margin(int left, int right, int top, int bottom) { margin_ = new int[] { left, top, right, bottom }; return this; }
 		public TouchOption ExtendValues(int values) { extendValues_ = values; return this; }
 	}
 }

@@ -759,7 +759,7 @@ namespace form
 				// ランキングサービスは無いので閉じる
 				return Pop();
 			case TYPE_RESIDENT_INFO:
-				return UpdateResidentInfo(back);
+				return UpdateResidentInfo(fire, back);
 			case TYPE_JOB_RANKUP_CONFIRM:
 				if (back || (fire && select_ == BTN_CANCEL)) {
 					return Pop();
@@ -839,8 +839,12 @@ namespace form
 					if (item.chip_ >= 0) {
 						apdat_.frmGame_.BuildMode(item.chip_, item.id_);
 					} else {
+						// an item with no chip is used where the cursor is: the game form's catch runs its script
+						// (and clears the weather for a 4096 item) when the camera is there
 						item.SubStock(1, false);
-						apdat_.ExecuteScript(item.itemScript_, true, null, null, 0);
+						int[] cell = apdat_.frmGame_.GetCurCellLocation();
+						game.Map map = apdat_.scene_.GetCurrentMap();
+						apdat_.frmGame_.StartCatch3(map.mapchips_[cell[1]][cell[0]], apdat_.save_.ints[4], apdat_.save_.ints[5], null, item);
 					}
 					return true;
 				}
@@ -877,6 +881,22 @@ namespace form
 				}
 				break;
 			case TYPE_SOUBI_LIST:
+				if (apdat_.IsPushSoftLabel(AppData.SOFT_KIRIKAE)) {
+					// 切替: the found equipment of the other kind
+					page_ = (page_ + 1) % EquipData.TYPE_END;
+					ary1_ = new Vector();
+					for (int i = 0; i < apdat_.equipData_.Length; i++) {
+						if (apdat_.equipData_[i] != null && apdat_.equipData_[i].state_ == 1 && apdat_.equipData_[i].type_ == page_) {
+							ary1_.AddElement(apdat_.equipData_[i]);
+						}
+					}
+					numElements_ = ary1_.Size();
+					numMaxElements_ = numElements_;
+					select_ = -1;
+					scrollValue_ = 0;
+					touchScroll_ = 0;
+					return true;
+				}
 				if (fire && valid) {
 					SubForm form = new SubForm(TYPE_SOUBI_KAIHATSU_CONFIRM);
 					form.value1_ = ((EquipData)ary1_.ElementAt(select_)).id_;
@@ -972,7 +992,7 @@ namespace form
 				if (back || (fire && select_ == BTN_CANCEL)) {
 					return Pop();
 				}
-				if (fire) {
+				if (fire && select_ == BTN_OK) {
 					return StartTaikai((TaikaiData)ary1_.ElementAt(value0_));
 				}
 				return true;
@@ -1066,7 +1086,8 @@ namespace form
 		}
 
 		// resident info: left/right walks through the staff; soft keys open the outfit menu, the rank-up check and the staff menu
-		private bool UpdateResidentInfo(bool back)
+		// resident info: 追跡 follows the staff member on the map; 服装 / その他 (68) from the soft menu; the buttons: 装備 (38), ランクアップ (52)
+		private bool UpdateResidentInfo(bool fire, bool back)
 		{
 			if (back) {
 				return Pop();
@@ -1084,14 +1105,23 @@ namespace form
 					SetHomeCombinations();
 				}
 			}
+			if (apdat_.IsPushSoftLabel(AppData.SOFT_TSUISEKI)) {
+				apdat_.RemoveAllSubForms();
+				formMan_.ChangeCurrentForm(apdat_.frmGame_, false);
+				apdat_.frmGame_.StartCatch(human_, false);
+				return true;
+			}
 			SubForm form = null;
 			if (apdat_.IsPushSoftLabel(AppData.SOFT_HUKUSOU)) {
 				form = new SubForm(TYPE_HUKUSOU_MENU);
-			} else if (apdat_.IsPushSoftLabel(AppData.SOFT_TSUISEKI)) {
-				form = new SubForm(TYPE_JOB_RANKUP_CONFIRM);
 			} else if (apdat_.IsPushSoftLabel(32)) {
 				form = new SubForm(TYPE_RESIDENT_MENU);
+			} else if (fire && select2_ == 0) {
+				form = new SubForm(TYPE_SOUBI_HENKOU);
+			} else if (fire && select2_ == 1) {
+				form = new SubForm(TYPE_JOB_RANKUP_CONFIRM);
 			}
+			select2_ = -1;
 			if (form != null) {
 				form.human_ = human_;
 				return Push(form);
@@ -1134,6 +1164,10 @@ namespace form
 			JobData job = human_.GetJobData();
 			if (job == null || human_.jobRank_ >= JobData.MAX_JOB_RANK) {
 				return Push(MakeDialog(LT("これ以上ランクアップできません")));
+			}
+			// one exam at a time (apdat_.rankup_ is the one under way)
+			if (apdat_.rankup_ != null) {
+				return Push(MakeDialog(LT("ランクアップ試験の最中です。\n終わるまでお待ちください。")));
 			}
 			int cost = job.cost_[AppData.Clamp(human_.jobRank_ - 1, 0, job.cost_.Length - 1)];
 			if (cost > apdat_.GetMoney()) {
@@ -1310,7 +1344,7 @@ namespace form
 			}
 			if (fire && valid) {
 				ItemData item = (ItemData)ary1_.ElementAt(select_);
-				string text = StringUtil.Replace(LT("『<0>』を\n<1>で購入しますか？"), item.name_ + "\t" + AppData.CommaSeparate(GetItemPrice(item)));
+				string text = StringUtil.Replace(LT("『<0>』を\n<1>で購入しますか？"), item.name_ + "\t" + Money(GetItemPrice(item)));
 				dialog_ = MakeDialog(text, BUTTONSTR_HAI_IIE, 0);
 				return Push(dialog_);
 			}
@@ -1667,6 +1701,9 @@ namespace form
 				DrawLabelValue(g, EquipData.TYPE_NAME[i], name, x, ey + i * 14, bw);
 			}
 			int listY = ey + human_.equip_.Length * 14 + 4;
+			if (apdat_.IsTopForm(this)) {
+				DrawButtons(g, w, new string[] { LT("装備"), LT("ランクアップ") }, TOUCH_BUTTON);
+			}
 			if (ary2_ == null || human_.home_ == null) {
 				return;
 			}
@@ -1876,6 +1913,10 @@ namespace form
 		private void DrawItemKouka(Graphics g)
 		{
 			string text = StringUtil.Replace(LT("<co=003CFF>『<0>』</co>の効果で\nみんなが元気になりました!!"), apdat_.itemData_[itemKouka_.itemId_].name_);
+			if (type_ == TYPE_ITEM_KOUKA_KODOMO) {
+				// a breeding item: the young chara_ was born
+				text = StringUtil.Replace(LT("<co=003CFF>『<0>』</co>の効果で\n<1>が生まれました!!"), apdat_.itemData_[itemKouka_.itemId_].name_ + "\t" + chara_.name_);
+			}
 			int[] w = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, LT("アイテムの効果"), 10, 5, 7, WNDFLAG_BOX);
 			TextLayout.Draw(g, text, w[WNDRET_BOX_LEFT] + 4, w[WNDRET_BOX_TOP] + 4, w[WNDRET_BOX_WIDTH] - 8, 32, AppData.COLOR_BLACK, 4, 34);
 			if (type_ == 70) {

@@ -52,7 +52,7 @@ namespace form
         public int mouth_ = -1;
         private int body_ = 100;
         private int dir_ = 2;
-        private int animal_ = 200;
+        private int animal_ = Character.CHARA_USHI;
         internal java.util.Vector effects_ = new java.util.Vector();
         private int accessory1_ = -1;
         private int kasa_ = -1;

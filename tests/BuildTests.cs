@@ -1,0 +1,416 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Building and land as a user works them: the build menu (shop menu, 建築する), a facility and a house, the price
+	// and the count checks, roads, fields and pens, a child item, demolishing and moving.
+	// At a new game the camera shows map cell (x, y) centred at screen (24(x-y)+264, 12(x+y)-9): the house is at
+	// (5,10), the vegetable stand at (8,10), the road runs along row 11. In a build mode a tap on the map moves the
+	// cursor there and acts (builds, starts or ends a run); the mode's buttons lie just below the cursor.
+	public class BuildTests
+	{
+		// entries of the build list (環境 tab: 道, 撤去, 配置換え, 畑, 牧場の柵; in a tab what is not standing anywhere comes
+		// first, then by the list order: a new game's お店 has レストラン, 野菜直売所), its tabs, 建てる on the confirmation
+		private const string Road = "60,80", Demolish = "167,80", Move = "60,150", Field = "167,150", Pen = "60,210";
+		private const string First = "60,80", Second = "167,80";
+		private const string Shops = "200,30", Facilities = "120,30";
+		private const string Build = "120,230", Close = "75,145";
+		// soft key 2: leaves a build mode (or first drops a run's start)
+		private const string Leave = "4194304";
+
+		private static string Cell(int x, int y)
+		{
+			return (24 * (x - y) + 264) + "," + (12 * (x + y) - 9);
+		}
+
+		// title, 最初から, はい, 決定 (as NewGameTests), then taps off the map up to frame 300 close the secretary's talks
+		private static List<string> NewGame()
+		{
+			var args = new List<string> {
+				"--touch", "60:120,140", "--touch", "70:300,260", "--touch", "95:40,153", "--touch", "110:75,222",
+			};
+			for (int f = 130; f <= 300; f += 10) {
+				Tap(args, f, "40,60");
+			}
+			return args;
+		}
+
+		private static void Tap(List<string> args, int frame, string xy)
+		{
+			args.Add("--touch");
+			args.Add(frame + ":" + xy);
+		}
+
+		private static void Key(List<string> args, int frame, string bits)
+		{
+			args.Add("--key");
+			args.Add(frame + ":" + bits);
+		}
+
+		private static void Dump(List<string> args, params int[] frames)
+		{
+			foreach (int f in frames) {
+				args.Add("--dump");
+				args.Add(f.ToString());
+			}
+		}
+
+		// the first opening of the build menu at frame f: shop menu, 建築する; taps left of the lists close the
+		// secretary's talks that come with them. The list is up at f+110.
+		private static void OpenBuildFirst(List<string> args, int f)
+		{
+			Tap(args, f, "222,193");
+			foreach (int d in new[] { 10, 20, 30, 60, 70, 80, 90, 100 }) {
+				Tap(args, f + d, "8,150");
+			}
+			Tap(args, f + 50, "120,86");
+		}
+
+		// a later opening (no talks): the list is up at f+40
+		private static void OpenBuild(List<string> args, int f)
+		{
+			Tap(args, f, "222,193");
+			Tap(args, f + 20, "120,86");
+		}
+
+		private static string Run(List<string> args, int frames)
+		{
+			args.Add("--frames");
+			args.Add(frames.ToString());
+			return GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
+		}
+
+		// the dump of that frame (up to the next one)
+		private static string At(string output, int frame)
+		{
+			int i = output.IndexOf("frame " + frame + "\n");
+			Assert.True(i >= 0, "no dump of frame " + frame);
+			int end = output.IndexOf("\nframe ", i + 1);
+			return end < 0 ? output.Substring(i) : output.Substring(i, end + 1 - i);
+		}
+
+		private static string Money(string dump)
+		{
+			return Regex.Match(dump, @"\n239,5: ([0-9,]+)円\n").Groups[1].Value;
+		}
+
+		[Fact]
+		public void AFacilityIsBuiltForItsPriceFinishedAndVisited()
+		{
+			// the vegetable stand is demolished so that the restaurant (then 2nd in お店) is the only shop; the
+			// restaurant by the road; a field of cabbages by the house brings visitors; the park overview shows the
+			// year's sales
+			var args = NewGame();
+			OpenBuildFirst(args, 400);
+			Tap(args, 510, Demolish);
+			Tap(args, 530, Cell(8, 10));
+			Key(args, 550, Leave);
+			OpenBuild(args, 600);
+			Tap(args, 640, Shops);
+			Tap(args, 650, Second);
+			Tap(args, 660, Build);
+			Tap(args, 680, Cell(6, 12));
+			Key(args, 700, Leave);
+			OpenBuild(args, 720);
+			Tap(args, 760, Field);
+			Tap(args, 770, Build);
+			Tap(args, 790, Cell(3, 10));
+			Tap(args, 800, Cell(3, 10));
+			Key(args, 820, Leave);
+			Tap(args, 850, Cell(3, 10));
+			Tap(args, 870, "50,82");
+			Tap(args, 890, Build);
+			Dump(args, 655, 665, 685);
+			for (int f = 900; f <= 1300; f += 50) {
+				Dump(args, f);
+			}
+			// taps on the top bar (no map there) close the talks and pop-ups of the months that follow
+			for (int f = 1000; f < 10000; f += f < 9900 ? 50 : 10) {
+				Tap(args, f, "120,8");
+			}
+			// park menu, 全体情報 (twice, in case the first tap came while the camera was moving)
+			foreach (int f in new[] { 10000, 10050 }) {
+				Tap(args, f, "222,85");
+				Tap(args, f + 10, "8,150");
+			}
+			Dump(args, 10090);
+			string output = Run(args, 10100);
+
+			string confirm = At(output, 655);
+			Assert.Contains("63,241: <co=0,0,255>レストラン</co>\\n牧場の食材で料理を出すお店です\n", confirm);
+			Assert.Contains("218,71: 2,500円\n", confirm);
+			Assert.Contains("4,264: レストラン  住所(8,10)\n231,266: 2,500円\n", At(output, 665));
+			Assert.Contains("4,264: レストランを建築中です\n", At(output, 685));
+			Assert.Equal("47,500", Money(At(output, 685)));
+			Assert.Contains("<si=10>レストランが完成しました</si>", output);
+			Assert.Matches(@"\n154,150: 今年\n113,174: [0-9,]+円\n194,174: [1-9][0-9,]*円\n", At(output, 10090));
+		}
+
+		[Fact]
+		public void AHouseIsBuiltAndTheStaffMovesIntoIt()
+		{
+			// 施設: 家 by the road; when it stands, 野山かける moves there from the first house (information menu,
+			// スタッフ一覧, the staff member, その他, 引っ越し, the new house, はい); the old house is then free for hiring
+			var args = NewGame();
+			OpenBuildFirst(args, 400);
+			Tap(args, 510, Facilities);
+			Tap(args, 520, First);
+			Tap(args, 530, Build);
+			Tap(args, 550, Cell(6, 12));
+			Tap(args, 960, "222,121");
+			Tap(args, 980, "60,97");
+			Tap(args, 1000, "100,88");
+			Tap(args, 1020, "140,240");
+			Tap(args, 1040, "100,100");
+			Tap(args, 1080, Cell(6, 12));
+			Tap(args, 1100, "75,214");
+			Tap(args, 1300, Cell(5, 10));
+			Dump(args, 525, 555, 1005, 1060, 1085, 1305);
+			string output = Run(args, 1310);
+
+			Assert.Contains("120,52: 建築しますか？\n", At(output, 525));
+			Assert.Contains("218,71: 800円\n", At(output, 525));
+			Assert.Equal("49,200", Money(At(output, 555)));
+			Assert.Contains("120,52: 野山かける\n", At(output, 1005));
+			Assert.Contains("<si=10>引っ越し先の住居をタッチしてください</si>", At(output, 1060));
+			Assert.Contains("120,52: 引っ越しますか？\n62,71: 野山かける\n", At(output, 1085));
+			string old = At(output, 1305);
+			Assert.Contains("120,52: 家\n", old);
+			Assert.Contains("75,214: 雇う\n", old);
+			Assert.DoesNotContain("dialog", output);
+		}
+
+		[Fact]
+		public void ABuildWithTooLittleMoneyIsRefused()
+		{
+			// お店: レストラン (2,500円); the first one, then the restaurant's rotate button (3rd beside the cursor; it
+			// turns the next one and builds nothing), then 19 more spend the 50,000円; the 21st is refused on the
+			// map, and with no money the build menu's confirmation refuses the restaurant (now 2nd) too
+			var args = NewGame();
+			OpenBuildFirst(args, 400);
+			Tap(args, 510, Shops);
+			Tap(args, 520, First);
+			Tap(args, 530, Build);
+			Tap(args, 550, Cell(4, 8));
+			Tap(args, 570, "200,160");
+			int f = 590;
+			// from the bottom of the screen up, so that no tap falls on the buttons below the last cursor
+			int[][] cells = {
+				new[] { 7, 10 }, new[] { 5, 12 }, new[] { 4, 13 }, new[] { 6, 10 }, new[] { 4, 12 }, new[] { 3, 13 },
+				new[] { 6, 9 }, new[] { 3, 12 }, new[] { 5, 9 }, new[] { 4, 10 }, new[] { 2, 12 }, new[] { 5, 8 },
+				new[] { 4, 9 }, new[] { 3, 10 }, new[] { 3, 9 }, new[] { 2, 10 }, new[] { 4, 7 }, new[] { 3, 8 },
+				new[] { 2, 9 },
+			};
+			foreach (int[] c in cells) {
+				Tap(args, f, Cell(c[0], c[1]));
+				f += 10;
+			}
+			Tap(args, 780, Cell(1, 10));
+			Tap(args, 800, Close);
+			Key(args, 810, Leave);
+			OpenBuild(args, 830);
+			Tap(args, 870, Shops);
+			Tap(args, 880, Second);
+			Tap(args, 890, Build);
+			Dump(args, 555, 575, 775, 785, 885, 895);
+			string output = Run(args, 900);
+
+			Assert.Equal("47,500", Money(At(output, 555)));
+			Assert.Equal("47,500", Money(At(output, 575)));
+			Assert.Equal("0", Money(At(output, 775)));
+			Assert.Contains("112,124: お金が足りません。\n", At(output, 785));
+			Assert.Contains("63,241: <co=0,0,255>レストラン</co>", At(output, 885));
+			Assert.Contains("112,124: 資金が足りません\n", At(output, 895));
+		}
+
+		[Fact]
+		public void ARoadIsLaidFromTapToTapForItsCellsPrice()
+		{
+			// 道 (10円 a cell): from (2,12) to (5,12), four cells
+			var args = NewGame();
+			OpenBuildFirst(args, 400);
+			Tap(args, 510, Road);
+			Tap(args, 520, Build);
+			Tap(args, 540, Cell(2, 12));
+			Tap(args, 560, Cell(5, 12));
+			Dump(args, 525, 545, 565);
+			string output = Run(args, 570);
+
+			Assert.Contains("4,264: どこから 道 を敷きますか？\n", At(output, 525));
+			Assert.Contains("4,264: どこまで敷きますか？\n228,266: 10円\n", At(output, 545));
+			Assert.Equal("50,000", Money(At(output, 545)));
+			Assert.Equal("49,960", Money(At(output, 565)));
+		}
+
+		[Fact]
+		public void FieldsAndPensAreLaidOutWithinTheirCountsAndJoinANeighbour()
+		{
+			// 畑 (50円, 9 may be placed): a 2x2 field from (4,13) to (3,12); a cell at (5,12) next to it asks which
+			// field to join, (3,13) is chosen; a run of 8 more from (3,9) is over the count, to (2,8) it takes the 4
+			// left and build mode ends; the build menu then has no field to give. 牧場の柵 (80円, 4): 2x2.
+			var args = NewGame();
+			OpenBuildFirst(args, 400);
+			Tap(args, 510, Field);
+			Tap(args, 520, Build);
+			Tap(args, 540, Cell(4, 13));
+			Tap(args, 560, Cell(3, 12));
+			Tap(args, 580, Cell(5, 12));
+			Tap(args, 600, Cell(5, 12));
+			Tap(args, 620, Cell(3, 13));
+			Tap(args, 640, Cell(3, 9));
+			Tap(args, 660, Cell(0, 10));
+			Tap(args, 680, Close);
+			Tap(args, 700, Cell(2, 8));
+			OpenBuild(args, 730);
+			Tap(args, 770, Field);
+			Tap(args, 780, Build);
+			Tap(args, 800, Close);
+			Tap(args, 820, Pen);
+			Tap(args, 830, Build);
+			Tap(args, 850, Cell(5, 8));
+			Tap(args, 870, Cell(4, 7));
+			Dump(args, 515, 565, 605, 625, 665, 705, 785, 825, 875);
+			string output = Run(args, 880);
+
+			string confirm = At(output, 515);
+			Assert.Contains("218,71: 50円\n", confirm);
+			Assert.Contains("22,173: 設置できる数\n218,173: 9\n", confirm);
+			Assert.Equal("49,800", Money(At(output, 565)));
+			Assert.Contains("4,264: くっつけたい場所を選択してください\n", At(output, 605));
+			Assert.Contains("75,210: 周囲と\\nくっつけない\n", At(output, 605));
+			Assert.Equal("49,750", Money(At(output, 625)));
+			Assert.Contains("112,124: 設置できる上限数を超えています\n", At(output, 665));
+			Assert.Equal("49,750", Money(At(output, 665)));
+			Assert.Equal("49,550", Money(At(output, 705)));
+			Assert.Contains("20,264: すこやか牧場\n", At(output, 705));
+			Assert.Contains("112,124: 数が足りません\\n既存の設置物を撤去して下さい\n", At(output, 785));
+			Assert.Contains("22,173: 設置できる数\n218,173: 4\n", At(output, 825));
+			Assert.Equal("49,230", Money(At(output, 875)));
+		}
+
+		[Fact]
+		public void AChildItemGoesOnAPen()
+		{
+			// a two-cell pen at (8,12)-(7,12) with a cow (ウシ); when the item shop opens (2nd month) a feed box (エサ箱,
+			// 200円, a breeding item) is bought there. The facility list's vegetable stand (情報, 施設一覧, お店) brings
+			// the camera back over it: then from the item list the box is refused on grass and placed on the pen,
+			// and the item list is empty.
+			var args = NewGame();
+			OpenBuildFirst(args, 400);
+			Tap(args, 510, Pen);
+			Tap(args, 520, Build);
+			Tap(args, 540, Cell(8, 12));
+			Tap(args, 560, Cell(7, 12));
+			Key(args, 580, Leave);
+			Tap(args, 600, Cell(8, 12));
+			Tap(args, 620, "50,82");
+			Tap(args, 640, Build);
+			// taps on the top bar (no map there) close the talks and pop-ups of the weeks that follow
+			for (int f = 700; f < 2600; f += f < 2500 ? 25 : 10) {
+				Tap(args, f, "120,8");
+			}
+			// shop menu (no talks this time), アイテムショップ, エサ箱, はい, 戻る
+			Tap(args, 2600, "222,193");
+			Tap(args, 2620, "120,130");
+			Tap(args, 2650, "120,95");
+			Tap(args, 2670, "75,214");
+			Tap(args, 2690, "200,240");
+			// the stand on the map: the camera centres on (8,10), a cell (x, y) is then at (24(x-y)+168, 12(x+y)-57)
+			Tap(args, 2700, "222,121");
+			Tap(args, 2720, "170,149");
+			Tap(args, 2740, Shops);
+			Tap(args, 2760, First);
+			Tap(args, 2780, "100,89");
+			// item list, エサ箱, grass at (10,12), 閉じる, the pen at (8,12), item list
+			Tap(args, 2820, "222,157");
+			Tap(args, 2840, "60,105");
+			Tap(args, 2860, "120,207");
+			Tap(args, 2880, Close);
+			Tap(args, 2900, "72,183");
+			Tap(args, 2920, "222,157");
+			Dump(args, 565, 2675, 2835, 2845, 2865, 2905, 2925);
+			string output = Run(args, 2930);
+
+			Assert.Equal("49,840", Money(At(output, 565)));
+			Assert.Contains("215,111: 所持数 1/9\n", At(output, 2675));
+			Assert.Contains("28,95: エサ箱\n114,113: x1\n", At(output, 2835));
+			Assert.Contains("4,264: エサ箱\n", At(output, 2845));
+			Assert.Contains("112,124: そこには設置できません\n", At(output, 2865));
+			Assert.DoesNotContain("4,264: エサ箱\n", At(output, 2905));
+			string items = At(output, 2925);
+			Assert.Contains("120,31: アイテム\n", items);
+			Assert.DoesNotContain("エサ箱", items);
+		}
+
+		[Fact]
+		public void DemolishingRemovesABuildingAndARoadRunButNotAnInhabitedHouse()
+		{
+			// 撤去: the house (its staff lives there) is refused; the vegetable stand goes; the road from (2,11) to
+			// (4,11) goes (the house has no road then); restaurants then stand where the stand and the road were
+			var args = NewGame();
+			OpenBuildFirst(args, 400);
+			Tap(args, 510, Demolish);
+			Tap(args, 530, Cell(5, 10));
+			Tap(args, 550, Close);
+			Tap(args, 570, Cell(8, 10));
+			Tap(args, 590, Cell(2, 11));
+			Tap(args, 610, Cell(4, 11));
+			Key(args, 630, Leave);
+			OpenBuild(args, 650);
+			Tap(args, 690, Shops);
+			Tap(args, 700, Second);
+			Tap(args, 710, Build);
+			Tap(args, 730, Cell(8, 10));
+			Tap(args, 750, Cell(3, 11));
+			Dump(args, 535, 575, 595, 615, 735, 755);
+			string output = Run(args, 760);
+
+			Assert.Contains("112,124: スタッフが住んでいるので\\n破壊できません\n", At(output, 535));
+			Assert.DoesNotContain("破壊できません", At(output, 575));
+			Assert.Contains("4,264: どこまで撤去しますか？\n", At(output, 595));
+			Assert.Contains(": 道がない!\n", At(output, 615));
+			Assert.Equal("50,000", Money(At(output, 615)));
+			Assert.Equal("47,500", Money(At(output, 735)));
+			Assert.Equal("45,000", Money(At(output, 755)));
+			Assert.DoesNotContain("そこには設置できません", output);
+		}
+
+		[Fact]
+		public void AFacilityAndAFieldMoveForTheirCost()
+		{
+			// a one-cell field at (3,12); 配置換え: the vegetable stand to (6,12) for its removal cost (100円), the
+			// field to (2,10) for a field's price (50円); each is then found at its new place
+			var args = NewGame();
+			OpenBuildFirst(args, 400);
+			Tap(args, 510, Field);
+			Tap(args, 520, Build);
+			Tap(args, 540, Cell(3, 12));
+			Tap(args, 560, Cell(3, 12));
+			Key(args, 580, Leave);
+			OpenBuild(args, 600);
+			Tap(args, 640, Move);
+			Tap(args, 660, Cell(8, 10));
+			Tap(args, 680, Cell(6, 12));
+			Tap(args, 700, Cell(8, 10));
+			Tap(args, 720, Cell(3, 12));
+			Tap(args, 740, Cell(2, 10));
+			Key(args, 760, Leave);
+			Tap(args, 780, Cell(2, 10));
+			Tap(args, 800, "200,240");
+			Tap(args, 820, Cell(6, 12));
+			Dump(args, 645, 665, 685, 705, 725, 745, 785, 825);
+			string output = Run(args, 830);
+
+			Assert.Contains("4,265: どの施設を移動しますか\n", At(output, 645));
+			Assert.Contains("228,266: 100円\n163,265: 費用\n4,265: 移動先を選択してください\n", At(output, 665));
+			Assert.Equal("49,850", Money(At(output, 685)));
+			Assert.DoesNotContain("費用", At(output, 705));
+			Assert.Contains("4,265: 移動先を選択してください\n", At(output, 725));
+			Assert.Equal("49,800", Money(At(output, 745)));
+			Assert.Contains("120,31: 育てるモノを選んでください\n", At(output, 785));
+			Assert.Contains("120,52: 野菜直売所\n", At(output, 825));
+		}
+	}
+}

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The debug menu (DebugForm), opened from the game screen by its debug key when a run has the debug commands on.
+	public class DebugTests
+	{
+		private const int DEBUG_KEY = 1, RIGHT = 1 << 18, DOWN = 1 << 19, FIRE = 1 << 20;
+
+		// a new game (title, 最初から, はい, 決定), the secretary's talks closed by taps up to frame 300, then the keys
+		private static string[] Play(int frames, params string[] more)
+		{
+			var args = new List<string> {
+				"--touch", "60:120,140", "--touch", "70:300,260", "--touch", "95:40,153", "--touch", "110:75,222",
+			};
+			for (int f = 130; f <= 300; f += 10) {
+				args.Add("--touch");
+				args.Add(f + ":40,60");
+			}
+			args.AddRange(more);
+			args.Add("--frames");
+			args.Add(frames.ToString());
+			return args.ToArray();
+		}
+
+		private static string[] Keys(params int[] frameAndMask)
+		{
+			var args = new List<string>();
+			for (int i = 0; i < frameAndMask.Length; i += 2) {
+				args.Add("--key");
+				args.Add(frameAndMask[i] + ":" + frameAndMask[i + 1]);
+			}
+			return args.ToArray();
+		}
+
+		[Fact]
+		public void DebugMenuAddsMoneyMovesTheDateAndStartsAMiniGameOnlyWithTheSetting()
+		{
+			var keys = new List<string>(Keys(
+				// open; 資金 +100,000 twice; 月 +1; close with 戻る
+				400, DEBUG_KEY, 402, DOWN, 404, RIGHT, 406, RIGHT, 408, DOWN, 410, DOWN, 412, DOWN, 414, RIGHT));
+			keys.AddRange(new[] { "--dump", "415", "--touch", "416:183,235", "--dump", "420" });
+			// open again; page 6 (five times right on the page row); 綱引き大会 (13 rows down); decide
+			var mini = new List<int> { 430, DEBUG_KEY };
+			int f = 432;
+			for (int i = 0; i < 5; i++, f += 2) {
+				mini.Add(f);
+				mini.Add(RIGHT);
+			}
+			for (int i = 0; i < 13; i++, f += 2) {
+				mini.Add(f);
+				mini.Add(DOWN);
+			}
+			mini.Add(f);
+			mini.Add(FIRE);
+			keys.AddRange(Keys(mini.ToArray()));
+
+			string on = GameRun.Run(GameRun.NewSaveDir(), Play(f + 10, new List<string>(keys) { "--debug-commands", "on" }.ToArray()));
+			int menu = on.IndexOf("frame 415\n"), back = on.IndexOf("frame 420\n"), last = on.IndexOf("frame " + (f + 10) + "\n");
+			Assert.True(menu >= 0 && back > menu && last > back, on);
+			string menuDump = on.Substring(menu, back - menu), backDump = on.Substring(back, last - back), lastDump = on.Substring(last);
+			Assert.Contains("forms: GameForm DebugForm\n", menuDump);
+			Assert.Contains("20,20: 資金\n120,20: 250,000 円\n", menuDump);
+			Assert.Contains("20,50: 月\n120,50: 2 月\n", menuDump);
+			Assert.Contains("forms: GameForm\n", backDump);
+			Assert.Contains("50,3: 1\n81,3: 2\n239,5: 250,000円\n", backDump);
+			Assert.Contains("forms: GameForm DebugForm TaikaiTsunahikiForm\n", lastDump);
+			Assert.Contains("120,33: つなひき(デバッグ)\n", lastDump);
+			Assert.DoesNotContain("dialog", on);
+			Assert.DoesNotContain("Exception", on);
+
+			// a release run: the debug key does nothing
+			string off = GameRun.Run(GameRun.NewSaveDir(), Play(440, Keys(400, DEBUG_KEY, 430, DEBUG_KEY)));
+			Assert.Contains("frame 440\nforms: GameForm\n", off);
+			Assert.Contains("50,3: 1\n81,3: 1\n239,5: 50,000円\n", off);
+		}
+	}
+}

@@ -1,0 +1,179 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Fields and animals as a user plays them: what a field grows, the growables list, a pen and its animal, a feed box
+	// breeding a young one, the staff working a field to harvest (stock, field EXP, the product the stand next to it sells).
+	public class FieldTests
+	{
+		// title, 最初から, はい, 決定 (as NewGameTests), then taps off the map up to frame 300 close the secretary's talks
+		private static List<string> NewGame()
+		{
+			var args = new List<string> {
+				"--touch", "60:120,140", "--touch", "70:300,260", "--touch", "95:40,153", "--touch", "110:75,222",
+			};
+			for (int f = 130; f <= 300; f += 10) {
+				args.Add("--touch");
+				args.Add(f + ":40,60");
+			}
+			return args;
+		}
+
+		// build menu, 建築する, the environment list (taps left of the list close the secretary's talks and touch
+		// nothing else); the item at item, 建てる; the run from cell to cell; soft key 2 leaves build mode at frame 570
+		private static void Build(List<string> args, string item, string cell)
+		{
+			args.AddRange(new[] { "--touch", "400:222,193", "--touch", "450:120,86", "--touch", "510:" + item, "--touch", "520:120,230",
+				"--touch", "540:" + cell, "--touch", "550:" + cell, "--key", "570:4194304" });
+			foreach (int f in new[] { 410, 420, 430, 460, 470, 480, 490, 500 }) {
+				args.Add("--touch");
+				args.Add(f + ":8,150");
+			}
+		}
+
+		// the field (畑, 50円) and the pen (牧場の柵, 80円) in the list
+		private const string Field = "166,134";
+		private const string Pen = "60,200";
+		// the cell left of the house (as NewGameTests builds the field) and the cell next to the vegetable stand
+		private const string ByTheHouse = "96,147";
+		private const string ByTheStand = "192,195";
+
+		private static void Add(List<string> args, params string[] more)
+		{
+			args.AddRange(more);
+		}
+
+		// the dump of that frame (up to the next one)
+		private static string Dump(string output, int frame)
+		{
+			int i = output.IndexOf("frame " + frame + "\n");
+			Assert.True(i >= 0, "no dump of frame " + frame);
+			int end = output.IndexOf("\nframe ", i + 1);
+			return end < 0 ? output.Substring(i) : output.Substring(i, end + 1 - i);
+		}
+
+		[Fact]
+		public void AFieldGrowsWhatIsChosenForItsPriceAndCanBeReplanted()
+		{
+			var args = NewGame();
+			Build(args, Field, ByTheHouse);
+			// tap the field: what to grow; キャベツ; 育てる
+			Add(args, "--touch", "600:96,147", "--dump", "605", "--touch", "620:50,82", "--dump", "625", "--touch", "640:120,230", "--dump", "650");
+			// tap it again: its info, 作り直す, はい
+			Add(args, "--touch", "700:96,147", "--dump", "705", "--touch", "710:120,230", "--dump", "715", "--touch", "730:60,230", "--dump", "740");
+			// the growables list (info menu, 育てるモノ一覧), 野菜 tab, キャベツ
+			Add(args, "--touch", "760:222,133", "--touch", "770:50,148", "--touch", "800:80,58", "--touch", "810:50,100", "--dump", "815", "--frames", "820");
+			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
+
+			string list = Dump(output, 605);
+			Assert.Contains("120,31: 育てるモノを選んでください\n50,99: 100円\n", list);
+			string detail = Dump(output, 625);
+			Assert.Contains("120,52: キャベツ\n92,71: 野菜 春 Lv1\n92,85: 費用\n218,85: 100円\n", detail);
+			Assert.Contains("75,214: 育てる\n", detail);
+			// the field cost 50円, the cabbages 100円
+			Assert.Contains("239,5: 49,950円\n", list);
+			Assert.Contains("forms: GameForm\n", Dump(output, 650));
+			Assert.Contains("239,5: 49,850円\n", Dump(output, 650));
+
+			string info = Dump(output, 705);
+			Assert.Contains("120,52: キャベツ\n", info);
+			Assert.Contains("75,214: 作り直す\n", info);
+			string confirm = Dump(output, 715);
+			Assert.Contains("120,52: 育てますか？\n", confirm);
+			Assert.Contains("22,181: お世話するスタッフ\n30,195: 野山かける\n", confirm);
+			Assert.Contains("239,5: 49,750円\n", Dump(output, 740));
+
+			string growables = Dump(output, 815);
+			Assert.Contains("120,31: 育てるモノ一覧\n", growables);
+			Assert.Contains("50,129: 1個\n", growables);
+			Assert.Contains("63,241: キャベツ Lv1\n", growables);
+			Assert.DoesNotContain("作り直す", growables);
+			Assert.DoesNotContain("dialog", output);
+		}
+
+		[Fact]
+		public void APenGetsTheAnimalBoughtForIt()
+		{
+			var args = NewGame();
+			Build(args, Pen, ByTheHouse);
+			// tap the pen: the animals; ウシ; 育てる; taps close the talk that follows
+			Add(args, "--touch", "600:96,147", "--dump", "605", "--touch", "620:50,82", "--dump", "625", "--touch", "640:120,230");
+			for (int f = 650; f <= 740; f += 10) {
+				Add(args, "--touch", f + ":40,60");
+			}
+			// 全体情報 (information menu 2), page 2: what grows on the farm
+			Add(args, "--touch", "760:222,73", "--touch", "780:40,80", "--key", "800:262144", "--dump", "805", "--frames", "810");
+			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
+
+			Assert.Contains("120,31: 育てるモノを選んでください\n50,99: 500円\n", Dump(output, 605));
+			Assert.Contains("120,52: ウシ\n92,71: 動物 春 Lv1\n92,85: 費用\n218,85: 500円\n", Dump(output, 625));
+			string farm = Dump(output, 805);
+			// the pen cost 80円, the cow 500円
+			Assert.Contains("239,5: 49,420円\n", farm);
+			Assert.Contains("17,82: 育てるモノの全体情報\n79,125: 0個\n122,125: 0個\n165,125: 0個\n208,125: 1匹\n", farm);
+			Assert.DoesNotContain("dialog", output);
+		}
+
+		[Fact]
+		public void AFeedBoxInThePenBreedsAYoungAnimal()
+		{
+			// a pen with a cow by the stand; taps on the top bar (no map there) close the talks and pop-ups of the weeks
+			// that follow. When the item shop opens (2nd month) a feed box (エサ箱, 200円) is bought there; the facility
+			// list's vegetable stand (情報, 施設一覧, お店) brings the camera back over the pen, which is then at 96,147;
+			// from the item list the box goes into the pen. Three months later a calf is born.
+			var args = NewGame();
+			Build(args, Pen, ByTheStand);
+			Add(args, "--touch", "600:192,195", "--touch", "620:50,82", "--touch", "640:120,230");
+			for (int f = 650; f < 2600; f += 25) {
+				Add(args, "--touch", f + ":120,8");
+			}
+			Add(args, "--touch", "2600:222,193", "--touch", "2620:120,130", "--touch", "2650:120,95", "--touch", "2670:75,214", "--touch", "2690:200,240");
+			Add(args, "--touch", "2700:222,121", "--touch", "2720:170,149", "--touch", "2740:200,30", "--touch", "2760:60,80", "--touch", "2780:100,89");
+			Add(args, "--touch", "2820:222,157", "--touch", "2840:60,105", "--dump", "2845", "--touch", "2860:96,147", "--dump", "2865");
+			for (int f = 2900; f < 8400; f += 25) {
+				Add(args, "--touch", f + ":120,8");
+			}
+			for (int f = 6500; f < 8400; f += 10) {
+				Add(args, "--dump", f.ToString());
+			}
+			// 全体情報, page 2: two animals on the farm
+			Add(args, "--touch", "8420:222,73", "--touch", "8440:40,80", "--key", "8460:262144", "--dump", "8465", "--frames", "8470");
+			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
+
+			Assert.Contains("4,264: エサ箱\n", Dump(output, 2845));
+			Assert.DoesNotContain("4,264: エサ箱\n", Dump(output, 2865));
+			Assert.Contains("14,69: <co=003CFF>『エサ箱』</co>の効果で\\n子ウシが生まれました!!\n", output);
+			Assert.Contains("165,125: 0個\n208,125: 2匹\n", Dump(output, 8465));
+			Assert.DoesNotContain("dialog", output);
+		}
+
+		[Fact]
+		public void TheStaffGrowsAndHarvestsTheFieldForStockExpAndTheStandsProduct()
+		{
+			// a field by the vegetable stand, cabbages; the staff works it (EXP and stat gains pop up as +N),
+			// it is complete, harvested, and visitors' photos of it fill the vegetable stock (top bar, 2nd counter)
+			var args = NewGame();
+			Build(args, Field, ByTheStand);
+			Add(args, "--touch", "600:192,195", "--touch", "620:50,82", "--touch", "640:120,230");
+			for (int f = 700; f <= 11900; f += f < 11800 ? 100 : 50) {
+				Add(args, "--touch", f + ":40,60");
+			}
+			for (int f = 700; f < 11900; f += 10) {
+				Add(args, "--dump", f.ToString());
+			}
+			// 商品一覧 (info menu), 野菜直売所: the stand now sells the field's cabbages
+			Add(args, "--touch", "11920:222,133", "--touch", "11930:180,201", "--touch", "11960:68,95", "--dump", "11965", "--frames", "11970");
+			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
+
+			Assert.Contains("<co=003CFF>『キャベツ』</co>が\\n完成しました!!", output);
+			Assert.Matches(new Regex(@"\n-?\d+,-?\d+: \+[1-9]\d*\n"), output);
+			Assert.Matches(new Regex(@"\n152,17: [1-9]\d*\n"), output);
+			string products = Dump(output, 11965);
+			Assert.Contains("120,31: 野菜直売所\n", products);
+			Assert.Contains("17,113: 採れたてキャベツ\n", products);
+			Assert.DoesNotContain("dialog", output);
+		}
+	}
+}
