@@ -132,6 +132,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void HouseTabOfTheBuildMenuTakesATapBesideItsItems()
+		{
+			// build menu, 建築する, the 施設 tab (nothing chosen in it yet), a tap on the list below its one item (家)
+			var play = new Play();
+			play.Touch(400, 222, 193).Touch(410, 120, 200).Touch(420, 120, 200).Touch(430, 120, 200).Touch(450, 120, 86)
+				.Touch(480, 120, 200).Touch(500, 100, 20).Dump(505).Touch(540, 75, 214).Dump(545);
+			string output = play.Run(560);
+			Assert.Contains("114,49: 800円\n", Frame(output, 505));
+			Assert.Contains("forms: GameForm SubForm\n", Frame(output, 545));
+			Assert.Contains("114,49: 800円\n", Frame(output, 545));
+			Assert.DoesNotContain("dialog", output);
+		}
+
+		[Fact]
 		public void HiredStaffPaysTheContractFeeAndIsPaidAtTheMonthEnd()
 		{
 			// the info closed (戻る): the game runs on
@@ -177,6 +191,25 @@ namespace Game.Tests
 			Assert.DoesNotContain("\n37,107: ", list);
 			Assert.DoesNotContain(name, list);
 			Assert.Contains("最初のスタッフとは\\nお別れできません。", Frame(output, 1790));
+		}
+
+		[Fact]
+		public void StaffMovesIntoAnEmptyHouse()
+		{
+			// the new house (built by frame 960); 情報, スタッフ一覧, the first staff, その他, 引っ越し; the house, はい;
+			// then a tap on the house opens its resident's info
+			var play = new Play();
+			play.Touch(400, 222, 193).Touch(410, 120, 200).Touch(420, 120, 200).Touch(430, 120, 200).Touch(450, 120, 86)
+				.Touch(480, 120, 200).Touch(500, 100, 20).Touch(510, 60, 80).Touch(520, 100, 220).Touch(540, 96, 147);
+			play.Touch(960, 220, 120).Touch(975, 60, 90).Touch(990, 60, 90).Touch(1005, 150, 250).Touch(1020, 100, 120).Dump(1035)
+				.Touch(1040, 96, 147).Dump(1050).Touch(1060, 60, 225).Touch(1110, 96, 147).Dump(1125);
+			string output = play.Run(1125);
+			Assert.Contains("引っ越し先の住居をタッチしてください", Frame(output, 1035));
+			string confirm = Frame(output, 1050);
+			Assert.Contains("120,52: 引っ越しますか？\n62,71: 野山かける\n", confirm);
+			Assert.Contains("22,141: 今の住居\n218,141: 家\n22,155: 新しい住居\n218,155: 家\n", confirm);
+			Assert.Contains("120,52: 野山かける\n", Frame(output, 1125));
+			Assert.DoesNotContain("雇う", Frame(output, 1125));
 		}
 
 		[Fact]

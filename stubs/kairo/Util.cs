@@ -144,15 +144,19 @@ namespace kairo.unity.util
 
 	public static class Log
 	{
-		public static void Info(object msg) { System.Console.Error.WriteLine(msg); }
+		// the log is the release build's: written only when Config.PRINT is on
+		public static void Info(object msg) { Println(msg); }
 
 		public static void Info(object msg, Exception e)
 		{
-			System.Console.Error.WriteLine(msg);
-			if (e != null) System.Console.Error.WriteLine(e);
+			Println(msg);
+			if (e != null) Println(e);
 		}
 
-		public static void Println(object msg) { System.Console.Error.WriteLine(msg); }
+		public static void Println(object msg)
+		{
+			if (kairo.common.cfg.Config.PRINT) System.Console.Error.WriteLine(msg);
+		}
 	}
 
 	// A jar (ZIP archive) held in memory.

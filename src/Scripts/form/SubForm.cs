@@ -589,7 +589,7 @@ namespace form
 					dialog_ = null;
 				}
 				if(canvas_.CheckKeyPulse(Canvas.key_FIRE)) {
-					if(select_ < buildList_[buildCategory_].Length) {
+					if(select_ >= 0 && select_ < buildList_[buildCategory_].Length) {
 						int[] bl = buildList_[buildCategory_][select_];
 						if(bl[0] == -1) {
 							formMan_.ChangeCurrentForm(apdat_.frmGame_, false);
