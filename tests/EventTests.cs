@@ -230,7 +230,7 @@ namespace Game.Tests
 			int prize = frames.FindIndex(ranking, d => d.Contains("75,214: 閉じる\n"));
 			Assert.True(prize > ranking, "no prize page");
 			Assert.True(Money(frames[prize]) > Money(frames[ranking]), "no prize money");
-			// the second year began: its term ran event 17, a cut-in of two pages; closing it gave 5,000円, and 60 frames of
+			// the second year began: its term ran event 172, a cut-in of two pages; closing it gave 5,000円, and 60 frames of
 			// the park's clock later (it stands while a window is up) the rest of the script brought the item
 			int gift = frames.FindLastIndex(d => d.Contains("12,184: 開園1周年のお祝いに、近くの農家さんから5,000円が届きました！\n"));
 			Assert.True(gift >= 0, "no anniversary cut-in");

@@ -214,9 +214,6 @@ namespace form
 							if(human_ == apdat_.GetFirstResident()) {
 								return Push(MakeDialog(LT("最初のスタッフとは\nお別れできません。")));
 							}
-							if(apdat_.rankup_ != null && apdat_.rankup_.human_ == human_) {
-								return Push(MakeDialog(LT("ランクアップ挑戦中のため、\nお別れできません。")));
-							}
 							dialog_ = apdat_.ExecEvent(TYPE_CONTEST_RESULT, null, new int[]{human_.id_});
 							dialog_.dialogId_ = TYPE_CONTEST_RESULT;
 						}
