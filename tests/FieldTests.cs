@@ -122,7 +122,8 @@ namespace Game.Tests
 			// a pen with a cow by the stand; taps on the top bar (no map there) close the talks and pop-ups of the weeks
 			// that follow. When the item shop opens (2nd month) a feed box (エサ箱, 200円) is bought there; the facility
 			// list's vegetable stand (情報, 施設一覧, お店) brings the camera back over the pen, which is then at 96,147;
-			// from the item list the box goes into the pen. Three months later a calf is born.
+			// from the item list the box goes into the pen. Three months later a calf is born. The grown pen is the cow's
+			// product next to the stand: the stand's product list (商品一覧, 野菜直売所) sells its milk.
 			var args = NewGame();
 			Build(args, Pen, ByTheStand);
 			Add(args, "--touch", "600:192,195", "--touch", "620:50,82", "--touch", "640:120,230");
@@ -139,13 +140,18 @@ namespace Game.Tests
 				Add(args, "--dump", f.ToString());
 			}
 			// 全体情報, page 2: two animals on the farm
-			Add(args, "--touch", "8420:222,73", "--touch", "8440:40,80", "--key", "8460:262144", "--dump", "8465", "--frames", "8470");
+			Add(args, "--touch", "8420:222,73", "--touch", "8440:40,80", "--key", "8460:262144", "--dump", "8465");
+			// 戻る; 商品一覧 (info menu), 野菜直売所
+			Add(args, "--touch", "8480:183,235", "--touch", "8500:222,133", "--touch", "8510:180,201", "--touch", "8540:68,95", "--dump", "8545", "--frames", "8550");
 			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
 
 			Assert.Contains("4,264: エサ箱\n", Dump(output, 2845));
 			Assert.DoesNotContain("4,264: エサ箱\n", Dump(output, 2865));
 			Assert.Contains("14,69: <co=003CFF>『エサ箱』</co>の効果で\\n子ウシが生まれました!!\n", output);
 			Assert.Contains("165,125: 0個\n208,125: 2匹\n", Dump(output, 8465));
+			string products = Dump(output, 8545);
+			Assert.Contains("120,31: 野菜直売所\n", products);
+			Assert.Contains("17,137: しぼりたて牛乳\n", products);
 			Assert.DoesNotContain("dialog", output);
 		}
 
