@@ -345,5 +345,29 @@ namespace Game.Tests
 			Assert.Contains("120,31: アイテム\n28,95: エサ箱\n114,113: x1\n", Frame(output, 2740));
 			Assert.Contains("4,264: エサ箱\n", Frame(output, 2755));
 		}
+
+		[Fact]
+		public void ItemPlacedByTheHouseRaisesTheStaffAndReportsItWhenItsMonthIsOver()
+		{
+			// a field by the road with キャベツ (the staff works it); in the second month 購入, アイテムショップ,
+			// やる気の鉢植え, はい; back, アイテム, the pot, placed beside the house: its combination with the house
+			// adds to the staff's gains, which the item keeps; when its month is over the report (70) lists them
+			var play = new Play();
+			play.Touch(400, 222, 193).Touch(410, 120, 200).Touch(420, 120, 200).Touch(430, 120, 200).Touch(450, 120, 86)
+				.Touch(480, 120, 200).Touch(490, 120, 200).Touch(500, 120, 230).Touch(520, 96, 147).Touch(540, 96, 147);
+			play.Args.Add("--key");
+			play.Args.Add("560:4194304");
+			play.Touch(600, 96, 147).Touch(620, 50, 82).Touch(640, 120, 230);
+			play.Taps(700, 2600, 10);
+			play.Touch(2620, 222, 193).Touch(2640, 100, 130).Dump(2660).Touch(2670, 100, 150).Touch(2690, 60, 160).Dump(2700)
+				.Touch(2710, 200, 250).Touch(2725, 220, 155).Touch(2745, 60, 80).Touch(2760, 204, 196).Dump(2765);
+			play.Taps(2800, 4300, 100).Dumps(4305, 4400, 5);
+			string output = play.Run(4400);
+			Assert.Contains("75,140: やる気の鉢植え\n215,140: 200円\n", Frame(output, 2660));
+			Assert.Contains("215,170: 所持数 1/9\n", Frame(output, 2700));
+			Assert.Contains("やる気の鉢植えが完成しました", Frame(output, 2765));
+			Assert.Contains("120,52: アイテムの効果\n14,69: <co=003CFF>『やる気の鉢植え』</co>の効果で\\nみんなが元気になりました!!\n", output);
+			Assert.Matches("\n20,117: 野山かける\n220,117: (仕事|情熱|ｽﾀﾐﾅ) \\+[0-9]+\n", output);
+		}
 	}
 }
