@@ -22,6 +22,9 @@ namespace Game.Tests
 				WorkingDirectory = AppContext.BaseDirectory,
 			};
 			info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Game.dll"));
+			// the same random numbers every run, so that a test's frame counts hold
+			info.ArgumentList.Add("--seed");
+			info.ArgumentList.Add("1");
 			info.ArgumentList.Add("--save");
 			info.ArgumentList.Add(saveDir);
 			foreach (string a in args) {

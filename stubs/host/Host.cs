@@ -11,7 +11,7 @@ namespace host
 {
 	public static class Program
 	{
-		public const string USAGE = "options: --frames N  --save DIR  --res DIR  --key FRAME:KEYBITS  --touch FRAME:X,Y  --dump FRAME  --log on|off  --surfaces on|off  --wait FRAME:MS  --input FRAME:TEXT  --debug-commands on|off";
+		public const string USAGE = "options: --frames N  --save DIR  --res DIR  --key FRAME:KEYBITS  --touch FRAME:X,Y  --dump FRAME  --log on|off  --surfaces on|off  --wait FRAME:MS  --input FRAME:TEXT  --debug-commands on|off  --seed N";
 
 		public static int Main(string[] args)
 		{
@@ -48,6 +48,7 @@ namespace host
 					case "--surfaces": surfaces = v == "on"; break;
 					// the maker's development build settings: the debug menu on the game screen's debug key (key mask 1)
 					case "--debug-commands": kairo.common.cfg.Config.DEBUG_CMD_DEV = v == "on"; break;
+					case "--seed": main.AppData.random_ = new Random(int.Parse(v)); break;
 					case "--wait": {
 						string[] p = v.Split(':');
 						waits[int.Parse(p[0])] = int.Parse(p[1]);
