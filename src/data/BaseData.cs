@@ -43,5 +43,16 @@ namespace data
 			}
 			return -1;
 		}
+
+		/// <summary>Exp of a full gauge at <paramref name="level"/> (at the top level: the last step, shown full).</summary>
+		protected static int GetGaugeExp(int group, int level)
+		{
+			int exp = GetLevelUpExp(group, level);
+			if (exp < 0)
+			{
+				exp = GetLevelUpExp(group, level - 1);
+			}
+			return exp > 0 ? exp : 1;
+		}
 	}
 }

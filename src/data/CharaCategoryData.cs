@@ -147,12 +147,7 @@ namespace data
 		/// <summary>Satisfaction of a full gauge at the current level (at the top level: the last step, shown full).</summary>
 		public int GetNextExp()
 		{
-			int exp = GetLevelUpExp(levelGroup_, level_);
-			if (exp < 0)
-			{
-				exp = GetLevelUpExp(levelGroup_, level_ - 1);
-			}
-			return exp > 0 ? exp : 1;
+			return GetGaugeExp(levelGroup_, level_);
 		}
 
 		/// <summary>Adds satisfaction; a level-up shows the satisfaction level-up window (SubForm 44).</summary>
