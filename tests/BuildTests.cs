@@ -6,8 +6,9 @@ namespace Game.Tests
 {
 	// Building and land as a user works them: the build menu (shop menu, 建築する), a facility and a house, the price
 	// and the count checks, roads, fields and pens, a child item, demolishing and moving.
-	// At a new game the camera shows map cell (x, y) centred at screen (24(x-y)+264, 12(x+y)-9): the house is at
-	// (5,10), the vegetable stand at (8,10), the road runs along row 11. In a build mode a tap on the map moves the
+	// At a new game the camera shows lot cell (x, y) (map cell (x+4, y): the lot starts at map column 4) centred at
+	// screen (24(x-y)+264, 12(x+y)-9): the house is at (5,10), the vegetable stand at (8,10), the road runs along row 11
+	// to the gate on the map's right edge. In a build mode a tap on the map moves the
 	// cursor there and acts (builds, starts or ends a run); the mode's buttons lie just below the cursor.
 	public class BuildTests
 	{
@@ -141,7 +142,7 @@ namespace Game.Tests
 			string confirm = At(output, 655);
 			Assert.Contains("63,241: <co=0,0,255>レストラン</co>\\n牧場の食材で料理を出すお店です\n", confirm);
 			Assert.Contains("218,71: 2,500円\n", confirm);
-			Assert.Contains("4,264: レストラン  住所(8,10)\n231,266: 2,500円\n", At(output, 665));
+			Assert.Contains("4,264: レストラン  住所(12,10)\n231,266: 2,500円\n", At(output, 665));
 			Assert.Contains("4,264: レストランを建築中です\n", At(output, 685));
 			Assert.Equal("47,500", Money(At(output, 685)));
 			Assert.Contains("<si=10>レストランが完成しました</si>", output);
@@ -228,17 +229,19 @@ namespace Game.Tests
 		[Fact]
 		public void ARoadIsLaidFromTapToTapForItsCellsPrice()
 		{
-			// 道 (10円 a cell): from (2,12) to (5,12), four cells
+			// 道 (10円 a cell): a tap left of the lot is ignored; from (2,12) to (5,12), four cells
 			var args = NewGame();
 			OpenBuildFirst(args, 400);
 			Tap(args, 510, Road);
 			Tap(args, 520, Build);
+			Tap(args, 530, Cell(-1, 8));
 			Tap(args, 540, Cell(2, 12));
 			Tap(args, 560, Cell(5, 12));
-			Dump(args, 525, 545, 565);
+			Dump(args, 525, 535, 545, 565);
 			string output = Run(args, 570);
 
 			Assert.Contains("4,264: どこから 道 を敷きますか？\n", At(output, 525));
+			Assert.Contains("4,264: どこから 道 を敷きますか？\n", At(output, 535));
 			Assert.Contains("4,264: どこまで敷きますか？\n228,266: 10円\n", At(output, 545));
 			Assert.Equal("50,000", Money(At(output, 545)));
 			Assert.Equal("49,960", Money(At(output, 565)));
@@ -347,23 +350,23 @@ namespace Game.Tests
 		[Fact]
 		public void DemolishingRemovesABuildingAndARoadRunButNotAnInhabitedHouse()
 		{
-			// 撤去: the house (its staff lives there) is refused; the vegetable stand goes; the road from (2,11) to
-			// (4,11) goes (the house has no road then); restaurants then stand where the stand and the road were
+			// 撤去: the house (its staff lives there) is refused; the vegetable stand goes; the road from (7,11) to
+			// (9,11) goes (the house has no road to the gate then); restaurants then stand where the stand and the road were
 			var args = NewGame();
 			OpenBuildFirst(args, 400);
 			Tap(args, 510, Demolish);
 			Tap(args, 530, Cell(5, 10));
 			Tap(args, 550, Close);
 			Tap(args, 570, Cell(8, 10));
-			Tap(args, 590, Cell(2, 11));
-			Tap(args, 610, Cell(4, 11));
+			Tap(args, 590, Cell(7, 11));
+			Tap(args, 610, Cell(9, 11));
 			Key(args, 630, Leave);
 			OpenBuild(args, 650);
 			Tap(args, 690, Shops);
 			Tap(args, 700, Second);
 			Tap(args, 710, Build);
 			Tap(args, 730, Cell(8, 10));
-			Tap(args, 750, Cell(3, 11));
+			Tap(args, 750, Cell(7, 11));
 			Dump(args, 535, 575, 595, 615, 735, 755);
 			string output = Run(args, 760);
 
@@ -411,6 +414,42 @@ namespace Game.Tests
 			Assert.Equal("49,800", Money(At(output, 745)));
 			Assert.Contains("120,31: 育てるモノを選んでください\n", At(output, 785));
 			Assert.Contains("120,52: 野菜直売所\n", At(output, 825));
+		}
+
+		[Fact]
+		public void BoughtLandWidensTheLotToTheLeftForARoad()
+		{
+			// the land (土地を広げる, 30,000円) is sold in ふれあいショップ, which opens with the first achievement at the
+			// year's end (as in EventTests): bought, the shop closes, the camera pans to the lot's top-left corner (map
+			// cell (x, y) at screen (24(x-y)+24, 12(x+y)+104)) and the lot takes the map's four columns left of it; a road
+			// then runs over four of their cells (a tap outside the lot is ignored: ARoadIsLaid...)
+			var args = NewGame();
+			for (int f = 310; f <= 18980; f += 20) {
+				Tap(args, f, "40,60");
+			}
+			// お店 menu (its first talk paged by two taps), ふれあいショップ, 土地を広げる, はい
+			Tap(args, 19090, "222,193");
+			Tap(args, 19105, "40,60");
+			Tap(args, 19115, "40,60");
+			Tap(args, 19140, "96,170");
+			Tap(args, 19165, "167,125");
+			Tap(args, 19175, "40,150");
+			OpenBuildFirst(args, 19300);
+			Tap(args, 19410, Road);
+			Tap(args, 19420, Build);
+			Tap(args, 19440, "24,104");
+			Tap(args, 19460, "96,140");
+			Dump(args, 19170, 19180, 19445, 19465);
+			string output = Run(args, 19465);
+
+			string shop = At(output, 19170);
+			Assert.Contains("63,241: <co=0,0,255>土地を広げる</co>\\n牧場の土地を広げます\n", shop);
+			Assert.Contains("112,124: 『土地を広げる』と\\n交換しますか？\n", shop);
+			int money = int.Parse(Money(shop).Replace(",", ""));
+			Assert.Contains("forms: GameForm\n", At(output, 19180));
+			Assert.Equal(money - 30000, int.Parse(Money(At(output, 19180)).Replace(",", "")));
+			Assert.Contains("4,264: どこまで敷きますか？\n", At(output, 19445));
+			Assert.Equal(money - 30040, int.Parse(Money(At(output, 19465)).Replace(",", "")));
 		}
 	}
 }

@@ -197,7 +197,7 @@ namespace Game.Tests
 			Tap(args, 19070, "120,100");
 			Dump(args, 19075);
 			Tap(args, 19080, "183,235");
-			// お店 menu (its first talk paged by two taps), ふれあいショップ: エサ箱 (野菜5), はい; then 大型トラクター (野菜20), はい
+			// お店 menu (its first talk paged by two taps), ふれあいショップ: エサ箱 (野菜5), はい; then 大型トラクター (野菜20, after 土地を広げる), はい
 			Tap(args, 19090, "222,193");
 			Tap(args, 19105, "40,60");
 			Tap(args, 19115, "40,60");
@@ -208,7 +208,7 @@ namespace Game.Tests
 			Tap(args, 19190, "120,120");
 			Tap(args, 19200, "120,120");
 			Dump(args, 19205);
-			Tap(args, 19210, "167,125");
+			Tap(args, 19210, "70,194");
 			Tap(args, 19220, "40,150");
 			Dump(args, 19225);
 			Tap(args, 19240, "120,120");
@@ -267,9 +267,9 @@ namespace Game.Tests
 
 			string shop = Frame(output, 19160);
 			Assert.Contains("120,31: ふれあいショップ\n", shop);
-			Assert.Contains("70,157: 野菜5\n167,157: 野菜20\n", shop);
+			Assert.Contains("70,157: 野菜5\n167,157: 30,000円\n70,226: 野菜20\n", shop);
 			// エサ箱 bought for 5 of the 30 vegetables: it costs 5 more now
-			Assert.Contains("70,157: 野菜10\n167,157: 野菜20\n", Frame(output, 19205));
+			Assert.Contains("70,157: 野菜10\n167,157: 30,000円\n70,226: 野菜20\n", Frame(output, 19205));
 			Assert.Contains("114,83: <co=003CFF>『大型トラクター』</co>が\\n設置可能になりました!!\n", Frame(output, 19225));
 			// sold once only: gone from the shop
 			string after = Frame(output, 19255);

@@ -241,11 +241,11 @@ namespace Game.Tests
 				.Touch(1380, 220, 120).Touch(1395, 60, 90).Touch(1410, 60, 90).Touch(1425, 150, 225).Touch(1440, 60, 225).Dump(1450)
 				.Touch(1460, 100, 160).Touch(1470, 200, 250).Touch(1480, 200, 250).Touch(1490, 200, 250);
 			// the exam and its result (talks and the rank-up window closed by taps); then the first staff's exam
-			play.Taps(1500, 2690, 10).Dumps(1505, 2695, 10);
-			play.Touch(2700, 220, 120).Touch(2715, 60, 90).Touch(2730, 60, 90).Touch(2745, 150, 225).Touch(2760, 60, 225).Dump(2770);
-			play.Taps(2800, 4490, 10).Dumps(2805, 4495, 10);
-			play.Touch(4510, 220, 120).Touch(4525, 60, 90).Dump(4540);
-			string output = play.Run(4540);
+			play.Taps(1500, 2990, 10).Dumps(1505, 2995, 10);
+			play.Touch(3000, 220, 120).Touch(3015, 60, 90).Touch(3030, 60, 90).Touch(3045, 150, 225).Touch(3060, 60, 225).Dump(3070);
+			play.Taps(3100, 4790, 10).Dumps(3105, 4795, 10);
+			play.Touch(4810, 220, 120).Touch(4825, 60, 90).Dump(4840);
+			string output = play.Run(4840);
 			string name = Text(Frame(output, 1280), "62,71");
 			string confirm = Frame(output, 1340);
 			Assert.Contains("120,52: ランクアップ\n", confirm);
@@ -257,7 +257,7 @@ namespace Game.Tests
 			Assert.Equal(Money(Frame(output, 1350)), Money(refused));
 
 			// the three checkpoints' scores (drawn at their places on the exam strip); 120 passes rank 1
-			string first = output.Substring(0, output.IndexOf("frame 2770\n"));
+			string first = output.Substring(0, output.IndexOf("frame 3070\n"));
 			int total = 0;
 			foreach (string x in new[] { "81", "133", "185" }) {
 				MatchCollection scores = Regex.Matches(first, "\n" + x + ",25[0-9]: ([0-9]+)点\n");
@@ -266,11 +266,11 @@ namespace Game.Tests
 			}
 			bool passed = first.Contains(name + "</co>の職業ランクUP!!");
 			Assert.Equal(total >= 120, passed);
-			Assert.Equal(!passed, first.Contains("残念、ランクアップ試験は"));
+			Assert.Equal(!passed, first.Contains("残念、ランク"));
 
 			// the first staff (10 in each parameter: 41 to 59 a checkpoint) passes
-			Assert.Contains("野山かける</co>の職業ランクUP!!", output.Substring(output.IndexOf("frame 2770\n")));
-			string list = Frame(output, 4540);
+			Assert.Contains("野山かける</co>の職業ランクUP!!", output.Substring(output.IndexOf("frame 3070\n")));
+			string list = Frame(output, 4840);
 			Assert.Matches("\n37,83: 野山かける\n37,94: [^\n]* 2\n", list);
 			Assert.Matches("\n37,107: " + name + "\n37,118: [^\n]* " + (passed ? 2 : 1) + "\n", list);
 		}
