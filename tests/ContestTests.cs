@@ -26,7 +26,7 @@ namespace Game.Tests
 		private static List<string> GrownField(int menu)
 		{
 			var args = new List<string> {
-				"--touch", "60:120,140", "--touch", "70:300,260", "--touch", "95:40,153", "--touch", "110:75,222",
+				"--touch", "60:120,140", "--touch", "70:192,188", "--touch", "95:40,153", "--touch", "110:75,222",
 				"--touch", "400:222,193", "--touch", "450:120,86", "--touch", "510:166,134", "--touch", "520:120,230",
 				"--touch", "540:96,147", "--touch", "550:96,147", "--key", "570:4194304",
 				"--touch", "600:96,147", "--touch", "620:50,82", "--touch", "640:120,230",

@@ -12,7 +12,7 @@ namespace Game.Tests
 		private static string[] Play(int frames, params string[] more)
 		{
 			var args = new List<string> {
-				"--touch", "60:120,140", "--touch", "70:300,260", "--touch", "95:40,153", "--touch", "110:75,222",
+				"--touch", "60:120,140", "--touch", "70:192,188", "--touch", "95:40,153", "--touch", "110:75,222",
 			};
 			for (int f = 130; f <= 300; f += 10) {
 				args.Add("--touch");

@@ -9,7 +9,7 @@ namespace Game.Tests
 	{
 		// title, 最初から, はい, then 決定 on the new-game form (park すこやか牧場, first staff 野山かける)
 		private static readonly string[] NewGame = {
-			"--touch", "60:120,140", "--touch", "70:300,260", "--touch", "95:40,153", "--touch", "110:75,222",
+			"--touch", "60:120,140", "--touch", "70:192,188", "--touch", "95:40,153", "--touch", "110:75,222",
 		};
 
 		// the new game, then a tap off the map every 10 frames up to frame 300 closes the secretary's talks
@@ -87,7 +87,7 @@ namespace Game.Tests
 		public void EmptyOrBlankParkNameIsRefused()
 		{
 			string output = GameRun.Run(GameRun.NewSaveDir(), "--frames", "140",
-				"--touch", "60:120,140", "--touch", "70:300,260", "--touch", "95:40,153",
+				"--touch", "60:120,140", "--touch", "70:192,188", "--touch", "95:40,153",
 				"--input", "110:", "--touch", "110:60,92", "--dump", "115",
 				"--input", "130:   ", "--touch", "130:60,92");
 			int blank = output.IndexOf("frame 140\n");

@@ -8,7 +8,7 @@ namespace Game.Tests
 	{
 		// start, title, 最初から, はい: the new-game form is up by frame 130
 		private static readonly string[] NewGame = {
-			"--touch", "60:120,140", "--touch", "80:300,260", "--touch", "100:40,155",
+			"--touch", "60:120,140", "--touch", "80:192,188", "--touch", "100:40,155",
 		};
 
 		private static string[] Args(string[] first, params string[] more)
@@ -23,10 +23,10 @@ namespace Game.Tests
 		{
 			// the save-slot menu's 最初から box is tapped on frame 70; the user then waits half a second
 			string output = GameRun.Run(GameRun.NewSaveDir(), "--frames", "71", "--surfaces", "on",
-				"--touch", "60:120,140", "--touch", "70:300,260", "--dump", "70", "--wait", "70:450");
+				"--touch", "60:120,140", "--touch", "70:192,188", "--dump", "70", "--wait", "70:450");
 			int next = output.IndexOf("frame 71\n");
 			Assert.Contains("surface GameView 0,0 240x280\n", output);
-			Assert.Contains("touch effect 9 on GameView 300,260 age ", output.Substring(0, next));
+			Assert.Contains("touch effect 9 on GameView 192,188 age ", output.Substring(0, next));
 			Assert.DoesNotContain("touch effect", output.Substring(next));
 		}
 

@@ -13,13 +13,13 @@ namespace Game.Tests
 	{
 		// title, 最初から, はい, 決定 on the new-game form, then taps that close the secretary's talks
 		private static readonly string[] NewGame = {
-			"--touch", "60:120,140", "--touch", "70:300,260", "--touch", "95:40,153", "--touch", "110:75,222",
+			"--touch", "60:120,140", "--touch", "70:192,188", "--touch", "95:40,153", "--touch", "110:75,222",
 			"--touch", "130:40,60", "--touch", "150:40,60", "--touch", "170:40,60", "--touch", "190:40,60",
 			"--touch", "210:40,60", "--touch", "230:40,60", "--touch", "250:40,60", "--touch", "270:40,60", "--touch", "300:40,60",
 		};
 
 		// title, 続きから: the game screen is up by frame 82
-		private static readonly string[] Continue = { "--touch", "60:120,140", "--touch", "70:300,233" };
+		private static readonly string[] Continue = { "--touch", "60:120,140", "--touch", "70:192,161" };
 
 		// a field with cabbages (as NewGameTests builds it), then the system menu, セーブ on month 1
 		private static readonly Lazy<string> Saved = new Lazy<string>(() => {
@@ -144,8 +144,8 @@ namespace Game.Tests
 			string dir = SavedCopy();
 			// 削除する, いいえ: the menu stays; 削除する, はい; then 続きから opens the new-game form
 			string output = GameRun.Run(dir, "--frames", "160", "--touch", "60:120,140",
-				"--touch", "70:300,286", "--dump", "85", "--touch", "90:130,153", "--dump", "95",
-				"--touch", "100:300,286", "--touch", "115:40,153", "--touch", "125:120,140", "--touch", "135:300,233");
+				"--touch", "70:192,214", "--dump", "85", "--touch", "90:130,153", "--dump", "95",
+				"--touch", "100:192,214", "--touch", "115:40,153", "--touch", "125:120,140", "--touch", "135:192,161");
 			int no = output.IndexOf("frame 95\n");
 			Assert.Contains("112,132: 今のセーブデータは\\n消えてしまいます\n", output.Substring(0, no));
 			Assert.Contains("forms: TitleForm SubForm\n", output.Substring(no));
@@ -163,8 +163,8 @@ namespace Game.Tests
 			// 最初から, いいえ: the menu stays; 最初から, はい, the park named ひだまり牧場, 決定; the new game runs to
 			// its first autosaves
 			var args = new List<string> { "--frames", "450", "--touch", "60:120,140",
-				"--touch", "70:300,260", "--dump", "85", "--touch", "90:130,153", "--dump", "95",
-				"--touch", "100:300,260", "--touch", "115:40,153", "--input", "125:ひだまり牧場", "--touch", "125:60,92",
+				"--touch", "70:192,188", "--dump", "85", "--touch", "90:130,153", "--dump", "95",
+				"--touch", "100:192,188", "--touch", "115:40,153", "--input", "125:ひだまり牧場", "--touch", "125:60,92",
 				"--touch", "140:75,222" };
 			for (int f = 160; f <= 340; f += 10) {
 				args.Add("--touch");
