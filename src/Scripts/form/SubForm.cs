@@ -523,10 +523,10 @@ namespace form
 				frame_ = (frame_ + 1) % 20;
 				frame2_ = (frame2_ + 1) % Int32.MaxValue;
 				int pageOld = page_;
-				if(canvas_.CheckKeyRepeat(Canvas.key_DOWN | Canvas.key_RIGHT)) {
+				if(canvas_.CheckKeyRepeat(Canvas.key_DOWN)) {
 					page_ = (page_ + 1) % apdat_.manualTexts_.Length;
 				}
-				if(canvas_.CheckKeyRepeat(Canvas.key_UP | Canvas.key_LEFT)) {
+				if(canvas_.CheckKeyRepeat(Canvas.key_UP)) {
 					page_ = (page_ + apdat_.manualTexts_.Length - 1) % apdat_.manualTexts_.Length;
 				}
 				if(pageOld != page_) {

@@ -177,11 +177,12 @@ namespace form
 				return;
 			}
 			int y = wnd[WNDRET_TOP] + wnd[WNDRET_HEIGHT] / 2;
+			// the arrows press LEFT / RIGHT (key codes 16, 18); the manual (5) pages with UP / DOWN (17, 19)
 			if ((flag & WNDFLAG_LEFT_ARW) != 0) {
-				surface.GameView.AddTouch(g, 1, wnd[WNDRET_LEFT] + 6 - loopCounter_ % 20 / 5, y, apdat_.resCom_.seb[9], 3, 16);
+				surface.GameView.AddTouch(g, 1, wnd[WNDRET_LEFT] + 6 - loopCounter_ % 20 / 5, y, apdat_.resCom_.seb[9], 3, type_ == 5 ? 17 : 16);
 			}
 			if ((flag & WNDFLAG_RIGHT_ARW) != 0) {
-				surface.GameView.AddTouch(g, 1, wnd[WNDRET_RIGHT] - 6 + loopCounter_ % 20 / 5, y, apdat_.resCom_.seb[9], 1, 18);
+				surface.GameView.AddTouch(g, 1, wnd[WNDRET_RIGHT] - 6 + loopCounter_ % 20 / 5, y, apdat_.resCom_.seb[9], 1, type_ == 5 ? 19 : 18);
 			}
 		}
 
