@@ -1076,23 +1076,7 @@ namespace form
                 if (cm != null && cm.id_ == modelNo && mo.parentXi_ == -1)
                 {
                     allPrice += cm.removal_;
-                    for (int h = 0; h < cm.GetHeightNum(); h++)
-                    {
-                        for (int w = 0; w < cm.GetWidthNum(); w++)
-                        {
-                            int cy = mc.yi_ - h;
-                            int cx = mc.xi_ - w;
-                            if (!map.CheckDataRange(cx, cy))
-                            {
-                                continue;
-                            }
-                            game.MapChip cmc = map.mapchips_[cy][cx];
-                            if (cmc.child_ != null)
-                            {
-                                allPrice += cmc.child_.GetModel().removal_;
-                            }
-                        }
-                    }
+                    allPrice += GetChildRemovalPrice(map, cm, mc.xi_, mc.yi_);
                 }
             }
             return allPrice;
@@ -1183,25 +1167,33 @@ namespace form
                 int[] position = (int[])list.ElementAt(i);
                 allPrice += m.removal_;
                 // things standing on the plot go too
-                for (int y = 0; y < m.GetHeightNum(); y++)
+                allPrice += GetChildRemovalPrice(map, m, position[0], position[1]);
+            }
+            return allPrice;
+        }
+
+        // the removal cost of the child items on the cells of model m whose corner is (xi, yi)
+        private int GetChildRemovalPrice(game.Map map, ChipModel m, int xi, int yi)
+        {
+            int price = 0;
+            for (int h = 0; h < m.GetHeightNum(); h++)
+            {
+                for (int w = 0; w < m.GetWidthNum(); w++)
                 {
-                    for (int x = 0; x < m.GetWidthNum(); x++)
+                    int cy = yi - h;
+                    int cx = xi - w;
+                    if (!map.CheckDataRange(cx, cy))
                     {
-                        int cx = position[0] - x;
-                        int cy = position[1] - y;
-                        if (!map.CheckDataRange(cx, cy))
-                        {
-                            continue;
-                        }
-                        game.MapChip cmc = map.mapchips_[cy][cx];
-                        if (cmc.child_ != null)
-                        {
-                            allPrice += cmc.child_.GetModel().removal_;
-                        }
+                        continue;
+                    }
+                    game.MapChip cmc = map.mapchips_[cy][cx];
+                    if (cmc.child_ != null)
+                    {
+                        price += cmc.child_.GetModel().removal_;
                     }
                 }
             }
-            return allPrice;
+            return price;
         }
 
         public bool isCaptureState()
