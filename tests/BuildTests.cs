@@ -26,12 +26,10 @@ namespace Game.Tests
 			return (24 * (x - y) + 264) + "," + (12 * (x + y) - 9);
 		}
 
-		// title, 最初から, はい, 決定 (as NewGameTests), then taps off the map up to frame 300 close the secretary's talks
+		// title, 最初から, はい, 決定 (GameRun.NewGame), then taps off the map up to frame 300 close the secretary's talks
 		private static List<string> NewGame()
 		{
-			var args = new List<string> {
-				"--touch", "60:120,140", "--touch", "70:192,188", "--touch", "95:40,153", "--touch", "110:75,222",
-			};
+			var args = new List<string>(GameRun.NewGame);
 			for (int f = 130; f <= 300; f += 10) {
 				Tap(args, f, "40,60");
 			}

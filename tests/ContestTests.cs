@@ -25,8 +25,7 @@ namespace Game.Tests
 		// bottom bar close the talks (or turn its page) while the field grows, up to 400 frames before menu
 		private static List<string> GrownField(int menu)
 		{
-			var args = new List<string> {
-				"--touch", "60:120,140", "--touch", "70:192,188", "--touch", "95:40,153", "--touch", "110:75,222",
+			var args = new List<string>(GameRun.NewGame) {
 				"--touch", "400:222,193", "--touch", "450:120,86", "--touch", "510:166,134", "--touch", "520:120,230",
 				"--touch", "540:96,147", "--touch", "550:96,147", "--key", "570:4194304",
 				"--touch", "600:96,147", "--touch", "620:50,82", "--touch", "640:120,230",

@@ -11,9 +11,7 @@ namespace Game.Tests
 		// a new game (title, 最初から, はい, 決定), the secretary's talks closed by taps up to frame 300, then the keys
 		private static string[] Play(int frames, params string[] more)
 		{
-			var args = new List<string> {
-				"--touch", "60:120,140", "--touch", "70:192,188", "--touch", "95:40,153", "--touch", "110:75,222",
-			};
+			var args = new List<string>(GameRun.NewGame);
 			for (int f = 130; f <= 300; f += 10) {
 				args.Add("--touch");
 				args.Add(f + ":40,60");

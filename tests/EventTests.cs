@@ -11,7 +11,7 @@ namespace Game.Tests
 		// title, 最初から, はい, 決定 on the new-game form
 		private static List<string> NewGame()
 		{
-			return new List<string> { "--touch", "60:120,140", "--touch", "70:192,188", "--touch", "95:40,153", "--touch", "110:75,222" };
+			return new List<string>(GameRun.NewGame);
 		}
 
 		private static void Tap(List<string> args, int frame, string at)

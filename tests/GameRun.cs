@@ -7,6 +7,11 @@ namespace Game.Tests
 	// Starts the program (the host stand-in around main.Main) as a user would, in its own process and save folder.
 	public static class GameRun
 	{
+		// title, 最初から, はい, then 決定 on the new-game form (park すこやか牧場, first staff 野山かける)
+		public static readonly string[] NewGame = {
+			"--touch", "60:120,140", "--touch", "70:192,188", "--touch", "95:40,153", "--touch", "110:75,222",
+		};
+
 		public static string NewSaveDir()
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "farm-test-" + Guid.NewGuid().ToString("N"));

@@ -7,15 +7,10 @@ namespace Game.Tests
 	// A new game and the park running, as a user starts and plays it.
 	public class NewGameTests
 	{
-		// title, 最初から, はい, then 決定 on the new-game form (park すこやか牧場, first staff 野山かける)
-		private static readonly string[] NewGame = {
-			"--touch", "60:120,140", "--touch", "70:192,188", "--touch", "95:40,153", "--touch", "110:75,222",
-		};
-
 		// the new game, then a tap off the map every 10 frames up to frame 300 closes the secretary's talks
 		private static string[] Play(params string[] more)
 		{
-			var args = new List<string>(NewGame);
+			var args = new List<string>(GameRun.NewGame);
 			for (int f = 130; f <= 300; f += 10) {
 				args.Add("--touch");
 				args.Add(f + ":40,60");

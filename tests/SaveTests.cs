@@ -12,11 +12,11 @@ namespace Game.Tests
 	public class SaveTests
 	{
 		// title, 最初から, はい, 決定 on the new-game form, then taps that close the secretary's talks
-		private static readonly string[] NewGame = {
-			"--touch", "60:120,140", "--touch", "70:192,188", "--touch", "95:40,153", "--touch", "110:75,222",
+		private static readonly string[] NewGame = [
+			.. GameRun.NewGame,
 			"--touch", "130:40,60", "--touch", "150:40,60", "--touch", "170:40,60", "--touch", "190:40,60",
 			"--touch", "210:40,60", "--touch", "230:40,60", "--touch", "250:40,60", "--touch", "270:40,60", "--touch", "300:40,60",
-		};
+		];
 
 		// title, 続きから: the game screen is up by frame 82
 		private static readonly string[] Continue = { "--touch", "60:120,140", "--touch", "70:192,161" };

@@ -17,7 +17,7 @@ namespace Game.Tests
 			// title, 最初から, はい, 決定; taps off the map up to frame 300 close the secretary's talks
 			public Play()
 			{
-				Touch(60, 120, 140).Touch(70, 192, 188).Touch(95, 40, 153).Touch(110, 75, 222);
+				Args.AddRange(GameRun.NewGame);
 				Taps(130, 300, 10);
 			}
 

@@ -18,9 +18,7 @@ namespace Game.Tests
 		// 出場する (960). The first game of a kind opens with a talk on how to play: taps from 1100 to 1170 page it.
 		private static List<string> Enter(string row)
 		{
-			var args = new List<string> {
-				"--touch", "60:120,140", "--touch", "70:192,188", "--touch", "95:40,153", "--touch", "110:75,222",
-			};
+			var args = new List<string>(GameRun.NewGame);
 			for (int f = 130; f <= 300; f += 10) {
 				Tap(args, f, "40,60");
 			}
