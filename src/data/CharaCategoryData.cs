@@ -153,6 +153,8 @@ namespace data
 		/// <summary>Adds satisfaction; a level-up shows the satisfaction level-up window (SubForm 44).</summary>
 		public void AddSatisfaction(int value)
 		{
+			// 月の満足度
+			apdat_.AddMonthManzokuNum(value);
 			if (IsLevelMax())
 			{
 				return;
