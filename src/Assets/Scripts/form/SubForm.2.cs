@@ -940,8 +940,13 @@ namespace form
 				if (fire) {
 					Building from = (Building)ary1_.ElementAt(0);
 					Building to = (Building)ary1_.ElementAt(1);
+					// 住人がいれば入れ替える
+					Human other = to.GetHomeResident();
 					if (from != null) {
-						from.SetResident(null);
+						from.SetResident(other);
+					}
+					if (other != null) {
+						other.home_ = from;
 					}
 					to.SetResident(human_);
 					human_.home_ = to;
