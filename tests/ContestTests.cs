@@ -331,6 +331,7 @@ namespace Game.Tests
 			Assert.Equal(15, Value(dumps, spring, "品質"));
 			Assert.InRange(Month(dumps, spring), 3, 5);
 			Assert.Equal(10, Value(dumps, summer, "魅力"));
+			Assert.Equal(10, Value(dumps, summer, "品質"));
 			Assert.InRange(Month(dumps, summer), 6, 8);
 			Assert.DoesNotContain("dialog", output);
 		}

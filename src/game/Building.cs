@@ -658,6 +658,15 @@ public class Building {
 		int left = xi_ - (model_.GetWidthNum() - 1);
 		int top = yi_ - (model_.GetHeightNum() - 1);
 		int wait = 0;
+		// 畑はコーナーの効果を自分で持つので、一度外してから付け直す
+		if (hatake_ != null) {
+			for (int i = 0; i < map_.cornerList_.Length; i++) {
+				if (map_.cornerList_[i].data_ == null) continue;
+				for (int k = 0; k < map_.cornerList_[i].data_.cmbs_.Length; k++) {
+					hatake_.RemoveCombinationHatake(map_.cornerList_[i].data_.cmbs_[k]);
+				}
+			}
+		}
 		for (int i = 0; i < map_.cornerList_.Length; i++) {
 			Corner corner = map_.cornerList_[i];
 			if (corner.data_ == null) continue;
