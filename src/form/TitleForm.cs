@@ -1,4 +1,5 @@
 using kairo.unity.io;
+using kairo.unity.util;
 using kairo.unity.ui;
 using main;
 using game;
@@ -119,9 +120,19 @@ namespace form
 		private bool ContinueGame()
 		{
 			int slot = GetSlot();
-			bool auto = apdat_.sysSave_.ints[AppData.SYSSAVEI_AUTO1_DATE + slot] > apdat_.sysSave_.ints[AppData.SYSSAVEI_SAVE1_DATE + slot];
+			int saveDate = apdat_.sysSave_.ints[AppData.SYSSAVEI_SAVE1_DATE + slot];
+			int autoDate = apdat_.sysSave_.ints[AppData.SYSSAVEI_AUTO1_DATE + slot];
+			// 同じ週ならその日の時刻で比べる
+			bool auto = autoDate > saveDate || (autoDate == saveDate && GetSaveTime(3 + slot) > GetSaveTime(1 + slot));
 			apdat_.LoadGame(slot, auto, true);
 			return StartGame();
+		}
+
+		private int GetSaveTime(int record)
+		{
+			Property save = new Property(null, null, null, null, null);
+			save.Load(RecordStore.ReadRecord(0, record));
+			return save.ints[3];
 		}
 
 		// a fresh game in the slot, then the new game form (its Human needs the new game's data)
