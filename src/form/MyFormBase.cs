@@ -121,6 +121,12 @@ namespace form
 			base.SetTouchValue(type, value);
 		}
 
+		// タッチ値 65536 | code で押すキー
+		public virtual int GetTouchKey(int code)
+		{
+			return code;
+		}
+
 		// text in the current language
 		public static string LT(string s)
 		{

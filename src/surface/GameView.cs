@@ -214,7 +214,7 @@ namespace surface
 				return;
 			}
 			if (type == TYPE_KEY) {
-				PressKeys(KeyBit(index));
+				PressKeys(KeyBit(form is global::form.MyFormBase f ? f.GetTouchKey(index) : index));
 				return;
 			}
 			form.SetTouchValue(type, index);

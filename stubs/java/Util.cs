@@ -27,6 +27,7 @@ namespace java.util
 	public class Vector<T> : Vector, IEnumerable<T>
 	{
 		public void AddElement(T obj) { items_.Add(obj); }
+		public void Add(T obj) { AddElement(obj); }
 		public new T ElementAt(int index) { return (T)items_[index]; }
 		public new T FirstElement() { return (T)items_[0]; }
 		public new T LastElement() { return (T)items_[items_.Count - 1]; }

@@ -3208,7 +3208,7 @@ namespace game
 						human.groupType_ = 3;
 						human.groupChildren_ = new Vector<Human>();
 						Human child = new Human(2, human.GetCharacter().oyako_);
-						apdat_.humans_.AddElement(child);
+						apdat_.humans_.Add(child);
 						human.groupChildren_.AddElement(child);
 						child.groupOwner_ = human;
 						child.groupType_ = 3;

@@ -468,10 +468,10 @@ namespace form
 			} else if(type_ == 4) {
 				// 設定
 				frame_ = (frame_ + 1) % 20;
-				if(canvas_.CheckKeyRepeat(Canvas.key_UP)) {
+				if(canvas_.CheckKeyRepeat(Canvas.key_LEFT)) {
 					select_ = (select_ + CONFIG_NAMES.Length - 1) % CONFIG_NAMES.Length;
 				}
-				if(canvas_.CheckKeyRepeat(Canvas.key_DOWN)) {
+				if(canvas_.CheckKeyRepeat(Canvas.key_RIGHT)) {
 					select_ = (select_ + 1) % CONFIG_NAMES.Length;
 				}
 				int value = GetTouchValue(CONFIG_VALUES[select_], 0);
@@ -488,10 +488,10 @@ namespace form
 				int oldValue = value;
 
 				if (select_ != CONFIG_SPEED  || apdat_.sysSave_.ints[11] != 0) {
-					if (canvas_.CheckKeyRepeat(Canvas.key_LEFT)) {
+					if (canvas_.CheckKeyRepeat(Canvas.key_UP)) {
 						value = (value + CONFIG_VALUE_MAX[select_] - 1) % CONFIG_VALUE_MAX[select_];
 					}
-					if (canvas_.CheckKeyRepeat(Canvas.key_RIGHT)) {
+					if (canvas_.CheckKeyRepeat(Canvas.key_DOWN)) {
 						value = (value + 1) % CONFIG_VALUE_MAX[select_];
 					}
 				}

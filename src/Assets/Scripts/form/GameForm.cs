@@ -1112,7 +1112,7 @@ namespace form {
 										oyaGroup.groupType_ = 3;
 										oyaGroup.groupChildren_ = new Vector<Human>();
 										Human animal1 = new Human(2, building.hatake_.data_.GetCharacter().oyako_);
-										apdat_.humans_.AddElement(animal1);
+										apdat_.humans_.Add(animal1);
 										oyaGroup.groupChildren_.AddElement(animal1);
 										animal1.groupOwner_ = oyaGroup;
 										animal1.groupType_ = 3;
@@ -1124,7 +1124,7 @@ namespace form {
 										animal1.AddCommandState(0);
 									}else{
 										Human animal1 = new Human(2, building.hatake_.data_.GetCharacter().oyako_);
-										apdat_.humans_.AddElement(animal1);
+										apdat_.humans_.Add(animal1);
 										animal1.x_ = building2.GetMapChip().drawX_;
 										animal1.y_ = building2.GetMapChip().drawY_ + 2;
 										animal1.ReturnExit();

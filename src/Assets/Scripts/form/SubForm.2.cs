@@ -72,6 +72,20 @@ namespace form
 			base.SetTouchValue(type, value);
 		}
 
+		// 設定: 値の矢印(左右)は上下キーで値を変える
+		public override int GetTouchKey(int code)
+		{
+			if (type_ == 4) {
+				if (code == Canvas.LEFT_KEY) {
+					return Canvas.UP_KEY;
+				}
+				if (code == Canvas.RIGHT_KEY) {
+					return Canvas.DOWN_KEY;
+				}
+			}
+			return base.GetTouchKey(code);
+		}
+
 		public int Tv(int type, int value)
 		{
 			return type | (value & 0xFFFF);

@@ -484,7 +484,7 @@ namespace game
 				animal.groupType_ = 3;
 				animal.groupChildren_ = new Vector<Human>();
 				Human child = new Human(2, animal.GetCharacter().oyako_);
-				apdat_.humans_.AddElement(child);
+				apdat_.humans_.Add(child);
 				animal.groupChildren_.AddElement(child);
 				child.groupOwner_ = animal;
 				child.groupType_ = 3;
