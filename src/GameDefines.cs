@@ -1,18 +1,18 @@
-// Build-time switches of this edition of the game (a plain Japanese release: site link on, no ads, no review/SDK builds).
+// ビルドの設定(国内版)
 public static class GameDefines
 {
-	// "Kairo Club" / site links open the browser
+	// サイトへのリンク
 	public static bool isOpenSite = true;
 	public const string URL_SITE = "http://kairopark.jp/";
 
-	// Chinese review build (hides the site/promo buttons)
+	// 中国審査版(サイト・宣伝を隠す)
 	public static bool ISForShenHe = false;
-	// also copy every game save to the external storage
+	// セーブを外部ストレージにも保存
 	public static bool ISSaveOut = false;
-	// the quit menu hands over to the channel SDK
+	// 終了時にSDKを呼ぶ
 	public static bool B_NeedCallSDKQuit = false;
 
-	// banner ads (SurfaceManager turns this off when the ad-removal item is bought or while capturing)
+	// バナー広告
 	public static bool ADMOB_ENABLE = false;
 	public const int AD_HEIGHT = 50;
 

@@ -1,6 +1,5 @@
-// Game-side build configuration.
 public static class MyConfig
 {
-	// "PTW" event build: the debug menu shows only its first page
+	// PTW版(デバッグメニューは1ページ目のみ)
 	public const bool PTW = false;
 }

@@ -2,10 +2,7 @@ using main;
 
 namespace data
 {
-	/// <summary>
-	/// Base of every master-table class (*Data, ChipModel, Character): the record id, the flag bits
-	/// loaded from the table's flag column, and the found/new state the tables share.
-	/// </summary>
+	// データの基本クラス
 	public class BaseData
 	{
 		public const int STATE_UNFINDED = 0;
@@ -30,7 +27,7 @@ namespace data
 			state_ = state;
 		}
 
-		/// <summary>Exp needed to leave <paramref name="level"/> in levelup_table.txt group <paramref name="group"/>; -1 if the group has no such level.</summary>
+		// レベルアップに要る経験値(なければ-1)
 		protected static int GetLevelUpExp(int group, int level)
 		{
 			LevelUpTableData[] table = AppData.GetInstance().levelUpTableData_;
@@ -44,7 +41,7 @@ namespace data
 			return -1;
 		}
 
-		/// <summary>Exp of a full gauge at <paramref name="level"/> (at the top level: the last step, shown full).</summary>
+		// ゲージの経験値(最高レベルは最後の段階)
 		protected static int GetGaugeExp(int group, int level)
 		{
 			int exp = GetLevelUpExp(group, level);

@@ -4,12 +4,7 @@ using kairo.unity.util;
 
 namespace data
 {
-	/// <summary>
-	/// A hat (boushi) staff can wear.
-	/// boushi.txt, one record per line, TAB separated, in this order:
-	///  id, imgId (accessory image drawn on the character), flag (1 found at start).
-	/// The ctor's int argument goes to sort_.
-	/// </summary>
+	// 帽子
 	public class BoushiData : BaseData
 	{
 		public const int FLAG_INIT_FIND = 1;

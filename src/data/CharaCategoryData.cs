@@ -6,14 +6,7 @@ using main;
 
 namespace data
 {
-	/// <summary>
-	/// A category of customers (characters with the same category_): its satisfaction level and the
-	/// customer parameters that grow with it.
-	/// chara_category.txt, one record per line, TAB separated, in this order:
-	///  id, name, gender (0 male, 1 female, 2 mixed), bunrui (classification; goods bonus type bunrui+3),
-	///  sukinamono (hatake type 0-3 these customers come for), levelGroup (group in levelup_table.txt),
-	///  initParam0..initParam4 (customer parameters at the start, see CUSTOMER_PARAM_NAME), flag.
-	/// </summary>
+	// 客の種類
 	public class CharaCategoryData : BaseData
 	{
 		public static readonly string[] CUSTOMER_PARAM_NAME = { "写真", "足の速さ", "買い物", "連れ", "ツアー" };
@@ -41,7 +34,7 @@ namespace data
 		public int customer_param2_;
 		public int customer_param3_;
 		public int customer_param4_;
-		/// <summary>Character id of the customer of this category found last (-1 none).</summary>
+		// 最後に見つけた客(-1:なし)
 		public int lastFindCharacter_ = -1;
 
 		public CharaCategoryData()
@@ -124,7 +117,7 @@ namespace data
 			return 0;
 		}
 
-		/// <summary>Number of customers of this category found so far.</summary>
+		// 見つけた客の数
 		public int GetCustomerNum()
 		{
 			int num = 0;
@@ -144,13 +137,13 @@ namespace data
 			return GetLevelUpExp(levelGroup_, level_) < 0;
 		}
 
-		/// <summary>Satisfaction of a full gauge at the current level (at the top level: the last step, shown full).</summary>
+		// ゲージの満足度
 		public int GetNextExp()
 		{
 			return GetGaugeExp(levelGroup_, level_);
 		}
 
-		/// <summary>Adds satisfaction; a level-up shows the satisfaction level-up window (SubForm 44).</summary>
+		// 満足度を足す(レベルアップで窓を出す)
 		public void AddSatisfaction(int value)
 		{
 			if (IsLevelMax())

@@ -4,15 +4,7 @@ using main;
 
 namespace data
 {
-	/// <summary>
-	/// A story event: when its term script holds (and it has not run yet) GameForm runs it via
-	/// AppData.ExecEvent, which executes its exec script.
-	/// events.txt, one record per line, TAB separated, in this order:
-	///  id, termsScript (conditions), execsScript (commands), flag.
-	/// Script cells: commands separated by "/", each command's ints separated by "," (command id first);
-	/// "" or "-" is an empty script.
-	/// strtbl.txt (LoadStringTable): one string per line; message commands refer to them by line index.
-	/// </summary>
+	// イベント. スクリプトはコマンドを/、値を,で区切る
 	public class EventData : BaseData
 	{
 		public static string[] stringTable_ = new string[0];

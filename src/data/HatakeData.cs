@@ -6,17 +6,7 @@ using main;
 
 namespace data
 {
-	/// <summary>
-	/// A species that can be raised on a field (hatake): flower, vegetable, fruit tree or farm animal.
-	/// hatake.txt, one record per line, TAB separated, in this order:
-	///  id, name, type (0 flower, 1 vegetable, 2 animal, 3 fruit), category (0 field, 1 orchard, 2 animal pen),
-	///  season (0-3, the season it thrives in), chara (Character id of the animal, -1 for plants),
-	///  model (ChipModel id of the grown plant, -1 for animals), seityouSeb (resChip seb of the growing stages),
-	///  icon (animal icon frame), price (planting / buying cost), levelGroup (group in levelup_table.txt),
-	///  work0..work5 (frames of the growth states 0-5), workAnim0[]..workAnim5[] (visit_anime ids of the farm work per state),
-	///  param0..param8 (base parameters at level 1), paramUp0..paramUp4 (gain of parameters 0-4 per level), flag.
-	/// The ctor's int argument goes to sort_.
-	/// </summary>
+	// 畑のデータ(花・野菜・動物・果物)
 	public class HatakeData : BaseData
 	{
 		public const int FLAG_INIT_FIND = 1;
@@ -27,22 +17,22 @@ namespace data
 		public const int TYPE_KUDAMONO = 3;
 
 		public static readonly string[] TYPE_NAME = { "花", "野菜", "動物", "果物" };
-		/// <summary>Types in stock (zaiko) index order.</summary>
+		// 在庫の順
 		public static readonly int[] TYPE_LIST = { TYPE_HANA, TYPE_YASAI, TYPE_DOUBUTSU, TYPE_KUDAMONO };
-		/// <summary>Types in display order (flower, vegetable, fruit, animal).</summary>
+		// 表示の順
 		public static readonly int[] TYPE_LIST2 = { TYPE_HANA, TYPE_YASAI, TYPE_KUDAMONO, TYPE_DOUBUTSU };
 
 		public const int CATEGORY_0_HATAKE = 0;
 		public const int CATEGORY_1_KAJYU = 1;
 		public const int CATEGORY_2_KATICHIKU = 2;
-		/// <summary>ChipModel id of the field built for each category.</summary>
+		// 種類ごとの畑のチップ
 		public static readonly int[] CATEGORY_CHIP = { 19, 17, 18 };
 
 		public const int PARAM_NUM = 9;
 		public const int PARAM_UP_NUM = 5;
 		public static readonly string[] PARAM_NAME = { "品質", "色どり", "香り", "しぜん", "料金" };
 
-		/// <summary>Lower bounds of the ranks of the summed parameters 0-3.</summary>
+		// ランクの下限(能力0～3の合計)
 		public static readonly int[] RANK_BORDER = { 0, 40, 80, 160, 320, 640, 1280, 2560 };
 
 		public static AppData apdat_;
@@ -80,7 +70,7 @@ namespace data
 		public int bonusParam2_;
 		public int bonusParam3_;
 		public int bonusParam4_;
-		/// <summary>Scratch count of built plots, refilled by the callers.</summary>
+		// 設置数(呼び出し側で数える)
 		public int buildNum_;
 
 		public HatakeData()
@@ -185,7 +175,7 @@ namespace data
 			return GetParam(p, level_);
 		}
 
-		/// <summary>Parameter p as it is at the given level (contest bonuses included).</summary>
+		// レベルでの能力値(コンテストのボーナス込み)
 		public int GetParam(int p, int level)
 		{
 			int value = param_[p];
@@ -237,16 +227,13 @@ namespace data
 			return GetLevelUpExp(levelGroup_, level_) < 0;
 		}
 
-		/// <summary>Exp of a full gauge at the current level (at the top level: the last step, shown full).</summary>
+		// ゲージの経験値
 		public int GetNextExp()
 		{
 			return GetGaugeExp(levelGroup_, level_);
 		}
 
-		/// <summary>
-		/// Adds exp. On reaching the next level the level rises, the gauge restarts and the part of add
-		/// beyond the level-up is returned, for the caller to feed in again (0 otherwise).
-		/// </summary>
+		// 経験値を足す. 戻り値:レベルアップで余った分
 		public int AddExp(int add)
 		{
 			if (IsLevelMax())
@@ -270,7 +257,7 @@ namespace data
 			return rest;
 		}
 
-		/// <summary>Draws the field of this species with the grown plant on it (build previews, animal pens).</summary>
+		// 畑に育った姿を描く
 		public void Draw(Graphics g, int x, int y)
 		{
 			ChipModel field = apdat_.chipModels_[CATEGORY_CHIP[category_]];
@@ -298,7 +285,7 @@ namespace data
 			}
 		}
 
-		/// <summary>The species shown when a field of the given category is offered for building.</summary>
+		// 建築に出す種類
 		public static HatakeData GetData4Build(int category)
 		{
 			HatakeData[] list = AppData.GetInstance().hatakeData_;
@@ -321,7 +308,6 @@ namespace data
 			return first;
 		}
 
-		/// <summary>Rank (0-7) of a field from the sum of its parameters 0-3.</summary>
 		public static int GetRank(int paramTotal)
 		{
 			int rank = 0;

@@ -6,15 +6,8 @@ using main;
 
 namespace data
 {
-	/// <summary>
-	/// An item the player holds in stock and places on the map (as a child object or on a building).
-	/// items.txt, one record per line, TAB separated, in this order:
-	///  id, name, chip (ChipModel id of the placed item), month (months it stays in effect once placed),
-	///  haveMax (stock limit), itemScript (script run when the item's effect fires), findTerm (term script
-	///  that makes it found), flag (1 found at start, 2 sold in the shop, 16/32 item menu, 128 on fields,
-	///  512 on event corners, 1024 raises animal young, 4096 clears the weather, 8192 brings tour groups).
-	/// The ctor's int argument goes to sort_.
-	/// </summary>
+	// アイテム
+	// flag 1:最初から発見 2:商店 16,32:アイテムメニュー 128:畑 512:イベントコーナー 1024:動物の子 4096:天気 8192:団体客
 	public class ItemData : BaseData
 	{
 		public const int FLAG_INIT_FIND = 1;
@@ -30,12 +23,12 @@ namespace data
 		public int[][] findTermScript_;
 
 		public int stock_;
-		/// <summary>Total number ever obtained.</summary>
+		// 入手した数
 		public int buyNum_;
 		public bool purchaseNew_;
 		bool purchase;
 
-		/// <summary>Sold in the item shop. Becoming purchasable marks it new in the shop.</summary>
+		// 商店で売る(売り出すとNEW)
 		public bool purchase_
 		{
 			get { return purchase; }
@@ -116,7 +109,7 @@ namespace data
 			return stock_;
 		}
 
-		/// <summary>Adds to the stock (up to haveMax) and counts it as obtained; the item menu shows it as new.</summary>
+		// 在庫に足す(上限haveMax)
 		public int AddStock(int num)
 		{
 			stock_ = AppData.Clamp(stock_ + num, 0, haveMax_);
@@ -125,7 +118,7 @@ namespace data
 			return stock_;
 		}
 
-		/// <summary>Takes num from the stock and returns what is left; with temp the stock is left unchanged (a dry run).</summary>
+		// 在庫から引く. temp:在庫は変えない
 		public int SubStock(int num, bool temp)
 		{
 			int rest = AppData.ClampMin(stock_ - num, 0);
@@ -136,7 +129,7 @@ namespace data
 			return rest;
 		}
 
-		/// <summary>Frames the placed item stays in effect.</summary>
+		// 効果のフレーム数
 		public int GetMonthFrame()
 		{
 			return AppData.GetMonthFrame(month_);
@@ -147,7 +140,7 @@ namespace data
 			return apdat_.chipModels_[chip_];
 		}
 
-		// a placed item shows its chip; one with no chip (used, not placed) its icon, the item effect frame id_
+		// チップがなければアイコン
 		public void Draw(Graphics g, int x, int y)
 		{
 			if (chip_ < 0)

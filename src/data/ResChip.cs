@@ -2,7 +2,7 @@ using kairo.unity.ui;
 
 namespace data
 {
-	/// <summary>The map-chip sprite set (AppData.resChip_) seen as chip resources: its sebs and images.</summary>
+	// マップチップのリソース
 	public class ResChip
 	{
 		public readonly ResourceManager res_;

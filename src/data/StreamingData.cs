@@ -5,10 +5,7 @@ using kairo.unity.util;
 
 namespace data
 {
-	/// <summary>
-	/// Data streamed in at start-up: the list of banned words that names typed by the player must not contain.
-	/// banword.txt lives in the text-table jar (RecordStore 1, record 0), one word per line.
-	/// </summary>
+	// NGワード(banword.txt)
 	public class StreamingData
 	{
 		public const string BAN_WORD_FILE = "banword.txt";

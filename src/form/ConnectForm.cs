@@ -3,7 +3,7 @@ using main;
 
 namespace form
 {
-	// The "connecting" overlay drawn over a form while it waits for a network thread or the friend service.
+	// 通信中の表示
 	public class ConnectForm
 	{
 		public static void DrawConnect(Graphics g)

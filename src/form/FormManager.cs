@@ -1,8 +1,6 @@
 namespace form
 {
-	// The game's form stack (the framework's FormManagerBase). Each frame it first turns the host's touch into
-	// touch values / keys (GameView), then updates the top form; before drawing it drops the touch areas of the
-	// last frame, since the forms register them again while they draw.
+	// フォーム管理(タッチの処理、更新、描画)
 	public class FormManager : kairo.unity.form.FormManagerBase
 	{
 		private static FormManager instance_;
@@ -20,7 +18,6 @@ namespace form
 			return GetTopForm();
 		}
 
-		// pushes form above current (the form that opens it, which is the top one)
 		public bool Push(kairo.unity.form.FormBase current, kairo.unity.form.FormBase form)
 		{
 			return Push(form);
@@ -30,7 +27,7 @@ namespace form
 		{
 			surface.GameView.GetInstance().FrameTouch();
 			base.Execute();
-			// a menu button push counts for this frame's update only
+			// メニューボタンはこのフレームのみ
 			main.AppData.GetInstance().pushSoftLabel_ = -1;
 		}
 

@@ -416,7 +416,7 @@ namespace form
 						return scaleMax_;
 				}
 
-				// zoom (percent); the camera keeps the centre of the view where it is
+				// 拡大率(%). 画面の中心は動かさない
 				public void SetScale(int scale)
 				{
 						int[] scaleRange = GetScaleRange();
@@ -432,7 +432,7 @@ namespace form
 						ResetOffscreen();
 				}
 
-				// size of the visible map area in map pixels at the current zoom
+				// 見えるマップの大きさ
 				public override int GetGameWidth()
 				{
 						return view_.GetGameWidth() * DLGID_TESTLIMIT / scale_;
@@ -443,7 +443,7 @@ namespace form
 						return view_.GetGameHeight() * DLGID_TESTLIMIT / scale_;
 				}
 
-				// map pixel -> unzoomed view position: view = (map + offset) * scale_ / 100
+				// 画面 = (マップ + offset) * scale_ / 100
 				public int GetViewOffsetX()
 				{
 						return VIEW_X - camX_;

@@ -4,11 +4,10 @@ using kairo.unity.util;
 
 namespace form
 {
-	// The game's base of every form: the shared singletons, frame counters, text lookups, and the setting values
-	// (quality, speed, volumes, orientation) and menu-button pushes that touches and the settings menu change.
+	// フォームの基本クラス
 	public class MyFormBase : kairo.unity.form.FormBase
 	{
-		// touch value types handled here (type = value & 0xFFFF0000)
+		// タッチ値の種類(type = value & 0xFFFF0000)
 		public const int TOUCH_QUALITY = 393216;
 		public const int TOUCH_SPEED = 458752;
 		public const int TOUCH_BGM = 524288;
@@ -22,7 +21,7 @@ namespace form
 		protected surface.GameView view_;
 		protected IApplication app_;
 
-		// frames this form has been updated / drawn
+		// 更新・描画したフレーム数
 		protected int update_;
 		protected int draw_;
 
@@ -49,13 +48,12 @@ namespace form
 			base.Draw(g);
 		}
 
-		// shows a message dialog over this form
 		public bool Push(string text)
 		{
 			return Push(SubForm.MakeDialog(text));
 		}
 
-		// size of the game area in view pixels (forms that zoom override it)
+		// ゲーム画面の大きさ
 		public virtual int GetGameWidth()
 		{
 			return view_.GetGameWidth();
@@ -89,16 +87,16 @@ namespace form
 		{
 			switch (type & unchecked((int)0xFFFF0000)) {
 			case TOUCH_QUALITY:
-				// 1: drawing first (alpha effects, lamps), 0: speed first
+				// 1:描画優先 0:速度優先
 				apdat_.save_.ints[main.AppData.SAVEI_QUALITY] = value;
 				apdat_.alphaRectPossible_ = value != 0;
 				return;
 			case TOUCH_SPEED:
-				// 1: double speed
+				// 1:高速
 				apdat_.save_.ints[main.AppData.SAVEI_GAME_SPEED] = value;
 				return;
 			case TOUCH_BGM:
-				// levels 0..5; a jingle keeps the music channel silent until it ends (Main.SetJingle)
+				// 0～5. ジングル中はBGMを鳴らさない
 				apdat_.sysSave_.ints[main.AppData.SYSSAVEI_BGM_LEVEL] = value;
 				if (main.Main.GetJingle() == null) {
 					SoundPlayer.GetInstance().SetVolume(0, value * 51);
@@ -109,31 +107,30 @@ namespace form
 				SoundPlayer.GetInstance().SetVolume(1, value * 51);
 				return;
 			case TOUCH_ORIENTATION:
-				// -1: follows the device, else the orientation fixed
+				// -1:自動 それ以外:固定
 				apdat_.sysSave_.ints[main.AppData.SYSSAVEI_SCREEN_ORIENTATION] = value;
 				app_.SetOrientation(value);
 				return;
 			case TOUCH_SOFTLABEL:
-				// a menu button showing soft label `value` was touched (AppData.IsPushSoftLabel reads it)
+				// メニューボタン(IsPushSoftLabelで読む)
 				apdat_.pushSoftLabel_ = value;
 				return;
 			}
 			base.SetTouchValue(type, value);
 		}
 
-		// タッチ値 65536 | code で押すキー
+		// 65536 | code のタッチで押すキー
 		public virtual int GetTouchKey(int code)
 		{
 			return code;
 		}
 
-		// text in the current language
 		public static string LT(string s)
 		{
 			return Language.LT(s);
 		}
 
-		// ... with <0>, <1>... filled from the tab-separated args
+		// <0>, <1>...をタブ区切りのargsで置き換える
 		public static string LT(string s, string args)
 		{
 			return Language.LT(s, args);
@@ -144,7 +141,7 @@ namespace form
 			return Language.LT(s, arg);
 		}
 
-		// font from a spec "size[,style[,extra]]" ("10", "10,,", "9,,+2")
+		// "サイズ[,スタイル[,追加]]"のフォント
 		public static Font LF(string spec)
 		{
 			Font font;

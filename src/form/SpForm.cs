@@ -5,8 +5,7 @@ using main;
 
 namespace form
 {
-	// The maintenance screen shown after a crash when key # is held: the exception, one line per row,
-	// scrolled with up/down; fire ends the application.
+	// 例外の表示(エラー後に#キー). 上下でスクロール、決定で終了
 	public class SpForm : MyFormBase
 	{
 		private const int LINE_H = 12;

@@ -4,11 +4,7 @@ using data;
 
 namespace form
 {
-	// The tournaments that have no action game of their own (TaikaiData types 2-4: eating, flower arranging,
-	// feeding). The caller sets data_ and pushes the form. The park's entry is judged: the target fields' values
-	// in the tournament's one or two categories (GetTaisyouHatakeParam) against the tournament's own values in
-	// them (GetParam). The result shows; fire or back closes the form, and Finish records a win (state 2 and the
-	// prize script) or runs the defeat script, as the tug-of-war and ball-rolling forms do.
+	// 大会(大食い・生け花・えさやり): 畑の能力値で勝敗を決める
 	public class TaikaiPazzleForm : MyFormBase
 	{
 		private const int RESULT_FRAME = 20;

@@ -6,13 +6,11 @@ using data;
 
 namespace form
 {
-	// The title screen: the game's name over the title picture. A tap or the fire key opens the save menu
-	// (SubForm 63: continue / new game / delete the save); new game, or continue with no save yet, opens
-	// SubForm 85 (park name, first staff member). The soft key "site" opens the web site.
+	// タイトル
 	public class TitleForm : MyFormBase
 	{
 		private ResourceManager resTitle_;
-		// the save menu or new game form whose result is awaited
+		// 結果を待つセーブメニュー・新しいゲームのフォーム
 		private SubForm menu_;
 
 		public TitleForm() : base(AppData.FORMID_TITLE)
@@ -32,7 +30,7 @@ namespace form
 			resTitle_.Load(RecordStore.ReadRecord(1, AppData.RSRES_TITLE), 3);
 			menu_ = null;
 			SetSoftLabel(AppData.softLabels_[AppData.SOFT_NONE], AppData.softLabels_[11]);
-			// the music and sound volumes kept in the system save
+			// BGM・効果音の音量
 			SetTouchValue(TOUCH_BGM, GetTouchValue(TOUCH_BGM, 0));
 			SetTouchValue(TOUCH_SE, GetTouchValue(TOUCH_SE, 0));
 			apdat_.PlayBgm(AppData.RESSOUND_SND_BOKUJYOU_BGM_TITLE_MAE);
@@ -53,7 +51,7 @@ namespace form
 		{
 			base.Update();
 			if (menu_ != null) {
-				// the menu / new game form has closed (only the top form is updated)
+				// メニューが閉じた
 				SubForm menu = menu_;
 				menu_ = null;
 				if (menu.type_ == SubForm.TYPE_SAVE_MENU) {
@@ -94,7 +92,7 @@ namespace form
 			g.DrawStringBold(LT("開園ピクセル牧場"), w / 2, h / 3, AppData.COLOR_BLACK, 2);
 			g.PopFont();
 			if (menu_ == null) {
-				// a tap anywhere is the fire key
+				// どこをタップしても決定
 				surface.GameView.AddTouch(2);
 			}
 			if (Active()) {
@@ -107,7 +105,6 @@ namespace form
 			return apdat_.sysSave_.ints[AppData.SYSSAVEI_CURRENT_SAVE];
 		}
 
-		// a game (saved or auto-saved) exists in the slot: its save date is not -1
 		private bool HasSave()
 		{
 			int slot = GetSlot();
@@ -115,7 +112,7 @@ namespace form
 				|| apdat_.sysSave_.ints[AppData.SYSSAVEI_AUTO1_DATE + slot] != -1;
 		}
 
-		// loads the later of the slot's save and auto-save (the dates are year*10000 + month*100 + week)
+		// セーブとオートセーブの新しい方を読む
 		private bool ContinueGame()
 		{
 			int slot = GetSlot();
@@ -124,7 +121,7 @@ namespace form
 			return StartGame();
 		}
 
-		// a fresh game in the slot, then the new game form (its Human needs the new game's data)
+		// 新しいゲーム
 		private bool NewGame()
 		{
 			apdat_.LoadGame(GetSlot(), false, false);
@@ -132,10 +129,10 @@ namespace form
 			return Push(menu_);
 		}
 
-		// the park gets its name; the first staff member moves into a free house (or waits among the applicants)
+		// 牧場名とはじめのスタッフ(空いた住居へ)
 		private bool StartNewGame(Human human, string parkName)
 		{
-			// the slot's old game goes, as the save menu warned (else its later-dated saves would win at the next continue)
+			// 前のゲームは消す
 			DeleteGame();
 			apdat_.save_.strs[0] = parkName;
 			Map town = apdat_.scene_.GetTownMap();
@@ -155,7 +152,6 @@ namespace form
 			} else {
 				apdat_.employHuman_.AddElement(human);
 			}
-			// the game screen opens over the home (or the gate)
 			MapChip look = home != null ? home.GetMapChip() : town.gates_.FirstElement();
 			apdat_.save_.ints[AppData.SAVEI_CURSOR_X] = look.drawX_;
 			apdat_.save_.ints[AppData.SAVEI_CURSOR_Y] = look.drawY_;
@@ -168,7 +164,6 @@ namespace form
 			return formMan_.ChangeCurrentForm(apdat_.frmGame_, false);
 		}
 
-		// empties the slot's save and auto-save records and their entries in the system save
 		private void DeleteGame()
 		{
 			int slot = GetSlot();

@@ -1083,8 +1083,7 @@ namespace form
         }
 
 
-        // road (or other continuous ground chip) cells from the start cell to the cursor: one straight line,
-        // along whichever axis the cursor is further from the start; before the start is set, the cursor cell alone
+        // 道を引くマス(縦か横の一直線)
         public Vector GetBuildRoadList(int modelNo)
         {
             Vector list = new Vector();
@@ -1128,7 +1127,7 @@ namespace form
             return list;
         }
 
-        // the plots of one field (hatake) inside the rectangle between the start cell and the cursor
+        // 範囲内の畑の区画
         public Vector GetDestructHatakeList(int modelNo, Hatake hatake)
         {
             Vector list = new Vector();
@@ -1147,7 +1146,7 @@ namespace form
             for (int i = 0; i < hatake.buildings_.Size(); i++)
             {
                 Building b = hatake.buildings_.ElementAt(i);
-                // a plot's cells run from (xi_-w+1, yi_-h+1) to (xi_, yi_)
+                // 区画は(xi_-w+1, yi_-h+1)～(xi_, yi_)
                 if (b.xi_ - w + 1 <= right && left <= b.xi_ && b.yi_ - h + 1 <= bottom && top <= b.yi_)
                 {
                     list.AddElement(new int[] { b.xi_, b.yi_ });
@@ -1166,13 +1165,13 @@ namespace form
             {
                 int[] position = (int[])list.ElementAt(i);
                 allPrice += m.removal_;
-                // things standing on the plot go too
+                // 上に置いたものの撤去費も
                 allPrice += GetChildRemovalPrice(map, m, position[0], position[1]);
             }
             return allPrice;
         }
 
-        // the removal cost of the child items on the cells of model m whose corner is (xi, yi)
+        // 子アイテムの撤去費
         private int GetChildRemovalPrice(game.Map map, ChipModel m, int xi, int yi)
         {
             int price = 0;
@@ -1201,8 +1200,7 @@ namespace form
             return state_ == STATE_CAPTURE || state_ == STATE_CAPTURE_EXE;
         }
 
-        // photo mode (STATE_CAPTURE_EXE calls this every frame): the first call hides the HUD and ads and raises the
-        // drawing quality; the next one comes after that clean scene has been drawn, so the picture is taken and photo mode ends
+        // 写真: 1回目でUIを隠し、次で撮る
         public void Capture()
         {
             if (!captured_)

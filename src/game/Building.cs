@@ -438,7 +438,7 @@ public class Building {
 		for (int i = 0; i < _cache_combination_bonus.Length; i++) {
 			_cache_combination_bonus[i] = int.MinValue;
 		}
-		// a field's values are its Hatake's (a contest bonus on the crop changes them too)
+		// 畑の値はHatakeのもの(コンテストのボーナスでも変わる)
 		if (hatake_ != null) {
 			hatake_.ClearCacheValue();
 		}

@@ -735,8 +735,7 @@ namespace main
 			return DrawNumString(g, seb, (num >= 0 ? NUM_PLUS : NUM_NO_SYMBOL) + java.lang.JString.ValueOf(num) + suffix, x, y, space, anchor, 100);
 		}
 
-		// the glyphs are sprites; the text also goes to Graphics.DrawString so that a text-only Graphics (the
-		// stand-in's, which keeps the strings drawn) shows the numbers (dates, money, effects) too
+		// 文字列としても描く
 		private int DrawNumString(Graphics g, int seb, string text, int x, int y, int space, int anchor, int scale)
 		{
 			g.DrawString(text, x, y, anchor);

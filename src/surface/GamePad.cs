@@ -3,21 +3,18 @@ using kairo.unity.util;
 
 namespace surface
 {
-	// The on-screen pad surface below/around the view. This game lays it out in mode 2 (no pad: touch only),
-	// so it has no buttons and never takes a touch; SurfaceManager still sizes it from these heights.
+	// パッド(このゲームはタッチのみ: ボタンなし)
 	public class GamePad : SurfaceBase
 	{
-		// pad heights at 100% (full pad, plain pad, smallest plain pad)
+		// パッドの高さ(100%)
 		public static int SIZE_FULL = 160;
 		public static int SIZE_PLAIN = 65;
 		public static int SIZE_PLAIN_MIN = 42;
 
-		// debug: 0 = no debug buttons
 		public static int debugButtonMode_;
 
 		private static GamePad instance_;
 
-		// debug: draw the touch areas
 		public bool visibleTouchRange_;
 
 		private int mode_;
@@ -30,7 +27,7 @@ namespace surface
 			return instance_;
 		}
 
-		// system.dat carries the pad's button art; there is no pad to draw, so nothing is read from it
+		// 絵は使わないので読まない
 		public static void Load(JarInflater jar)
 		{
 		}

@@ -7,21 +7,15 @@ using kairo.unity.util;
 
 namespace surface
 {
-	// The surface the game is drawn in. While drawing, the forms register the rectangles that react to touch
-	// (AddTouch: component id, rectangle, touch value, option). Each frame FrameTouch hit-tests the host's tap
-	// (Canvas.Touch) against the areas of the last drawn frame, the one registered last lying on top, and applies the
-	// value of the area hit:
-	//   0                   the decide key (fire)
-	//   1..31               a key code: presses key bit 1 << code (21/22 are the soft keys)
-	//   65536 | code        presses key bit 1 << code as well
-	//   type | index        top form's SetTouchValue(type, index), index a signed 16-bit value; select (131072) and
-	//                       button (786432) values then press fire too, as a tap on a list row or a button decides it
-	// A slider area (TouchOption.Drag(x, y, w, h, steps, _)) sets the index from where it is touched along it, and the
-	// option's ExtendValues are applied after the value. Before that the top form gets OnTouchEvent(ACTION_UP at the
-	// tap) and can read the tap through CheckFirstTouch / CheckTouch / lastTouchX / lastTouchY / IsTouch.
+	// ゲーム画面. 描画中にタッチ範囲を登録し(AddTouch)、毎フレーム(FrameTouch)タップした範囲の値を使う
+	// 値:
+	//   0            決定キー
+	//   1～31        キーコード
+	//   65536 | code キーコード(フォームのGetTouchKeyで変えられる)
+	//   type | index フォームのSetTouchValue. 131072と786432はさらに決定キー
+	// スライダー(TouchOption.Drag)は位置で値が決まる. ExtendValuesは値の後に使う
 	public class GameView : SurfaceBase
 	{
-		// TouchEvent action of a tap (the touch released)
 		public const int ACTION_UP = 1;
 
 		private const int SIDE_SOFT_WIDTH = 40;
@@ -31,14 +25,14 @@ namespace surface
 
 		private static GameView instance_;
 
-		// areas with a rectangle, in the order registered
+		// 範囲のあるタッチ
 		private readonly List<TouchComponent> components_ = new List<TouchComponent>();
-		// areas covering the whole view: hit where no rectangle is
+		// 画面全体のタッチ
 		private readonly List<TouchComponent> screenComponents_ = new List<TouchComponent>();
 
 		private bool touching_;
 		private TouchComponent touched_;
-		// where the last tap was, in game coordinates
+		// 最後にタップした位置
 		public int lastTouchX;
 		public int lastTouchY;
 
@@ -50,12 +44,12 @@ namespace surface
 			return instance_;
 		}
 
-		// system.dat carries the surface art (touch marks); this stand-in draws no art, so nothing is read from it
+		// 絵は使わないので読まない
 		public static void Load(JarInflater jar)
 		{
 		}
 
-		// size in game pixels (the view is scaled by the scale ratio, in percent)
+		// ゲームの座標での大きさ
 		public int GetGameWidth()
 		{
 			return (int)(GetWidth() * 100f / GetScaleRatio() + 0.01f);
@@ -76,13 +70,12 @@ namespace surface
 			AddTouch(g, id, x, y, w, h, value, null);
 		}
 
-		// x, y are relative to the graphics origin
+		// x, yは原点から
 		public static void AddTouch(Graphics g, int id, int x, int y, int w, int h, int value, TouchOption option)
 		{
 			GetInstance().components_.Add(new TouchComponent(id, x + g.GetOriginX(), y + g.GetOriginY(), w, h, value, option));
 		}
 
-		// the area the sprite frame covers when drawn at (x, y)
 		public static void AddTouch(Graphics g, int id, int x, int y, Seb seb, int frame, int value)
 		{
 			AddTouch(g, id, x, y, seb, frame, value, null);
@@ -94,7 +87,7 @@ namespace surface
 			AddTouch(g, id, x + r[0], y + r[1], r[2], r[3], value, option);
 		}
 
-		// the whole view ("touch anywhere")
+		// 画面全体
 		public static void AddTouch(int id)
 		{
 			AddTouch(id, 0, null);
@@ -117,7 +110,7 @@ namespace surface
 			screenComponents_.Clear();
 		}
 
-		// width of the soft-key column at each side: the soft keys stand beside the game in landscape
+		// 横画面でソフトキーを置く幅
 		public int GetSideSoftWidth()
 		{
 			return GetGameWidth() > GetGameHeight() ? SIDE_SOFT_WIDTH : 0;
@@ -128,19 +121,16 @@ namespace surface
 			return touching_;
 		}
 
-		// the tap of this frame began on an area of component id
 		public bool CheckFirstTouch(int id)
 		{
 			return touching_ && touched_ != null && touched_.id_ == id;
 		}
 
-		// ... on the area (id, value)
 		public bool CheckTouch(int id, int value)
 		{
 			return CheckFirstTouch(id) && touched_.value_ == value;
 		}
 
-		// a touch effect (TouchEffect.ID_*) on this surface; key: the touch component's key it belongs to, -1 none
 		public TouchEffect AddEffect(int id, float x, float y, long key, object arg)
 		{
 			TouchEffect effect = TouchEffectManager.GetInstance().AddEffect(this, id, x, y, null, arg);
@@ -148,7 +138,6 @@ namespace surface
 			return effect;
 		}
 
-		// called once a frame before the top form's update
 		public void FrameTouch()
 		{
 			Canvas canvas = Canvas.GetInstance();
@@ -171,7 +160,7 @@ namespace surface
 			if (touched_ == null) {
 				return;
 			}
-			// the tapped area lights up (a box that grows and fades); a touch of the whole view has no area to light
+			// タップした範囲を光らせる
 			if (components_.Contains(touched_)) {
 				AddEffect(TouchEffect.ID_GRADATION_BOX, x, y, touched_.GetKey(), new int[] { touched_.x_, touched_.y_, touched_.width_, touched_.height_ });
 			}
@@ -207,7 +196,7 @@ namespace surface
 		private static void ApplyValue(FormBase form, int value)
 		{
 			int type = value & unchecked((int)0xFFFF0000);
-			// the index is a signed 16-bit value (-1: e.g. the orientation "auto")
+			// indexは符号付き16ビット(-1: 向きの自動など)
 			int index = (short)(value & 0xFFFF);
 			if (type == 0) {
 				PressKeys(value == 0 ? Canvas.key_FIRE : KeyBit(value));
@@ -228,7 +217,7 @@ namespace surface
 			return code >= 0 && code < 32 ? 1 << code : 0;
 		}
 
-		// adds key presses to this input frame: the keys the host holds stay held and their new presses stay new
+		// ホストが押しているキーはそのまま
 		private static void PressKeys(int mask)
 		{
 			Canvas canvas = Canvas.GetInstance();

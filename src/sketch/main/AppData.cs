@@ -625,8 +625,7 @@ namespace main
 				pushSoftLabel_ = -1;
 				return true;
 			}
-			// a press counts once: the key is used up, so a form that relabels the key on it (自動 -> 手動) does not
-			// read the same press again under the new label
+			// 一度だけ(ラベルが変わっても同じ押下は読まない)
 			Canvas canvas = Canvas.GetInstance();
 			string label = softLabels_[softlabel];
 			if (canvas.CheckKeyPulse(KEY_SOFT1) && label == canvas.GetSoftLabelL())

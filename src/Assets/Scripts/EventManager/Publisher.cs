@@ -2,7 +2,7 @@ using System;
 
 namespace EventManager
 {
-	// A named source of events; listeners get each event name with its arguments.
+	// イベントの発行元
 	public abstract class Publisher
 	{
 		public abstract string Name { get; }

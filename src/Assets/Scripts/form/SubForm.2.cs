@@ -12,10 +12,10 @@ using game;
 
 namespace form
 {
-	// SubForm: window/list/menu helpers, touch values, Update2 (input) and _draw3 (drawing) for the types the other parts pass on.
+	// サブフォーム(ウィンドウ、リスト、メニュー、Update2、_draw3)
 	public partial class SubForm : MyFormBase
 	{
-		// indices into the int[] rect DrawWindow / DrawWindowFull return
+		// DrawWindowの戻り値の添字
 		public const int WNDRET_LEFT = 0;
 		public const int WNDRET_TOP = 1;
 		public const int WNDRET_WIDTH = 2;
@@ -28,7 +28,7 @@ namespace form
 		public const int WNDRET_BOX_HEIGHT = 9;
 		public const int WNDRET_BOX_RIGHT = 10;
 		public const int WNDRET_BOX_BOTTOM = 11;
-		// DrawWindow flags
+		// DrawWindowのフラグ
 		public const int WNDFLAG_BOX = 1;
 		public const int WNDFLAG_LEFT_ARW = 2;
 		public const int WNDFLAG_RIGHT_ARW = 4;
@@ -41,7 +41,7 @@ namespace form
 		private const int BTN_CANCEL = 101;
 
 		//----------------------------------------------------------------
-		// touch values: (kind << 16) | value
+		// タッチ値 (種類 << 16) | 値
 		//----------------------------------------------------------------
 		public override int GetTouchValue(int type, int index)
 		{
@@ -72,7 +72,7 @@ namespace form
 			base.SetTouchValue(type, value);
 		}
 
-		// 設定: 値の矢印(左右)は上下キーで値を変える
+		// 設定: 値の矢印(左右)は上下キー
 		public override int GetTouchKey(int code)
 		{
 			if (type_ == 4) {
@@ -91,7 +91,7 @@ namespace form
 			return type | (value & 0xFFFF);
 		}
 
-		// switches the category tab of a tabbed list
+		// タブの切替
 		private void ChangeTab(int tab)
 		{
 			if (type_ == 10 || type_ == TYPE_BUILD_GROUP_LIST) {
@@ -114,9 +114,9 @@ namespace form
 		}
 
 		//----------------------------------------------------------------
-		// events
+		// イベント
 		//----------------------------------------------------------------
-		// loads the picture of event eventIds_[page] (record RES_END + id of the resource store) and restarts the page
+		// イベントの絵を読む
 		private void SetEvent(int page)
 		{
 			int id = eventIds_[page];
@@ -132,16 +132,16 @@ namespace form
 			}
 		}
 
-		// frame counted from the start of animation phase index (phases are span frames apart), never negative
+		// 段階indexの開始からのフレーム(0以上)
 		private int GetAnimationFrame(int frame, int span, int index)
 		{
 			return AppData.ClampMin(frame - span * index, 0);
 		}
 
 		//----------------------------------------------------------------
-		// windows
+		// ウィンドウ
 		//----------------------------------------------------------------
-		// centered window; the inner box is marginX from the sides, boxTop below the title bar and boxBottom above the bottom
+		// 中央のウィンドウ
 		private int[] DrawWindow(Graphics g, int w, int h, string title, int marginX, int boxTop, int boxBottom, int flag, int page = -1, int pages = -1)
 		{
 			int x = (VIEW_W - w) / 2;
@@ -160,7 +160,7 @@ namespace form
 			return ret;
 		}
 
-		// full screen window for lists; the title bar is FULL_TITLE_H high
+		// リスト用の全画面ウィンドウ
 		private int[] DrawWindowFull(Graphics g, string title, int page, int pages)
 		{
 			int h = VIEW_H;
@@ -191,7 +191,7 @@ namespace form
 				return;
 			}
 			int y = wnd[WNDRET_TOP] + wnd[WNDRET_HEIGHT] / 2;
-			// the arrows press LEFT / RIGHT (key codes 16, 18); the manual (5) pages with UP / DOWN (17, 19)
+			// 矢印は左右キー、マニュアル(5)は上下キー
 			if ((flag & WNDFLAG_LEFT_ARW) != 0) {
 				surface.GameView.AddTouch(g, 1, wnd[WNDRET_LEFT] + 6 - loopCounter_ % 20 / 5, y, apdat_.resCom_.seb[9], 3, type_ == 5 ? 17 : 16);
 			}
@@ -200,13 +200,12 @@ namespace form
 			}
 		}
 
-		// y of the text lines under a window box
 		private int GetBoxFooterY(int boxBottom)
 		{
 			return boxBottom + 4;
 		}
 
-		// a row of buttons at the bottom of the window; button i has the touch value value + i
+		// ボタン(タッチ値はvalue + i)
 		private void DrawButtons(Graphics g, int[] wnd, string[] labels, int value)
 		{
 			int btnW = AISYOU_DETAIL_LIST_H;
@@ -221,7 +220,7 @@ namespace form
 			}
 		}
 
-		// category tabs across the top of a full window
+		// タブ
 		private void DrawTabs(Graphics g, string[] names, int current, int y)
 		{
 			int w = VIEW_W / names.Length;
@@ -239,7 +238,7 @@ namespace form
 		}
 
 		//----------------------------------------------------------------
-		// scroll lists (geometry in listViewH_, numElements_, numMaxViewW_/H_, set by Init and ResetScrollList)
+		// スクロールリスト
 		//----------------------------------------------------------------
 		private int GetLinesNum()
 		{
@@ -247,7 +246,7 @@ namespace form
 			return (numElements_ + w - 1) / w;
 		}
 
-		// per frame: moves the cursor with the keys (wrap: cursor wraps; pageLR: left/right jump a page), keeps it visible and clamps the scroll
+		// キーでカーソルを動かす(wrap:一周する pageLR:左右でページ送り)
 		private void ScrollList(int boxH, int space, bool wrap, bool pageLR)
 		{
 			int step = boxH + space;
@@ -287,7 +286,7 @@ namespace form
 			scrollValue_ = -touchScroll_ / step;
 		}
 
-		// touch area of one list element, clipped to the visible list
+		// 見えている部分だけ
 		private void AddScrollListTouch(Graphics g, int x, int y, int w, int h, int top, int viewH, int index, int kind)
 		{
 			int y0 = AppData.ClampMin(y, top);
@@ -298,7 +297,7 @@ namespace form
 			surface.GameView.AddTouch(g, kind, x, y0, w, y1 - y0, TOUCH_SELECT | index);
 		}
 
-		// the frame of a scroll list (scroll bar, drag area, clip); row(i, x, y) draws each visible element
+		// スクロールリストの枠. rowで各行を描く
 		private void DrawScrollRows(Graphics g, int listX, int listY, int boxW, int boxH, int stepX, int stepY, Action<int, int, int> row)
 		{
 			ScrollList(boxH, stepY - boxH, false, false);
@@ -325,14 +324,13 @@ namespace form
 			g.PopClip();
 		}
 
-		// one line list row with the selection color
 		private int[] DrawRow(Graphics g, int i, int x, int y, int w, int h)
 		{
 			return DrawListRow(g, x, y, w, h, i == select_);
 		}
 
 		//----------------------------------------------------------------
-		// menus (system menu 2, save-slot menu 63)
+		// メニュー
 		//----------------------------------------------------------------
 		private void AddMenu(int id, int enable)
 		{
@@ -350,7 +348,7 @@ namespace form
 			return menus_ != null || submenuParent_ != null;
 		}
 
-		// menu input; returns the chosen menu entry {id, enable} or null
+		// 選んだメニュー{id, enable}、なければnull
 		private int[] FrameMenu()
 		{
 			if (menus_ == null || menus_.Length == 0) {
@@ -379,7 +377,6 @@ namespace form
 			}
 		}
 
-		// style 1: a column of menu boxes at x_, y_
 		private void DrawMenu(Graphics g, int style)
 		{
 			int w = 160;
@@ -407,9 +404,9 @@ namespace form
 		}
 
 		//----------------------------------------------------------------
-		// notes (explanation of what the form shows, opened with key 2048)
+		// 説明
 		//----------------------------------------------------------------
-		// {title, text, object} for the shown/selected item, or null
+		// {タイトル, 本文, 対象}、なければnull
 		public object[] GetNotes()
 		{
 			string title = null;
@@ -449,7 +446,7 @@ namespace form
 		}
 
 		//----------------------------------------------------------------
-		// Update2: input of the types Update1 passes on
+		// Update2
 		//----------------------------------------------------------------
 		private bool Update2()
 		{
@@ -515,7 +512,7 @@ namespace form
 				}
 				return true;
 			case 58:
-				// ﾊﾟﾜｰｱｯﾌﾟする項目: result_ = 項目
+				// ﾊﾟﾜｰｱｯﾌﾟする項目
 				if (canvas_.CheckKeyRepeat(Canvas.key_UP)) {
 					select_ = (select_ + CharaCategoryData.CUSTOMER_PARAM_NAME.Length - 1) % CharaCategoryData.CUSTOMER_PARAM_NAME.Length;
 				} else if (canvas_.CheckKeyRepeat(Canvas.key_DOWN)) {
@@ -573,7 +570,7 @@ namespace form
 			return Update3(fire, back);
 		}
 
-		// pop-ups with a jingle: the first push skips to the end of the animation, the next one closes
+		// ジングル付きの窓: 1回目で最後まで進め、2回目で閉じる
 		private bool UpdatePopup(bool push, int endFrame)
 		{
 			frame_ = (frame_ + 1) % int.MaxValue;
@@ -587,7 +584,7 @@ namespace form
 			return true;
 		}
 
-		// year-end ranking: page 0 shows the ranks, page 1 the prize money (paid when it opens); bests are kept on close
+		// 年末ランキング: 0:順位 1:賞金(開いた時に払う)
 		private bool UpdateRanking(bool push)
 		{
 			frame_ = (frame_ + 1) % int.MaxValue;
@@ -627,7 +624,7 @@ namespace form
 			return Pop();
 		}
 
-		// contest entry: left/right changes the contest, up/down the page; OK goes to choosing the place on the map
+		// コンテストの参加: 左右でコンテスト、上下でページ
 		private bool UpdateContestConfirm(bool fire, bool back)
 		{
 			int button = select_;
@@ -662,7 +659,7 @@ namespace form
 			return true;
 		}
 
-		// contest result: 0 fade in, 1-2 comments, 3 votes counted digit by digit, 4 the winner, then the details (86)
+		// コンテストの結果: 0:フェードイン 1～2:コメント 3:集計 4:優勝
 		private bool UpdateContestResult(bool fire)
 		{
 			frame_ = (frame_ + 1) % int.MaxValue;
@@ -715,7 +712,7 @@ namespace form
 			return true;
 		}
 
-		// keeps the best result; a win gives the bonus and runs the contest script, a loss the defeat script
+		// 勝てば賞金とスクリプト、負ければ敗北のスクリプト
 		private void FinishContest()
 		{
 			Contest contest = apdat_.contest_;
@@ -854,8 +851,7 @@ namespace form
 					if (item.chip_ >= 0) {
 						apdat_.frmGame_.BuildMode(item.chip_, item.id_);
 					} else {
-						// an item with no chip is used where the cursor is: the game form's catch runs its script
-						// (and clears the weather for a 4096 item) when the camera is there
+						// チップのないアイテムはカーソルの位置で使う
 						item.SubStock(1, false);
 						int[] cell = apdat_.frmGame_.GetCurCellLocation();
 						game.Map map = apdat_.scene_.GetCurrentMap();
@@ -897,7 +893,7 @@ namespace form
 				break;
 			case TYPE_SOUBI_LIST:
 				if (apdat_.IsPushSoftLabel(AppData.SOFT_KIRIKAE)) {
-					// 切替: the found equipment of the other kind
+					// 切替: もう一方の種類の装備
 					page_ = (page_ + 1) % EquipData.TYPE_END;
 					ary1_ = new Vector();
 					for (int i = 0; i < apdat_.equipData_.Length; i++) {
@@ -1094,14 +1090,12 @@ namespace form
 			return true;
 		}
 
-		// the element list of the current tab of a tabbed list
 		private Vector CurrentList()
 		{
 			return (Vector)ary1_.ElementAt(page_);
 		}
 
-		// resident info: left/right walks through the staff; soft keys open the outfit menu, the rank-up check and the staff menu
-		// resident info: 追跡 follows the staff member on the map; 服装 / その他 (68) from the soft menu; the buttons: 装備 (38), ランクアップ (52)
+		// 住人情報
 		private bool UpdateResidentInfo(bool fire, bool back)
 		{
 			if (back) {
@@ -1144,7 +1138,7 @@ namespace form
 			return true;
 		}
 
-		// the combinations around the home of human_ (ary2_, the list of the info window)
+		// 家のコンビネーション
 		private void SetHomeCombinations()
 		{
 			ary2_ = new Vector();
@@ -1173,14 +1167,14 @@ namespace form
 			touchScroll_ = 0;
 		}
 
-		// pays the job's fee and sends human_ to the rank-up exam
+		// ランクアップ試験へ
 		private bool StartRankup()
 		{
 			JobData job = human_.GetJobData();
 			if (job == null || human_.jobRank_ >= JobData.MAX_JOB_RANK) {
 				return Push(MakeDialog(LT("これ以上ランクアップできません")));
 			}
-			// one exam at a time (apdat_.rankup_ is the one under way)
+			// 試験は一度に一人
 			if (apdat_.rankup_ != null) {
 				return Push(MakeDialog(LT("ランクアップ試験の最中です。\n終わるまでお待ちください。")));
 			}
@@ -1196,7 +1190,7 @@ namespace form
 			return true;
 		}
 
-		// hiring: left/right shows the applicants; OK pays the contract fee and moves the applicant into the house
+		// 雇用
 		private bool UpdateEmploy(bool fire, bool back)
 		{
 			if (canvas_.CheckKeyRepeat(Canvas.key_LEFT)) {
@@ -1229,7 +1223,7 @@ namespace form
 			return true;
 		}
 
-		// customer info: shows the category ary1_[index] and its customers (ary2_)
+		// お客さん情報
 		private void SetCustomerCategory(int index)
 		{
 			page_ = index;
@@ -1254,7 +1248,7 @@ namespace form
 			touchScroll_ = 0;
 		}
 
-		// an achievement reached: its points (money for type 4, otherwise stock of that kind) are received
+		// 実績の報酬(4:お金 それ以外:在庫)
 		private bool GetZisseki(ZissekiData data)
 		{
 			data.ChangeState(3);
@@ -1272,7 +1266,7 @@ namespace form
 			return Push(form);
 		}
 
-		// price entries: {type, value}; type 4 is money, the others the stock of that kind
+		// 価格 {種類, 値} 4:お金 それ以外:在庫
 		private bool CanPay(ZissekiShopData data)
 		{
 			for (int i = 0; i < data.price_.Length; i++) {
@@ -1328,7 +1322,6 @@ namespace form
 			return true;
 		}
 
-		// the price of an item in the shop is the price of the model it places
 		private int GetItemPrice(ItemData item)
 		{
 			return item.chip_ >= 0 ? apdat_.chipModels_[item.chip_].GetPrice() : 0;
@@ -1366,7 +1359,7 @@ namespace form
 			return true;
 		}
 
-		// 32: what to grow on the field mapchip_ (then 34 confirms); 53: the dictionary of growables (35 shows one)
+		// 32:畑に植える 53:図鑑
 		private bool UpdateHatakeList(bool fire, bool back, bool valid)
 		{
 			if (dialog_ != null) {
@@ -1385,14 +1378,14 @@ namespace form
 				dialog_ = new SubForm(type_ == 32 ? 34 : 35);
 				dialog_.ary1_ = CurrentList();
 				dialog_.select_ = select_;
-				// (no mapchip_ on the dialog: its Init would take the field's present crop, none yet, as the one shown)
+				// 畑はまだ空なのでmapchip_は渡さない
 				dialog_.hatakedata_ = data;
 				return Push(dialog_);
 			}
 			return true;
 		}
 
-		// plants data on the field mapchip_ for its price
+		// 植える
 		private bool Plant(HatakeData data)
 		{
 			if (mapchip_ == null) {
@@ -1407,7 +1400,6 @@ namespace form
 			return apdat_.RemoveAllSubForms();
 		}
 
-		// closes the menus and moves the camera to mc
 		private bool ShowOnMap(MapChip mc)
 		{
 			apdat_.RemoveAllSubForms();
@@ -1416,7 +1408,7 @@ namespace form
 			return true;
 		}
 
-		// the tournament game of data's type
+		// 大会
 		private bool StartTaikai(TaikaiData data)
 		{
 			apdat_.RemoveAllSubForms();
@@ -1443,7 +1435,7 @@ namespace form
 			return cost;
 		}
 
-		// new game: park name (row 0), staff name (1), look (2), hat (3) and OK (4); OK gives result_ 0 with human_ and text2_
+		// 新しいゲーム: 0:牧場名 1:名前 2:見た目 3:帽子 4:決定
 		private bool UpdateNewGame(bool fire, bool back)
 		{
 			if (back) {
@@ -1461,7 +1453,7 @@ namespace form
 			} else if (canvas_.CheckKeyRepeat(Canvas.key_RIGHT)) {
 				add = 1;
 			} else if (fire && select_ >= 200) {
-				// the arrows of row r touch 200 + r (left) and 300 + r (right)
+				// 矢印は200 + 行(左)、300 + 行(右)
 				add = select_ < 300 ? -1 : 1;
 				select_ %= 100;
 			}
@@ -1487,8 +1479,7 @@ namespace form
 				string label = park ? Language.LT("牧場名(全角7文字)") : Language.LT("名前(全角7文字)");
 				InputPanel input = new InputPanel(label, park ? text2_ : human_.name_, 14, 2, null);
 				input.SetItemName(label.Trim());
-				// checked as the outfit menu's rename checks a name: no answer keeps the name; a banned word, a blank
-				// name or one with characters that cannot be used is refused with a dialog
+				// 名前の確認は服装メニューと同じ
 				input.Show(canvas_, delegate(string ret) {
 					string name = park ? text2_ : human_.name_;
 					if (ret != null && StringEx.Length(ret) > 0) {
@@ -1517,7 +1508,7 @@ namespace form
 		}
 
 		//----------------------------------------------------------------
-		// _draw3: drawing of the types _draw and _draw2 pass on
+		// _draw3
 		//----------------------------------------------------------------
 		private void _draw3(Graphics g)
 		{
@@ -1657,7 +1648,6 @@ namespace form
 			g.DrawString(text, x, y, anchor);
 		}
 
-		// "label ...... value" in one line of width w
 		private void DrawLabelValue(Graphics g, string label, string value, int x, int y, int w)
 		{
 			DrawText(g, label, x, y, AppData.COLOR_BLACK, 1);
@@ -1669,7 +1659,7 @@ namespace form
 			return StringUtil.Replace(LT("<0>円"), AppData.CommaSeparate(value));
 		}
 
-		// window with a text in its box; pop-ups show the next mark at the end of the animation and close on any touch
+		// 本文のウィンドウ
 		private int[] DrawTextWindow(Graphics g, string title, string text, bool popup)
 		{
 			int[] w = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, title, 10, popup ? 122 : 5, 7, WNDFLAG_BOX);
@@ -1681,13 +1671,12 @@ namespace form
 			return w;
 		}
 
-		// the box for the contents of a standard window
 		private int[] DrawInfoWindow(Graphics g, string title, int page, int pages)
 		{
 			return DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, title, 16, 5, TYPE_NEW_HATAKE, WNDFLAG_BOX, page, pages);
 		}
 
-		// arrows that send up (17) / down (19) to change the shown element
+		// 上(17)下(19)の矢印
 		private void DrawUpDownArrows(Graphics g, int[] w)
 		{
 			if (!apdat_.IsTopForm(this)) {
@@ -1784,7 +1773,7 @@ namespace form
 			}
 		}
 
-		// picture, price, upkeep, parameters and explanation of a model
+		// モデルの情報
 		private void DrawChipDetail(Graphics g, int[] w, ChipModel model)
 		{
 			int x = w[WNDRET_BOX_LEFT] + 6;
@@ -1816,7 +1805,7 @@ namespace form
 			DrawButtons(g, w, new string[] { LT("建てる") }, TOUCH_SELECT | 1000);
 		}
 
-		// a staff member's face, name, job and parameters
+		// スタッフの情報
 		private void DrawHumanCard(Graphics g, Human human, int x, int y, int w)
 		{
 			human.Draw(g, x + 16, y + 36, 9, update_ / 10 % 2, null);
@@ -1842,7 +1831,7 @@ namespace form
 			DrawButtons(g, w, new string[] { LT("雇う"), LT("やめる") }, TOUCH_SELECT | BTN_OK);
 		}
 
-		// a growable's picture, kind, level, parameters and price
+		// 育てるものの情報
 		private void DrawHatakeDetail(Graphics g, int[] w, HatakeData data)
 		{
 			int x = w[WNDRET_BOX_LEFT] + 6;
@@ -1929,7 +1918,7 @@ namespace form
 		{
 			string text = StringUtil.Replace(LT("<co=003CFF>『<0>』</co>の効果で\nみんなが元気になりました!!"), apdat_.itemData_[itemKouka_.itemId_].name_);
 			if (type_ == TYPE_ITEM_KOUKA_KODOMO) {
-				// a breeding item: the young chara_ was born
+				// 子供が生まれた
 				text = StringUtil.Replace(LT("<co=003CFF>『<0>』</co>の効果で\n<1>が生まれました!!"), apdat_.itemData_[itemKouka_.itemId_].name_ + "\t" + chara_.name_);
 			}
 			int[] w = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, LT("アイテムの効果"), 10, 5, 7, WNDFLAG_BOX);
@@ -1955,7 +1944,7 @@ namespace form
 			surface.GameView.AddTouch(2, TouchOption.Create(2));
 		}
 
-		// a full window list with a title bar of columns over rows of width 218
+		// 全画面のリスト
 		private int DrawListHeader(Graphics g, string title, string left, string right, int listY)
 		{
 			DrawWindowFull(g, title, 0, 0);
@@ -1988,7 +1977,7 @@ namespace form
 			});
 		}
 
-		// customer categories (81), the chorus audience (80) and the staff looks (83)
+		// 81:お客さん 80:合唱 83:見た目
 		private void DrawCategoryList(Graphics g)
 		{
 			string title = type_ == TYPE_CHARA_CATEGORY_LIST ? LT("お客さん一覧") : (type_ == 80 ? LT("合唱発表会に招待するお客さん") : LT("見た目を選んでください"));
@@ -2033,7 +2022,7 @@ namespace form
 			});
 		}
 
-		// the names of what a combination needs
+		// コンビネーションに要るもの
 		private string GetCombinationChips(CombinationData data)
 		{
 			string text = "";
@@ -2127,7 +2116,7 @@ namespace form
 			});
 		}
 
-		// the price entries of an exchange item as text
+		// 交換の価格
 		private string GetZissekiShopPrice(ZissekiShopData data)
 		{
 			string text = "";
@@ -2167,7 +2156,7 @@ namespace form
 			TextLayout.Draw(g, "<co=0,0,255>" + name + "</co>\n" + explain, bottom[0] + 3, bottom[1] + 2, bottom[2] - 6, bottom[3] - 4, AppData.COLOR_BLACK, 1, TYPE_SHOP_MENU);
 		}
 
-		// the item shop (21) and the items in stock (26)
+		// 21:アイテムショップ 26:在庫
 		private void DrawItemList(Graphics g)
 		{
 			if (type_ == TYPE_ITEM_SHOP) {
@@ -2198,7 +2187,7 @@ namespace form
 			});
 		}
 
-		// 32: what can be grown on the field; 53: all growables by kind with the number on the map
+		// 32:植えられるもの 53:図鑑
 		private void DrawHatakeList(Graphics g)
 		{
 			DrawWindowFull(g, type_ == 32 ? LT("育てるモノを選んでください") : LT("育てるモノ一覧"), 0, 0);
@@ -2235,7 +2224,7 @@ namespace form
 			TextLayout.Draw(g, explain, bottom[0] + 3, bottom[1] + 2, bottom[2] - 6, bottom[3] - 4, AppData.COLOR_BLACK, 1, 33);
 		}
 
-		// the stock of each kind; 37 also chooses how many (value1_) of value0_
+		// 在庫. 37は数も選ぶ
 		private void DrawZaiko(Graphics g)
 		{
 			int[] w = DrawInfoWindow(g, type_ == TYPE_ZAIKO_KAZU_SENTAKU ? LT("数を選んでください") : LT("在庫"), -1, -1);
@@ -2254,7 +2243,7 @@ namespace form
 			}
 		}
 
-		// 38: the slots of human_; 39: the equipment of slot page_
+		// 38:装備の枠 39:装備の一覧
 		private void DrawSoubiList(Graphics g)
 		{
 			if (type_ == TYPE_SOUBI_HENKOU) {
@@ -2281,7 +2270,7 @@ namespace form
 			});
 		}
 
-		// the materials an equipment needs
+		// 装備の材料
 		private string GetZairyouText(EquipData data)
 		{
 			string text = "";
@@ -2291,7 +2280,7 @@ namespace form
 			return text;
 		}
 
-		// 40: make the equipment value1_ for human_; 42: exchange the worn equipment (ary1_[0]) for the new one (ary1_[1])
+		// 40:装備を作る 42:装備の交換
 		private void DrawSoubiConfirm(Graphics g)
 		{
 			int[] w = DrawInfoWindow(g, type_ == 42 ? LT("装備を交換しますか？") : LT("装備を作りますか？"), -1, -1);
@@ -2339,7 +2328,7 @@ namespace form
 			DrawButtons(g, w, new string[] { LT("はい"), LT("いいえ") }, TOUCH_SELECT | BTN_OK);
 		}
 
-		// 72: the event corner of each season; 73: the corners to open in season value0_
+		// 72:季節ごとのイベントコーナー 73:開くコーナー
 		private void DrawCornerList(Graphics g)
 		{
 			if (type_ == TYPE_CORNER_LIST_SEASON) {
@@ -2367,7 +2356,7 @@ namespace form
 			});
 		}
 
-		// the children's chorus: the lines of ary2_ appear one by one
+		// 合唱
 		private void DrawGassyou(Graphics g)
 		{
 			int[] w = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, LT("合唱発表会"), 10, 5, 7, WNDFLAG_BOX);
@@ -2418,7 +2407,7 @@ namespace form
 			DrawButtons(g, w, new string[] { LT("出場する"), LT("やめる") }, TOUCH_SELECT | BTN_OK);
 		}
 
-		// hats (77) and staff looks of one category (84) in a grid
+		// 77:帽子 84:見た目
 		private void DrawLookList(Graphics g)
 		{
 			int[] w = DrawInfoWindow(g, type_ == TYPE_BOUSHI_SENTAKU ? LT("帽子を選んでください") : LT("見た目を選んでください"), -1, -1);
@@ -2438,7 +2427,7 @@ namespace form
 			});
 		}
 
-		// 78: the fields of a kind by season; 79: the buildings of a model
+		// 78:畑 79:建物
 		private void DrawGroupList(Graphics g)
 		{
 			DrawWindowFull(g, chipModel_.name_, 0, 0);
@@ -2487,7 +2476,7 @@ namespace form
 			surface.GameView.AddTouch(2, TouchOption.Create(2));
 		}
 
-		// carry-over: rows toggle what to take into the next game, within the budget value0_
+		// 引き継ぎ(予算value0_)
 		private void DrawHikitsugi(Graphics g)
 		{
 			int listX = DrawListHeader(g, LT("引き継ぎ"), LT("予算"), GetHikitsugiCost() + "/" + value0_, HIKITSUGI_LIST_TOP);

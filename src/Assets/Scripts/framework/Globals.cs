@@ -1,9 +1,9 @@
-// Game-wide state shared through Singleton<Globals>.
+// 共有の状態
 public class Globals
 {
-	// the game-server connection; set when its behaviour wakes up
+	// ゲームサーバーとの接続
 	public MGSNetManager MGSNetManager;
 
-	// set when the connection is beyond repair: the game restarts at the next chance
+	// 次の機会に再起動する
 	public bool Is_NextFlagRestart;
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
-// The game's connection to its game server: the concrete NetManager that Globals hands out. It logs in, resumes the
-// session after a reconnect, turns on the header cipher when the server gives a session key, and keeps the net-wait reasons.
+// ゲームサーバーとの接続
 public class MGSNetManager : NetManager
 {
 	private HashSet<int> waitReasons_ = new HashSet<int>();
@@ -37,7 +36,7 @@ public class MGSNetManager : NetManager
 		}
 	}
 
-	// a new connection: resume the logged-in player's session before anything else queued goes out
+	// 再接続したらセッションを再開
 	protected override void ReconnectDoneProc(ConnectionState state)
 	{
 		if (state == ConnectionState.Connected && LoginReply != null && LoginReply.Result == 0)
@@ -51,7 +50,7 @@ public class MGSNetManager : NetManager
 		ReconnectReply = (ReconnectAck)pak.m_object;
 	}
 
-	// the body is copied in after this call and the receiver deciphers only the 6 header bytes: the header is what is ciphered
+	// 暗号化するのはヘッダー6バイトのみ
 	public override void OnEncrypt(byte[] data)
 	{
 		if (isEncryptProtol) packetCrypt.Encrypt(data, 0, 6);
@@ -62,6 +61,5 @@ public class MGSNetManager : NetManager
 		if (isEncryptProtol) packetCrypt.Decrypt(data, 0, data.Length);
 	}
 
-	// the game never holds incoming messages back
 	public override bool BeCanGetNextMessage() { return true; }
 }

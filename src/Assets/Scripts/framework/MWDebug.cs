@@ -1,4 +1,4 @@
-// The game's log wrapper.
+// ログ
 public static class MWDebug
 {
 	public static void LogError(string message) { UnityEngine.Debug.LogError(message); }

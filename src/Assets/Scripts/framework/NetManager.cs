@@ -248,7 +248,7 @@ public abstract class NetManager : MonoBehaviour
 		}
 
 		m_socket.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.NoDelay, true);
-		m_socket.LingerState = new LingerOption(false, 0);		// DontLinger: .NET on Linux has no SO_DONTLINGER, this is the same (linger off)
+		m_socket.LingerState = new LingerOption(false, 0);		// DontLingerの代わり
 		IAsyncResult ar = null;
 		try
 		{
@@ -307,7 +307,7 @@ public abstract class NetManager : MonoBehaviour
 		}
 
 		m_socket.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.NoDelay, true);
-		m_socket.LingerState = new LingerOption(false, 0);		// DontLinger: .NET on Linux has no SO_DONTLINGER, this is the same (linger off)
+		m_socket.LingerState = new LingerOption(false, 0);		// DontLingerの代わり
 		
 		
 		try

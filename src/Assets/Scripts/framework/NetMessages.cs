@@ -2,22 +2,21 @@ using System;
 using ProtoBuf;
 using ProtoBuf.Meta;
 
-// The game-server messages. Requests and their replies share an opcode (NetManager calls a request's callback when a packet
-// of the same opcode comes back). Result fields are always written, so no reply body is empty.
+// ゲームサーバーのメッセージ
 [ProtoContract]
 public class LoginGameServerReq
 {
 	[ProtoMember(1)] public string Account;
-	[ProtoMember(2)] public bool Encrypt;           // ask for a session key: from the reply on, frame headers are RC4-ciphered
+	[ProtoMember(2)] public bool Encrypt;           // セッションキーを要求
 }
 
 [ProtoContract]
 public class LoginGameServerAck
 {
-	[ProtoMember(1, IsRequired = true)] public int Result;     // 0 = logged in, 1 = refused (no account)
+	[ProtoMember(1, IsRequired = true)] public int Result;     // 0:ログイン 1:拒否
 	[ProtoMember(2)] public string Account;
 	[ProtoMember(3)] public int PlayerId;
-	[ProtoMember(4)] public byte[] SessionKey;      // null: the session stays in plain text
+	[ProtoMember(4)] public byte[] SessionKey;      // nullなら暗号化しない
 }
 
 [ProtoContract]
@@ -29,13 +28,13 @@ public class ReconnectReq
 [ProtoContract]
 public class ReconnectAck
 {
-	[ProtoMember(1, IsRequired = true)] public int Result;     // 0 = session resumed, 1 = unknown player
+	[ProtoMember(1, IsRequired = true)] public int Result;     // 0:再開 1:不明なプレイヤー
 	[ProtoMember(2)] public int PlayerId;
 }
 
 public static class NetMessages
 {
-	// the contracts compiled into a TypeModel subclass, as protobuf-net's precompiler makes for a Unity build
+	// 事前コンパイルしたシリアライザ
 	public static readonly Type SerializerType = Compile().GetType();
 
 	private static TypeModel Compile()

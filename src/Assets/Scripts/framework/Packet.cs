@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using ProtoBuf.Meta;
 
-// One protocol message: its opcode and the protobuf object it carries.
+// 通信パケット
 public class Packet
 {
 	public PacketOpcode m_packetType;
@@ -14,7 +14,7 @@ public class Packet
 		m_object = obj;
 	}
 
-	// Decodes a received body; null when the opcode has no registered message type.
+	// 受信したデータを読む(未登録ならnull)
 	public static Packet Parse(PacketOpcode opcode, Stream stream)
 	{
 		PacketManager manager = Singleton<PacketManager>.Instance;

@@ -1,6 +1,6 @@
 using Cryptography;
 
-// RC4 over the frames with the session key, one keystream per direction.
+// セッションキーのRC4(送受信で別のキーストリーム)
 public class PacketCrypt
 {
 	private ARC4 encrypt_;

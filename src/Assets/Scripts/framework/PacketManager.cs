@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 
-// Knows each opcode's request and reply types, their precompiled protobuf-net serializer (a TypeModel subclass) and the reply's handler.
+// プロトコルごとの型と受信処理
 public class PacketManager
 {
 	public delegate void PacketHandler(Packet pak);
 
-	// opcodes whose requests show the network-wait radar
+	// 通信待ち表示をするプロトコル
 	public static int[] ShowHideRadarOpcode = new int[0];
 
 	private class Entry
@@ -26,14 +26,14 @@ public class PacketManager
 		entries_[opcode] = new Entry { requestType = requestType, replyType = replyType, serializerType = serializerType, handler = handler };
 	}
 
-	// the type of what arrives under this opcode
+	// 受信するメッセージの型
 	public Type GetMessageType(PacketOpcode opcode)
 	{
 		Entry e;
 		return entries_.TryGetValue(opcode, out e) ? e.replyType : null;
 	}
 
-	// message: a message object or a message type
+	// message:メッセージまたはその型
 	public Type GetSerializerType(object message)
 	{
 		Type type = message as Type ?? message.GetType();
@@ -44,7 +44,7 @@ public class PacketManager
 		return null;
 	}
 
-	// sequenced mode: remember what was asked, queue what came back, handle it in order on Update
+	// 順番に処理するモード
 	public void RequestPacket(Packet pak)
 	{
 		requested_.Add(pak.m_packetType);

@@ -1,4 +1,4 @@
-// Opcodes of the game-server protocol: the u16 after the u32 length in every frame.
+// ゲームサーバーのプロトコル番号
 public enum PacketOpcode : ushort
 {
 	C2GS_LOGIN_GAME_SERVER_REQ = 0x0001,

@@ -1,4 +1,3 @@
-// One shared instance of T, made on first use.
 public class Singleton<T> where T : class, new()
 {
 	private static readonly object lock_ = new object();

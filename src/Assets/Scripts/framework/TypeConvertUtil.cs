@@ -1,4 +1,3 @@
-// Numbers to bytes for the frame header; littleEndian = true puts the low byte first.
 public static class TypeConvertUtil
 {
 	public static byte[] intToBytes(int v, bool littleEndian)

@@ -59,7 +59,7 @@ namespace game_socket
 			_socket.Blocking = false;
 			
 			// 接続
-			try { _socket.Connect (ipOrHost, port); } catch (SocketException e) { if (e.SocketErrorCode != SocketError.WouldBlock) throw; } // 非同期: 接続の途中なら WouldBlock
+			try { _socket.Connect (ipOrHost, port); } catch (SocketException e) { if (e.SocketErrorCode != SocketError.WouldBlock) throw; } // 非同期接続中はWouldBlock
 			
 			// 状態確認
 			_socket.Poll (1, SelectMode.SelectRead); // 読み込みOKか

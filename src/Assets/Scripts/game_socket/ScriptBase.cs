@@ -2,7 +2,7 @@ using System;
 
 namespace game_socket
 {
-	// Scripts from the text server: the server ends each one with "<DATA_END>".
+	// テキストサーバーのスクリプト(区切りは<DATA_END>)
 	public class ScriptBase
 	{
 		public static string[] getScripts(string text)

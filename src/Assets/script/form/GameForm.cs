@@ -128,14 +128,14 @@ namespace form
 				camY_ = AppData.ClampMax(camY_, mapb - GetGameHeight());
 			}
 
-			// map cell under the cursor (save_.ints[4], [5] hold the cursor in map pixels)
+			// カーソルのマス
 			public int[] GetCurCellLocation()
 			{
 				game.Map map = apdat_.scene_.GetCurrentMap();
 				return map.GetCellLocation(apdat_.save_.ints[4], apdat_.save_.ints[5]);
 			}
 
-			// moves the camera alone (touch scrolling), kept inside the map's view range
+			// カメラだけ動かす(タッチスクロール)
 			public void SetCameraPosition(int x, int y)
 			{
 				game.Map map = apdat_.scene_.GetCurrentMap();
@@ -146,7 +146,7 @@ namespace form
 				camY_ = AppData.ClampMax(camY_, mapb - GetGameHeight());
 			}
 
-			// drops any touch scrolling in progress and centres the camera on the cursor again
+			// タッチスクロールをやめてカーソルへ
 			public void ResetCursor()
 			{
 				cursorPressCnt_ = 0;
@@ -174,7 +174,7 @@ namespace form
 				frameSkipList_ = new int[] { 1 };
 			}
 
-			// measures the frames per second; below 20 fps some updates run twice (frameSkipList_) to keep the game speed
+			// 20fps未満なら一部の更新を2回行う
 			public bool CheckFpsBoost()
 			{
 				if (nextTime_ < JSystem.CurrentTimeMillis())

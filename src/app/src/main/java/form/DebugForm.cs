@@ -2355,7 +2355,7 @@ namespace form
             mouth_ = -1;
         }
 
-        // value right-aligned in a field of `digits` characters
+        // 右寄せ
         private static string Format(int value, int digits)
         {
             string s = value.ToString();
