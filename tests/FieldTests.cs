@@ -179,5 +179,41 @@ namespace Game.Tests
 			Assert.Contains("17,113: 採れたてキャベツ\n", products);
 			Assert.DoesNotContain("dialog", output);
 		}
+
+		[Fact]
+		public void AHarvestedFieldGoesToStockAndIsWorkedAgainMoreThanOnceAYear()
+		{
+			// a field of cabbages by the stand, as above, played through the first year: each harvest waits for a
+			// visitor's photo (the stock, top bar 2nd counter, rises), then the staff works the plot to the next harvest.
+			// Visitors who come in pairs take no photo; most of them must still come alone after the 10th visitor.
+			var args = NewGame();
+			Build(args, Field, ByTheStand);
+			Add(args, "--touch", "600:192,195", "--touch", "620:50,82", "--touch", "640:120,230");
+			for (int f = 700; f <= 19200; f += 100) {
+				Add(args, "--touch", f + ":40,60", "--dump", (f + 50).ToString());
+			}
+			Add(args, "--frames", "19260");
+			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
+
+			// the stock counter on the dumps of year 1 (top bar: 50,3 the year)
+			var rises = new List<int>();
+			int stock = 0;
+			for (int f = 750; f <= 19250; f += 100) {
+				string dump = Dump(output, f);
+				if (!dump.Contains("\n50,3: 1\n")) {
+					continue;
+				}
+				Match m = Regex.Match(dump, @"\n152,17: (\d+)\n");
+				if (m.Success && int.Parse(m.Groups[1].Value) > stock) {
+					stock = int.Parse(m.Groups[1].Value);
+					rises.Add(f);
+				}
+			}
+			// harvested, photographed into stock, worked and harvested again: three times within the year
+			Assert.True(rises.Count >= 3, "stock rose at frames " + string.Join(",", rises) + " up to " + stock);
+			// the last dump is in year 2: the whole first year was seen
+			Assert.Contains("\n50,3: 2\n81,3: 1\n", Dump(output, 19250));
+			Assert.DoesNotContain("dialog", output);
+		}
 	}
 }
