@@ -1,5 +1,6 @@
 // Stand-in for the Unity host loop: creates main.Main (the game's IApplication), calls OnCreate once, then one
-// OnUpdate/OnDraw per frame (no waiting between frames), and prints the form stack and the strings drawn.
+// OnUpdate/OnDraw per frame (no waiting between frames; Time.deltaTime is the real time since the last frame), and
+// prints the form stack and the strings drawn.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,7 +82,13 @@ namespace host
 			var output = new StringBuilder();
 			var app = new main.Main();
 			app.HostCreate();
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			double last = 0;
 			for (int frame = 1; frame <= frames && !app.IsTerminated(); frame++) {
+				// as Unity: the real time since the last frame began
+				double now = clock.Elapsed.TotalSeconds;
+				UnityEngine.Time.deltaTime = (float)(now - last);
+				last = now;
 				Canvas.GetInstance().SetKeys(keys.TryGetValue(frame, out int k) ? k : 0);
 				if (touches.TryGetValue(frame, out var list)) {
 					foreach (int[] t in list) {

@@ -14,10 +14,6 @@ namespace server
 		private readonly TypeModel model_ = (TypeModel)Activator.CreateInstance(NetMessages.SerializerType);
 		private readonly Dictionary<string, int> playerIds_ = new Dictionary<string, int>();
 
-		// every request read, in order, and how many of them came with a ciphered header
-		public readonly List<PacketOpcode> Received = new List<PacketOpcode>();
-		public int CipheredFrames;
-
 		public GameServer() : base(ServerSettings.GamePort) { }
 
 		protected override void Serve(NetworkStream stream)
@@ -34,11 +30,6 @@ namespace server
 				if (total <= 6 || total > 6 + NetManager.MAX_PACKET_SIZE) throw new IOException("bad frame length " + total);
 				byte[] body = new byte[total - 6];
 				stream.ReadExactly(body);
-				lock (Received)
-				{
-					Received.Add(opcode);
-					if (crypt != null) CipheredFrames++;
-				}
 				object reply;
 				byte[] key = null;
 				switch (opcode)

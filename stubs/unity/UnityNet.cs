@@ -12,7 +12,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		// seconds since the last frame; the host sets it each frame (Unity's fixed step by default)
+		// seconds since the last frame: the host sets it each frame to the real time passed (Unity's fixed step until then)
 		public static float deltaTime { get; set; } = 0.02f;
 	}
 

@@ -226,7 +226,14 @@ public abstract class NetManager : MonoBehaviour
 	{
 		if (m_socket != null)
 		{
-			m_socket.EndConnect(ar);
+			try
+			{
+				m_socket.EndConnect(ar);
+			}
+			catch(Exception e)
+			{
+				Debug.LogError("m_socket.EndConnect Exception:" + e.Message);
+			}
 		}
 	}
 	
