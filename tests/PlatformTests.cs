@@ -41,6 +41,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SuspendAndResumeRunOnSuspendAndOnResume()
+		{
+			string output = GameRun.Run(GameRun.NewSaveDir(), "--frames", "60", "--suspend", "30", "--log", "on");
+			Assert.Contains("suspend 30\nresume 30\n", output);
+			// Main.OnSuspend dispatches the analytics page views
+			Assert.Contains("analytics: page views dispatched: none\n", output);
+			Assert.Contains("forms: TitleForm\n", output);
+		}
+
+		[Fact]
 		public void AdBannerHasItsPlaceWhileUnpaid()
 		{
 			string output = GameRun.Run(GameRun.NewSaveDir(), "--frames", "60", "--surfaces", "on");

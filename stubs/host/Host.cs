@@ -1,6 +1,6 @@
 // Stand-in for the Unity host loop: creates main.Main (the game's IApplication), calls OnCreate once, then one
-// OnUpdate/OnDraw per frame (no waiting between frames; Time.deltaTime is the real time since the last frame), and
-// prints the form stack and the strings drawn.
+// OnUpdate/OnDraw per frame (no waiting between frames; Time.deltaTime is the real time since the last frame), sends the app
+// to the background and back when asked (OnSuspend/OnResume), and prints the form stack and the strings drawn.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,7 +12,7 @@ namespace host
 {
 	public static class Program
 	{
-		public const string USAGE = "options: --frames N  --save DIR  --res DIR  --key FRAME:KEYBITS  --touch FRAME:X,Y  --dump FRAME  --log on|off  --surfaces on|off  --wait FRAME:MS  --input FRAME:TEXT  --debug-commands on|off  --seed N";
+		public const string USAGE = "options: --frames N  --save DIR  --res DIR  --key FRAME:KEYBITS  --touch FRAME:X,Y  --dump FRAME  --log on|off  --surfaces on|off  --wait FRAME:MS  --input FRAME:TEXT  --debug-commands on|off  --seed N  --suspend FRAME";
 
 		public static int Main(string[] args)
 		{
@@ -35,6 +35,7 @@ namespace host
 			var dumps = new HashSet<int>();
 			var waits = new Dictionary<int, int>();
 			var inputs = new Dictionary<int, string>();
+			var suspends = new HashSet<int>();
 			bool surfaces = false;
 			string res = null;
 			RecordStore.SaveDir = "save";
@@ -45,6 +46,8 @@ namespace host
 					case "--save": RecordStore.SaveDir = v; break;
 					case "--res": res = v; break;
 					case "--dump": dumps.Add(int.Parse(v)); break;
+					// after that frame the app goes to the background (OnSuspend) and comes back (OnResume) before the next
+					case "--suspend": suspends.Add(int.Parse(v)); break;
 					case "--log": kairo.common.cfg.Config.PRINT = UnityEngine.AndroidJNIHelper.debug = v == "on"; break;
 					case "--surfaces": surfaces = v == "on"; break;
 					// the maker's development build settings: the debug menu on the game screen's debug key (key mask 1)
@@ -110,8 +113,18 @@ namespace host
 						DumpSurfaces(output);
 					}
 				}
+				// a wait on a suspend frame passes in the background
+				bool away = suspends.Contains(frame) && !app.IsTerminated();
+				if (away) {
+					output.Append("suspend ").Append(frame).Append('\n');
+					app.HostSuspend();
+				}
 				if (waits.TryGetValue(frame, out int wait)) {
 					System.Threading.Thread.Sleep(wait);
+				}
+				if (away) {
+					app.HostResume();
+					output.Append("resume ").Append(frame).Append('\n');
 				}
 			}
 			app.HostDestroy();

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 namespace analytics
 {
-	// Page views are queued until dispatch; there is no analytics service to send them to here.
+	// Page views are queued until dispatch; there is no analytics service to send them to here: a dispatch is written to
+	// the log (--log on) with the page views it sends.
 	public static class AnalyticsTracker
 	{
 		private static List<string> pending_ = new List<string>();
@@ -15,6 +16,7 @@ namespace analytics
 
 		public static void DispatchPageView()
 		{
+			kairo.unity.util.Log.Println("analytics: page views dispatched: " + (pending_.Count == 0 ? "none" : string.Join(", ", pending_)));
 			pending_.Clear();
 		}
 	}
