@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -37,6 +38,23 @@ namespace Game.Tests
 			Assert.Contains("20,264: すこやか牧場\n", output);
 			Assert.Contains("50,3: 1\n81,3: 1\n239,5: 50,000円\n", output);
 			Assert.DoesNotContain("dialog", output);
+		}
+
+		[Fact]
+		public void APhotoFromTheMenuLeavesItsFile()
+		{
+			// the menu button, its 撮影 (after the menu's half-second touch guard): photo mode; there 撮影 takes the picture
+			string save = GameRun.NewSaveDir();
+			string output = GameRun.Run(save, Play("--frames", "332", "--touch", "310:220,49", "--wait", "315:600",
+				"--touch", "320:200,25", "--dump", "321", "--touch", "330:120,255"));
+			string file = Path.Combine(save, "capture1.txt");
+			Assert.Contains("forms: GameForm\n120,23: 撮影モード\n", output);
+			Assert.Contains("capture 331: " + file + "\n", output);
+			// the picture has the park without the photo mode's title and button or the bottom bar
+			string picture = File.ReadAllText(file);
+			Assert.Contains("239,5: 50,000円\n", picture);
+			Assert.DoesNotContain("撮影", picture);
+			Assert.DoesNotContain("すこやか牧場", picture);
 		}
 
 		[Fact]

@@ -1214,6 +1214,8 @@ namespace form
                 GameDefines.ADMOB_ENABLE = false;
                 sceneMode_ = true;
                 ResetOffscreen();
+                // 撮影 (次に描く画面を写す)
+                formMan_.Capture();
                 return;
             }
             FinishCapture();

@@ -1,6 +1,6 @@
 // Stand-in for the Unity host loop: creates main.Main (the game's IApplication), calls OnCreate once, then one
 // OnUpdate/OnDraw per frame (no waiting between frames; Time.deltaTime is the real time since the last frame), sends the app
-// to the background and back when asked (OnSuspend/OnResume), and prints the form stack and the strings drawn.
+// to the background and back when asked (OnSuspend/OnResume), and prints the form stack, the strings drawn and the captures.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -107,6 +107,10 @@ namespace host
 					output.Append("dialog ").Append(frame).Append(": ").Append(message.Replace("\n", "\\n")).Append('\n');
 				}
 				Dialog.Messages.Clear();
+				foreach (string file in kairo.unity.form.FormManagerBase.Captures) {
+					output.Append("capture ").Append(frame).Append(": ").Append(file).Append('\n');
+				}
+				kairo.unity.form.FormManagerBase.Captures.Clear();
 				if (dumps.Contains(frame) || frame == frames || app.IsTerminated()) {
 					Dump(output, frame);
 					if (surfaces) {

@@ -336,6 +336,12 @@ namespace form
 					return true;
 				}
 
+				// 撮影ボタン: ゲーム画面の撮影モードへ
+				if(select2_ == 102 && formMan_.GetFormIndex(this) == formMan_.GetFormIndex(apdat_.frmGame_) + 1) {
+					select2_ = 0;
+					apdat_.frmGame_.ChangeState(GameForm.STATE_CAPTURE);
+					return apdat_.RemoveAllMenuForms();
+				}
 				int[] selMenu = FrameMenu();
 				if(selMenu != null) {
 					int outId = selMenu[0];

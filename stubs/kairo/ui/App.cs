@@ -54,13 +54,16 @@ namespace kairo.unity.ui
 		// host: life cycle
 		public void HostCreate() { OnCreate(); }
 
-		// host: one frame: update, coroutines, offscreens, draw
+		// host: one frame: update, coroutines, offscreens, draw (a capture asked for by then takes the offscreens and the draw)
 		public void HostFrame()
 		{
 			OnUpdate();
 			StepCoroutines();
+			FormManagerBase forms = FormManagerBase.current_;
+			forms?.BeginCaptureFrame();
 			Offscreen.RenderAll();
 			OnDraw();
+			forms?.EndCaptureFrame();
 		}
 
 		public void HostSuspend() { OnSuspend(); }

@@ -1,6 +1,9 @@
-// Stand-in for the kairo framework's forms (FormBase, FormManagerBase): the form stack the application updates and draws each frame.
+// Stand-in for the kairo framework's forms (FormBase, FormManagerBase): the form stack the application updates and draws each frame,
+// and the screen capture (the picture is kept as the strings drawn in the captured frame, in a file of the save folder).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using kairo.unity.io;
 using kairo.unity.ui;
 using kairo.unity.surface;
 
@@ -130,7 +133,40 @@ namespace kairo.unity.form
 
 		public void SetTargetFps(int fps) { targetFps_ = fps; }
 		public int GetTargetFps() { return targetFps_; }
-		public bool IsCapturing() { return false; }
+
+		// screen capture: Capture() takes the next frame drawn (offscreens and forms); IsCapturing() is true while it is drawn
+		private bool captureAsked_, capturing_;
+		private int captureFrom_;
+		// the pictures written (paths of captureN.txt in the save folder), for the host to print
+		public static readonly List<string> Captures = new List<string>();
+
+		public void Capture() { captureAsked_ = true; }
+		public bool IsCapturing() { return capturing_; }
+
+		internal void BeginCaptureFrame()
+		{
+			capturing_ = captureAsked_;
+			captureAsked_ = false;
+			captureFrom_ = Graphics.DrawnStrings.Count;
+		}
+
+		// the picture: every string drawn in the captured frame ("x,y: text"), in the first free captureN.txt
+		internal void EndCaptureFrame()
+		{
+			if (!capturing_) return;
+			capturing_ = false;
+			Directory.CreateDirectory(RecordStore.SaveDir);
+			string path;
+			for (int n = 1; File.Exists(path = Path.Combine(RecordStore.SaveDir, "capture" + n + ".txt")); n++) { }
+			var lines = new List<string>();
+			for (int i = captureFrom_; i < Graphics.DrawnStrings.Count; i++)
+			{
+				var s = Graphics.DrawnStrings[i];
+				lines.Add(s.x + "," + s.y + ": " + s.text.Replace("\n", "\\n"));
+			}
+			File.WriteAllLines(path, lines);
+			Captures.Add(path);
+		}
 
 		// draw every form (bottom to top) this frame, not only the top one
 		public void DrawAllForms() { drawAll_ = true; }
