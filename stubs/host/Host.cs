@@ -1,5 +1,6 @@
 // Stand-in for the Unity host loop: creates main.Main (the game's IApplication), calls OnCreate once, then one
-// OnUpdate/OnDraw per frame (no waiting between frames), and prints the form stack and the strings drawn.
+// OnUpdate/OnDraw per frame (no waiting between frames; Time.deltaTime is the real time since the last frame), sends the app
+// to the background and back when asked (OnSuspend/OnResume), and prints the form stack, the strings drawn and the captures.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +12,7 @@ namespace host
 {
 	public static class Program
 	{
-		public const string USAGE = "options: --frames N  --save DIR  --res DIR  --key FRAME:KEYBITS  --touch FRAME:X,Y  --dump FRAME  --log on|off  --surfaces on|off  --wait FRAME:MS  --input FRAME:TEXT  --debug-commands on|off  --seed N";
+		public const string USAGE = "options: --frames N  --save DIR  --res DIR  --key FRAME:KEYBITS  --touch FRAME:X,Y  --dump FRAME  --log on|off  --surfaces on|off  --wait FRAME:MS  --input FRAME:TEXT  --debug-commands on|off  --seed N  --suspend FRAME";
 
 		public static int Main(string[] args)
 		{
@@ -34,6 +35,7 @@ namespace host
 			var dumps = new HashSet<int>();
 			var waits = new Dictionary<int, int>();
 			var inputs = new Dictionary<int, string>();
+			var suspends = new HashSet<int>();
 			bool surfaces = false;
 			string res = null;
 			RecordStore.SaveDir = "save";
@@ -44,6 +46,8 @@ namespace host
 					case "--save": RecordStore.SaveDir = v; break;
 					case "--res": res = v; break;
 					case "--dump": dumps.Add(int.Parse(v)); break;
+					// after that frame the app goes to the background (OnSuspend) and comes back (OnResume) before the next
+					case "--suspend": suspends.Add(int.Parse(v)); break;
 					case "--log": kairo.common.cfg.Config.PRINT = UnityEngine.AndroidJNIHelper.debug = v == "on"; break;
 					case "--surfaces": surfaces = v == "on"; break;
 					// the maker's development build settings: the debug menu on the game screen's debug key (key mask 1)
@@ -81,7 +85,13 @@ namespace host
 			var output = new StringBuilder();
 			var app = new main.Main();
 			app.HostCreate();
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			double last = 0;
 			for (int frame = 1; frame <= frames && !app.IsTerminated(); frame++) {
+				// as Unity: the real time since the last frame began
+				double now = clock.Elapsed.TotalSeconds;
+				UnityEngine.Time.deltaTime = (float)(now - last);
+				last = now;
 				Canvas.GetInstance().SetKeys(keys.TryGetValue(frame, out int k) ? k : 0);
 				if (touches.TryGetValue(frame, out var list)) {
 					foreach (int[] t in list) {
@@ -97,14 +107,28 @@ namespace host
 					output.Append("dialog ").Append(frame).Append(": ").Append(message.Replace("\n", "\\n")).Append('\n');
 				}
 				Dialog.Messages.Clear();
+				foreach (string file in kairo.unity.form.FormManagerBase.Captures) {
+					output.Append("capture ").Append(frame).Append(": ").Append(file).Append('\n');
+				}
+				kairo.unity.form.FormManagerBase.Captures.Clear();
 				if (dumps.Contains(frame) || frame == frames || app.IsTerminated()) {
 					Dump(output, frame);
 					if (surfaces) {
 						DumpSurfaces(output);
 					}
 				}
+				// a wait on a suspend frame passes in the background
+				bool away = suspends.Contains(frame) && !app.IsTerminated();
+				if (away) {
+					output.Append("suspend ").Append(frame).Append('\n');
+					app.HostSuspend();
+				}
 				if (waits.TryGetValue(frame, out int wait)) {
 					System.Threading.Thread.Sleep(wait);
+				}
+				if (away) {
+					app.HostResume();
+					output.Append("resume ").Append(frame).Append('\n');
 				}
 			}
 			app.HostDestroy();
