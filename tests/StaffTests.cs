@@ -227,9 +227,9 @@ namespace Game.Tests
 			Assert.DoesNotContain("空白以外で入力してください", Frame(output, 1385));
 			Assert.Contains("112,124: 空白以外で入力してください\n", Frame(output, 1410));
 			Assert.Contains("120,52: はなこ\n", Frame(output, 1410));
-			// the looks: the staff categories, each with its one look
+			// the looks: the visitor kinds, each with its one staff look
 			string looks = Frame(output, 1440);
-			Assert.Contains("120,31: 見た目を選んでください\n38,89: 男性スタッフ\n220,89: 1人\n38,113: 女性スタッフ\n220,113: 1人\n", looks);
+			Assert.Contains("120,31: 見た目を選んでください\n38,89: 家族連れ\n220,89: 1人\n38,113: 動物好き\n220,113: 1人\n", looks);
 		}
 
 		[Fact]
