@@ -292,60 +292,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AChildItemGoesOnAPen()
-		{
-			// a two-cell pen at (8,12)-(7,12) with a cow (ウシ); when the item shop opens (2nd month) a feed box (エサ箱,
-			// 200円, a breeding item) is bought there. The facility list's vegetable stand (情報, 施設一覧, お店) brings
-			// the camera back over it: then from the item list the box is refused on grass and placed on the pen,
-			// and the item list is empty.
-			var args = NewGame();
-			OpenBuildFirst(args, 400);
-			Tap(args, 510, Pen);
-			Tap(args, 520, Build);
-			Tap(args, 540, Cell(8, 12));
-			Tap(args, 560, Cell(7, 12));
-			Key(args, 580, Leave);
-			Tap(args, 600, Cell(8, 12));
-			Tap(args, 620, "50,82");
-			Tap(args, 640, Build);
-			// taps on the top bar (no map there) close the talks and pop-ups of the weeks that follow
-			for (int f = 700; f < 2600; f += f < 2500 ? 25 : 10) {
-				Tap(args, f, "120,8");
-			}
-			// shop menu (no talks this time), アイテムショップ, エサ箱, はい, 戻る
-			Tap(args, 2600, "222,193");
-			Tap(args, 2620, "120,130");
-			Tap(args, 2650, "120,95");
-			Tap(args, 2670, "75,214");
-			Tap(args, 2690, "200,240");
-			// the stand on the map: the camera centres on (8,10), a cell (x, y) is then at (24(x-y)+168, 12(x+y)-57)
-			Tap(args, 2700, "222,121");
-			Tap(args, 2720, "170,149");
-			Tap(args, 2740, Shops);
-			Tap(args, 2760, First);
-			Tap(args, 2780, "100,89");
-			// item list, エサ箱, grass at (10,12), 閉じる, the pen at (8,12), item list
-			Tap(args, 2820, "222,157");
-			Tap(args, 2840, "60,105");
-			Tap(args, 2860, "120,207");
-			Tap(args, 2880, Close);
-			Tap(args, 2900, "72,183");
-			Tap(args, 2920, "222,157");
-			Dump(args, 565, 2675, 2835, 2845, 2865, 2905, 2925);
-			string output = Run(args, 2930);
-
-			Assert.Equal("49,840", Money(At(output, 565)));
-			Assert.Contains("215,111: 所持数 1/9\n", At(output, 2675));
-			Assert.Contains("28,95: エサ箱\n114,113: x1\n", At(output, 2835));
-			Assert.Contains("4,264: エサ箱\n", At(output, 2845));
-			Assert.Contains("112,124: そこには設置できません\n", At(output, 2865));
-			Assert.DoesNotContain("4,264: エサ箱\n", At(output, 2905));
-			string items = At(output, 2925);
-			Assert.Contains("120,31: アイテム\n", items);
-			Assert.DoesNotContain("エサ箱", items);
-		}
-
-		[Fact]
 		public void DemolishingRemovesABuildingAndARoadRunButNotAnInhabitedHouse()
 		{
 			// 撤去: the house (its staff lives there) is refused; the vegetable stand goes; the road from (7,11) to

@@ -73,5 +73,41 @@ namespace Game.Tests
 			Assert.Contains("frame 440\nforms: GameForm\n", off);
 			Assert.Contains("50,3: 1\n81,3: 1\n239,5: 50,000円\n", off);
 		}
+
+		[Fact]
+		public void TheDebugMenusOtherTournamentsEachOpenAndJudgeTheirDebugTournament()
+		{
+			// open; page 6; ﾊﾟｽﾞﾙ (15 rows down), decide; its result, closed by the fire key; then 大食い, 生け花, エサやり below it
+			var keys = new List<int> { 430, DEBUG_KEY };
+			int f = 432;
+			for (int i = 0; i < 5; i++, f += 2) {
+				keys.AddRange(new[] { f, RIGHT });
+			}
+			for (int i = 0; i < 15; i++, f += 2) {
+				keys.AddRange(new[] { f, DOWN });
+			}
+			var results = new List<int>();
+			for (int row = 0; row < 4; row++, f += 42) {
+				keys.AddRange(new[] { f, FIRE, f + 32, FIRE, f + 40, DOWN });
+				results.Add(f + 30);
+			}
+			var args = new List<string>(Keys(keys.ToArray())) { "--debug-commands", "on" };
+			foreach (int r in results) {
+				args.AddRange(new[] { "--dump", r.ToString(), "--dump", (r + 6).ToString() });
+			}
+			string output = GameRun.Run(GameRun.NewSaveDir(), Play(f, args.ToArray()));
+
+			string[] names = { "パズル(デバッグ)", "大食い(デバッグ)", "生け花(デバッグ)", "エサやり(デバッグ)" };
+			for (int i = 0; i < names.Length; i++) {
+				int shown = output.IndexOf("frame " + results[i] + "\n"), closed = output.IndexOf("frame " + (results[i] + 6) + "\n");
+				Assert.True(shown >= 0 && closed > shown, output);
+				string result = output.Substring(shown, closed - shown);
+				Assert.Contains("forms: GameForm DebugForm TaikaiPazzleForm\n", result);
+				// the park's empty fields against the rival's 200: lost
+				Assert.Contains("120,70: " + names[i] + "\n120,124: すこやか牧場 0\n120,140: ライバル 200\n120,172: 敗退\n", result);
+				Assert.Contains("forms: GameForm DebugForm\n", output.Substring(closed));
+			}
+			Assert.DoesNotContain("Exception", output);
+		}
 	}
 }

@@ -278,5 +278,52 @@ namespace Game.Tests
 			// the gift's エサ箱 and the one bought
 			Assert.Contains("120,31: アイテム\n28,95: エサ箱\n114,113: x2\n", Frame(output, 19285));
 		}
+
+		[Fact]
+		public void VisitorsSatisfactionCountsInTheOverviewAndTheYearEndRanking()
+		{
+			// a cabbage field by the house brings visitors (build menu, 建築する, 畑, 建てる, the cell; the field, キャベツ,
+			// 育てる; taps left of the list close the talks); in month 11 the 牧場 menu's 全体情報, closed by 戻る twice
+			var args = NewGame();
+			TapsOffTheMap(args, 130, 300, 10);
+			foreach (int f in new[] { 410, 420, 430, 460, 470, 480, 490, 500 }) {
+				Tap(args, f, "8,150");
+			}
+			Tap(args, 400, "222,193");
+			Tap(args, 450, "120,86");
+			Tap(args, 510, "166,134");
+			Tap(args, 520, "120,230");
+			Tap(args, 540, "96,147");
+			Tap(args, 550, "96,147");
+			Key(args, 570, 4194304);
+			Tap(args, 600, "96,147");
+			Tap(args, 620, "50,82");
+			Tap(args, 640, "120,230");
+			TapsOffTheMap(args, 660, 15980, 20);
+			Tap(args, 16000, "222,85");
+			Tap(args, 16020, "60,80");
+			Dump(args, 16035);
+			Tap(args, 16040, "183,235");
+			Tap(args, 16050, "183,235");
+			TapsOffTheMap(args, 16080, 17990, 20);
+			for (int f = 17600; f <= 17990; f += 10) {
+				Dump(args, f);
+			}
+			string output = Run(args, 18000);
+
+			// 満足 of this month and of this year
+			string overview = Frame(output, 16035);
+			Assert.Contains("120,52: 全体情報\n", overview);
+			Assert.Contains("7,198: 満足\n", overview);
+			Match month = Regex.Match(overview, @"\n113,206: (\d+)\n194,206: (\d+)\n");
+			Assert.True(month.Success, overview);
+			Assert.True(int.Parse(month.Groups[1].Value) > 0, "no satisfaction this month");
+			Assert.True(int.Parse(month.Groups[2].Value) >= int.Parse(month.Groups[1].Value), "the year holds less than its month");
+			// the year-end ranking scores the year's satisfaction and ranks it above the last place (100)
+			Match ranking = Regex.Match(output, @"\n14,143: 満足度ランキング\n114,158: (\d+)\n45,194: (\d+)\n");
+			Assert.True(ranking.Success, "no satisfaction ranking");
+			Assert.True(int.Parse(ranking.Groups[1].Value) > 0, "no satisfaction in the ranking");
+			Assert.True(int.Parse(ranking.Groups[2].Value) < 100, "the satisfaction ranking is the last place");
+		}
 	}
 }

@@ -115,23 +115,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AFeedBoxInThePenBreedsAYoungAnimal()
+		public void AFeedBoxInThePenBreedsAYoungAnimalWhoseChorusInvitesAVisitorKind()
 		{
 			// a pen with a cow by the stand; taps on the top bar (no map there) close the talks and pop-ups of the weeks
 			// that follow. When the item shop opens (2nd month) a feed box (エサ箱, 200円) is bought there; the facility
 			// list's vegetable stand (情報, 施設一覧, お店) brings the camera back over the pen, which is then at 96,147;
-			// from the item list the box goes into the pen. Three months later a calf is born. The grown pen is the cow's
-			// product next to the stand: the stand's product list (商品一覧, 野菜直売所) sells its milk.
+			// from the item list the box is refused on grass, then goes into the pen. Three months later a calf is born.
+			// The grown pen is the cow's product next to the stand: the stand's product list (商品一覧, 野菜直売所) sells
+			// its milk. In month 9 the young animals' chorus invites the visitors of one kind.
 			var args = NewGame();
 			Build(args, Pen, ByTheStand);
 			Add(args, "--touch", "600:192,195", "--touch", "620:50,82", "--touch", "640:120,230");
 			for (int f = 650; f < 2600; f += 25) {
 				Add(args, "--touch", f + ":120,8");
 			}
-			Add(args, "--touch", "2600:222,193", "--touch", "2620:120,130", "--touch", "2650:120,95", "--touch", "2670:75,214", "--touch", "2690:200,240");
+			Add(args, "--touch", "2600:222,193", "--touch", "2620:120,130", "--touch", "2650:120,95", "--touch", "2670:75,214", "--dump", "2675", "--touch", "2690:200,240");
 			Add(args, "--touch", "2700:222,121", "--touch", "2720:170,149", "--touch", "2740:200,30", "--touch", "2760:60,80", "--touch", "2780:100,89");
-			Add(args, "--touch", "2820:222,157", "--touch", "2840:60,105", "--dump", "2845", "--touch", "2860:96,147", "--dump", "2865");
-			for (int f = 2900; f < 8400; f += 25) {
+			// item list, エサ箱, grass, 閉じる, the pen, item list, 戻る
+			Add(args, "--touch", "2820:222,157", "--touch", "2840:60,105", "--dump", "2845", "--touch", "2860:120,207", "--dump", "2865",
+				"--touch", "2880:75,145", "--touch", "2900:96,147", "--dump", "2905", "--touch", "2920:222,157", "--dump", "2925", "--touch", "2940:183,235");
+			for (int f = 2960; f < 8400; f += 25) {
 				Add(args, "--touch", f + ":120,8");
 			}
 			for (int f = 6500; f < 8400; f += 10) {
@@ -139,17 +142,39 @@ namespace Game.Tests
 			}
 			// 全体情報, page 2: two animals on the farm
 			Add(args, "--touch", "8420:222,73", "--touch", "8440:40,80", "--key", "8460:262144", "--dump", "8465");
-			// 戻る; 商品一覧 (info menu), 野菜直売所
-			Add(args, "--touch", "8480:183,235", "--touch", "8500:222,133", "--touch", "8510:180,201", "--touch", "8540:68,95", "--dump", "8545", "--frames", "8550");
+			// 戻る; 商品一覧 (info menu), 野菜直売所; 戻る twice
+			Add(args, "--touch", "8480:183,235", "--touch", "8500:222,133", "--touch", "8510:180,201", "--touch", "8540:68,95", "--dump", "8545",
+				"--touch", "8560:183,235", "--touch", "8580:183,235");
+			// the invitation waits for a choice: 家族連れ
+			for (int f = 8620; f < 13800; f += 25) {
+				Add(args, "--touch", f + ":120,8");
+			}
+			for (int f = 13300; f < 13800; f += 10) {
+				Add(args, "--dump", f.ToString());
+			}
+			Add(args, "--touch", "13800:100,89", "--dump", "14000", "--frames", "14000");
 			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
 
+			Assert.Contains("215,111: 所持数 1/9\n", Dump(output, 2675));
 			Assert.Contains("4,264: エサ箱\n", Dump(output, 2845));
-			Assert.DoesNotContain("4,264: エサ箱\n", Dump(output, 2865));
+			Assert.Contains("112,124: そこには設置できません\n", Dump(output, 2865));
+			Assert.DoesNotContain("4,264: エサ箱\n", Dump(output, 2905));
+			string items = Dump(output, 2925);
+			Assert.Contains("120,31: アイテム\n", items);
+			Assert.DoesNotContain("エサ箱", items);
 			Assert.Contains("14,69: <co=003CFF>『エサ箱』</co>の効果で\\n子ウシが生まれました!!\n", output);
 			Assert.Contains("165,125: 0個\n208,125: 2匹\n", Dump(output, 8465));
 			string products = Dump(output, 8545);
 			Assert.Contains("120,31: 野菜直売所\n", products);
 			Assert.Contains("17,137: しぼりたて牛乳\n", products);
+
+			int invitation = output.IndexOf("120,31: 合唱発表会に招待するお客さん\n");
+			Assert.True(invitation >= 0, "no invitation");
+			string kinds = output.Substring(invitation, output.IndexOf("\nframe ", invitation) - invitation);
+			Assert.Contains("\n38,89: 家族連れ\n", kinds);
+			Assert.Contains("\n38,113: 動物好き\n", kinds);
+			Assert.DoesNotContain("スタッフ", kinds);
+			Assert.Contains("人の<co=25,85,255>家族連れ</co>が来場されました!!\n", Dump(output, 14000));
 			Assert.DoesNotContain("dialog", output);
 		}
 

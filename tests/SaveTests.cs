@@ -139,6 +139,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnAutosaveAfterASaveOfTheSameWeekIsWhatContinueLoads()
+		{
+			// saved in the morning of the second week; a field (50円) is then laid out, and that week's midday autosave keeps it
+			// (taps every 10 frames close the talks, so the first week ends by frame 600)
+			var args = new List<string>(GameRun.NewGame);
+			for (int f = 130; f <= 300; f += 10) {
+				args.Add("--touch");
+				args.Add(f + ":40,60");
+			}
+			string dir = GameRun.NewSaveDir();
+			string first = GameRun.Run(dir, Args(args.ToArray(), "--frames", "1000", "--dump", "650",
+				"--touch", "620:222,49", "--touch", "640:120,101", "--touch", "660:75,145",
+				"--touch", "680:222,193", "--touch", "690:120,200", "--touch", "700:120,200", "--touch", "710:120,200",
+				"--touch", "730:120,86", "--touch", "760:120,200", "--touch", "770:120,200", "--touch", "780:120,230",
+				"--touch", "800:96,147", "--touch", "820:96,147", "--key", "840:4194304"));
+			string saved = first.Substring(first.IndexOf("frame 650\n"));
+			Assert.Contains("239,5: 50,000円\n", saved);
+			Assert.Contains("112,124: ゲームセーブ完了\n", saved);
+			Assert.Equal(49950, Money(first));
+			var save = Load(Record(dir, 1));
+			var auto = Load(Record(dir, 3));
+			Assert.Equal(save.ints[2], auto.ints[2]);
+			Assert.True(auto.ints[3] > save.ints[3], "the autosave is not the later one");
+			string output = GameRun.Run(dir, Args(Continue, "--frames", "84"));
+			Assert.Contains("forms: GameForm\n", output);
+			Assert.Contains("81,3: 1\n239,5: 49,950円\n", output);
+		}
+
+		[Fact]
 		public void DeleteAsksFirstThenEmptiesTheSlot()
 		{
 			string dir = SavedCopy();
@@ -220,9 +249,10 @@ namespace Game.Tests
 		public void AnErrorInAFrameSavesTheGameKeepsTheErrorAndShowsIt()
 		{
 			string dir = SavedCopy();
-			// a damaged save: its loading throws in the frame of 続きから
-			byte[] save = File.ReadAllBytes(Record(dir, 1));
-			File.WriteAllBytes(Record(dir, 1), save[..(save.Length / 2)]);
+			// a damaged save (its string table cut short): its loading throws in the frame of 続きから
+			var save = Load(Record(dir, 1));
+			save.bins[1] = save.bins[1][..2];
+			File.WriteAllBytes(Record(dir, 1), save.ToByteArray());
 			byte[] auto = File.ReadAllBytes(Record(dir, 3));
 			string output = GameRun.Run(dir, Args(Continue, "--frames", "200"));
 			Assert.Contains(": ｴﾗｰ: エラーが発生しました。\n", output);

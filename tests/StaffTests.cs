@@ -194,22 +194,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void StaffMovesIntoAnEmptyHouse()
+		public void MovingIntoAnOccupiedHouseSwapsTheTwoResidentsHouses()
 		{
-			// the new house (built by frame 960); 情報, スタッフ一覧, the first staff, その他, 引っ越し; the house, はい;
-			// then a tap on the house opens its resident's info
-			var play = new Play();
-			play.Touch(400, 222, 193).Touch(410, 120, 200).Touch(420, 120, 200).Touch(430, 120, 200).Touch(450, 120, 86)
-				.Touch(480, 120, 200).Touch(500, 100, 20).Touch(510, 60, 80).Touch(520, 100, 220).Touch(540, 96, 147);
-			play.Touch(960, 220, 120).Touch(975, 60, 90).Touch(990, 60, 90).Touch(1005, 150, 250).Touch(1020, 100, 120).Dump(1035)
-				.Touch(1040, 96, 147).Dump(1050).Touch(1060, 60, 225).Touch(1110, 96, 147).Dump(1125);
-			string output = play.Run(1125);
-			Assert.Contains("引っ越し先の住居をタッチしてください", Frame(output, 1035));
-			string confirm = Frame(output, 1050);
-			Assert.Contains("120,52: 引っ越しますか？\n62,71: 野山かける\n", confirm);
-			Assert.Contains("22,141: 今の住居\n218,141: 家\n22,155: 新しい住居\n218,155: 家\n", confirm);
-			Assert.Contains("120,52: 野山かける\n", Frame(output, 1125));
-			Assert.DoesNotContain("雇う", Frame(output, 1125));
+			// 山田太郎 hired into the new house (at 140,150 once the camera has followed him; the first house at 170,180);
+			// 情報, スタッフ一覧, 野山かける, その他, 引っ越し; the new house, はい; then each house opens its resident's info
+			string output = HiringForm().Touch(1285, 60, 225).Touch(1330, 183, 235)
+				.Touch(1345, 220, 120).Touch(1360, 60, 90).Touch(1375, 60, 90).Touch(1390, 150, 250).Touch(1405, 100, 120)
+				.Touch(1425, 140, 150).Dump(1440).Touch(1445, 60, 225)
+				.Touch(1500, 140, 150).Dump(1515).Touch(1520, 183, 235).Touch(1540, 170, 180).Dump(1555)
+				.Run(1555);
+			Assert.Contains("120,52: 引っ越しますか？\n62,71: 野山かける\n", Frame(output, 1440));
+			Assert.Contains("120,52: 野山かける\n", Frame(output, 1515));
+			string old = Frame(output, 1555);
+			Assert.Contains("120,52: 山田太郎\n", old);
+			Assert.DoesNotContain("雇う", old);
 		}
 
 		[Fact]
