@@ -286,7 +286,7 @@ namespace Game.Tests
 			for (int f = 700; f <= 10300; f += 100) {
 				play.Touch(f, 40, 60);
 			}
-			play.Taps(10310, 10450, 10);
+			play.Taps(10310, 10450, 10).Dump(750, 10455);
 			// 情報, スタッフ一覧, the first staff, 装備, ｱｸｾｻﾘ, 麦わらのブローチ, 作る; they make it at home, then wear it
 			play.Touch(10460, 220, 120).Touch(10475, 60, 90).Touch(10490, 60, 90).Dump(10500).Touch(10505, 60, 225).Touch(10520, 60, 85).Dump(10530)
 				.Touch(10535, 60, 65).Dump(10545).Touch(10550, 60, 225).Dump(10550, 10555);
@@ -303,11 +303,11 @@ namespace Game.Tests
 			Match stock = Regex.Match(confirm, "\n218,107: 2/([0-9]+)\n");
 			Assert.True(stock.Success, confirm);
 			int vegetables = int.Parse(stock.Groups[1].Value);
-			if (vegetables < 2) {
-				// what the harvest left after the visitors' buying is not enough: refused, nothing taken
-				Assert.Contains("材料が足りません", Frame(output, 10555));
-				return;
-			}
+			// the stock (top bar, 2nd counter) was empty while the field grew; the harvest filled it
+			Assert.Contains("\n152,17: 0\n", Frame(output, 750));
+			Assert.True(vegetables >= 2, "the harvest left " + vegetables + " vegetables in stock");
+			Assert.Contains("\n152,17: " + vegetables + "\n", Frame(output, 10455));
+			Assert.DoesNotContain("材料が足りません", output);
 			Assert.Contains("\n152,17: " + (vegetables - 2) + "\n", Frame(output, 10550));
 			Assert.Contains("<co=003CFF>『麦わらのブローチ』</co>が\\n完成しました!!", output);
 			string worn = Frame(output, 12860);
