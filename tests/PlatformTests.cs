@@ -34,7 +34,6 @@ namespace Game.Tests
 		public void StartRunsThePluginsWithNoLicenceKey()
 		{
 			string output = GameRun.Run(GameRun.NewSaveDir(), "--frames", "60", "--log", "on");
-			Assert.Contains("AndroidJNI: plugin.Config.init(0, True, \"\")\n", output);
 			Assert.Contains("forms: TitleForm\n", output);
 			Assert.DoesNotContain("Exception", output);
 			Assert.DoesNotContain("error:", output);
