@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -19,80 +19,18 @@ namespace Game.Tests
 		private const string Shops = "200,30", Facilities = "120,30";
 		private const string Build = "120,230", Close = "75,145";
 		// soft key 2: leaves a build mode (or first drops a run's start)
-		private const string Leave = "4194304";
+		private const int Leave = 4194304;
 
 		private static string Cell(int x, int y)
 		{
 			return (24 * (x - y) + 264) + "," + (12 * (x + y) - 9);
 		}
 
-		// title, 最初から, はい, 決定 (GameRun.NewGame), then taps off the map up to frame 300 close the secretary's talks
-		private static List<string> NewGame()
-		{
-			var args = new List<string>(GameRun.NewGame);
-			for (int f = 130; f <= 300; f += 10) {
-				Tap(args, f, "40,60");
-			}
-			return args;
-		}
-
-		private static void Tap(List<string> args, int frame, string xy)
-		{
-			args.Add("--touch");
-			args.Add(frame + ":" + xy);
-		}
-
-		private static void Key(List<string> args, int frame, string bits)
-		{
-			args.Add("--key");
-			args.Add(frame + ":" + bits);
-		}
-
-		private static void Dump(List<string> args, params int[] frames)
-		{
-			foreach (int f in frames) {
-				args.Add("--dump");
-				args.Add(f.ToString());
-			}
-		}
-
-		// the first opening of the build menu at frame f: shop menu, 建築する; taps left of the lists close the
-		// secretary's talks that come with them. The list is up at f+110.
-		private static void OpenBuildFirst(List<string> args, int f)
-		{
-			Tap(args, f, "222,193");
-			foreach (int d in new[] { 10, 20, 30, 60, 70, 80, 90, 100 }) {
-				Tap(args, f + d, "8,150");
-			}
-			Tap(args, f + 50, "120,86");
-		}
-
-		// a later opening (no talks): the list is up at f+40
+		// a later opening of the build menu (no talks; OpenBuildFirst for the first): the list is up at f+40
 		private static void OpenBuild(List<string> args, int f)
 		{
 			Tap(args, f, "222,193");
 			Tap(args, f + 20, "120,86");
-		}
-
-		private static string Run(List<string> args, int frames)
-		{
-			args.Add("--frames");
-			args.Add(frames.ToString());
-			return GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
-		}
-
-		// the dump of that frame (up to the next one)
-		private static string At(string output, int frame)
-		{
-			int i = output.IndexOf("frame " + frame + "\n");
-			Assert.True(i >= 0, "no dump of frame " + frame);
-			int end = output.IndexOf("\nframe ", i + 1);
-			return end < 0 ? output.Substring(i) : output.Substring(i, end + 1 - i);
-		}
-
-		private static string Money(string dump)
-		{
-			return Regex.Match(dump, @"\n239,5: ([0-9,]+)円\n").Groups[1].Value;
 		}
 
 		[Fact]
@@ -101,7 +39,7 @@ namespace Game.Tests
 			// the vegetable stand is demolished so that the restaurant (then 2nd in お店) is the only shop; the
 			// restaurant by the road; a field of cabbages by the house brings visitors; the park overview shows the
 			// year's sales
-			var args = NewGame();
+			var args = NewGameTalksClosed();
 			OpenBuildFirst(args, 400);
 			Tap(args, 510, Demolish);
 			Tap(args, 530, Cell(8, 10));
@@ -137,14 +75,14 @@ namespace Game.Tests
 			Dump(args, 10090);
 			string output = Run(args, 10100);
 
-			string confirm = At(output, 655);
+			string confirm = Frame(output, 655);
 			Assert.Contains("63,241: <co=0,0,255>レストラン</co>\\n牧場の食材で料理を出すお店です\n", confirm);
 			Assert.Contains("218,71: 2,500円\n", confirm);
-			Assert.Contains("4,264: レストラン  住所(12,10)\n231,266: 2,500円\n", At(output, 665));
-			Assert.Contains("4,264: レストランを建築中です\n", At(output, 685));
-			Assert.Equal("47,500", Money(At(output, 685)));
+			Assert.Contains("4,264: レストラン  住所(12,10)\n231,266: 2,500円\n", Frame(output, 665));
+			Assert.Contains("4,264: レストランを建築中です\n", Frame(output, 685));
+			Assert.Equal(47500, Money(Frame(output, 685)));
 			Assert.Contains("<si=10>レストランが完成しました</si>", output);
-			Assert.Matches(@"\n154,150: 今年\n113,174: [0-9,]+円\n194,174: [1-9][0-9,]*円\n", At(output, 10090));
+			Assert.Matches(@"\n154,150: 今年\n113,174: [0-9,]+円\n194,174: [1-9][0-9,]*円\n", Frame(output, 10090));
 		}
 
 		[Fact]
@@ -152,7 +90,7 @@ namespace Game.Tests
 		{
 			// 施設: 家 by the road; when it stands, 野山かける moves there from the first house (information menu,
 			// スタッフ一覧, the staff member, その他, 引っ越し, the new house, はい); the old house is then free for hiring
-			var args = NewGame();
+			var args = NewGameTalksClosed();
 			OpenBuildFirst(args, 400);
 			Tap(args, 510, Facilities);
 			Tap(args, 520, First);
@@ -169,13 +107,13 @@ namespace Game.Tests
 			Dump(args, 525, 555, 1005, 1060, 1085, 1305);
 			string output = Run(args, 1310);
 
-			Assert.Contains("120,52: 建築しますか？\n", At(output, 525));
-			Assert.Contains("218,71: 800円\n", At(output, 525));
-			Assert.Equal("49,200", Money(At(output, 555)));
-			Assert.Contains("120,52: 野山かける\n", At(output, 1005));
-			Assert.Contains("<si=10>引っ越し先の住居をタッチしてください</si>", At(output, 1060));
-			Assert.Contains("120,52: 引っ越しますか？\n62,71: 野山かける\n", At(output, 1085));
-			string old = At(output, 1305);
+			Assert.Contains("120,52: 建築しますか？\n", Frame(output, 525));
+			Assert.Contains("218,71: 800円\n", Frame(output, 525));
+			Assert.Equal(49200, Money(Frame(output, 555)));
+			Assert.Contains("120,52: 野山かける\n", Frame(output, 1005));
+			Assert.Contains("<si=10>引っ越し先の住居をタッチしてください</si>", Frame(output, 1060));
+			Assert.Contains("120,52: 引っ越しますか？\n62,71: 野山かける\n", Frame(output, 1085));
+			string old = Frame(output, 1305);
 			Assert.Contains("120,52: 家\n", old);
 			Assert.Contains("75,214: 雇う\n", old);
 			Assert.DoesNotContain("dialog", output);
@@ -187,7 +125,7 @@ namespace Game.Tests
 			// お店: レストラン (2,500円); the first one, then the restaurant's rotate button (3rd beside the cursor; it
 			// turns the next one and builds nothing), then 19 more spend the 50,000円; the 21st is refused on the
 			// map, and with no money the build menu's confirmation refuses the restaurant (now 2nd) too
-			var args = NewGame();
+			var args = NewGameTalksClosed();
 			OpenBuildFirst(args, 400);
 			Tap(args, 510, Shops);
 			Tap(args, 520, First);
@@ -216,19 +154,19 @@ namespace Game.Tests
 			Dump(args, 555, 575, 775, 785, 885, 895);
 			string output = Run(args, 900);
 
-			Assert.Equal("47,500", Money(At(output, 555)));
-			Assert.Equal("47,500", Money(At(output, 575)));
-			Assert.Equal("0", Money(At(output, 775)));
-			Assert.Contains("112,124: お金が足りません。\n", At(output, 785));
-			Assert.Contains("63,241: <co=0,0,255>レストラン</co>", At(output, 885));
-			Assert.Contains("112,124: 資金が足りません\n", At(output, 895));
+			Assert.Equal(47500, Money(Frame(output, 555)));
+			Assert.Equal(47500, Money(Frame(output, 575)));
+			Assert.Equal(0, Money(Frame(output, 775)));
+			Assert.Contains("112,124: お金が足りません。\n", Frame(output, 785));
+			Assert.Contains("63,241: <co=0,0,255>レストラン</co>", Frame(output, 885));
+			Assert.Contains("112,124: 資金が足りません\n", Frame(output, 895));
 		}
 
 		[Fact]
 		public void ARoadIsLaidFromTapToTapForItsCellsPrice()
 		{
 			// 道 (10円 a cell): a tap left of the lot is ignored; from (2,12) to (5,12), four cells
-			var args = NewGame();
+			var args = NewGameTalksClosed();
 			OpenBuildFirst(args, 400);
 			Tap(args, 510, Road);
 			Tap(args, 520, Build);
@@ -238,11 +176,11 @@ namespace Game.Tests
 			Dump(args, 525, 535, 545, 565);
 			string output = Run(args, 570);
 
-			Assert.Contains("4,264: どこから 道 を敷きますか？\n", At(output, 525));
-			Assert.Contains("4,264: どこから 道 を敷きますか？\n", At(output, 535));
-			Assert.Contains("4,264: どこまで敷きますか？\n228,266: 10円\n", At(output, 545));
-			Assert.Equal("50,000", Money(At(output, 545)));
-			Assert.Equal("49,960", Money(At(output, 565)));
+			Assert.Contains("4,264: どこから 道 を敷きますか？\n", Frame(output, 525));
+			Assert.Contains("4,264: どこから 道 を敷きますか？\n", Frame(output, 535));
+			Assert.Contains("4,264: どこまで敷きますか？\n228,266: 10円\n", Frame(output, 545));
+			Assert.Equal(50000, Money(Frame(output, 545)));
+			Assert.Equal(49960, Money(Frame(output, 565)));
 		}
 
 		[Fact]
@@ -251,7 +189,7 @@ namespace Game.Tests
 			// 畑 (50円, 9 may be placed): a 2x2 field from (4,13) to (3,12); a cell at (5,12) next to it asks which
 			// field to join, (3,13) is chosen; a run of 8 more from (3,9) is over the count, to (2,8) it takes the 4
 			// left and build mode ends; the build menu then has no field to give. 牧場の柵 (80円, 4): 2x2.
-			var args = NewGame();
+			var args = NewGameTalksClosed();
 			OpenBuildFirst(args, 400);
 			Tap(args, 510, Field);
 			Tap(args, 520, Build);
@@ -275,20 +213,20 @@ namespace Game.Tests
 			Dump(args, 515, 565, 605, 625, 665, 705, 785, 825, 875);
 			string output = Run(args, 880);
 
-			string confirm = At(output, 515);
+			string confirm = Frame(output, 515);
 			Assert.Contains("218,71: 50円\n", confirm);
 			Assert.Contains("22,173: 設置できる数\n218,173: 9\n", confirm);
-			Assert.Equal("49,800", Money(At(output, 565)));
-			Assert.Contains("4,264: くっつけたい場所を選択してください\n", At(output, 605));
-			Assert.Contains("75,210: 周囲と\\nくっつけない\n", At(output, 605));
-			Assert.Equal("49,750", Money(At(output, 625)));
-			Assert.Contains("112,124: 設置できる上限数を超えています\n", At(output, 665));
-			Assert.Equal("49,750", Money(At(output, 665)));
-			Assert.Equal("49,550", Money(At(output, 705)));
-			Assert.Contains("20,264: すこやか牧場\n", At(output, 705));
-			Assert.Contains("112,124: 数が足りません\\n既存の設置物を撤去して下さい\n", At(output, 785));
-			Assert.Contains("22,173: 設置できる数\n218,173: 4\n", At(output, 825));
-			Assert.Equal("49,230", Money(At(output, 875)));
+			Assert.Equal(49800, Money(Frame(output, 565)));
+			Assert.Contains("4,264: くっつけたい場所を選択してください\n", Frame(output, 605));
+			Assert.Contains("75,210: 周囲と\\nくっつけない\n", Frame(output, 605));
+			Assert.Equal(49750, Money(Frame(output, 625)));
+			Assert.Contains("112,124: 設置できる上限数を超えています\n", Frame(output, 665));
+			Assert.Equal(49750, Money(Frame(output, 665)));
+			Assert.Equal(49550, Money(Frame(output, 705)));
+			Assert.Contains("20,264: すこやか牧場\n", Frame(output, 705));
+			Assert.Contains("112,124: 数が足りません\\n既存の設置物を撤去して下さい\n", Frame(output, 785));
+			Assert.Contains("22,173: 設置できる数\n218,173: 4\n", Frame(output, 825));
+			Assert.Equal(49230, Money(Frame(output, 875)));
 		}
 
 		[Fact]
@@ -296,7 +234,7 @@ namespace Game.Tests
 		{
 			// 撤去: the house (its staff lives there) is refused; the vegetable stand goes; the road from (7,11) to
 			// (9,11) goes (the house has no road to the gate then); restaurants then stand where the stand and the road were
-			var args = NewGame();
+			var args = NewGameTalksClosed();
 			OpenBuildFirst(args, 400);
 			Tap(args, 510, Demolish);
 			Tap(args, 530, Cell(5, 10));
@@ -314,13 +252,13 @@ namespace Game.Tests
 			Dump(args, 535, 575, 595, 615, 735, 755);
 			string output = Run(args, 760);
 
-			Assert.Contains("112,124: スタッフが住んでいるので\\n破壊できません\n", At(output, 535));
-			Assert.DoesNotContain("破壊できません", At(output, 575));
-			Assert.Contains("4,264: どこまで撤去しますか？\n", At(output, 595));
-			Assert.Contains(": 道がない!\n", At(output, 615));
-			Assert.Equal("50,000", Money(At(output, 615)));
-			Assert.Equal("47,500", Money(At(output, 735)));
-			Assert.Equal("45,000", Money(At(output, 755)));
+			Assert.Contains("112,124: スタッフが住んでいるので\\n破壊できません\n", Frame(output, 535));
+			Assert.DoesNotContain("破壊できません", Frame(output, 575));
+			Assert.Contains("4,264: どこまで撤去しますか？\n", Frame(output, 595));
+			Assert.Contains(": 道がない!\n", Frame(output, 615));
+			Assert.Equal(50000, Money(Frame(output, 615)));
+			Assert.Equal(47500, Money(Frame(output, 735)));
+			Assert.Equal(45000, Money(Frame(output, 755)));
 			Assert.DoesNotContain("そこには設置できません", output);
 		}
 
@@ -329,7 +267,7 @@ namespace Game.Tests
 		{
 			// a one-cell field at (3,12); 配置換え: the vegetable stand to (6,12) for its removal cost (100円), the
 			// field to (2,10) for a field's price (50円); each is then found at its new place
-			var args = NewGame();
+			var args = NewGameTalksClosed();
 			OpenBuildFirst(args, 400);
 			Tap(args, 510, Field);
 			Tap(args, 520, Build);
@@ -350,14 +288,14 @@ namespace Game.Tests
 			Dump(args, 645, 665, 685, 705, 725, 745, 785, 825);
 			string output = Run(args, 830);
 
-			Assert.Contains("4,265: どの施設を移動しますか\n", At(output, 645));
-			Assert.Contains("228,266: 100円\n163,265: 費用\n4,265: 移動先を選択してください\n", At(output, 665));
-			Assert.Equal("49,850", Money(At(output, 685)));
-			Assert.DoesNotContain("費用", At(output, 705));
-			Assert.Contains("4,265: 移動先を選択してください\n", At(output, 725));
-			Assert.Equal("49,800", Money(At(output, 745)));
-			Assert.Contains("120,31: 育てるモノを選んでください\n", At(output, 785));
-			Assert.Contains("120,52: 野菜直売所\n", At(output, 825));
+			Assert.Contains("4,265: どの施設を移動しますか\n", Frame(output, 645));
+			Assert.Contains("228,266: 100円\n163,265: 費用\n4,265: 移動先を選択してください\n", Frame(output, 665));
+			Assert.Equal(49850, Money(Frame(output, 685)));
+			Assert.DoesNotContain("費用", Frame(output, 705));
+			Assert.Contains("4,265: 移動先を選択してください\n", Frame(output, 725));
+			Assert.Equal(49800, Money(Frame(output, 745)));
+			Assert.Contains("120,31: 育てるモノを選んでください\n", Frame(output, 785));
+			Assert.Contains("120,52: 野菜直売所\n", Frame(output, 825));
 		}
 
 		[Fact]
@@ -367,7 +305,7 @@ namespace Game.Tests
 			// year's end (as in EventTests): bought, the shop closes, the camera pans to the lot's top-left corner (map
 			// cell (x, y) at screen (24(x-y)+24, 12(x+y)+104)) and the lot takes the map's four columns left of it; a road
 			// then runs over four of their cells (a tap outside the lot is ignored: ARoadIsLaid...)
-			var args = NewGame();
+			var args = NewGameTalksClosed();
 			for (int f = 310; f <= 18980; f += 20) {
 				Tap(args, f, "40,60");
 			}
@@ -386,14 +324,14 @@ namespace Game.Tests
 			Dump(args, 19170, 19180, 19445, 19465);
 			string output = Run(args, 19465);
 
-			string shop = At(output, 19170);
+			string shop = Frame(output, 19170);
 			Assert.Contains("63,241: <co=0,0,255>土地を広げる</co>\\n牧場の土地を広げます\n", shop);
 			Assert.Contains("112,124: 『土地を広げる』と\\n交換しますか？\n", shop);
-			int money = int.Parse(Money(shop).Replace(",", ""));
-			Assert.Contains("forms: GameForm\n", At(output, 19180));
-			Assert.Equal(money - 30000, int.Parse(Money(At(output, 19180)).Replace(",", "")));
-			Assert.Contains("4,264: どこまで敷きますか？\n", At(output, 19445));
-			Assert.Equal(money - 30040, int.Parse(Money(At(output, 19465)).Replace(",", "")));
+			long money = Money(shop);
+			Assert.Contains("forms: GameForm\n", Frame(output, 19180));
+			Assert.Equal(money - 30000, Money(Frame(output, 19180)));
+			Assert.Contains("4,264: どこまで敷きますか？\n", Frame(output, 19445));
+			Assert.Equal(money - 30040, Money(Frame(output, 19465)));
 		}
 	}
 }

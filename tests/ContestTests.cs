@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -21,30 +22,17 @@ namespace Game.Tests
 		private static readonly int[] ByTheStand = { 8, 11 };
 		private static readonly int[] CornerCell = { 8, 12 };
 
-		// new game (as NewGameTests), a cabbage field left of the house (as FieldTests builds it), then taps on the
-		// bottom bar close the talks (or turn its page) while the field grows, up to 400 frames before menu
+		// new game (as NewGameTests), a cabbage field left of the house (GameRun.Build, as FieldTests builds it), then
+		// taps on the bottom bar close the talks (or turn its page) while the field grows, up to 400 frames before menu
 		private static List<string> GrownField(int menu)
 		{
-			var args = new List<string>(GameRun.NewGame) {
-				"--touch", "400:222,193", "--touch", "450:120,86", "--touch", "510:166,134", "--touch", "520:120,230",
-				"--touch", "540:96,147", "--touch", "550:96,147", "--key", "570:4194304",
-				"--touch", "600:96,147", "--touch", "620:50,82", "--touch", "640:120,230",
-			};
-			for (int f = 130; f <= 300; f += 10) {
-				Add(args, "--touch", f + ":40,60");
-			}
-			foreach (int f in new[] { 410, 420, 430, 460, 470, 480, 490, 500 }) {
-				Add(args, "--touch", f + ":8,150");
-			}
+			var args = NewGameTalksClosed();
+			Build(args, "166,134", "96,147");
+			Add(args, "--touch", "600:96,147", "--touch", "620:50,82", "--touch", "640:120,230");
 			for (int f = 700; f < menu - 400; f += 50) {
 				Add(args, "--touch", f + ":120,262");
 			}
 			return args;
-		}
-
-		private static void Add(List<string> args, params string[] more)
-		{
-			args.AddRange(more);
 		}
 
 		// map pixels a direction key held n frames from rest moves the cursor (3, then 6, then 12 a frame)
@@ -158,13 +146,6 @@ namespace Game.Tests
 				dumps[int.Parse(m.Groups[1].Value)] = m.Groups[2].Value + "\n";
 			}
 			return dumps;
-		}
-
-		private static long Money(string dump)
-		{
-			Match m = Regex.Match(dump, @"\n239,5: ([0-9,]+)円\n");
-			Assert.True(m.Success, "no money in:\n" + dump);
-			return long.Parse(m.Groups[1].Value.Replace(",", ""));
 		}
 
 		// the frame of the first dump (from frame from on) that shows text

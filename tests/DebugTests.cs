@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -11,11 +12,7 @@ namespace Game.Tests
 		// a new game (title, 最初から, はい, 決定), the secretary's talks closed by taps up to frame 300, then the keys
 		private static string[] Play(int frames, params string[] more)
 		{
-			var args = new List<string>(GameRun.NewGame);
-			for (int f = 130; f <= 300; f += 10) {
-				args.Add("--touch");
-				args.Add(f + ":40,60");
-			}
+			var args = NewGameTalksClosed();
 			args.AddRange(more);
 			args.Add("--frames");
 			args.Add(frames.ToString());

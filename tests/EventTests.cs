@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -14,51 +15,13 @@ namespace Game.Tests
 			return new List<string>(GameRun.NewGame);
 		}
 
-		private static void Tap(List<string> args, int frame, string at)
-		{
-			args.Add("--touch");
-			args.Add(frame + ":" + at);
-		}
-
-		private static void Key(List<string> args, int frame, int mask)
-		{
-			args.Add("--key");
-			args.Add(frame + ":" + mask);
-		}
-
-		private static void Dump(List<string> args, params int[] frames)
-		{
-			foreach (int f in frames) {
-				args.Add("--dump");
-				args.Add(f.ToString());
-			}
-		}
-
-		// taps off the map every step frames (they page and close talks, cut-ins and pop-ups)
-		private static void TapsOffTheMap(List<string> args, int from, int to, int step)
-		{
-			for (int f = from; f <= to; f += step) {
-				Tap(args, f, "40,60");
-			}
-		}
-
+		// runs, and no dialog or exception came up
 		private static string Run(List<string> args, int frames)
 		{
-			args.Add("--frames");
-			args.Add(frames.ToString());
-			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
+			string output = GameRun.Run(args, frames);
 			Assert.DoesNotContain("dialog", output);
 			Assert.DoesNotContain("Exception", output);
 			return output;
-		}
-
-		// the dump of that frame (up to the next one)
-		private static string Frame(string output, int frame)
-		{
-			int i = output.IndexOf("frame " + frame + "\n");
-			Assert.True(i >= 0, "no dump of frame " + frame);
-			int end = output.IndexOf("\nframe ", i + 1);
-			return end < 0 ? output.Substring(i) : output.Substring(i, end + 1 - i);
 		}
 
 		// every dump, in order
@@ -69,13 +32,6 @@ namespace Game.Tests
 				frames.Add("frame " + part + "\n");
 			}
 			return frames;
-		}
-
-		private static long Money(string dump)
-		{
-			Match m = Regex.Match(dump, @"\n239,5: ([0-9,]+)円\n");
-			Assert.True(m.Success, "no money in " + dump);
-			return long.Parse(m.Groups[1].Value.Replace(",", ""));
 		}
 
 		[Fact]
@@ -104,8 +60,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheMenusListTheParkAndAnEmptyListAreaIsSafe()
 		{
-			var args = NewGame();
-			TapsOffTheMap(args, 130, 300, 10);
+			var args = NewGameTalksClosed();
 			// 情報 menu, スタッフ一覧; 戻る; お客さん一覧; 育てるモノ一覧 (野菜 tab)
 			Tap(args, 380, "222,121");
 			Dump(args, 395);
@@ -284,18 +239,8 @@ namespace Game.Tests
 		{
 			// a cabbage field by the house brings visitors (build menu, 建築する, 畑, 建てる, the cell; the field, キャベツ,
 			// 育てる; taps left of the list close the talks); in month 11 the 牧場 menu's 全体情報, closed by 戻る twice
-			var args = NewGame();
-			TapsOffTheMap(args, 130, 300, 10);
-			foreach (int f in new[] { 410, 420, 430, 460, 470, 480, 490, 500 }) {
-				Tap(args, f, "8,150");
-			}
-			Tap(args, 400, "222,193");
-			Tap(args, 450, "120,86");
-			Tap(args, 510, "166,134");
-			Tap(args, 520, "120,230");
-			Tap(args, 540, "96,147");
-			Tap(args, 550, "96,147");
-			Key(args, 570, 4194304);
+			var args = NewGameTalksClosed();
+			Build(args, "166,134", "96,147");
 			Tap(args, 600, "96,147");
 			Tap(args, 620, "50,82");
 			Tap(args, 640, "120,230");

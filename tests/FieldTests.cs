@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -8,54 +9,17 @@ namespace Game.Tests
 	// breeding a young one, the staff working a field to harvest (stock, field EXP, the product the stand next to it sells).
 	public class FieldTests
 	{
-		// title, 最初から, はい, 決定 (GameRun.NewGame), then taps off the map up to frame 300 close the secretary's talks
-		private static List<string> NewGame()
-		{
-			var args = new List<string>(GameRun.NewGame);
-			for (int f = 130; f <= 300; f += 10) {
-				args.Add("--touch");
-				args.Add(f + ":40,60");
-			}
-			return args;
-		}
-
-		// build menu, 建築する, the environment list (taps left of the list close the secretary's talks and touch
-		// nothing else); the item at item, 建てる; the run from cell to cell; soft key 2 leaves build mode at frame 570
-		private static void Build(List<string> args, string item, string cell)
-		{
-			args.AddRange(new[] { "--touch", "400:222,193", "--touch", "450:120,86", "--touch", "510:" + item, "--touch", "520:120,230",
-				"--touch", "540:" + cell, "--touch", "550:" + cell, "--key", "570:4194304" });
-			foreach (int f in new[] { 410, 420, 430, 460, 470, 480, 490, 500 }) {
-				args.Add("--touch");
-				args.Add(f + ":8,150");
-			}
-		}
-
-		// the field (畑, 50円) and the pen (牧場の柵, 80円) in the list
+		// the field (畑, 50円) and the pen (牧場の柵, 80円) in the list (GameRun.Build)
 		private const string Field = "166,134";
 		private const string Pen = "60,200";
 		// the cell left of the house (as NewGameTests builds the field) and the cell next to the vegetable stand
 		private const string ByTheHouse = "96,147";
 		private const string ByTheStand = "192,195";
 
-		private static void Add(List<string> args, params string[] more)
-		{
-			args.AddRange(more);
-		}
-
-		// the dump of that frame (up to the next one)
-		private static string Dump(string output, int frame)
-		{
-			int i = output.IndexOf("frame " + frame + "\n");
-			Assert.True(i >= 0, "no dump of frame " + frame);
-			int end = output.IndexOf("\nframe ", i + 1);
-			return end < 0 ? output.Substring(i) : output.Substring(i, end + 1 - i);
-		}
-
 		[Fact]
 		public void AFieldGrowsWhatIsChosenForItsPriceAndCanBeReplanted()
 		{
-			var args = NewGame();
+			var args = NewGameTalksClosed();
 			Build(args, Field, ByTheHouse);
 			// tap the field: what to grow; キャベツ; 育てる
 			Add(args, "--touch", "600:96,147", "--dump", "605", "--touch", "620:50,82", "--dump", "625", "--touch", "640:120,230", "--dump", "650");
@@ -65,25 +29,25 @@ namespace Game.Tests
 			Add(args, "--touch", "760:222,133", "--touch", "770:50,148", "--touch", "800:80,58", "--touch", "810:50,100", "--dump", "815", "--frames", "820");
 			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
 
-			string list = Dump(output, 605);
+			string list = Frame(output, 605);
 			Assert.Contains("120,31: 育てるモノを選んでください\n50,99: 100円\n", list);
-			string detail = Dump(output, 625);
+			string detail = Frame(output, 625);
 			Assert.Contains("120,52: キャベツ\n92,71: 野菜 春 Lv1\n92,85: 費用\n218,85: 100円\n", detail);
 			Assert.Contains("75,214: 育てる\n", detail);
 			// the field cost 50円, the cabbages 100円
 			Assert.Contains("239,5: 49,950円\n", list);
-			Assert.Contains("forms: GameForm\n", Dump(output, 650));
-			Assert.Contains("239,5: 49,850円\n", Dump(output, 650));
+			Assert.Contains("forms: GameForm\n", Frame(output, 650));
+			Assert.Contains("239,5: 49,850円\n", Frame(output, 650));
 
-			string info = Dump(output, 705);
+			string info = Frame(output, 705);
 			Assert.Contains("120,52: キャベツ\n", info);
 			Assert.Contains("75,214: 作り直す\n", info);
-			string confirm = Dump(output, 715);
+			string confirm = Frame(output, 715);
 			Assert.Contains("120,52: 育てますか？\n", confirm);
 			Assert.Contains("22,181: お世話するスタッフ\n30,195: 野山かける\n", confirm);
-			Assert.Contains("239,5: 49,750円\n", Dump(output, 740));
+			Assert.Contains("239,5: 49,750円\n", Frame(output, 740));
 
-			string growables = Dump(output, 815);
+			string growables = Frame(output, 815);
 			Assert.Contains("120,31: 育てるモノ一覧\n", growables);
 			Assert.Contains("50,129: 1個\n", growables);
 			Assert.Contains("63,241: キャベツ Lv1\n", growables);
@@ -94,7 +58,7 @@ namespace Game.Tests
 		[Fact]
 		public void APenGetsTheAnimalBoughtForIt()
 		{
-			var args = NewGame();
+			var args = NewGameTalksClosed();
 			Build(args, Pen, ByTheHouse);
 			// tap the pen: the animals; ウシ; 育てる; taps close the talk that follows
 			Add(args, "--touch", "600:96,147", "--dump", "605", "--touch", "620:50,82", "--dump", "625", "--touch", "640:120,230");
@@ -105,9 +69,9 @@ namespace Game.Tests
 			Add(args, "--touch", "760:222,73", "--touch", "780:40,80", "--key", "800:262144", "--dump", "805", "--frames", "810");
 			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
 
-			Assert.Contains("120,31: 育てるモノを選んでください\n50,99: 500円\n", Dump(output, 605));
-			Assert.Contains("120,52: ウシ\n92,71: 動物 春 Lv1\n92,85: 費用\n218,85: 500円\n", Dump(output, 625));
-			string farm = Dump(output, 805);
+			Assert.Contains("120,31: 育てるモノを選んでください\n50,99: 500円\n", Frame(output, 605));
+			Assert.Contains("120,52: ウシ\n92,71: 動物 春 Lv1\n92,85: 費用\n218,85: 500円\n", Frame(output, 625));
+			string farm = Frame(output, 805);
 			// the pen cost 80円, the cow 500円
 			Assert.Contains("239,5: 49,420円\n", farm);
 			Assert.Contains("17,82: 育てるモノの全体情報\n79,125: 0個\n122,125: 0個\n165,125: 0個\n208,125: 1匹\n", farm);
@@ -123,7 +87,7 @@ namespace Game.Tests
 			// from the item list the box is refused on grass, then goes into the pen. Three months later a calf is born.
 			// The grown pen is the cow's product next to the stand: the stand's product list (商品一覧, 野菜直売所) sells
 			// its milk. In month 9 the young animals' chorus invites the visitors of one kind.
-			var args = NewGame();
+			var args = NewGameTalksClosed();
 			Build(args, Pen, ByTheStand);
 			Add(args, "--touch", "600:192,195", "--touch", "620:50,82", "--touch", "640:120,230");
 			for (int f = 650; f < 2600; f += 25) {
@@ -155,16 +119,16 @@ namespace Game.Tests
 			Add(args, "--touch", "13800:100,89", "--dump", "14000", "--frames", "14000");
 			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
 
-			Assert.Contains("215,111: 所持数 1/9\n", Dump(output, 2675));
-			Assert.Contains("4,264: エサ箱\n", Dump(output, 2845));
-			Assert.Contains("112,124: そこには設置できません\n", Dump(output, 2865));
-			Assert.DoesNotContain("4,264: エサ箱\n", Dump(output, 2905));
-			string items = Dump(output, 2925);
+			Assert.Contains("215,111: 所持数 1/9\n", Frame(output, 2675));
+			Assert.Contains("4,264: エサ箱\n", Frame(output, 2845));
+			Assert.Contains("112,124: そこには設置できません\n", Frame(output, 2865));
+			Assert.DoesNotContain("4,264: エサ箱\n", Frame(output, 2905));
+			string items = Frame(output, 2925);
 			Assert.Contains("120,31: アイテム\n", items);
 			Assert.DoesNotContain("エサ箱", items);
 			Assert.Contains("14,69: <co=003CFF>『エサ箱』</co>の効果で\\n子ウシが生まれました!!\n", output);
-			Assert.Contains("165,125: 0個\n208,125: 2匹\n", Dump(output, 8465));
-			string products = Dump(output, 8545);
+			Assert.Contains("165,125: 0個\n208,125: 2匹\n", Frame(output, 8465));
+			string products = Frame(output, 8545);
 			Assert.Contains("120,31: 野菜直売所\n", products);
 			Assert.Contains("17,137: しぼりたて牛乳\n", products);
 
@@ -174,7 +138,7 @@ namespace Game.Tests
 			Assert.Contains("\n38,89: 家族連れ\n", kinds);
 			Assert.Contains("\n38,113: 動物好き\n", kinds);
 			Assert.DoesNotContain("スタッフ", kinds);
-			Assert.Contains("人の<co=25,85,255>家族連れ</co>が来場されました!!\n", Dump(output, 14000));
+			Assert.Contains("人の<co=25,85,255>家族連れ</co>が来場されました!!\n", Frame(output, 14000));
 			Assert.DoesNotContain("dialog", output);
 		}
 
@@ -183,7 +147,7 @@ namespace Game.Tests
 		{
 			// a field by the vegetable stand, cabbages; the staff works it (EXP and stat gains pop up as +N),
 			// it is complete, harvested, and visitors' photos of it fill the vegetable stock (top bar, 2nd counter)
-			var args = NewGame();
+			var args = NewGameTalksClosed();
 			Build(args, Field, ByTheStand);
 			Add(args, "--touch", "600:192,195", "--touch", "620:50,82", "--touch", "640:120,230");
 			for (int f = 700; f <= 11900; f += f < 11800 ? 100 : 50) {
@@ -199,7 +163,7 @@ namespace Game.Tests
 			Assert.Contains("<co=003CFF>『キャベツ』</co>が\\n完成しました!!", output);
 			Assert.Matches(new Regex(@"\n-?\d+,-?\d+: \+[1-9]\d*\n"), output);
 			Assert.Matches(new Regex(@"\n152,17: [1-9]\d*\n"), output);
-			string products = Dump(output, 11965);
+			string products = Frame(output, 11965);
 			Assert.Contains("120,31: 野菜直売所\n", products);
 			Assert.Contains("17,113: 採れたてキャベツ\n", products);
 			Assert.DoesNotContain("dialog", output);
@@ -211,7 +175,7 @@ namespace Game.Tests
 			// a field of cabbages by the stand, as above, played through the first year: each harvest waits for a
 			// visitor's photo (the stock, top bar 2nd counter, rises), then the staff works the plot to the next harvest.
 			// Visitors who come in pairs take no photo; most of them must still come alone after the 10th visitor.
-			var args = NewGame();
+			var args = NewGameTalksClosed();
 			Build(args, Field, ByTheStand);
 			Add(args, "--touch", "600:192,195", "--touch", "620:50,82", "--touch", "640:120,230");
 			for (int f = 700; f <= 19200; f += 100) {
@@ -224,7 +188,7 @@ namespace Game.Tests
 			var rises = new List<int>();
 			int stock = 0;
 			for (int f = 750; f <= 19250; f += 100) {
-				string dump = Dump(output, f);
+				string dump = Frame(output, f);
 				if (!dump.Contains("\n50,3: 1\n")) {
 					continue;
 				}
@@ -237,7 +201,7 @@ namespace Game.Tests
 			// harvested, photographed into stock, worked and harvested again: three times within the year
 			Assert.True(rises.Count >= 3, "stock rose at frames " + string.Join(",", rises) + " up to " + stock);
 			// the last dump is in year 2: the whole first year was seen
-			Assert.Contains("\n50,3: 2\n81,3: 1\n", Dump(output, 19250));
+			Assert.Contains("\n50,3: 2\n81,3: 1\n", Frame(output, 19250));
 			Assert.DoesNotContain("dialog", output);
 		}
 	}

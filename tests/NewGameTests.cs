@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -11,23 +11,9 @@ namespace Game.Tests
 		// the new game, then a tap off the map every 10 frames up to frame 300 closes the secretary's talks
 		private static string[] Play(params string[] more)
 		{
-			var args = new List<string>(GameRun.NewGame);
-			for (int f = 130; f <= 300; f += 10) {
-				args.Add("--touch");
-				args.Add(f + ":40,60");
-			}
+			var args = NewGameTalksClosed();
 			args.AddRange(more);
 			return args.ToArray();
-		}
-
-		// money shown in the top bar on each dump, in order
-		private static List<long> Money(string output)
-		{
-			var money = new List<long>();
-			foreach (Match m in Regex.Matches(output, @"\n239,5: ([0-9,]+)円\n")) {
-				money.Add(long.Parse(m.Groups[1].Value.Replace(",", "")));
-			}
-			return money;
 		}
 
 		[Fact]
@@ -71,13 +57,8 @@ namespace Game.Tests
 		[Fact]
 		public void VisitorsComeToTheGrownFieldAndMoneyComesIn()
 		{
-			// build menu, 建築する, 畑, 建てる (taps between close the secretary's talks); a one-cell field by the road next to the house; leave build mode
-			// (soft key 2); tap the field, キャベツ, 育てる. The staff grows it, then visitors come and pay.
-			var args = new List<string>(Play("--frames", "9000",
-				"--touch", "400:222,193", "--touch", "410:120,200", "--touch", "420:120,200", "--touch", "430:120,200",
-				"--touch", "450:120,86", "--touch", "480:120,200", "--touch", "490:120,200", "--touch", "500:120,230",
-				"--touch", "520:96,147", "--touch", "540:96,147", "--key", "560:4194304",
-				"--touch", "600:96,147", "--touch", "620:50,82", "--touch", "640:120,230"));
+			// a cabbage field by the house (GameRun.CabbageField): the staff grows it, then visitors come and pay.
+			var args = new List<string>(Play([.. CabbageField, "--frames", "9000"]));
 			for (int f = 700; f < 9000; f += 100) {
 				args.Add("--touch");
 				args.Add(f + ":40,60");
@@ -87,7 +68,7 @@ namespace Game.Tests
 			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
 			Assert.Contains("『キャベツ』</co>が\\n完成しました!!", output);
 			Assert.Contains("28,264: お父さん\n", output);
-			List<long> money = Money(output);
+			List<long> money = MoneyShown(output);
 			bool rose = false;
 			for (int i = 1; i < money.Count; i++) {
 				rose |= money[i] > money[i - 1];

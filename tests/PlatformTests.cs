@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -10,13 +11,6 @@ namespace Game.Tests
 		private static readonly string[] NewGame = {
 			"--touch", "60:120,140", "--touch", "80:192,188", "--touch", "100:40,155",
 		};
-
-		private static string[] Args(string[] first, params string[] more)
-		{
-			var args = new List<string>(first);
-			args.AddRange(more);
-			return args.ToArray();
-		}
 
 		[Fact]
 		public void TapOnAMenuBoxAddsATouchEffectThatFades()

@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
-using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -21,31 +22,20 @@ namespace Game.Tests
 		// title, 続きから: the game screen is up by frame 82
 		private static readonly string[] Continue = { "--touch", "60:120,140", "--touch", "70:192,161" };
 
-		// a field with cabbages (as NewGameTests builds it), then the system menu, セーブ on month 1
+		// a field with cabbages (GameRun.CabbageField), then the system menu, セーブ on month 1
 		private static readonly Lazy<string> Saved = new Lazy<string>(() => {
 			string dir = GameRun.NewSaveDir();
-			string output = GameRun.Run(dir, Args(NewGame, "--frames", "730",
-				"--touch", "400:222,193", "--touch", "410:120,200", "--touch", "420:120,200", "--touch", "430:120,200",
-				"--touch", "450:120,86", "--touch", "480:120,200", "--touch", "490:120,200", "--touch", "500:120,230",
-				"--touch", "520:96,147", "--touch", "540:96,147", "--key", "560:4194304",
-				"--touch", "600:96,147", "--touch", "620:50,82", "--touch", "640:120,230", "--touch", "660:40,60",
+			string output = GameRun.Run(dir, Args([.. NewGame, .. CabbageField], "--frames", "730", "--touch", "660:40,60",
 				"--touch", "700:222,49", "--touch", "720:120,101"));
 			Assert.Contains("forms: GameForm SubForm\n50,3: 1\n81,3: 1\n", output);
 			Assert.Contains("112,124: ゲームセーブ完了\n", output);
-			SavedMoney = Money(output);
+			SavedMoney = LastMoney(output);
 			Assert.True(SavedMoney < 50000, "the field was not built");
 			return dir;
 		});
 
 		// the money shown when the game was saved
 		private static long SavedMoney;
-
-		private static string[] Args(string[] first, params string[] more)
-		{
-			var args = new List<string>(first);
-			args.AddRange(more);
-			return args.ToArray();
-		}
 
 		// a copy of the saved game's folder
 		private static string SavedCopy()
@@ -59,10 +49,9 @@ namespace Game.Tests
 		}
 
 		// the money shown in the top bar on the last frame printed
-		private static long Money(string output)
+		private static long LastMoney(string output)
 		{
-			MatchCollection m = Regex.Matches(output, @"\n239,5: ([0-9,]+)円\n");
-			return long.Parse(m[m.Count - 1].Groups[1].Value.Replace(",", ""));
+			return MoneyShown(output).Last();
 		}
 
 		private static string Yen(long money)
@@ -96,7 +85,7 @@ namespace Game.Tests
 			Assert.Contains("50,3: 1\n81,3: 1\n239,5: " + Yen(SavedMoney) + "円\n", continued);
 			// the month ends on time and its salaries and upkeep go
 			Assert.Contains("50,3: 1\n81,3: 2\n", output.Substring(end));
-			Assert.True(Money(output) < SavedMoney, "no month-end payment");
+			Assert.True(LastMoney(output) < SavedMoney, "no month-end payment");
 			// the game saved right after the continue is the game saved before, but for the clock and the people's
 			// steps of the frames run in between
 			var before = Load(Record(Saved.Value, 1));
@@ -131,11 +120,11 @@ namespace Game.Tests
 			string first = GameRun.Run(dir, args.ToArray());
 			Assert.Contains("81,3: 1\n239,5: 50,000円\n", first);
 			Assert.Contains("112,124: ゲームセーブ完了\n", first);
-			Assert.Contains("81,3: 2\n239,5: " + Yen(Money(first)) + "円\n", first);
-			Assert.True(Money(first) < 50000, "no month-end payment");
+			Assert.Contains("81,3: 2\n239,5: " + Yen(LastMoney(first)) + "円\n", first);
+			Assert.True(LastMoney(first) < 50000, "no month-end payment");
 			string output = GameRun.Run(dir, Args(Continue, "--frames", "84"));
 			Assert.Contains("forms: GameForm\n", output);
-			Assert.Contains("81,3: 2\n239,5: " + Yen(Money(first)) + "円\n", output);
+			Assert.Contains("81,3: 2\n239,5: " + Yen(LastMoney(first)) + "円\n", output);
 		}
 
 		[Fact]
@@ -143,11 +132,7 @@ namespace Game.Tests
 		{
 			// saved in the morning of the second week; a field (50円) is then laid out, and that week's midday autosave keeps it
 			// (taps every 10 frames close the talks, so the first week ends by frame 600)
-			var args = new List<string>(GameRun.NewGame);
-			for (int f = 130; f <= 300; f += 10) {
-				args.Add("--touch");
-				args.Add(f + ":40,60");
-			}
+			var args = NewGameTalksClosed();
 			string dir = GameRun.NewSaveDir();
 			string first = GameRun.Run(dir, Args(args.ToArray(), "--frames", "1000", "--dump", "650",
 				"--touch", "620:222,49", "--touch", "640:120,101", "--touch", "660:75,145",
@@ -157,7 +142,7 @@ namespace Game.Tests
 			string saved = first.Substring(first.IndexOf("frame 650\n"));
 			Assert.Contains("239,5: 50,000円\n", saved);
 			Assert.Contains("112,124: ゲームセーブ完了\n", saved);
-			Assert.Equal(49950, Money(first));
+			Assert.Equal(49950, LastMoney(first));
 			var save = Load(Record(dir, 1));
 			var auto = Load(Record(dir, 3));
 			Assert.Equal(save.ints[2], auto.ints[2]);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -12,37 +13,25 @@ namespace Game.Tests
 		// The frames a run is given: taps, dumps, typed texts.
 		private sealed class Play
 		{
-			public readonly List<string> Args = new List<string>();
-
 			// title, 最初から, はい, 決定; taps off the map up to frame 300 close the secretary's talks
-			public Play()
-			{
-				Args.AddRange(GameRun.NewGame);
-				Taps(130, 300, 10);
-			}
+			public readonly List<string> Args = NewGameTalksClosed();
 
 			public Play Touch(int frame, int x, int y)
 			{
-				Args.Add("--touch");
-				Args.Add(frame + ":" + x + "," + y);
+				Tap(Args, frame, x + "," + y);
 				return this;
 			}
 
 			// taps off the map (40,60): they close talks and pop-ups and do nothing on the plain map
 			public Play Taps(int from, int to, int step)
 			{
-				for (int f = from; f <= to; f += step) {
-					Touch(f, 40, 60);
-				}
+				TapsOffTheMap(Args, from, to, step);
 				return this;
 			}
 
 			public Play Dump(params int[] frames)
 			{
-				foreach (int f in frames) {
-					Args.Add("--dump");
-					Args.Add(f.ToString());
-				}
+				GameRun.Dump(Args, frames);
 				return this;
 			}
 
@@ -63,9 +52,7 @@ namespace Game.Tests
 
 			public string Run(int frames)
 			{
-				Args.Add("--frames");
-				Args.Add(frames.ToString());
-				return GameRun.Run(GameRun.NewSaveDir(), Args.ToArray());
+				return GameRun.Run(Args, frames);
 			}
 		}
 
@@ -91,28 +78,6 @@ namespace Game.Tests
 		private static Play Hired()
 		{
 			return HiringForm().Touch(1285, 60, 225).Touch(1320, 120, 130).Dump(1325);
-		}
-
-		// the text printed on one dump frame
-		private static string Frame(string output, int frame)
-		{
-			int start = output.IndexOf("frame " + frame + "\n");
-			Assert.True(start >= 0, "no dump of frame " + frame);
-			int end = output.IndexOf("\nframe ", start + 1);
-			return end < 0 ? output.Substring(start) : output.Substring(start, end - start + 1);
-		}
-
-		// an amount of money drawn at x,y (e.g. "218,137: 3,380円")
-		private static long Yen(string frame, string at)
-		{
-			Match m = Regex.Match(frame, "\n" + at + ": ([0-9,]+)円\n");
-			Assert.True(m.Success, "no amount at " + at + " in\n" + frame);
-			return long.Parse(m.Groups[1].Value.Replace(",", ""));
-		}
-
-		private static long Money(string frame)
-		{
-			return Yen(frame, "239,5");
 		}
 
 		// the text drawn at x,y
@@ -276,13 +241,9 @@ namespace Game.Tests
 		[Fact]
 		public void EquipmentIsMadeFromTheHarvestAndWornWithItsParameters()
 		{
-			// a field by the road, キャベツ (as NewGameTests); the staff grows it and harvests vegetables (visitors buy some)
+			// a field by the road, キャベツ (GameRun.CabbageField); the staff grows it and harvests vegetables (visitors buy some)
 			var play = new Play();
-			play.Touch(400, 222, 193).Touch(410, 120, 200).Touch(420, 120, 200).Touch(430, 120, 200).Touch(450, 120, 86)
-				.Touch(480, 120, 200).Touch(490, 120, 200).Touch(500, 120, 230).Touch(520, 96, 147).Touch(540, 96, 147);
-			play.Args.Add("--key");
-			play.Args.Add("560:4194304");
-			play.Touch(600, 96, 147).Touch(620, 50, 82).Touch(640, 120, 230);
+			play.Args.AddRange(CabbageField);
 			for (int f = 700; f <= 10300; f += 100) {
 				play.Touch(f, 40, 60);
 			}
@@ -351,11 +312,7 @@ namespace Game.Tests
 			// やる気の鉢植え, はい; back, アイテム, the pot, placed beside the house: its combination with the house
 			// adds to the staff's gains, which the item keeps; when its month is over the report (70) lists them
 			var play = new Play();
-			play.Touch(400, 222, 193).Touch(410, 120, 200).Touch(420, 120, 200).Touch(430, 120, 200).Touch(450, 120, 86)
-				.Touch(480, 120, 200).Touch(490, 120, 200).Touch(500, 120, 230).Touch(520, 96, 147).Touch(540, 96, 147);
-			play.Args.Add("--key");
-			play.Args.Add("560:4194304");
-			play.Touch(600, 96, 147).Touch(620, 50, 82).Touch(640, 120, 230);
+			play.Args.AddRange(CabbageField);
 			play.Taps(700, 2600, 10);
 			play.Touch(2620, 222, 193).Touch(2640, 100, 130).Dump(2660).Touch(2670, 100, 150).Touch(2690, 60, 160).Dump(2700)
 				.Touch(2710, 200, 250).Touch(2725, 220, 155).Touch(2745, 60, 80).Touch(2760, 204, 196).Dump(2765);

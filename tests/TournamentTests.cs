@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -18,10 +18,7 @@ namespace Game.Tests
 		// 出場する (960). The first game of a kind opens with a talk on how to play: taps from 1100 to 1170 page it.
 		private static List<string> Enter(string row)
 		{
-			var args = new List<string>(GameRun.NewGame);
-			for (int f = 130; f <= 300; f += 10) {
-				Tap(args, f, "40,60");
-			}
+			var args = NewGameTalksClosed();
 			args.AddRange(new[] {
 				"--touch", "400:222,193", "--touch", "410:120,200", "--touch", "420:120,200", "--touch", "430:120,200",
 				"--touch", "450:120,86", "--touch", "480:120,200", "--touch", "490:60,200", "--touch", "500:120,230",
@@ -47,27 +44,6 @@ namespace Game.Tests
 			Tap(args, f + 60, "60,220");
 		}
 
-		private static void Tap(List<string> args, int frame, string xy)
-		{
-			args.Add("--touch");
-			args.Add(frame + ":" + xy);
-		}
-
-		private static void Dump(List<string> args, int frame)
-		{
-			args.Add("--dump");
-			args.Add(frame.ToString());
-		}
-
-		// the dump of that frame (up to the next one)
-		private static string Frame(string output, int frame)
-		{
-			int i = output.IndexOf("frame " + frame + "\n");
-			Assert.True(i >= 0, "no dump of frame " + frame);
-			int end = output.IndexOf("\nframe ", i + 1);
-			return end < 0 ? output.Substring(i) : output.Substring(i, end + 1 - i);
-		}
-
 		// the dumps of frames from..to
 		private static string Frames(string output, int from, int to)
 		{
@@ -75,13 +51,6 @@ namespace Game.Tests
 			int end = output.IndexOf("frame " + to + "\n");
 			Assert.True(i >= 0 && end > i, "no dumps " + from + ".." + to);
 			return output.Substring(i, end - i);
-		}
-
-		private static long Money(string dump)
-		{
-			Match m = Regex.Match(dump, @"\n239,5: ([0-9,]+)円\n");
-			Assert.True(m.Success, "no money in " + dump);
-			return long.Parse(m.Groups[1].Value.Replace(",", ""));
 		}
 
 		[Fact]
