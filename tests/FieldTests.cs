@@ -143,46 +143,33 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheStaffGrowsAndHarvestsTheFieldForStockExpAndTheStandsProduct()
-		{
-			// a field by the vegetable stand, cabbages; the staff works it (EXP and stat gains pop up as +N),
-			// it is complete, harvested, and visitors' photos of it fill the vegetable stock (top bar, 2nd counter)
-			var args = NewGameTalksClosed();
-			Build(args, Field, ByTheStand);
-			Add(args, "--touch", "600:192,195", "--touch", "620:50,82", "--touch", "640:120,230");
-			for (int f = 700; f <= 11900; f += f < 11800 ? 100 : 50) {
-				Add(args, "--touch", f + ":40,60");
-			}
-			for (int f = 700; f < 11900; f += 10) {
-				Add(args, "--dump", f.ToString());
-			}
-			// 商品一覧 (info menu), 野菜直売所: the stand now sells the field's cabbages
-			Add(args, "--touch", "11920:222,133", "--touch", "11930:180,201", "--touch", "11960:68,95", "--dump", "11965", "--frames", "11970");
-			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
-
-			Assert.Contains("<co=003CFF>『キャベツ』</co>が\\n完成しました!!", output);
-			Assert.Matches(new Regex(@"\n-?\d+,-?\d+: \+[1-9]\d*\n"), output);
-			Assert.Matches(new Regex(@"\n152,17: [1-9]\d*\n"), output);
-			string products = Frame(output, 11965);
-			Assert.Contains("120,31: 野菜直売所\n", products);
-			Assert.Contains("17,113: 採れたてキャベツ\n", products);
-			Assert.DoesNotContain("dialog", output);
-		}
-
-		[Fact]
 		public void AHarvestedFieldGoesToStockAndIsWorkedAgainMoreThanOnceAYear()
 		{
-			// a field of cabbages by the stand, as above, played through the first year: each harvest waits for a
-			// visitor's photo (the stock, top bar 2nd counter, rises), then the staff works the plot to the next harvest.
-			// Visitors who come in pairs take no photo; most of them must still come alone after the 10th visitor.
+			// a field of cabbages by the stand, played through the first year: the staff works it (EXP and stat gains pop
+			// up as +N), it is complete; each harvest waits for a visitor's photo (the stock, top bar 2nd counter, rises),
+			// then the staff works the plot to the next harvest. Visitors who come in pairs take no photo; most of them
+			// must still come alone after the 10th visitor. Then the stand sells the field's cabbages.
 			var args = NewGameTalksClosed();
 			Build(args, Field, ByTheStand);
 			Add(args, "--touch", "600:192,195", "--touch", "620:50,82", "--touch", "640:120,230");
 			for (int f = 700; f <= 19200; f += 100) {
 				Add(args, "--touch", f + ":40,60", "--dump", (f + 50).ToString());
 			}
-			Add(args, "--frames", "19260");
+			for (int f = 700; f < 3000; f += 10) {
+				Add(args, "--dump", f.ToString());
+			}
+			// taps close the talks of the new year; 商品一覧 (info menu), 野菜直売所
+			for (int f = 19210; f <= 19400; f += 10) {
+				Add(args, "--touch", f + ":40,60");
+			}
+			Add(args, "--touch", "19420:222,133", "--touch", "19430:180,201", "--touch", "19460:68,95", "--dump", "19465", "--frames", "19470");
 			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
+
+			Assert.Contains("<co=003CFF>『キャベツ』</co>が\\n完成しました!!", output);
+			Assert.Matches(new Regex(@"\n-?\d+,-?\d+: \+[1-9]\d*\n"), output);
+			string products = Frame(output, 19465);
+			Assert.Contains("120,31: 野菜直売所\n", products);
+			Assert.Contains("17,113: 採れたてキャベツ\n", products);
 
 			// the stock counter on the dumps of year 1 (top bar: 50,3 the year)
 			var rises = new List<int>();
