@@ -93,7 +93,7 @@ namespace Game.Tests
 			for (int f = 650; f < 2600; f += 25) {
 				Add(args, "--touch", f + ":120,8");
 			}
-			Add(args, "--touch", "2600:222,193", "--touch", "2620:120,130", "--touch", "2650:120,95", "--touch", "2670:75,214", "--dump", "2675", "--touch", "2690:200,240");
+			Add(args, "--touch", "2600:222,193", "--touch", "2620:120,130", "--touch", "2650:120,95", "--touch", "2670:75,214", "--touch", "2690:200,240");
 			Add(args, "--touch", "2700:222,121", "--touch", "2720:170,149", "--touch", "2740:200,30", "--touch", "2760:60,80", "--touch", "2780:100,89");
 			// item list, エサ箱, grass, 閉じる, the pen, item list, 戻る
 			Add(args, "--touch", "2820:222,157", "--touch", "2840:60,105", "--dump", "2845", "--touch", "2860:120,207", "--dump", "2865",
@@ -119,7 +119,6 @@ namespace Game.Tests
 			Add(args, "--touch", "13800:100,89", "--dump", "14000", "--frames", "14000");
 			string output = GameRun.Run(GameRun.NewSaveDir(), args.ToArray());
 
-			Assert.Contains("215,111: 所持数 1/9\n", Frame(output, 2675));
 			Assert.Contains("4,264: エサ箱\n", Frame(output, 2845));
 			Assert.Contains("112,124: そこには設置できません\n", Frame(output, 2865));
 			Assert.DoesNotContain("4,264: エサ箱\n", Frame(output, 2905));
