@@ -91,7 +91,7 @@ namespace form
 			subForm.textLay_.SetSpeed(3000);
 			subForm.textLay_.SetColor(Graphics.GetColorOfRGB(37, 35, 54));
 			subForm.textLay_.SetLineSpace(4);
-			subForm.textLay_.SetText(text);
+			subForm.textLay_.SetText(subForm.textAry_[subForm.textIdx_]);
 			if (Config.DEBUG)
 			{
 				subForm.textLay_.SetTextCheckSize(-1);
