@@ -320,7 +320,7 @@ namespace game
 											int xi = k - (model.structure_[x].Length - 1) + y;
 											int yi = j - (model.structure_.Length - 1) + x;
 											MapChip chip1 = mapchips_[yi][xi];
-											if (model.structure_[y][x] != -1) {
+											if (model.structure_[x][y] != -1) {
 												chip1.InsertUnderStack(model.id_, frame, -1, -1, 0);
 											} else {
 												chip1.InsertUnderStack(model.id_, mapchip.GetFrame(), k, j, 0);
@@ -1929,7 +1929,7 @@ namespace game
 			}
 
 			if (!mapchips_[yi][xi].Check(4)) {
-				routeMap_[yi][xi][0] = int.MaxValue;
+				nodeMap[yi][xi][0] = int.MaxValue;
 			}
 			
 			return nodeMap;
