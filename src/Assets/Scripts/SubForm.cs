@@ -939,7 +939,7 @@ namespace form
                     }
                     else if (ts.talk_ == -4)
                     {
-                        apdat_.resCom_.seb[118].DrawFrame(g, (float)(tv + TYPE_SOUBI_HENKOU), (float)(tw + tt - 16), apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[TAIKAI_LIST_W].GetMaxFrame(), -1);
+                        apdat_.resCom_.seb[118].DrawFrame(g, (float)(tv + TYPE_SOUBI_HENKOU), (float)(tw + tt - 16), apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[118].GetMaxFrame(), -1);
                     }
                     else if (ts.talk_ != -1)
                     {
