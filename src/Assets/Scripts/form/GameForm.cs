@@ -2113,7 +2113,7 @@ namespace form {
 										
 										MapChip child = map2.mapchips_[malYi][malXi];
 										if(child.GetBuilding() != null){
-											base.Push(SubForm.MakeDialog(LT("そこには設置できません")));
+											return base.Push(SubForm.MakeDialog(LT("そこには設置できません")));
 										}
 									}
 								}
