@@ -63,6 +63,17 @@ namespace Game.Tests
 			Connect();
 			LogIn("alice", false);
 			Assert.False(net_.isEncryptProtol);
+			// a callback that sends the next request with its own callback; each runs once, for its own reply only
+			int logins = 0;
+			bool reconnected = false;
+			net_.Login("bob", false, () => {
+				logins++;
+				net_.Send(new Packet(PacketOpcode.C2GS_RECONNECT_REQ, new ReconnectReq { PlayerId = net_.LoginReply.PlayerId }), () => reconnected = true);
+			});
+			Assert.True(RunUntil(() => reconnected));
+			net_.Login("carol", false, null);
+			Assert.True(RunUntil(() => net_.LoginReply.Account == "carol"));
+			Assert.Equal(1, logins);
 		}
 
 		[Fact]

@@ -547,12 +547,11 @@ public abstract class NetManager : MonoBehaviour
 							if(pak != null)
 							{
 								OnPacket(pak);
-								foreach (var key in revCallBackDic.Keys)
+								RevCallBack revCallBack;
+								if (revCallBackDic.TryGetValue((int)pak.m_packetType, out revCallBack))
 								{
-									if(key == (int)pak.m_packetType)
-									{
-										revCallBackDic[key]();
-									}
+									revCallBackDic.Remove((int)pak.m_packetType);
+									revCallBack();
 								}
 							}
 							else
@@ -613,12 +612,11 @@ public abstract class NetManager : MonoBehaviour
 					if(pak != null)
 					{
 						OnPacket(pak);
-						foreach (var key in revCallBackDic.Keys)
+						RevCallBack revCallBack;
+						if (revCallBackDic.TryGetValue((int)pak.m_packetType, out revCallBack))
 						{
-							if(key == (int)pak.m_packetType)
-							{
-								revCallBackDic[key]();
-							}
+							revCallBackDic.Remove((int)pak.m_packetType);
+							revCallBack();
 						}
 					}
 					else
