@@ -1492,7 +1492,7 @@ namespace game
 				{
 					int[] ap = (int[])building.combinations_.ElementAt(k);
 					if(ap[0] != cmbId) continue;
-					if(ap[2] == fromXi || ap[3] == fromYi)
+					if(ap[2] == fromXi && ap[3] == fromYi)
 					{
 						return true;
 					}
