@@ -877,10 +877,10 @@ namespace game
 			}
 
 			if(target_mapchip == null && type_ == 0) {
-				route_map = map_.GetRouteMapDFS(home_.xi_, home_.yi_);
+				route_map = home_ != null ? map_.GetRouteMapDFS(home_.xi_, home_.yi_) : map_.GetRouteMapDFS(xi, yi);
 				target_mapchip = GetRandomChip(route_map);
 				queue_type = 3;
-				if(target_mapchip == null) {
+				if(target_mapchip == null && home_ != null) {
 					target_mapchip = home_.GetMapChip();
 				}
 			}
@@ -897,7 +897,7 @@ namespace game
 				}
 			}
 
-			if(type_ == 0 && home_.michiganai_ == true) {
+			if(type_ == 0 && home_ != null && home_.michiganai_ == true) {
 				MapChip mapchip0 = map_.mapchips_[yi][xi];
 				if(mapchip0.GetBuilding() == home_ && target_building != home_) {
 					ChangeState(0);
