@@ -143,6 +143,14 @@ namespace Game.Tests
 			}
 			socket.Close();
 			Assert.Equal(new[] { "1:hello", "2:world" }, scripts);
+			// a port where nothing listens: the connect fails and the socket stays closed
+			var closed = new TcpListener(IPAddress.Loopback, 0);
+			closed.Start();
+			int port = ((IPEndPoint)closed.LocalEndpoint).Port;
+			closed.Stop();
+			var refused = new GameSocket();
+			Assert.False(refused.Connect("127.0.0.1", port));
+			Assert.Equal(GameSocket.STATE_CLOSE, refused.GetState());
 		}
 
 		[Fact]

@@ -64,7 +64,13 @@ namespace game_socket
 			// 状態確認
 			_socket.Poll (1, SelectMode.SelectRead); // 読み込みOKか
 			_socket.Poll (1, SelectMode.SelectWrite); // 書き込みOKか
-			_socket.Poll (1, SelectMode.SelectError); // エラーになっているか
+			if (_socket.Poll (1, SelectMode.SelectError)) // エラーになっているか
+			{
+				_socket.Close ();
+				_socket = null;
+				Close ();
+				return false;
+			}
 			
 			ChangeState (STATE_CONNECTED);
 			
