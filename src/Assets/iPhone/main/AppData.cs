@@ -72,7 +72,7 @@ namespace main {
 			obj[7] = flag;
 			obj[8] = layer;
 			obj[9] = alpha;
-			obj[10] = 100;
+			obj[10] = scale;
 			gameObjectSize_[zlist]++;
 			return;
 		}
