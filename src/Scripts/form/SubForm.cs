@@ -316,7 +316,6 @@ namespace form
 							}
 						} else if(dialog_.dialogId_ == 100) {
 							// 保存せずタイトルへ戻る
-							apdat_.SaveGame(false);
 							if (Config.DEBUG) {
 								apdat_.LoadGame(apdat_.sysSave_.ints[10]);
 							}
