@@ -478,7 +478,9 @@ namespace game
               }
       }
       if(ins[3]!=-1 && ins[3]<body_.seb.Length){
-        ins[4]=ins[4]%body_.seb[ins[3]].GetMaxFrame();
+        if(body_.seb[ins[3]]!=null){
+          ins[4]=ins[4]%body_.seb[ins[3]].GetMaxFrame();
+        }
 
         if(body_.seb[ins[3]]==null){
           ins[3]=0+dir;
@@ -510,7 +512,7 @@ namespace game
         +paintInfo_[0][3] + " "
         +IsRideVehicle() + " "
         +name_  +" "
-        + visit_.GetModel().name_  );
+        + (visit_!=null ? visit_.GetModel().name_ : "")  );
 
    kairo.unity.util.Log.Info(e);
     }
@@ -607,7 +609,9 @@ namespace game
           int visit_anime_index=seed_%visit_.GetModel().visitAnime_.Length;
           vad=apdat_.visitAnimeData_[visit_.GetModel().visitAnime_[visit_anime_index]];
         }
-        eye=vad.useEye_;
+        if(vad!=null){
+          eye=vad.useEye_;
+        }
         if(syouhinAccessory!=null && syouhinState_==0 && syouhinAccessory.visitAnime_ != -1 ){
           vad=apdat_.visitAnimeData_[syouhinAccessory.visitAnime_];
           eye=vad.useEye_;
