@@ -538,7 +538,7 @@ namespace game {
             int savecount = script_.Size();
             int insertIndex = insertScriptIndex_;
             if (insertIndex == -1) {
-                insertIndex = 0;
+                insertIndex = savecount;
             }
 
             beforeNextX = (int) x_;
@@ -856,7 +856,7 @@ namespace game {
                     }
                     if (miBank != -1) {
                         choiceNumber = miBank;
-                        int[] pt = map_.mapchips_[yi][xi].GetUsePos(choiceNumber);
+                        int[] pt = mapChip.GetUsePos(choiceNumber);
                         int[] next = map_.GetCellLocation(pt[0], pt[1]);
                         xi = next[0];
                         yi = next[1];
