@@ -242,7 +242,7 @@ namespace data
 				{
 					if ((seb % 4) == 2)
 					{
-						apdat_.resCom_.seb[104].DrawFrame(g, x, y, apdat_.resCom_.img, frame % apdat_.resCom_.seb[105].GetMaxFrame(), - 1);
+						apdat_.resCom_.seb[105].DrawFrame(g, x, y, apdat_.resCom_.img, frame % apdat_.resCom_.seb[105].GetMaxFrame(), - 1);
 					}
 					else
 					{
@@ -253,7 +253,7 @@ namespace data
 				{
 					if ((seb % 4) == 2)
 					{
-						apdat_.resCom_.seb[118].DrawFrame(g, x, y, apdat_.resCom_.img, frame % apdat_.resCom_.seb[119].GetMaxFrame(), - 1);
+						apdat_.resCom_.seb[119].DrawFrame(g, x, y, apdat_.resCom_.img, frame % apdat_.resCom_.seb[119].GetMaxFrame(), - 1);
 					}
 					else
 					{
