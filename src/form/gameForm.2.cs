@@ -862,7 +862,7 @@ namespace form
                         {
                             for (int i = 0; i < map.cornerList_.Length; i++)
                             {
-                                if (map.cornerList_[i] == null)
+                                if (map.cornerList_[i] == null || map.cornerList_[i].data_ == null)
                                 {
                                     continue;
                                 }
