@@ -1064,7 +1064,9 @@ public partial class SubForm : MyFormBase{
 				apdat_.resCom_.seb[102].DrawFrame(g, bk2[0]+1, y3-11, apdat_.resCom_.img, 0, -1);
 			}
 			
-			g.PopClip();
+			if (page_!=1) {
+				g.PopClip();
+			}
 			if (frame_>=lebelUpCoreTime+TYPE_SOUBI_KAIHATSU_CONFIRM) {
 				apdat_.resCom_.seb[8].Draw(g, bk2[0]+bk2[2]-4, bk2[1]+bk2[3]-5, apdat_.resCom_.img,-1);
 			}
