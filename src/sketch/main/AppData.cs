@@ -1291,6 +1291,9 @@ namespace main
 			Font f = g.GetFont();
 			try
 			{
+				Font ff = new Font(f);
+				ff.SetSize(fontSize, true);
+				g.SetFont(ff);
 				TextLayout.Draw(g, text1, x + sscale, y + sscale, w, h, color1, lineSpace, anchor);
 				TextLayout.Draw(g, text0, x, y, w, h, color0, lineSpace, anchor);
 			}
