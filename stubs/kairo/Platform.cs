@@ -3,7 +3,7 @@ using System.IO;
 
 namespace kairo.unity.io
 {
-	// Its only user (Assets/Main/AppData.cs) imports kairo.unity.io, not kairo.unity.net.
+	// Its only user (main/AppData.Events.cs) imports kairo.unity.io, not kairo.unity.net.
 	// The registration / high-score server is not reachable: every request is refused with an IOException,
 	// which the callers handle as a communication error.
 	public static class Http
