@@ -19,7 +19,7 @@ public partial class SubForm : MyFormBase{
 			int ht=resEvents_[eventId].seb[0].GetBoundingRect()[3];
 			int[] imgRect=new int[]{ 
 				ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-wd)/2, 
-				ret1[WNDRET_TOP]+TYPE_AISYOU_LIST, 
+				ret1[WNDRET_TOP]+22, 
 				wd, ht
 			};
 			g.ClipRect(imgRect[0],imgRect[1],imgRect[2],imgRect[3],true);
@@ -27,7 +27,7 @@ public partial class SubForm : MyFormBase{
 			g.PopClip();
 
 			int w2=wd;
-			int h2=TYPE_BUILD_CONFIRM;
+			int h2=65;
 			int ey=imgRect[1]+ imgRect[3]+2;
 			int[] ret2=apdat_.DrawBox2UVWH(g, imgRect[0],ey, w2,h2,0 );
 			g.SetColor(main.AppData.COLOR_BLACK);
@@ -47,20 +47,20 @@ public partial class SubForm : MyFormBase{
 			}else{
 				ret3=DrawChipModelPanel(g, boxX,boxY, boxW, boxH, -1, frm, false, true, false, false);
 				int typeHat=0;
-				if (chipModel_.id_==TYPE_BUILD_GROUP_HATAKE_LIST) {
+				if (chipModel_.id_==78) {
 					typeHat=6;
 				}
-				if (chipModel_.id_==TYPE_GET_ITEM) {
+				if (chipModel_.id_==19) {
 					typeHat=3;
 				}
-				if (chipModel_.id_==TYPE_SHOP_MENU) {
+				if (chipModel_.id_==17) {
 					typeHat=4;
 				}
-				if (chipModel_.id_==TYPE_BUILD_GROUP_LIST) {
+				if (chipModel_.id_==18) {
 					typeHat=5;
 				}
 				apdat_.resCom_.seb[24].DrawFrame(g,
-					 boxX+(boxW-TYPE_RESIDENT_MENU)/2+1, 
+					 boxX+(boxW-68)/2+1, 
 					 boxY+32, 
 					apdat_.resCom_.img, typeHat ,-1);
 			}
@@ -68,12 +68,12 @@ public partial class SubForm : MyFormBase{
 			int y=ret3[1];
 			int w=ret3[2];
 			int h=ret3[3];
-			int wu=frame_%apdat_.resCom_.seb[TYPE_NEW_CUSTOMER].GetMaxFrame();
-			apdat_.resCom_.seb[TYPE_NEW_CUSTOMER].DrawFrame(g, x+TYPE_AISYOU_LIST,y+TYPE_GET_ITEM, apdat_.resCom_.img,wu,-1);
-			wu=(frame_+3)%apdat_.resCom_.seb[TYPE_NEW_CUSTOMER].GetMaxFrame();
-			apdat_.resCom_.seb[TYPE_NEW_CUSTOMER].DrawFrame(g, x+TYPE_ZISSEKI_GET,y+h-TYPE_RESIDENT_LIST, apdat_.resCom_.img,wu,-1);
-			wu=(frame_+6)%apdat_.resCom_.seb[TYPE_NEW_CUSTOMER].GetMaxFrame();
-			apdat_.resCom_.seb[TYPE_NEW_CUSTOMER].DrawFrame(g, x+w-TYPE_AISYOU_LIST,y+TYPE_NEW_SOUBI, apdat_.resCom_.img,wu,-1);
+			int wu=frame_%apdat_.resCom_.seb[28].GetMaxFrame();
+			apdat_.resCom_.seb[28].DrawFrame(g, x+22,y+19, apdat_.resCom_.img,wu,-1);
+			wu=(frame_+3)%apdat_.resCom_.seb[28].GetMaxFrame();
+			apdat_.resCom_.seb[28].DrawFrame(g, x+31,y+h-15, apdat_.resCom_.img,wu,-1);
+			wu=(frame_+6)%apdat_.resCom_.seb[28].GetMaxFrame();
+			apdat_.resCom_.seb[28].DrawFrame(g, x+w-22,y+29, apdat_.resCom_.img,wu,-1);
 
 
 			// お星様
@@ -86,28 +86,28 @@ public partial class SubForm : MyFormBase{
 			if (frame_>=ef+8) {
 				int f=frame_-(ef+8);
 				if (value1_==1 && chipModel_.Check(64)) {
-					f%=apdat_.resCom_.seb[TYPE_HIKITSUGI].GetMaxFrame();
-					apdat_.resCom_.seb[TYPE_HIKITSUGI].DrawFrame(g, x+w/2, y-12, apdat_.resCom_.img,f,-1);
+					f%=apdat_.resCom_.seb[88].GetMaxFrame();
+					apdat_.resCom_.seb[88].DrawFrame(g, x+w/2, y-12, apdat_.resCom_.img,f,-1);
 				}else{
-					f%=apdat_.resCom_.seb[TYPE_LOBI].GetMaxFrame();
-					apdat_.resCom_.seb[TYPE_LOBI].DrawFrame(g, x+w/2, y-12, apdat_.resCom_.img,f,-1);
+					f%=apdat_.resCom_.seb[89].GetMaxFrame();
+					apdat_.resCom_.seb[89].DrawFrame(g, x+w/2, y-12, apdat_.resCom_.img,f,-1);
 				}
 			}
 
 			// 星が流れていく
 			int starY=imgRect[1]+110;
-			int fLR=(frame_-ef)%apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU].GetMaxFrame();
+			int fLR=(frame_-ef)%apdat_.resCom_.seb[41].GetMaxFrame();
 			if (fLR<0) {
 				fLR=0;
 			}
-			apdat_.DrawSebScale2(g, imgRect[0]+24, starY, apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU], fLR, 100, null, null, null);
+			apdat_.DrawSebScale2(g, imgRect[0]+24, starY, apdat_.resCom_.seb[41], fLR, 100, null, null, null);
 			apdat_.DrawSebScale2(g, imgRect[0]+imgRect[2]-24, starY, apdat_.resCom_.seb[42], fLR, 100, null, null, null);
 
 			int magicS=frame_-ef;
 			if (magicS<0) {
 				magicS=0;
 			}
-			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], TYPE_SOUBI_KAIHATSU_CONFIRM, magicS, 0);
+			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], 40, magicS, 0);
 			g.SetClip(ret2[0],ret2[1],ret2[2],wordH);
 			string word;
 			if (value1_==1 && chipModel_.Check(64)) {
@@ -136,7 +136,7 @@ public partial class SubForm : MyFormBase{
 			int ht=resEvents_[eventId].seb[0].GetBoundingRect()[3];
 			int[] imgRect=new int[]{ 
 				ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-wd)/2, 
-				ret1[WNDRET_TOP]+TYPE_AISYOU_LIST, 
+				ret1[WNDRET_TOP]+22, 
 				wd, ht
 			};
 			g.ClipRect(imgRect[0],imgRect[1],imgRect[2],imgRect[3],true);
@@ -150,17 +150,17 @@ public partial class SubForm : MyFormBase{
 			int starY=imgRect[1]+110;
 			int starScale=100;
 			int starMarginX=24;
-			int fLR=(frame_-ef)%apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU].GetMaxFrame();
+			int fLR=(frame_-ef)%apdat_.resCom_.seb[41].GetMaxFrame();
 			if (fLR<0) {
 				fLR=0;
 			}
 			g.ClipRect(imgRect[0]+1,imgRect[1]+1,imgRect[2]-2,imgRect[3]-2,true);
-			apdat_.DrawSebScale2(g, imgRect[0]+starMarginX, starY, apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU], fLR, starScale, null, null, null);
+			apdat_.DrawSebScale2(g, imgRect[0]+starMarginX, starY, apdat_.resCom_.seb[41], fLR, starScale, null, null, null);
 			apdat_.DrawSebScale2(g, imgRect[0]+imgRect[2]-starMarginX, starY, apdat_.resCom_.seb[42], fLR, starScale, null, null, null);
 			g.PopClip();
 			
 			int w2=wd;
-			int h2=TYPE_BUILD_CONFIRM;
+			int h2=65;
 			int ey=imgRect[1]+ imgRect[3]+2;
 			int[] ret2=apdat_.DrawBox2UVWH(g, imgRect[0],ey, w2,h2,0 );
 			g.SetColor(main.AppData.COLOR_BLACK);
@@ -195,15 +195,15 @@ public partial class SubForm : MyFormBase{
 			// 左右のエフェクト
 			if (frame_>=ef+8) {
 				int f=frame_-(ef+8);
-				f%=apdat_.resCom_.seb[TYPE_LOBI].GetMaxFrame();
-				apdat_.resCom_.seb[TYPE_LOBI].DrawFrame(g, ret3[0]+ret3[2]/2, ret3[1]-12, apdat_.resCom_.img,f,-1);
+				f%=apdat_.resCom_.seb[89].GetMaxFrame();
+				apdat_.resCom_.seb[89].DrawFrame(g, ret3[0]+ret3[2]/2, ret3[1]-12, apdat_.resCom_.img,f,-1);
 			}
 
 			int magicS=frame_-ef;
 			if (magicS<0) {
 				magicS=0;
 			}
-			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], TYPE_SOUBI_KAIHATSU_CONFIRM, magicS, 0);
+			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], 40, magicS, 0);
 			g.SetClip(ret2[0],ret2[1],ret2[2],wordH);
 			string word=LT("<co=003CFF>『<0>』</co>を\n育てられるようになりました!!");
 			word=kairo.unity.util.StringUtil.Replace (word,""+hatakedata_.name_);
@@ -228,7 +228,7 @@ public partial class SubForm : MyFormBase{
 			int ht=resEvents_[eventId].seb[0].GetBoundingRect()[3];
 			int[] imgRect=new int[]{ 
 				ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-wd)/2, 
-				ret1[WNDRET_TOP]+TYPE_AISYOU_LIST, 
+				ret1[WNDRET_TOP]+22, 
 				wd, ht
 			};
 			g.ClipRect(imgRect[0],imgRect[1],imgRect[2],imgRect[3],true);
@@ -236,7 +236,7 @@ public partial class SubForm : MyFormBase{
 			g.PopClip();
 			
 			int w2=wd;
-			int h2=TYPE_BUILD_CONFIRM;
+			int h2=65;
 			int ey=imgRect[1]+ imgRect[3]+2;
 			int[] ret2=apdat_.DrawBox2UVWH(g, imgRect[0],ey, w2,h2,0 );
 			g.SetColor(main.AppData.COLOR_BLACK);
@@ -247,37 +247,37 @@ public partial class SubForm : MyFormBase{
 			apdat_.characters_[value1_].Draw(g, cx, cy, 10, 0);
 			// 吹き出し
 			if (frame_>=80){
-				apdat_.DrawFukidashi(g, cx, cy-TYPE_BUILD_INFO2 +frame_/10%2, 0);
+				apdat_.DrawFukidashi(g, cx, cy-25 +frame_/10%2, 0);
 			}
 			
 			// お星様
 			int ef=30;
 			if (frame_>=ef && frame_<ef+apdat_.resCom_.seb[60].GetMaxFrame()) {
 				int f=frame_-ef;
-				apdat_.resCom_.seb[60].DrawFrame(g, cx, cy-TYPE_BUILD_GROUP_LIST, apdat_.resCom_.img,f,-1);
+				apdat_.resCom_.seb[60].DrawFrame(g, cx, cy-18, apdat_.resCom_.img,f,-1);
 			}
 			// 左右のエフェクト
 			if (frame_>=ef+8) {
 				int f=frame_-(ef+8);
-				f%=apdat_.resCom_.seb[TYPE_LOBI].GetMaxFrame();
-				apdat_.resCom_.seb[TYPE_LOBI].DrawFrame(g, cx, ret1[WNDRET_TOP]+16+24, apdat_.resCom_.img,f,-1);
+				f%=apdat_.resCom_.seb[89].GetMaxFrame();
+				apdat_.resCom_.seb[89].DrawFrame(g, cx, ret1[WNDRET_TOP]+16+24, apdat_.resCom_.img,f,-1);
 			}
 			
 			int starY=imgRect[1]+100;
-			int fLR=(frame_-ef)%apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU].GetMaxFrame();
+			int fLR=(frame_-ef)%apdat_.resCom_.seb[41].GetMaxFrame();
 			if (fLR<0) {
 				fLR=0;
 			}
-			apdat_.DrawSebScale2(g, imgRect[0]+24, starY, apdat_.resCom_.seb[TYPE_NEW_HATAKE], fLR, 100, null, null, null);
-			apdat_.DrawSebScale2(g, imgRect[0]+24+20, starY, apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU], fLR, 100, null, null, null);
+			apdat_.DrawSebScale2(g, imgRect[0]+24, starY, apdat_.resCom_.seb[43], fLR, 100, null, null, null);
+			apdat_.DrawSebScale2(g, imgRect[0]+24+20, starY, apdat_.resCom_.seb[41], fLR, 100, null, null, null);
 			apdat_.DrawSebScale2(g, imgRect[0]+imgRect[2]-24-20, starY, apdat_.resCom_.seb[42], fLR, 100, null, null, null);
-			apdat_.DrawSebScale2(g, imgRect[0]+imgRect[2]-24, starY, apdat_.resCom_.seb[TYPE_NEW_HATAKE], fLR, 100, null, null, null);
+			apdat_.DrawSebScale2(g, imgRect[0]+imgRect[2]-24, starY, apdat_.resCom_.seb[43], fLR, 100, null, null, null);
 
 			int magicS=frame_-ef;
 			if (magicS<0) {
 				magicS=0;
 			}
-			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], TYPE_SOUBI_KAIHATSU_CONFIRM, magicS, 0);
+			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], 40, magicS, 0);
 			g.SetClip(ret2[0],ret2[1],ret2[2],wordH);
 			string word=LT("<co=003CFF>『<0>』</co>が\n訪れるようになりました!!");
 			word=kairo.unity.util.StringUtil.Replace (word,""+apdat_.characters_[value1_].name_);
@@ -310,7 +310,7 @@ public partial class SubForm : MyFormBase{
 			int ht=resEvents_[eventId].seb[0].GetBoundingRect()[3];
 			int[] imgRect=new int[]{ 
 				ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-wd)/2, 
-				ret1[WNDRET_TOP]+TYPE_AISYOU_LIST, 
+				ret1[WNDRET_TOP]+22, 
 				wd, ht
 			};
 			g.ClipRect(imgRect[0],imgRect[1],imgRect[2],imgRect[3],true);
@@ -318,7 +318,7 @@ public partial class SubForm : MyFormBase{
 			g.PopClip();
 			
 			int w2=wd;
-			int h2=TYPE_BUILD_CONFIRM;
+			int h2=65;
 			int ey=imgRect[1]+ imgRect[3]+2;
 			int[] ret2=apdat_.DrawBox2UVWH(g, imgRect[0],ey, w2,h2,0 );
 			g.SetColor(main.AppData.COLOR_BLACK);
@@ -328,7 +328,7 @@ public partial class SubForm : MyFormBase{
 			int cx=imgRect[0]+imgRect[2]/2;
 			int cy=imgRect[1]+100-8;
 			int jump=0;
-			int motion=TYPE_BUILD_GROUP_LIST;
+			int motion=18;
 			int hat=human_.GetClothAccessory1();
 			if (t>=0) {
 				motion=50;
@@ -350,23 +350,23 @@ public partial class SubForm : MyFormBase{
 			// お星様
 			if (frame_>=ef && frame_<ef+apdat_.resCom_.seb[60].GetMaxFrame()) {
 				int f=frame_-ef;
-				apdat_.resCom_.seb[60].DrawFrame(g, cx, cy-60-TYPE_BUILD_GROUP_LIST, apdat_.resCom_.img,f,-1);
+				apdat_.resCom_.seb[60].DrawFrame(g, cx, cy-60-18, apdat_.resCom_.img,f,-1);
 			}
 			if (frame_>=ef+8) {
 				int f=frame_-(ef+8);
-				f%=apdat_.resCom_.seb[TYPE_LOBI].GetMaxFrame();
-				apdat_.resCom_.seb[TYPE_LOBI].DrawFrame(g, cx, ret1[WNDRET_TOP]+16+24, apdat_.resCom_.img,f,-1);
+				f%=apdat_.resCom_.seb[89].GetMaxFrame();
+				apdat_.resCom_.seb[89].DrawFrame(g, cx, ret1[WNDRET_TOP]+16+24, apdat_.resCom_.img,f,-1);
 			}
 			// 吹き出し
 			if (frame_>=80){
-				apdat_.DrawFukidashi(g, cx, cy-TYPE_BUILD_INFO2 +frame_/10%2, 14);
+				apdat_.DrawFukidashi(g, cx, cy-25 +frame_/10%2, 14);
 			}
 			
 			int magicS=frame_-ef;
 			if (magicS<0) {
 				magicS=0;
 			}
-			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], TYPE_SOUBI_KAIHATSU_CONFIRM, magicS, 0);
+			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], 40, magicS, 0);
 			g.SetClip(ret2[0],ret2[1],ret2[2],wordH);
 			string word=LT("新しい帽子を\n手に入れました!!");
 			word=kairo.unity.util.StringUtil.Replace (word,""+apdat_.characters_[value1_].name_);
@@ -392,7 +392,7 @@ public partial class SubForm : MyFormBase{
 			int ht=resEvents_[eventId].seb[0].GetBoundingRect()[3];
 			int[] imgRect=new int[]{ 
 				ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-wd)/2, 
-				ret1[WNDRET_TOP]+TYPE_AISYOU_LIST, 
+				ret1[WNDRET_TOP]+22, 
 				wd, ht
 			};
 			g.ClipRect(imgRect[0],imgRect[1],imgRect[2],imgRect[3],true);
@@ -400,7 +400,7 @@ public partial class SubForm : MyFormBase{
 			g.PopClip();
 			
 			int w2=wd;
-			int h2=TYPE_BUILD_CONFIRM;
+			int h2=65;
 			int ey=imgRect[1]+ imgRect[3]+2;
 			int[] ret2=apdat_.DrawBox2UVWH(g, imgRect[0],ey, w2,h2,0 );
 			g.SetColor(main.AppData.COLOR_BLACK);
@@ -424,23 +424,23 @@ public partial class SubForm : MyFormBase{
 			// 左右のエフェクト
 			if (frame_>=ef+8) {
 				int f=frame_-(ef+8);
-				f%=apdat_.resCom_.seb[TYPE_HIKITSUGI].GetMaxFrame();
-				apdat_.resCom_.seb[TYPE_HIKITSUGI].DrawFrame(g, ret3[0]+ret3[2]/2, ret3[1]-10, apdat_.resCom_.img,f,-1);
+				f%=apdat_.resCom_.seb[88].GetMaxFrame();
+				apdat_.resCom_.seb[88].DrawFrame(g, ret3[0]+ret3[2]/2, ret3[1]-10, apdat_.resCom_.img,f,-1);
 			}				
 			
 			int starY=imgRect[1]+100;
-			int fLR=(frame_-ef)%apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU].GetMaxFrame();
+			int fLR=(frame_-ef)%apdat_.resCom_.seb[41].GetMaxFrame();
 			if (fLR<0) {
 				fLR=0;
 			}
-			apdat_.DrawSebScale2(g, imgRect[0]+24, starY, apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU], fLR, 100, null, null, null);
+			apdat_.DrawSebScale2(g, imgRect[0]+24, starY, apdat_.resCom_.seb[41], fLR, 100, null, null, null);
 			apdat_.DrawSebScale2(g, imgRect[0]+imgRect[2]-24, starY, apdat_.resCom_.seb[42], fLR, 100, null, null, null);
 			
 			int magicS=frame_-ef;
 			if (magicS<0) {
 				magicS=0;
 			}
-			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], TYPE_SOUBI_KAIHATSU_CONFIRM, magicS, 0);
+			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], 40, magicS, 0);
 			g.SetClip(ret2[0],ret2[1],ret2[2],wordH);
 			string word=LT("お金を手にいれました!!");
 			
@@ -465,7 +465,7 @@ public partial class SubForm : MyFormBase{
 			int ht=resEvents_[eventId].seb[0].GetBoundingRect()[3];
 			int[] imgRect=new int[]{ 
 				ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-wd)/2, 
-				ret1[WNDRET_TOP]+TYPE_AISYOU_LIST, 
+				ret1[WNDRET_TOP]+22, 
 				wd, ht
 			};
 			g.ClipRect(imgRect[0],imgRect[1],imgRect[2],imgRect[3],true);
@@ -473,7 +473,7 @@ public partial class SubForm : MyFormBase{
 			g.PopClip();
 			
 			int w2=wd;
-			int h2=TYPE_BUILD_CONFIRM;
+			int h2=65;
 			int ey=imgRect[1]+ imgRect[3]+2;
 			int[] ret2=apdat_.DrawBox2UVWH(g, imgRect[0],ey, w2,h2,0 );
 			g.SetColor(main.AppData.COLOR_BLACK);
@@ -494,13 +494,13 @@ public partial class SubForm : MyFormBase{
 				g.PopClip();
 			}
 			
-			int motion=TYPE_BUILD_GROUP_LIST;
+			int motion=18;
 			int frm=0;
 			int dir=0;
 			if (update_<20) {
 				frm=update_%apdat_.resBody_.seb[motion].GetMaxFrame();
-			}else if (update_-20<apdat_.resBody_.seb[TYPE_HUKUSOU_MENU].GetMaxFrame()) {
-				motion=TYPE_HUKUSOU_MENU;
+			}else if (update_-20<apdat_.resBody_.seb[82].GetMaxFrame()) {
+				motion=82;
 				frm=(update_-20)%apdat_.resBody_.seb[motion].GetMaxFrame();
 			}else{
 				frm=update_%apdat_.resBody_.seb[motion].GetMaxFrame();
@@ -510,17 +510,17 @@ public partial class SubForm : MyFormBase{
 				int cx=imgRect[0]+imgRect[2]-60+i*20;
 				int cy=imgRect[1]+100-8;
 				hm.Draw(g, cx, cy, motion, frm, dir, null);
-				if (i==0 && update_<TYPE_SOUBI_KAIHATSU_CONFIRM) {
-					apdat_.DrawFukidashi(g, cx, cy-TYPE_BUILD_INFO2, 6);
+				if (i==0 && update_<40) {
+					apdat_.DrawFukidashi(g, cx, cy-25, 6);
 				}
 			}
 			// 他キャラ
 			for (int i=0; i<3; i++) {
-				data.Character ch=apdat_.characters_[DLGID_TICKET_PATROL+i];
+				data.Character ch=apdat_.characters_[300+i];
 				int cx=imgRect[0]+60-i*20;
 				int cy=imgRect[1]+100-8;
-				int animalFrm=update_%apdat_.resBodyAnimal_.seb[TYPE_SHOP_MENU].GetMaxFrame();
-				ch.Draw(g, cx, cy, TYPE_SHOP_MENU, animalFrm);
+				int animalFrm=update_%apdat_.resBodyAnimal_.seb[17].GetMaxFrame();
+				ch.Draw(g, cx, cy, 17, animalFrm);
 			}
 
 			float chaY=imgRect[1]+100;
@@ -528,7 +528,7 @@ public partial class SubForm : MyFormBase{
 			int type=1;
 			int humanFrm=human_.frame_%apdat_.resBody_.seb[type].GetMaxFrame();
 			if (human_.script_.Size()==0 && frame_>startFrame) {
-				type=TYPE_INFO_MENU;
+				type=49;
 				humanFrm=frame_%apdat_.resBody_.seb[type].GetMaxFrame();
 			}else if (human_.script_.Size()==0) {
 				humanFrm=0;
@@ -553,7 +553,7 @@ public partial class SubForm : MyFormBase{
 			if (wordT<0) {
 				wordT=0;
 			}
-			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], TYPE_SOUBI_KAIHATSU_CONFIRM, wordT, 0);
+			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], 40, wordT, 0);
 			g.SetClip(ret2[0],ret2[1],ret2[2],wordH);
 			string word9=null;
 			if (page_==0) {
@@ -589,7 +589,7 @@ public partial class SubForm : MyFormBase{
 			int ht=resEvents_[eventId].seb[0].GetBoundingRect()[3];
 			int[] imgRect=new int[]{ 
 				ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-wd)/2, 
-				ret1[WNDRET_TOP]+TYPE_AISYOU_LIST, 
+				ret1[WNDRET_TOP]+22, 
 				wd, ht
 			};
 			g.ClipRect(imgRect[0],imgRect[1],imgRect[2],imgRect[3],true);
@@ -597,7 +597,7 @@ public partial class SubForm : MyFormBase{
 			g.PopClip();
 			
 			int w2=wd;
-			int h2=TYPE_BUILD_CONFIRM;
+			int h2=65;
 			int ey=imgRect[1]+ imgRect[3]+2;
 			int[] ret2=apdat_.DrawBox2UVWH(g, imgRect[0],ey, w2,h2,0 );
 			g.SetColor(main.AppData.COLOR_BLACK);
@@ -605,7 +605,7 @@ public partial class SubForm : MyFormBase{
 			int ef=30;
 			
 			int[] ret3=DrawChipModelPanel(g, ret1[WNDRET_BOX_LEFT] + (ret1[WNDRET_BOX_WIDTH]-100)/2,
-			                              ret1[WNDRET_BOX_TOP]+TYPE_BUILD_INFO2, 100,80,-1, 0, false, true, false, false);
+			                              ret1[WNDRET_BOX_TOP]+25, 100,80,-1, 0, false, true, false, false);
 			g.ClipRect(ret3[0]+3,ret3[1]+3,ret3[2]-6,ret3[3]-6,true);
 			int rows=ary2_.Size()/6;
 			int stepX=12;
@@ -613,7 +613,7 @@ public partial class SubForm : MyFormBase{
 			for (int i=ary2_.Size()-1; i>=0; i--) {
 				int y=ret3[1]+66+(rows>4?stepY:0)
 					-i/6*stepY;
-				int x=ret3[0]+TYPE_SHOP_MENU+i%6*stepX
+				int x=ret3[0]+17+i%6*stepX
 					+i/6%2*7;
 				if (ary2_.Size()<6) {
 					x=ret3[0]+ret3[2]/(ary2_.Size()+1)
@@ -625,7 +625,7 @@ public partial class SubForm : MyFormBase{
 				int frm=0;
 				int dir=-1;
 				if (cha.state_==1 && frame_>=ef+4) {
-					motion=TYPE_INFO_MENU;
+					motion=49;
 					frm=frame_-(ef+4);
 					dir=0;
 				}
@@ -652,13 +652,13 @@ public partial class SubForm : MyFormBase{
 			}
 			int xx=ret3[0]+ret3[2]/2;
 			int yy=ret3[1];
-			apdat_.resCom_.seb[190].DrawFrame(g, xx-26, yy-TYPE_RESIDENT_LIST+1, apdat_.resCom_.img,0,-1);
+			apdat_.resCom_.seb[190].DrawFrame(g, xx-26, yy-15+1, apdat_.resCom_.img,0,-1);
 			apdat_.resCom_.seb[131].DrawFrame(g, 
-				xx-26+TYPE_AISYOU_DETAIL_LIST, 
-				yy-TYPE_RESIDENT_LIST+4, apdat_.resCom_.img,0,-1);
+				xx-26+23, 
+				yy-15+4, apdat_.resCom_.img,0,-1);
 			apdat_.DrawNumImage(g, 7, "", level,""
-			                    ,xx-26+TYPE_AISYOU_DETAIL_LIST+TYPE_BUILD_INFO+(apdat_.isSC()?2:0)
-			                    ,yy-TYPE_RESIDENT_LIST+3+jump
+			                    ,xx-26+23+13+(apdat_.isSC()?2:0)
+			                    ,yy-15+3+jump
 			                    ,0, 1);
 			if (frame_>=ef && frame_<ef+apdat_.resCom_.seb[60].GetMaxFrame()) {
 				int f=frame_-ef;
@@ -667,8 +667,8 @@ public partial class SubForm : MyFormBase{
 			
 			int t2=107;
 			int t3=96;
-			int t4=TAIKAI_LIST_STEP_X;
-			int t5=TAIKAI_LIST_W;
+			int t4=106;
+			int t5=104;
 			if (frame_>=ef) {
 				t2=139;
 				t3=58;
@@ -689,7 +689,7 @@ public partial class SubForm : MyFormBase{
 			if (magicS<0) {
 				magicS=0;
 			}
-			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], TYPE_SOUBI_KAIHATSU_CONFIRM, magicS, 0);
+			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], 40, magicS, 0);
 			g.SetClip(ret2[0],ret2[1],ret2[2],wordH);
 			string word11=LT("<co=25,85,255><0></co>のお客さんたち");
 			word11=kairo.unity.util.StringUtil.Replace(word11, ""+kui.name_);
@@ -721,13 +721,13 @@ public partial class SubForm : MyFormBase{
 			data.CharaCategoryData data2=chara_.GetCharaCategory();
 			for (int i=0; i<data.CharaCategoryData.CUSTOMER_PARAM_NAME.Length; i++) {
 				int x=ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-w)/2;
-				int y=ret1[WNDRET_TOP]+TYPE_NOTES+i*y_margin;
+				int y=ret1[WNDRET_TOP]+27+i*y_margin;
 				int[] ret2=main.AppData.FillRect3(g, x, y, w, h, 
 				                                  kairo.unity.ui.Graphics.GetColorOfRGB(198,115,6),
-				                                  kairo.unity.ui.Graphics.GetColorOfRGB(130,86,TYPE_NEW_HATAKE),
+				                                  kairo.unity.ui.Graphics.GetColorOfRGB(130,86,43),
 				                                  kairo.unity.ui.Graphics.GetColorOfRGB(236,193,115));
-				g.SetColor(207,136,TYPE_EVENT_ZENGAMEN);
-				g.FillRect(ret2[0]+2, ret2[1]+TYPE_BUILD_GROUP_LIST, ret2[2]-4, 14);
+				g.SetColor(207,136,47);
+				g.FillRect(ret2[0]+2, ret2[1]+18, ret2[2]-4, 14);
 				g.SetColor(main.AppData.COLOR_BLACK);
 				g.DrawString(data.CharaCategoryData.CUSTOMER_PARAM_NAME[i], ret2[0]+6, ret2[1]+4);
 				g.DrawString(data.CharaCategoryData.CUSTOMER_PARAM_EXPLAIN[i], ret2[0]+6, ret2[1]+20);
@@ -751,17 +751,17 @@ public partial class SubForm : MyFormBase{
 			resEvents_[eventId].seb[2].DrawFrame(g, (VIEW_W-154)/2, brdY+30,
 			                                     resEvents_[eventId].img, animFrm, -1);
 			
-			g.SetColor(3, TYPE_BUILD_GROUP_BUILDING_LIST, 255);
+			g.SetColor(3, 79, 255);
 			g.FillRect(0, brdY+30, VIEW_W, 2);
 			main.AppData.DrawGradation(g, 0, brdY+30+2, VIEW_W, 64, 
 			                     kairo.unity.ui.Graphics.GetColorOfRGB(3, 120, 255),
 			                     kairo.unity.ui.Graphics.GetColorOfRGB(153, 207, 251)
 			                     );
-			g.SetColor(3, TYPE_BUILD_GROUP_BUILDING_LIST, 255);
+			g.SetColor(3, 79, 255);
 			g.FillRect(0, brdY+30+2+64, VIEW_W, 2);
 			
 			g.ClipRect((VIEW_W-imgW)/2, brdY+30+2, imgW, 64, true);
-			hatakedata_.Draw(g, VIEW_W/2-24, brdY+30+2+64-TYPE_AISYOU_DETAIL_LIST-2);
+			hatakedata_.Draw(g, VIEW_W/2-24, brdY+30+2+64-23-2);
 			g.PopClip();
 			
 			int showFlash=GetAnimationFrame(frame_, 10, 2);
@@ -782,7 +782,7 @@ public partial class SubForm : MyFormBase{
 			}
 			
 			int[] ret3=apdat_.DrawBox2UVWH(g, (VIEW_W-238)/2
-			                               , brdY+30+2+64+2+2, 238, TAIKAI_LIST_STEP_X, 0);
+			                               , brdY+30+2+64+2+2, 238, 106, 0);
 			
 			g.SetColor(main.AppData.COLOR_BLACK);
 			int param;
@@ -792,10 +792,10 @@ public partial class SubForm : MyFormBase{
 			int showFlash3=0;
 			int frmLLL=0;
 
-			apdat_.resCom_.seb[166].DrawFrame(g, ret3[0]+5+ TYPE_BUILD_INFO
+			apdat_.resCom_.seb[166].DrawFrame(g, ret3[0]+5+ 13
 			                                                 , ret3[1]+8, apdat_.resCom_.img,0,-1);
 			g.DrawString(data.HatakeData.PARAM_NAME[0]
-			                              , ret3[0]+5+ TYPE_BUILD_INFO+TYPE_SHOP_MENU,ret3[1]+8+2);
+			                              , ret3[0]+5+ 13+17,ret3[1]+8+2);
 			param=hatakedata_.GetParam(0, hatakedata_.level_-1);
 			param2=hatakedata_.GetParam(0, hatakedata_.level_-1);
 			if (frm3-10*showFlash3>0) {
@@ -812,15 +812,15 @@ public partial class SubForm : MyFormBase{
 					, 2, -4);
 			}
 			if (diff>0) {
-				apdat_.DrawNumImage(g, TYPE_ITEM_SHOP, main.AppData.NUM_PLUS, diff, "",
-				             ret3[0]+5+TYPE_CLEARPOINT-12, 
+				apdat_.DrawNumImage(g, 21, main.AppData.NUM_PLUS, diff, "",
+				             ret3[0]+5+87-12, 
 				             ret3[1]+8+4+frmLLL, 0, 2);
 			}
 			
-			apdat_.resCom_.seb[166].DrawFrame(g, ret3[0]+122+TYPE_BUILD_INFO
+			apdat_.resCom_.seb[166].DrawFrame(g, ret3[0]+122+13
 			                                                , ret3[1]+8, apdat_.resCom_.img,1,-1);
 			g.DrawString(data.HatakeData.PARAM_NAME[1]
-			                              , ret3[0]+122+TYPE_BUILD_INFO+TYPE_SHOP_MENU,ret3[1]+8+2);
+			                              , ret3[0]+122+13+17,ret3[1]+8+2);
 			param=hatakedata_.GetParam(1, hatakedata_.level_-1);
 			param2=hatakedata_.GetParam(1, hatakedata_.level_-1);
 			if (frm3-10*showFlash3>0) {
@@ -837,15 +837,15 @@ public partial class SubForm : MyFormBase{
 					, 2, -4);
 			}
 			if (diff>0) {
-				apdat_.DrawNumImage(g, TYPE_ITEM_SHOP, main.AppData.NUM_PLUS, diff, "",
-				             ret3[0]+122+TYPE_CLEARPOINT-12, 
+				apdat_.DrawNumImage(g, 21, main.AppData.NUM_PLUS, diff, "",
+				             ret3[0]+122+87-12, 
 				             ret3[1]+8+4+frmLLL, 0, 2);
 			}
 			
-			apdat_.resCom_.seb[166].DrawFrame(g, ret3[0]+5+TYPE_BUILD_INFO
+			apdat_.resCom_.seb[166].DrawFrame(g, ret3[0]+5+13
 			                                                , ret3[1]+20+8, apdat_.resCom_.img,2,-1);
 			g.DrawString(data.HatakeData.PARAM_NAME[2]
-			                              , ret3[0]+5+TYPE_BUILD_INFO+TYPE_SHOP_MENU,ret3[1]+20+8+2);
+			                              , ret3[0]+5+13+17,ret3[1]+20+8+2);
 			param=hatakedata_.GetParam(2, hatakedata_.level_-1);
 			param2=hatakedata_.GetParam(2, hatakedata_.level_-1);
 			if (frm3-10*showFlash3>0) {
@@ -862,15 +862,15 @@ public partial class SubForm : MyFormBase{
 					, 2, -4);
 			}
 			if (diff>0) {
-				apdat_.DrawNumImage(g, TYPE_ITEM_SHOP, main.AppData.NUM_PLUS, diff, "",
-				             ret3[0]+5+TYPE_CLEARPOINT-12, 
+				apdat_.DrawNumImage(g, 21, main.AppData.NUM_PLUS, diff, "",
+				             ret3[0]+5+87-12, 
 				             ret3[1]+20+8+4+frmLLL, 0, 2);
 			}
 			
-			apdat_.resCom_.seb[166].DrawFrame(g, ret3[0]+122+TYPE_BUILD_INFO
+			apdat_.resCom_.seb[166].DrawFrame(g, ret3[0]+122+13
 			                                                , ret3[1]+20+8, apdat_.resCom_.img,3,-1);
 			g.DrawString(data.HatakeData.PARAM_NAME[3]
-			                              , ret3[0]+122+TYPE_BUILD_INFO+TYPE_SHOP_MENU,ret3[1]+20+8+2);
+			                              , ret3[0]+122+13+17,ret3[1]+20+8+2);
 			param=hatakedata_.GetParam(3, hatakedata_.level_-1);
 			param2=hatakedata_.GetParam(3, hatakedata_.level_-1);
 			if (frm3-10*showFlash3>0) {
@@ -887,16 +887,16 @@ public partial class SubForm : MyFormBase{
 					, 2, -4);
 			}
 			if (diff>0) {
-				apdat_.DrawNumImage(g, TYPE_ITEM_SHOP, main.AppData.NUM_PLUS, diff, "",
-				             ret3[0]+122+TYPE_CLEARPOINT-12, 
+				apdat_.DrawNumImage(g, 21, main.AppData.NUM_PLUS, diff, "",
+				             ret3[0]+122+87-12, 
 				             ret3[1]+20+8+4+frmLLL, 0, 2);
 			}
 			
 			apdat_.resCom_.seb[166].DrawFrame(g, ret3[0]+37
-			                                                , ret3[1]+TYPE_SOUBI_KAIHATSU_CONFIRM+8, apdat_.resCom_.img,4,-1);
+			                                                , ret3[1]+40+8, apdat_.resCom_.img,4,-1);
 			g.SetColor(main.AppData.COLOR_BLACK);
 			g.DrawString(data.HatakeData.PARAM_NAME[4]
-			                              , ret3[0]+37+TYPE_SHOP_MENU,ret3[1]+TYPE_SOUBI_KAIHATSU_CONFIRM+8+2);
+			                              , ret3[0]+37+17,ret3[1]+40+8+2);
 			param=hatakedata_.GetParam(4, hatakedata_.level_-1);
 			param2=hatakedata_.GetParam(4, hatakedata_.level_-1);
 			if (frm3-10*showFlash3>0) {
@@ -913,16 +913,16 @@ public partial class SubForm : MyFormBase{
 					, 2, -4);
 			}
 			if (diff>0) {
-				apdat_.DrawNumMoneyImage(g, TYPE_ITEM_SHOP, main.AppData.NUM_PLUS, diff, "",
-				                  ret3[0]+37+SOUBI_LIST3_W-30, 
-				                  ret3[1]+TYPE_SOUBI_KAIHATSU_CONFIRM+8+4+frmLLL, 0, 2);
+				apdat_.DrawNumMoneyImage(g, 21, main.AppData.NUM_PLUS, diff, "",
+				                  ret3[0]+37+150-30, 
+				                  ret3[1]+40+8+4+frmLLL, 0, 2);
 			}
 			
 			apdat_.resCom_.seb[177].DrawFrame(g, ret3[0]+37-4
 			                                                , ret3[1]+60+6,apdat_.resCom_.img,hatakedata_.category_,-1);
 			g.SetColor(main.AppData.COLOR_BLACK);
 			g.DrawString(LT("最大数")
-			             , ret3[0]+37+TYPE_SHOP_MENU,ret3[1]+60+8+2);
+			             , ret3[0]+37+17,ret3[1]+60+8+2);
 			param=apdat_.GetZaikoLimit(hatakedata_.type_)-5;
 			param2=apdat_.GetZaikoLimit(hatakedata_.type_)-5;
 			if (frm3-10*showFlash3>0) {
@@ -939,8 +939,8 @@ public partial class SubForm : MyFormBase{
 					, 2, -4);
 			}
 			if (diff>0) {
-				apdat_.DrawNumImage(g, TYPE_ITEM_SHOP, main.AppData.NUM_PLUS, diff, main.AppData.NUM_KO,
-				             ret3[0]+37+SOUBI_LIST3_W-30, 
+				apdat_.DrawNumImage(g, 21, main.AppData.NUM_PLUS, diff, main.AppData.NUM_KO,
+				             ret3[0]+37+150-30, 
 				             ret3[1]+60+8+4, 0, 2);
 			}
 			
@@ -976,11 +976,11 @@ public partial class SubForm : MyFormBase{
 			                    resEvents_[eventId].seb[1], 0,-1, iconSize);
 
 			int[] ret3=main.AppData.DrawGradationBox(g, imgRect[0]+(imgRect[2]-100)/2,
-			                                         imgRect[1]+TYPE_BUILD_INFO2,
+			                                         imgRect[1]+25,
 			                                         100,32,
-			                                         kairo.unity.ui.Graphics.GetColorOfRGB(3, TYPE_BUILD_GROUP_BUILDING_LIST, 255),
+			                                         kairo.unity.ui.Graphics.GetColorOfRGB(3, 79, 255),
 			                                         kairo.unity.ui.Graphics.GetColorOfRGB(3, 120, 255),
-			                                         kairo.unity.ui.Graphics.GetColorOfRGB(SOUBI_LIST3_W, 205, 251), 0);
+			                                         kairo.unity.ui.Graphics.GetColorOfRGB(150, 205, 251), 0);
 			
 			main.AppData.DrawStringShadow(g, human_.GetJobData().name_, ret3[0]+ret3[2]/2, ret3[1]+3, 
 			                              main.AppData.COLOR_WHITE,main.AppData.COLOR_BLACK,2);
@@ -992,7 +992,7 @@ public partial class SubForm : MyFormBase{
 			if (frame_>=lebelUpCoreTime && frame_<lebelUpCoreTime+4) {
 				offs00=-1;
 			}
-			apdat_.resCom_.seb[30].DrawFrame(g, ret3[0]+ret3[2]/2, ret3[1]+ TYPE_SHOP_MENU+offs00,
+			apdat_.resCom_.seb[30].DrawFrame(g, ret3[0]+ret3[2]/2, ret3[1]+ 17+offs00,
 			                                        apdat_.resCom_.img, 8+job, -1);
 			
 			int typeH=9;
@@ -1001,12 +1001,12 @@ public partial class SubForm : MyFormBase{
 			int cursorX=imgRect[0]+imgRect[2]/2;
 			int cursorY=imgRect[1]+105;
 			if (frame_>=lebelUpCoreTime) {
-				typeH=TYPE_INFO_MENU;
+				typeH=49;
 				muki=0;
 			}
 			frmH=frame_%apdat_.resBody_.seb[typeH].GetMaxFrame();
 			human_.Draw(g, cursorX, cursorY, typeH, frmH, muki, null);
-			apdat_.DrawFukidashi(g, cursorX, cursorY-TYPE_BUILD_INFO2, 14);
+			apdat_.DrawFukidashi(g, cursorX, cursorY-25, 14);
 			if (frame_>=lebelUpCoreTime
 			    && frame_<lebelUpCoreTime+apdat_.resCom_.seb[60].GetMaxFrame()) {
 				int f=frame_-(lebelUpCoreTime);
@@ -1014,7 +1014,7 @@ public partial class SubForm : MyFormBase{
 			}
 			
 			int starSeb=96;
-			int starW=TAIKAI_LIST_W;
+			int starW=104;
 			if (frame_>=lebelUpCoreTime) {
 				starSeb=58;
 				starW=137;
@@ -1035,7 +1035,7 @@ public partial class SubForm : MyFormBase{
 			g.SetRenderMode(0, 255, 0);
 			string word3=LT("<co=3,79,255><0></co>の職業ランクUP!!");
 			word3=kairo.unity.util.StringUtil.Replace(word3, "" + human_.GetName());
-			int goalX=kairo.unity.graph.Graph.Easing(0, bk2[2],TYPE_SOUBI_KAIHATSU_CONFIRM,
+			int goalX=kairo.unity.graph.Graph.Easing(0, bk2[2],40,
 			                                         frame_-lebelUpCoreTime,0);
 			// ツイーン
 			int goalY=-kairo.unity.graph.Graph.Easing(0, bk2[3],20,
@@ -1047,18 +1047,18 @@ public partial class SubForm : MyFormBase{
 			kairo.unity.ui.TextLayout.Draw (g, word3, bk2[0], bk2[1]+goalY, bk2[2],bk2[3],main.AppData.COLOR_BLACK, 0, 34);
 			
 			if (page_==1) {
-				int w3=TYPE_BUILD_GROUP_HATAKE_LIST;
+				int w3=78;
 				int y3=bk2[1]+bk2[3]+2+goalY;
 				for (int i=0; i<3; i++) {
 					int x3=(VIEW_W-w3*3)/2
 						+i *w3;
 					apdat_.resCom_.seb[164].DrawFrame(g, x3,y3, apdat_.resCom_.img, i, -1);
-					g.DrawString(LF("9,,+2"), data.Character.PARAM_NAME[i], x3+TYPE_SHOP_MENU, y3+2);
+					g.DrawString(LF("9,,+2"), data.Character.PARAM_NAME[i], x3+17, y3+2);
 					int addX=0;
 					if (kairo.unity.util.Language.English() && i==2) {
 						addX+=4;
 					}
-					apdat_.DrawNumImage(g, TYPE_ITEM_SHOP, main.AppData.NUM_PLUS, 3, "", x3+TYPE_TUUSAN_RAIJYOUSYASUU+addX, y3+2+1, 0, 1);
+					apdat_.DrawNumImage(g, 21, main.AppData.NUM_PLUS, 3, "", x3+48+addX, y3+2+1, 0, 1);
 				}
 				g.PopClip();
 				apdat_.resCom_.seb[102].DrawFrame(g, bk2[0]+1, y3-11, apdat_.resCom_.img, 0, -1);
@@ -1067,7 +1067,7 @@ public partial class SubForm : MyFormBase{
 			if (page_!=1) {
 				g.PopClip();
 			}
-			if (frame_>=lebelUpCoreTime+TYPE_SOUBI_KAIHATSU_CONFIRM) {
+			if (frame_>=lebelUpCoreTime+40) {
 				apdat_.resCom_.seb[8].Draw(g, bk2[0]+bk2[2]-4, bk2[1]+bk2[3]-5, apdat_.resCom_.img,-1);
 			}
 			
@@ -1084,7 +1084,7 @@ public partial class SubForm : MyFormBase{
 			
 			g.SetColor(main.AppData.COLOR_BLUE);
 			g.DrawString(apdat_.save_.strs[0], ret1[WNDRET_LEFT]+ret1[WNDRET_WIDTH]/2, ret1[WNDRET_TOP]+24, 2);
-			int baseY=ret1[WNDRET_TOP]+TYPE_AISYOU_LIST+TYPE_SHOP_MENU;
+			int baseY=ret1[WNDRET_TOP]+22+17;
 			if (page_==0) {
 				int wd=184;
 				int lx=ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-wd)/2;
@@ -1112,7 +1112,7 @@ public partial class SubForm : MyFormBase{
 				for (int i=0; i<4; i++) {
 					for (int j=0; j<2; j++) {
 						int x=ret1[WNDRET_LEFT]+6+67-1
-							+j*TYPE_CHARA_CATEGORY_LIST;
+							+j*81;
 						int y=baseY+69+16*i;
 						int[] ret2=null;
 						if (i==0) {
@@ -1145,7 +1145,7 @@ public partial class SubForm : MyFormBase{
 							}else{
 								mony=apdat_.GetYearCustomerNum();
 							}
-							apdat_.DrawNumConnmaImage(g, TYPE_ITEM_SHOP, "", 
+							apdat_.DrawNumConnmaImage(g, 21, "", 
 							                   mony, main.AppData.NUM_NIN, 
 							                  ret2[0]+ret2[2]/2, ret2[1]+ret2[3]/2+1, 0, 34);
 						}else if (i==3) {
@@ -1155,7 +1155,7 @@ public partial class SubForm : MyFormBase{
 							}else{
 								mony=apdat_.GetYearManzokuNum();
 							}
-							apdat_.DrawNumConnmaImage(g, TYPE_ITEM_SHOP, "",  
+							apdat_.DrawNumConnmaImage(g, 21, "",  
 							                   mony, "",
 							                  ret2[0]+ret2[2]/2, ret2[1]+ret2[3]/2+1, 0, 34);
 						}
@@ -1163,57 +1163,57 @@ public partial class SubForm : MyFormBase{
 				}
 				
 				g.SetColor(193, 147, 98);
-				g.FillRect((VIEW_W-180)/2, baseY+TYPE_SHOP_MENU+70+51+11, 180, 1);
+				g.FillRect((VIEW_W-180)/2, baseY+17+70+51+11, 180, 1);
 				g.SetColor(main.AppData.COLOR_BLUE);
-				g.DrawString(LT("累計来場者数"), ret1[WNDRET_LEFT]+80, baseY+TYPE_SHOP_MENU+70+51, 2);
-				apdat_.DrawNumConnmaImage(g, TYPE_ITEM_SHOP, "", 
+				g.DrawString(LT("累計来場者数"), ret1[WNDRET_LEFT]+80, baseY+17+70+51, 2);
+				apdat_.DrawNumConnmaImage(g, 21, "", 
 				                   apdat_.GetTotalCustomerNum(), main.AppData.NUM_NIN, 
 				                  ret1[WNDRET_LEFT]+160,
-				                   baseY+TYPE_SHOP_MENU+70+51+1, 0, 2);
+				                   baseY+17+70+51+1, 0, 2);
 				
 				g.SetColor(193, 147, 98);
-				g.FillRect((VIEW_W-180)/2, baseY+TYPE_SHOP_MENU+70+51+TYPE_RESIDENT_LIST+11, 180, 1);
+				g.FillRect((VIEW_W-180)/2, baseY+17+70+51+15+11, 180, 1);
 				g.SetColor(main.AppData.COLOR_RED);
-				g.DrawString(LT("維持費/月"), ret1[WNDRET_LEFT]+80, baseY+TYPE_SHOP_MENU+70+51+TYPE_RESIDENT_LIST, 2);
-				apdat_.DrawNumMoneyImage(g, TYPE_AISYOU_LIST, "", 
+				g.DrawString(LT("維持費/月"), ret1[WNDRET_LEFT]+80, baseY+17+70+51+15, 2);
+				apdat_.DrawNumMoneyImage(g, 22, "", 
 				                  apdat_.GetIzihi(), "", 
 				                  ret1[WNDRET_LEFT]+160,
-				                  baseY+TYPE_SHOP_MENU+70+51+TYPE_RESIDENT_LIST+1, 0, 2);
+				                  baseY+17+70+51+15+1, 0, 2);
 			}else if (page_==1) {
 				int[] ret2=apdat_.DrawBox2UVWH(g, (VIEW_W-210)/2,
 				                                   baseY, 210, 102,0);
 				int[] par=main.AppData.FillRect(g, ret2[0]+2, ret2[1]+2, ret2[2]-4, 16, kairo.unity.ui.Graphics.GetColorOfRGB(233,134,95));
 				kairo.unity.ui.TextLayout.Draw (g, LT("育てるモノの全体情報"), par[0], par[1], par[2], par[3], main.AppData.COLOR_WHITE, 0, 34);
 				
-				int wd3=TYPE_NEW_HATAKE;
+				int wd3=43;
 				for (int i=0; i<data.HatakeData.TYPE_LIST2.Length; i++) {
 					int ix=ret2[0]+8+i*wd3;
-					int iy=ret2[1]+TYPE_AISYOU_LIST;
+					int iy=ret2[1]+22;
 					apdat_.resCom_.seb[24].DrawFrame(g, ix,iy, apdat_.resCom_.img, 10+data.HatakeData.TYPE_LIST2[i], 0);
 					if (i==0) {
 						apdat_.DrawNumImage(g, 20, "", apdat_.GetHatakeTypeNum(0), main.AppData.NUM_KO,
-						             ix+TYPE_BUILD_GROUP_LIST+TYPE_SOUBI_HENKOU, iy+TYPE_AISYOU_DETAIL_LIST, 0, 4);
+						             ix+18+38, iy+23, 0, 4);
 					}else if (i==1) {
 						apdat_.DrawNumImage(g, 20, "", apdat_.GetHatakeTypeNum(1), main.AppData.NUM_KO,
-						             ix+TYPE_BUILD_GROUP_LIST+TYPE_SOUBI_HENKOU, iy+TYPE_AISYOU_DETAIL_LIST, 0, 4);
+						             ix+18+38, iy+23, 0, 4);
 					}else if (i==2) {
 						apdat_.DrawNumImage(g, 20, "", apdat_.GetHatakeTypeNum(3), main.AppData.NUM_KO,
-						             ix+TYPE_BUILD_GROUP_LIST+TYPE_SOUBI_HENKOU, iy+TYPE_AISYOU_DETAIL_LIST, 0, 4);
+						             ix+18+38, iy+23, 0, 4);
 					}else{
 						apdat_.DrawNumImage(g, 20, "", apdat_.GetAnimalNum(), main.AppData.NUM_HIKI,
-						             ix+TYPE_BUILD_GROUP_LIST+TYPE_SOUBI_HENKOU, iy+TYPE_AISYOU_DETAIL_LIST, 0, 4);
+						             ix+18+38, iy+23, 0, 4);
 					}
 				}
 
 				for (int j=0; j<2; j++) {
 					for (int i=0; i<2; i++) {
-						int ix=ret2[0]+6+i*ZISSEKI_SHOP_LIST_STEP_X;
-						int iy=ret2[1]+TYPE_SOUBI_KAIHATSU_CONFIRM+j*TYPE_GET_ITEM+20;
+						int ix=ret2[0]+6+i*97;
+						int iy=ret2[1]+40+j*19+20;
 						int num=i+j*2;
 						apdat_.resCom_.seb[166].DrawFrame(g, ix, iy, apdat_.resCom_.img, num, -1);
 						g.SetColor(main.AppData.COLOR_BLACK);
-						g.DrawString(data.HatakeData.PARAM_NAME[num], ix+TYPE_BUILD_GROUP_LIST+1, iy+2);
-						apdat_.DrawNumImage(g, 6, "", apdat_.GetTotalHatakeParam(num), "", ix+TYPE_TAIKAI_LIST, iy+3, 0, 2);
+						g.DrawString(data.HatakeData.PARAM_NAME[num], ix+18+1, iy+2);
+						apdat_.DrawNumImage(g, 6, "", apdat_.GetTotalHatakeParam(num), "", ix+75, iy+3, 0, 2);
 					}
 				}
 
@@ -1228,19 +1228,19 @@ public partial class SubForm : MyFormBase{
 				g.SetColor(main.AppData.COLOR_BLACK);
 				g.DrawString(LT("施設の数"), x+wd3*0+8, y);
 				apdat_.DrawNumImage(g, 20, "", apdat_.GetBuildingNum(), main.AppData.NUM_KO,
-							 x+wd3*0+TYPE_BUILD_GROUP_LIST+64, y+1, 0, 2);
+							 x+wd3*0+18+64, y+1, 0, 2);
 				g.DrawString(LT("スタッフ"), x+wd3*1+8, y);
 				apdat_.DrawNumImage(g, 20, "", apdat_.GetResidentNum(), main.AppData.NUM_NIN,
-							 x+wd3*1+TYPE_BUILD_GROUP_LIST+64, y+1, 0, 2);
+							 x+wd3*1+18+64, y+1, 0, 2);
 				
 				for (int i=0; i<2; i++) {
-					int ix=ret2[0]+6+i*ZISSEKI_SHOP_LIST_STEP_X;
-					int iy=ret2[1]+TYPE_SOUBI_HENKOU;
+					int ix=ret2[0]+6+i*97;
+					int iy=ret2[1]+38;
 					int num=i+2;
 					apdat_.resCom_.seb[165].DrawFrame(g, ix, iy, apdat_.resCom_.img, num, -1);
 					g.SetColor(main.AppData.COLOR_BLACK);
-					g.DrawString(data.ChipModel.PARAM_NAME[num], ix+TYPE_BUILD_GROUP_LIST+1, iy+2);
-					apdat_.DrawNumImage(g, 6, "", apdat_.GetTotalBuildingParam(num), "", ix+TYPE_TAIKAI_LIST, iy+3, 0, 2);
+					g.DrawString(data.ChipModel.PARAM_NAME[num], ix+18+1, iy+2);
+					apdat_.DrawNumImage(g, 6, "", apdat_.GetTotalBuildingParam(num), "", ix+75, iy+3, 0, 2);
 				}
 			}else if (page_==2) {
 				int[] ret2=apdat_.DrawBox2UVWH(g, (VIEW_W-210)/2,
@@ -1250,7 +1250,7 @@ public partial class SubForm : MyFormBase{
 				
 				for (int i=0; i<5; i++) {
 					int x=ret2[0]+3;
-					int y=ret2[1]+TYPE_GET_ITEM;
+					int y=ret2[1]+19;
 					int h=37;
 					if (i>0) {
 						h=20;
@@ -1264,30 +1264,30 @@ public partial class SubForm : MyFormBase{
 					}
 				}
 				for (int i=0; i<data.HatakeData.TYPE_LIST2.Length; i++) {
-					int ix=ret2[0]+3+16-1+TYPE_EVENT_ZENGAMEN*i;
-					int iy=ret2[1]+TYPE_GET_ITEM;
+					int ix=ret2[0]+3+16-1+47*i;
+					int iy=ret2[1]+19;
 					int[] par23=main.AppData.FillRect2(g, ix, iy, 48, 37, kairo.unity.ui.Graphics.GetColorOfRGB(241,213,177),
 					                                  kairo.unity.ui.Graphics.GetColorOfRGB(233,134,95));
 
-					int ix2=par23[0]-TYPE_BUILD_INFO;
+					int ix2=par23[0]-13;
 					int iy2=par23[1]+2;
 					apdat_.resCom_.seb[24].DrawFrame(g, ix2,iy2, apdat_.resCom_.img, 10+data.HatakeData.TYPE_LIST2[i], 0);
 					if (i==0) {
 						apdat_.DrawNumImage(g, 20, "", apdat_.GetHatakeTypeNum(0), main.AppData.NUM_KO,
-						             ix2+TYPE_BUILD_GROUP_LIST+TYPE_SOUBI_HENKOU, iy2+TYPE_AISYOU_DETAIL_LIST, 0, 4);
+						             ix2+18+38, iy2+23, 0, 4);
 					}else if (i==1) {
 						apdat_.DrawNumImage(g, 20, "", apdat_.GetHatakeTypeNum(1), main.AppData.NUM_KO,
-						             ix2+TYPE_BUILD_GROUP_LIST+TYPE_SOUBI_HENKOU, iy2+TYPE_AISYOU_DETAIL_LIST, 0, 4);
+						             ix2+18+38, iy2+23, 0, 4);
 					}else if (i==2) {
 						apdat_.DrawNumImage(g, 20, "", apdat_.GetHatakeTypeNum(3), main.AppData.NUM_KO,
-						             ix2+TYPE_BUILD_GROUP_LIST+TYPE_SOUBI_HENKOU, iy2+TYPE_AISYOU_DETAIL_LIST, 0, 4);
+						             ix2+18+38, iy2+23, 0, 4);
 					}else{
 						apdat_.DrawNumImage(g, 20, "", apdat_.GetAnimalNum(), main.AppData.NUM_HIKI,
-						             ix2+TYPE_BUILD_GROUP_LIST+TYPE_SOUBI_HENKOU, iy2+TYPE_AISYOU_DETAIL_LIST, 0, 4);
+						             ix2+18+38, iy2+23, 0, 4);
 					}
 					
 					for (int j=0; j<4; j++) {
-						int jy=iy+37-1+j*TYPE_GET_ITEM;
+						int jy=iy+37-1+j*19;
 						int[] par55=main.AppData.FillRect2(g, ix, jy, 48, 20, kairo.unity.ui.Graphics.GetColorOfRGB(241,213,177),
 						                                   main.AppData.COLOR_WHITE);
 						int val=apdat_.GetHatakeParam(j, data.HatakeData.TYPE_LIST2[i]);
@@ -1299,17 +1299,17 @@ public partial class SubForm : MyFormBase{
 				g.FillRect((VIEW_W-180)/2,ret2[1]+ret2[3]+3+11,180,1);
 				g.SetColor(main.AppData.COLOR_BLUE);
 				g.DrawString(LT("コンテスト優勝"),ret1[WNDRET_LEFT]+80,ret2[1]+ret2[3]+3, 2);
-				apdat_.DrawNumConnmaImage(g, TYPE_ITEM_SHOP, "", 
+				apdat_.DrawNumConnmaImage(g, 21, "", 
 				                   apdat_.GetContestClearNum(), main.AppData.NUM_KAI, 
 				                  ret1[WNDRET_LEFT]+160,ret2[1]+ret2[3]+3+1,
 				                   0, 2);
 				g.SetColor(193, 147, 98);
-				g.FillRect((VIEW_W-180)/2,ret2[1]+ret2[3]+3+TYPE_RESIDENT_LIST+11,180,1);
+				g.FillRect((VIEW_W-180)/2,ret2[1]+ret2[3]+3+15+11,180,1);
 				g.SetColor(main.AppData.COLOR_BLUE);
-				g.DrawString(LT("大会優勝"),ret1[WNDRET_LEFT]+80,ret2[1]+ret2[3]+3+TYPE_RESIDENT_LIST, 2);
-				apdat_.DrawNumConnmaImage(g, TYPE_ITEM_SHOP, "", 
+				g.DrawString(LT("大会優勝"),ret1[WNDRET_LEFT]+80,ret2[1]+ret2[3]+3+15, 2);
+				apdat_.DrawNumConnmaImage(g, 21, "", 
 				                   apdat_.GetTaikaiClearNum(), main.AppData.NUM_KAI, 
-				                  ret1[WNDRET_LEFT]+160,ret2[1]+ret2[3]+3+TYPE_RESIDENT_LIST+1,
+				                  ret1[WNDRET_LEFT]+160,ret2[1]+ret2[3]+3+15+1,
 				                   0, 2);
 			}
 			return;
@@ -1334,9 +1334,9 @@ public partial class SubForm : MyFormBase{
 			kairo.unity.ui.TextLayout.Draw (g, data3.name_, ofsx+shirushi[6], ofsy+shirushi[7], shirushi[4],shirushi[5],main.AppData.COLOR_BLACK, 0, 34);
 			data3.Draw(g, ofsx-24,ofsy+53);
 
-			int ef=animationFrame2%apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU].GetMaxFrame();
-			apdat_.DrawSebScale2(g, ofsx-TYPE_CORNER_LIST_SEASON, ofsy+TYPE_CLEARPOINT, apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU], ef, 100, null, null, null);
-			apdat_.DrawSebScale2(g, ofsx+TYPE_CORNER_LIST_SEASON, ofsy+TYPE_CLEARPOINT, apdat_.resCom_.seb[42], ef, 100, null, null, null);
+			int ef=animationFrame2%apdat_.resCom_.seb[41].GetMaxFrame();
+			apdat_.DrawSebScale2(g, ofsx-72, ofsy+87, apdat_.resCom_.seb[41], ef, 100, null, null, null);
+			apdat_.DrawSebScale2(g, ofsx+72, ofsy+87, apdat_.resCom_.seb[42], ef, 100, null, null, null);
 			
 			shirushi=apdat_.resInterface_.seb[60].GetSprite(0,3);
 			int magicS=kairo.unity.graph.Graph.Easing(0, shirushi[5], 10, animationFrame2,0);
@@ -1374,7 +1374,7 @@ public partial class SubForm : MyFormBase{
 			int flag=WNDFLAG_BOX;
 			int[] ret1 = DrawWindow (g, 224, 174, title, 
 			                         7, 105, 6,flag);
-			g.SetColor(ZISSEKI_SHOP_LIST_STEP_X, CORNER_LIST_SEASON_W, 255);
+			g.SetColor(97, 116, 255);
 			g.FillRect(ret1[WNDRET_LEFT]+7,ret1[WNDRET_TOP]+26, ret1[WNDRET_WIDTH]-14,77);
 			g.ClipRect(ret1[WNDRET_LEFT]+7+1,ret1[WNDRET_TOP]+26+1, ret1[WNDRET_WIDTH]-14-2,75,true);
 			g.SetColor(main.AppData.COLOR_AQUA);
@@ -1382,35 +1382,35 @@ public partial class SubForm : MyFormBase{
 			g.PopClip();
 
 			int x9=ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-36)/2;
-			int y9=ret1[WNDRET_TOP]+TYPE_HATAKE_LEVEL_UP;
+			int y9=ret1[WNDRET_TOP]+45;
 			apdat_.itemData_[value1_].Draw(g, x9, y9);
 			int animationFrame=30;
 
 			if (frame_>=animationFrame
 			    && frame_<animationFrame+apdat_.resCom_.seb[60].GetMaxFrame()) {
 				int f=frame_-(animationFrame);
-				apdat_.resCom_.seb[60].DrawFrame(g, x9+TYPE_BUILD_GROUP_LIST, y9+TYPE_BUILD_GROUP_LIST, apdat_.resCom_.img,f,-1);
+				apdat_.resCom_.seb[60].DrawFrame(g, x9+18, y9+18, apdat_.resCom_.img,f,-1);
 			}
 			
 			if (frame_>=animationFrame+8) {
 				int f=frame_-(animationFrame+8);
-				f%=apdat_.resCom_.seb[TYPE_LOBI].GetMaxFrame();
-				apdat_.resCom_.seb[TYPE_LOBI].DrawFrame(g, x9+TYPE_BUILD_GROUP_LIST, ret1[WNDRET_TOP]+16, apdat_.resCom_.img,f,-1);
+				f%=apdat_.resCom_.seb[89].GetMaxFrame();
+				apdat_.resCom_.seb[89].DrawFrame(g, x9+18, ret1[WNDRET_TOP]+16, apdat_.resCom_.img,f,-1);
 			}	
 			
 			int starY=ret1[WNDRET_TOP]+92;
-			int fLR=(frame_-animationFrame)%apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU].GetMaxFrame();
+			int fLR=(frame_-animationFrame)%apdat_.resCom_.seb[41].GetMaxFrame();
 			if (fLR<0) {
 				fLR=0;
 			}
-			apdat_.DrawSebScale2(g, ret1[WNDRET_LEFT]+36, starY, apdat_.resCom_.seb[TYPE_SOUBI_KAIHATSU], fLR, 100, null, null, null);
+			apdat_.DrawSebScale2(g, ret1[WNDRET_LEFT]+36, starY, apdat_.resCom_.seb[41], fLR, 100, null, null, null);
 			apdat_.DrawSebScale2(g, ret1[WNDRET_LEFT]+ret1[WNDRET_WIDTH]-36, starY, apdat_.resCom_.seb[42], fLR, 100, null, null, null);
 			
 			int magicS=frame_-(animationFrame);
 			if (magicS<0) {
 				magicS=0;
 			}
-			int wordH=kairo.unity.graph.Graph.Easing(0, ret1[WNDRET_BOX_HEIGHT], TYPE_SOUBI_KAIHATSU_CONFIRM, magicS, 0);
+			int wordH=kairo.unity.graph.Graph.Easing(0, ret1[WNDRET_BOX_HEIGHT], 40, magicS, 0);
 			g.SetClip(ret1[WNDRET_BOX_LEFT],ret1[WNDRET_BOX_TOP],ret1[WNDRET_BOX_WIDTH],wordH);
 			string word= kairo.unity.util.StringUtil.Replace(LT("<co=003CFF>『<0>』</co>が\n購入できるようになりました!!"),""+apdat_.itemData_[value1_].name_);
 			kairo.unity.ui.TextLayout.Draw (g, word, ret1[WNDRET_BOX_LEFT], ret1[WNDRET_BOX_TOP],ret1[WNDRET_BOX_WIDTH],ret1[WNDRET_BOX_HEIGHT],main.AppData.COLOR_BLACK, 4, 34);
@@ -1424,18 +1424,18 @@ public partial class SubForm : MyFormBase{
 		}
 		
 		if (type_==TYPE_NENMATSU_RANKING) {
-			int[] ret1 = DrawWindow (g, WINDOW_WIDTH, WINDOW_HEIGHT, LT("年末ランキング発表"), 16, 5, TYPE_NEW_HATAKE, 0);
+			int[] ret1 = DrawWindow (g, WINDOW_WIDTH, WINDOW_HEIGHT, LT("年末ランキング発表"), 16, 5, 43, 0);
 			int width=110;
-			int height=TYPE_ITEM_KOUKA_KODOMO;
-			int sta_y=ret1[WNDRET_TOP]+TYPE_AISYOU_DETAIL_LIST;
+			int height=71;
+			int sta_y=ret1[WNDRET_TOP]+23;
 			
 			kairo.unity.ui.Graphics.SetImageExpand(0);
 			
 			int[] color0={
-				kairo.unity.ui.Graphics.GetColorOfRGB(103,TYPE_ITEM_KOUKA_KODOMO,24),
-				kairo.unity.ui.Graphics.GetColorOfRGB(0,TYPE_BUILD_GROUP_BUILDING_LIST,200),
-				kairo.unity.ui.Graphics.GetColorOfRGB(129,67,TYPE_BUILD_GROUP_BUILDING_LIST),
-				kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_SOUBI_LIST,TYPE_LOBI,0)
+				kairo.unity.ui.Graphics.GetColorOfRGB(103,71,24),
+				kairo.unity.ui.Graphics.GetColorOfRGB(0,79,200),
+				kairo.unity.ui.Graphics.GetColorOfRGB(129,67,79),
+				kairo.unity.ui.Graphics.GetColorOfRGB(39,89,0)
 			};
 			int[] color1={
 				kairo.unity.ui.Graphics.GetColorOfRGB(234,148,33),
@@ -1444,10 +1444,10 @@ public partial class SubForm : MyFormBase{
 				kairo.unity.ui.Graphics.GetColorOfRGB(93,176,0)
 			};
 			int[] color3={
-				kairo.unity.ui.Graphics.GetColorOfRGB(176,CORNER_LIST_SEASON_STEP_X,TYPE_SOUBI_KAIHATSU),
+				kairo.unity.ui.Graphics.GetColorOfRGB(176,117,41),
 				kairo.unity.ui.Graphics.GetColorOfRGB(0,101,254),
-				kairo.unity.ui.Graphics.GetColorOfRGB(194,AISYOU_DETAIL_LIST_H,109),
-				kairo.unity.ui.Graphics.GetColorOfRGB(TYPE_HANBAI_SHISETSU_LIST,139,0)
+				kairo.unity.ui.Graphics.GetColorOfRGB(194,90,109),
+				kairo.unity.ui.Graphics.GetColorOfRGB(62,139,0)
 			};
 			int[] color4={
 				kairo.unity.ui.Graphics.GetColorOfRGB(255,230,193),
@@ -1487,8 +1487,8 @@ public partial class SubForm : MyFormBase{
 						                            kairo.unity.ui.Graphics.GetColorOfRGB(69,69,69), main.AppData.COLOR_WHITE,1);
 						g.SetColor(main.AppData.COLOR_BLACK);
 						if (data2.type_==0) {
-							apdat_.DrawNumMoneyImage(g, TYPE_ITEM_SHOP, "", data2.GetValue(), "", 
-							                  ret3[0]+ret3[2]-6, ret3[1]+TYPE_GET_ITEM, 0,4);
+							apdat_.DrawNumMoneyImage(g, 21, "", data2.GetValue(), "", 
+							                  ret3[0]+ret3[2]-6, ret3[1]+19, 0,4);
 						}else if (data2.type_==1) {
 							g.SetClip(ret3[0]+3,ret3[1]+3,ret3[2]-6,ret3[3]-6);
 							int cn=0;
@@ -1504,23 +1504,23 @@ public partial class SubForm : MyFormBase{
 										continue;
 									}
 									cn=j2+1;
-									int motion=TYPE_BUILD_GROUP_LIST;
+									int motion=18;
 									int frm=0;
 									int xf2=ret3[0]+ret3[2]/2;
 									if (i2==1){
-										xf2-=TYPE_BUILD_INFO2;
+										xf2-=25;
 									}else if (i2==2){
-										xf2+=TYPE_BUILD_INFO2;
+										xf2+=25;
 									}
 									apdat_.characters_[j2].Draw(g, xf2, ret3[1]+53, motion, frm, 0);
 									break;
 								}
 							}
 							g.ClearClip();
-							apdat_.DrawNumConnmaImage(g, TYPE_ITEM_SHOP, "", data2.GetValue(), main.AppData.NUM_NIN, 
-							                  ret3[0]+ret3[2]-6, ret3[1]+TYPE_GET_ITEM, 0,4);
+							apdat_.DrawNumConnmaImage(g, 21, "", data2.GetValue(), main.AppData.NUM_NIN, 
+							                  ret3[0]+ret3[2]-6, ret3[1]+19, 0,4);
 						}else if (data2.type_==2) {
-							apdat_.DrawNumImage(g, 6, data2.GetValue(), ret3[0]+ret3[2]-6, ret3[1]+TYPE_GET_ITEM,0,4);
+							apdat_.DrawNumImage(g, 6, data2.GetValue(), ret3[0]+ret3[2]-6, ret3[1]+19,0,4);
 						}else if (data2.type_==3) {
 							g.SetClip(ret3[0]+3,ret3[1]+3,ret3[2]-6,ret3[3]-6);
 							int cn=0;
@@ -1534,7 +1534,7 @@ public partial class SubForm : MyFormBase{
 									if (kairo.unity.util.BitUtil.Check(hm.flag_, 32)) {
 										continue;
 									}
-									int motion=TYPE_BUILD_GROUP_LIST;
+									int motion=18;
 									int frm=0;
 									int frm2=frame_-data.RankingData.sRankingStartFrame[num]-10;
 									if (frm2>=0){
@@ -1543,9 +1543,9 @@ public partial class SubForm : MyFormBase{
 									}
 									int xf2=ret3[0]+width/2;
 									if (i2==1){
-										xf2-=TYPE_BUILD_INFO2;
+										xf2-=25;
 									}else if (i2==2){
-										xf2+=TYPE_BUILD_INFO2;
+										xf2+=25;
 									}
 									hm.Draw(g, xf2, ret3[1]+53, motion, frm, null);
 									break;
@@ -1555,10 +1555,10 @@ public partial class SubForm : MyFormBase{
 								}
 							}
 							g.ClearClip();
-							apdat_.DrawNumImage(g, 6, data2.GetValue(), ret3[0]+ret3[2]-6, ret3[1]+TYPE_GET_ITEM,0,4);
+							apdat_.DrawNumImage(g, 6, data2.GetValue(), ret3[0]+ret3[2]-6, ret3[1]+19,0,4);
 						}
 					}else if (page_==1) {
-						apdat_.resCom_.seb[TYPE_SHOP_MENU].DrawFrame(g,ret3[0]+ret3[2]/2,ret3[1]+TYPE_RESIDENT_LIST-update_/10%2,
+						apdat_.resCom_.seb[17].DrawFrame(g,ret3[0]+ret3[2]/2,ret3[1]+15-update_/10%2,
 	                                                                             apdat_.resCom_.img,1,-1);
 						apdat_.DrawNumMoneyImage(g, 20, "", data2.GetBonusValue(data.RankingData.sRanking[num]),"",
 					                  ret3[0]+ret3[2]/2,ret3[1]+30,0,2);
@@ -1566,35 +1566,35 @@ public partial class SubForm : MyFormBase{
 					
 					if (frame_>=data.RankingData.sRankingEffectFrame[num]) {
 						int animationFrame=frame_-data.RankingData.sRankingEffectFrame[num];
-						int y10=ret3[1]+TYPE_CONTEST_LIST;
-						int y11=ret3[1]+TYPE_CONTEST_LIST+12;
-						y10-=kairo.unity.graph.Graph.Easing(0, TYPE_BUILD_INFO, 8, animationFrame, 80);
+						int y10=ret3[1]+55;
+						int y11=ret3[1]+55+12;
+						y10-=kairo.unity.graph.Graph.Easing(0, 13, 8, animationFrame, 80);
 						y11-=kairo.unity.graph.Graph.Easing(0, 12, 8, animationFrame, 80);
-						g.SetClip(0,ret3[1]+TYPE_CONTEST_LIST,VIEW_W,12);
+						g.SetClip(0,ret3[1]+55,VIEW_W,12);
 						if (apdat_.save_.ints[0]>0) {
 							apdat_.DrawNumImage(g, 0, data2.best_, ret3[0]+35, y10, 0,2);
 						}else{
-							apdat_.resNum_.seb[20].DrawFrame(g, ret3[0]+35-4, y10+1, apdat_.resNum_.img, TYPE_BUILD_INFO, -1);
+							apdat_.resNum_.seb[20].DrawFrame(g, ret3[0]+35-4, y10+1, apdat_.resNum_.img, 13, -1);
 						}
 						apdat_.DrawNumImage(g, 0, data.RankingData.sRanking[num], ret3[0]+35, y11, 0,2);
 						g.ClearClip();
 					}else{
 						if (apdat_.save_.ints[0]>0) {
-							apdat_.DrawNumImage(g, 0, data2.best_, ret3[0]+35, ret3[1]+TYPE_CONTEST_LIST, 0,2);
+							apdat_.DrawNumImage(g, 0, data2.best_, ret3[0]+35, ret3[1]+55, 0,2);
 						}else{
-							apdat_.resNum_.seb[20].DrawFrame(g, ret3[0]+35-4, ret3[1]+TYPE_CONTEST_LIST+1, apdat_.resNum_.img, TYPE_BUILD_INFO, -1);
+							apdat_.resNum_.seb[20].DrawFrame(g, ret3[0]+35-4, ret3[1]+55+1, apdat_.resNum_.img, 13, -1);
 						}
 					}
 
-					apdat_.resCom_.seb[TYPE_NENMATSU_RANKING].DrawFrame(g, 
+					apdat_.resCom_.seb[54].DrawFrame(g, 
 					                                 ret3[0]+(Jp()||apdat_.isKO()
 					                                   ||apdat_.isSC()||apdat_.isTC()?51:12), 
-					                                 ret3[1]+TYPE_CONTEST_LIST, apdat_.resCom_.img,3,-1);
+					                                 ret3[1]+55, apdat_.resCom_.img,3,-1);
 
 					if (apdat_.save_.ints[0]>0) {
 						if (frame_>=data.RankingData.sRankingEffectFrame[num]) {
-							int clipBottom=ret3[1]+TYPE_CONTEST_RESULT+12;
-							int mendX=ret3[1]+TYPE_CONTEST_RESULT+12-1
+							int clipBottom=ret3[1]+57+12;
+							int mendX=ret3[1]+57+12-1
 								-kairo.unity.graph.Graph.Easing(0, 12, 8, 
 								 frame_-data.RankingData.sRankingEffectFrame[num]
 								 ,100);
@@ -1602,7 +1602,7 @@ public partial class SubForm : MyFormBase{
 							int mend=data2.best_-data.RankingData.sRanking[num];
 							int wid=20;
 							if (mend<0){
-								wid=TYPE_AISYOU_LIST;
+								wid=22;
 							}
 							if (mend!=0){
 								int arrowFrm=0;
@@ -1610,10 +1610,10 @@ public partial class SubForm : MyFormBase{
 									arrowFrm=1;
 								}
 								g.SetClip(0,0,VIEW_W,clipBottom);
-								apdat_.resCom_.seb[123].DrawFrame(g, ret3[0]+TYPE_CONTEST_RESULT+6, mendX-3,
+								apdat_.resCom_.seb[123].DrawFrame(g, ret3[0]+57+6, mendX-3,
                                    apdat_.resCom_.img,arrowFrm,-1);
 								apdat_.DrawNumImage(g, wid, "", mend, "", 
-								                  ret3[0]+TYPE_CONTEST_RESULT+8+14, mendX,0, 1);
+								                  ret3[0]+57+8+14, mendX,0, 1);
 								g.ClearClip();
 							}
 						}
@@ -1624,7 +1624,7 @@ public partial class SubForm : MyFormBase{
 							    && data.RankingData.sRanking[num]<data2.best_
 							    && frame_/10%2==0	
 							    ) {
-									apdat_.resCom_.seb[101].DrawFrame(g,ret3[0],ret3[1]+TYPE_CONTEST_CONFIRM-1,
+									apdat_.resCom_.seb[101].DrawFrame(g,ret3[0],ret3[1]+56-1,
 	                                                                             apdat_.resCom_.img,0,-1);
 							}
 						}
@@ -1642,13 +1642,13 @@ public partial class SubForm : MyFormBase{
 
 					int brdT=0;
 					if (page_==0) {
-						if (frame_>=data.RankingData.sRankingStartFrame[num]-TYPE_RESIDENT_LIST) {
-							brdT=frame_-(data.RankingData.sRankingStartFrame[num]-TYPE_RESIDENT_LIST);
+						if (frame_>=data.RankingData.sRankingStartFrame[num]-15) {
+							brdT=frame_-(data.RankingData.sRankingStartFrame[num]-15);
 						}
 					}else if (page_==1) {
 						brdT=frame2_;
 					}
-					int heightS=TYPE_BUILD_INFO;
+					int heightS=13;
 					int backColor1=color0[num];
 					int backColor2=color1[num];
 					int y6=heightS;
@@ -1662,7 +1662,7 @@ public partial class SubForm : MyFormBase{
 						if (page_==1) {
 							y6=0;
 						}
-                    }else if (brdT<TYPE_RESIDENT_LIST) {
+                    }else if (brdT<15) {
                         y6=0;
                         h6=kairo.unity.graph.Graph.Easing(heightS, 0,5,brdT-10,0);
                     }else{
@@ -1688,13 +1688,13 @@ public partial class SubForm : MyFormBase{
 			if (page_==1) {
 				at=new string[] { LT("閉じる")};
 			}
-			int btnW=AISYOU_DETAIL_LIST_H;
+			int btnW=90;
 			int btnH=33;
 			int margin=btnW+6;
 			int btnX=ret1[WNDRET_BOX_LEFT]+(ret1[WNDRET_BOX_WIDTH]-margin*at.Length+(margin-btnW))/2;
-			int btnY=ret1[WNDRET_BOTTOM]-TYPE_SOUBI_KAIHATSU;
+			int btnY=ret1[WNDRET_BOTTOM]-41;
 			for (int i=0; i<at.Length; i++) {
-				apdat_.resInterface_.seb[TYPE_SHOP_MENU].DrawFrame(g, btnX+margin*i,btnY, apdat_.resInterface_.img,0,-1);
+				apdat_.resInterface_.seb[17].DrawFrame(g, btnX+margin*i,btnY, apdat_.resInterface_.img,0,-1);
 				kairo.unity.ui.TextLayout.Draw (g, at[i], btnX+margin*i, btnY, btnW, btnH-3
 				                                ,kairo.unity.ui.Graphics.GetColorOfRGB(0,0,0), 1, 34);
 																			
@@ -1735,13 +1735,13 @@ public partial class SubForm : MyFormBase{
 			
 			g.ClipRect(0,listY,VIEW_W,listViewH_,true);
 			
-			if (view_.CheckFirstTouch(TYPE_SHOP_MENU)) {
-				surface.GameView.AddTouch(g,TYPE_SHOP_MENU
+			if (view_.CheckFirstTouch(17)) {
+				surface.GameView.AddTouch(g,17
 				                          , -1000,-1000, 2000,2000
 				                          , 0, kairo.unity.surface.TouchOption.Drag(1,1)
 				                          .Flag(32));
 			}else{
-				surface.GameView.AddTouch(g,TYPE_SHOP_MENU
+				surface.GameView.AddTouch(g,17
 				                          , listX,listY,218,viewH
 				                          , 0, kairo.unity.surface.TouchOption.Drag(1,1)
 				                          .Flag(1));
@@ -1771,11 +1771,11 @@ public partial class SubForm : MyFormBase{
 				if (!okok) {
 					g.SetRenderMode(0, 255,0);
 				}
-				int[] ret4=main.AppData.FillRect(g, ret3[0]+ret3[2]-TYPE_NENMATSU_RANKING, ret3[1], 52, 22,
+				int[] ret4=main.AppData.FillRect(g, ret3[0]+ret3[2]-54, ret3[1], 52, 22,
 				                                 kairo.unity.ui.Graphics.GetColorOfRGB(243,181,201));
 				apdat_.resCom_.seb[125].DrawFrame(g, ret3[0]+2, ret3[1]+1,apdat_.resCom_.img,cont.icon_,-1);
 				g.SetColor(main.AppData.COLOR_BLACK);
-				g.DrawString(cont.name_, ret3[0]+2+TYPE_ITEM_SHOP, ret3[1]+ret3[3]/2, 32);
+				g.DrawString(cont.name_, ret3[0]+2+21, ret3[1]+ret3[3]/2, 32);
 				if (apdat_.contest_!=null && apdat_.contest_.data_==cont) {
 					g.SetColor(main.AppData.COLOR_BLUE);
 					g.DrawStringBold(LT("参加中"), ret4[0]+ret4[2]/2, ret4[1]+ret4[3]/2, main.AppData.COLOR_WHITE, 34);
@@ -1787,7 +1787,7 @@ public partial class SubForm : MyFormBase{
 						if (loopCounter_%20/10==0) {
 							ss=1;
 						}
-						apdat_.resCom_.seb[TYPE_INFO_MENU].DrawFrame(g,ret4[0]+(ret4[2]-TYPE_NEW_CUSTOMER)/2,ret4[1]+(ret4[3]-16)/2, apdat_.resCom_.img,ss,-1);
+						apdat_.resCom_.seb[49].DrawFrame(g,ret4[0]+(ret4[2]-28)/2,ret4[1]+(ret4[3]-16)/2, apdat_.resCom_.img,ss,-1);
 					}
 				}
 				
@@ -1805,7 +1805,7 @@ public partial class SubForm : MyFormBase{
 				sel0=select_;
 				sel1=ary1_.Size();
 			}
-			int[] ret1 = DrawWindow (g, WINDOW_WIDTH, WINDOW_HEIGHT, LT("コンテストへ参加しますか？"), 16, 5, TYPE_NEW_HATAKE,0,sel0,sel1);
+			int[] ret1 = DrawWindow (g, WINDOW_WIDTH, WINDOW_HEIGHT, LT("コンテストへ参加しますか？"), 16, 5, 43,0,sel0,sel1);
 			data.ContestData data2=contestData_;
 			if (apdat_.contest_!=null && apdat_.contest_.data_==data2) {
 				g.SetColor(main.AppData.COLOR_WHITE);
@@ -1815,12 +1815,12 @@ public partial class SubForm : MyFormBase{
 			int width=208;
 			int height=125;
 			int x=ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-width)/2;
-			int y=ret1[WNDRET_TOP]+ 20 +TYPE_AISYOU_DETAIL_LIST;
+			int y=ret1[WNDRET_TOP]+ 20 +23;
 			
 			if (page_==0) {
-				int rowH=TYPE_NEW_CUSTOMER;
-				int rowH2=TYPE_MANZOKU_LEVEL_UP;
-				int labelW=TYPE_HANBAI_SHISETSU_LIST;
+				int rowH=28;
+				int rowH2=44;
+				int labelW=62;
 				int valueW=width-labelW+1;
 				int stepY=rowH-1;
 				int stepY2=rowH2-1;
@@ -1838,7 +1838,7 @@ public partial class SubForm : MyFormBase{
 				g.SetColor(main.AppData.COLOR_BLUE);
 				apdat_.resCom_.seb[125].DrawFrame(g, ret3[0]+6, ret3[1]+4
 				                                         ,apdat_.resCom_.img,data2.icon_,-1);
-				g.DrawString(data2.GetShinsaName(), ret3[0]+6+TYPE_ITEM_SHOP, ret3[1]+ret3[3]/2, 32);
+				g.DrawString(data2.GetShinsaName(), ret3[0]+6+21, ret3[1]+ret3[3]/2, 32);
 
 				ret2=main.AppData.FillRect2(g, x, y+stepY*1+stepY2*0, labelW, rowH2
 				                                  , kairo.unity.ui.Graphics.GetColorOfRGB(241,213,177)
@@ -1852,8 +1852,8 @@ public partial class SubForm : MyFormBase{
 				                                , ret2[2]-4,ret2[3]-4, main.AppData.COLOR_WHITE, 0, 34);
 				
 				if (data2.IsHatake()) {
-					int stepH=TYPE_BUILD_GROUP_LIST;
-					int stepW=TYPE_RESIDENT_MENU;
+					int stepH=18;
+					int stepW=68;
 					for (int j=0; j<2; j++) {
 						for (int i=0; i<2; i++) {
 							int x2=ret3[0]+8+i*stepW;
@@ -1867,11 +1867,11 @@ public partial class SubForm : MyFormBase{
 							}
 							apdat_.resCom_.seb[166].DrawFrame(g, x2,y3, apdat_.resCom_.img,num,-1);
 							g.SetRenderMode(0, 255,0);
-							g.DrawString(data.HatakeData.PARAM_NAME[num], x2+TYPE_BUILD_GROUP_LIST, y3+2);
+							g.DrawString(data.HatakeData.PARAM_NAME[num], x2+18, y3+2);
 						}
 					}
 				}else{
-					int stepW=TYPE_RESIDENT_MENU;
+					int stepW=68;
 					for (int i=2; i<4; i++) {
 						int pos=i;
 						int x2=ret3[0]+8+(i-2)*stepW;
@@ -1884,7 +1884,7 @@ public partial class SubForm : MyFormBase{
 						}
 						apdat_.resCom_.seb[165].DrawFrame(g, x2,y3, apdat_.resCom_.img,pos,-1);
 						g.SetRenderMode(0, 255,0);
-						g.DrawString(data.ChipModel.PARAM_NAME[pos], x2+TYPE_BUILD_GROUP_LIST, y3+2);
+						g.DrawString(data.ChipModel.PARAM_NAME[pos], x2+18, y3+2);
 					}
 				}
 				
@@ -1900,7 +1900,7 @@ public partial class SubForm : MyFormBase{
 				                                , ret2[2]-4,ret2[3]-4, main.AppData.COLOR_WHITE, 0, 34);
 				apdat_.DrawNumImage(g, 1, "", data2.num_, "", ret3[0]+6, ret3[1]+8, 0, 1);
 				int libedS=8*main.AppData.GetFig(data2.num_);
-				apdat_.resCom_.seb[TYPE_NENMATSU_RANKING].DrawFrame(g, ret3[0]+6+1+libedS, ret3[1]+9, apdat_.resCom_.img,1,-1);
+				apdat_.resCom_.seb[54].DrawFrame(g, ret3[0]+6+1+libedS, ret3[1]+9, apdat_.resCom_.img,1,-1);
 				
 				ret2=main.AppData.FillRect2(g, x, y+stepY*2+stepY2*1, labelW, rowH
 				                                  , kairo.unity.ui.Graphics.GetColorOfRGB(241,213,177)
@@ -1974,12 +1974,12 @@ public partial class SubForm : MyFormBase{
 								g.SetRenderMode(0, 128,127);
 							}
 							apdat_.resCom_.seb[166].DrawFrame(g, x2+2,y3+2, apdat_.resCom_.img,num,-1);
-							g.DrawString(data.HatakeData.PARAM_NAME[num], x2+2+TYPE_BUILD_GROUP_LIST+1 ,y3+2+2);
+							g.DrawString(data.HatakeData.PARAM_NAME[num], x2+2+18+1 ,y3+2+2);
 							if (data2.GetShinsaParam(num)<=0 || val<=0) {
-								apdat_.resNum_.seb[20].DrawFrame(g, x2+2+TYPE_TAIKAI_LIST ,ret2[1]+(ret2[3]-10)/2, apdat_.resNum_.img, TYPE_BUILD_INFO, -1);
-								apdat_.resNum_.seb[20].DrawFrame(g, x2+2+TYPE_TAIKAI_LIST-8 ,ret2[1]+(ret2[3]-10)/2, apdat_.resNum_.img, TYPE_BUILD_INFO, -1);
+								apdat_.resNum_.seb[20].DrawFrame(g, x2+2+75 ,ret2[1]+(ret2[3]-10)/2, apdat_.resNum_.img, 13, -1);
+								apdat_.resNum_.seb[20].DrawFrame(g, x2+2+75-8 ,ret2[1]+(ret2[3]-10)/2, apdat_.resNum_.img, 13, -1);
 							}else{
-								apdat_.DrawNumImage(g, 6, "", val, "", x2+2+TYPE_TAIKAI_LIST ,y3+2+3, 0, 2);
+								apdat_.DrawNumImage(g, 6, "", val, "", x2+2+75 ,y3+2+3, 0, 2);
 							}
 							g.SetRenderMode(0, 255,0);
 						}
@@ -2015,12 +2015,12 @@ public partial class SubForm : MyFormBase{
 							g.SetRenderMode(0, 128,127);
 						}
 						apdat_.resCom_.seb[165].DrawFrame(g, x2+2,y3+2, apdat_.resCom_.img,num,-1);
-						g.DrawString(data.ChipModel.PARAM_NAME[num], x2+2+TYPE_BUILD_GROUP_LIST+1 ,y3+2+2);
+						g.DrawString(data.ChipModel.PARAM_NAME[num], x2+2+18+1 ,y3+2+2);
 						if (data2.GetShinsaParam(num)<=0 || val<=0) {
-							apdat_.resNum_.seb[20].DrawFrame(g, x2+2+TYPE_TAIKAI_LIST ,ret2[1]+(ret2[3]-10)/2, apdat_.resNum_.img, TYPE_BUILD_INFO, -1);
-							apdat_.resNum_.seb[20].DrawFrame(g, x2+2+TYPE_TAIKAI_LIST-8 ,ret2[1]+(ret2[3]-10)/2, apdat_.resNum_.img, TYPE_BUILD_INFO, -1);
+							apdat_.resNum_.seb[20].DrawFrame(g, x2+2+75 ,ret2[1]+(ret2[3]-10)/2, apdat_.resNum_.img, 13, -1);
+							apdat_.resNum_.seb[20].DrawFrame(g, x2+2+75-8 ,ret2[1]+(ret2[3]-10)/2, apdat_.resNum_.img, 13, -1);
 						}else{
-							apdat_.DrawNumImage(g, 6, "", val, "", x2+2+TYPE_RESIDENT_MENU, y3+2+3, 0, 2);
+							apdat_.DrawNumImage(g, 6, "", val, "", x2+2+68, y3+2+3, 0, 2);
 						}
 						g.SetRenderMode(0, 255,0);
 					}
@@ -2030,34 +2030,34 @@ public partial class SubForm : MyFormBase{
 				g.DrawString(LT("勝利ﾎﾞｰﾅｽ"), ret6[0]+ret6[2]/2, ret6[1]+76, 2);
 				
 				kairo.unity.ui.TextLayout.Draw (g, data2.GetExplain(),
-				                                ret6[0], ret6[1]+76+TYPE_RESIDENT_LIST,ret6[2],12,main.AppData.COLOR_BLACK, 0, 2);
+				                                ret6[0], ret6[1]+76+15,ret6[2],12,main.AppData.COLOR_BLACK, 0, 2);
 			                               
-				int y9=ret6[1]+76+TYPE_RESIDENT_LIST+TYPE_RESIDENT_LIST;
+				int y9=ret6[1]+76+15+15;
 				int x6=ret6[0]+(ret6[2]-80)/2;
 				if (data2.IsHatake()) {
 					apdat_.resCom_.seb[166].DrawFrame(g, x6, y9,
 					                                                apdat_.resCom_.img, data2.bonusHatakeParamType_, -1);
 					g.SetColor(main.AppData.COLOR_BLUE);
 					g.DrawString(data.HatakeData.PARAM_NAME[data2.bonusHatakeParamType_], x6+20, y9+2);
-					apdat_.DrawNumImage(g, TYPE_ITEM_SHOP, main.AppData.NUM_PLUS, data2.bonusValue_, "", x6+20+TYPE_SOUBI_KAIHATSU_CONFIRM, y9+3, 0, 1);
+					apdat_.DrawNumImage(g, 21, main.AppData.NUM_PLUS, data2.bonusValue_, "", x6+20+40, y9+3, 0, 1);
 				}else{
 					apdat_.resCom_.seb[165].DrawFrame(g, x6, y9,
 					                                                apdat_.resCom_.img, data2.bonusChipParamType_, -1);
 					g.SetColor(main.AppData.COLOR_BLUE);
 					g.DrawString(data.ChipModel.PARAM_NAME[data2.bonusChipParamType_], x6+20, y9+2);
-					apdat_.DrawNumImage(g, TYPE_ITEM_SHOP, main.AppData.NUM_PLUS, data2.bonusValue_, "", x6+20+TYPE_SOUBI_KAIHATSU_CONFIRM, y9+3, 0, 1);
+					apdat_.DrawNumImage(g, 21, main.AppData.NUM_PLUS, data2.bonusValue_, "", x6+20+40, y9+3, 0, 1);
 				}
 				
 			}
 			{
 				int accm=2;
 				if (accm>1) {
-					apdat_.DrawVerticalScroll01(g,ret1[WNDRET_BOX_RIGHT]+2,y+TYPE_NENMATSU_RANKING,8,14
+					apdat_.DrawVerticalScroll01(g,ret1[WNDRET_BOX_RIGHT]+2,y+54,8,14
 					                            ,page_,accm);
-					surface.GameView.AddTouch(g, TYPE_NEW_SOUBI, ret1[WNDRET_BOX_RIGHT]+7, y+10-loopCounter_%20/5,
-					                          apdat_.resCom_.seb[TYPE_HUKUSOU_SENTAKU1], 2, TYPE_SHOP_MENU, kairo.unity.surface.TouchOption.Create(2).Margin(20,20,20,20));
-					surface.GameView.AddTouch(g, TYPE_NEW_SOUBI, ret1[WNDRET_BOX_RIGHT]+7, ret1[WNDRET_BOX_BOTTOM]-10+loopCounter_%20/5,
-					                          apdat_.resCom_.seb[TYPE_HUKUSOU_SENTAKU1], 3, TYPE_GET_ITEM, kairo.unity.surface.TouchOption.Create(2).Margin(20,20,20,20));
+					surface.GameView.AddTouch(g, 29, ret1[WNDRET_BOX_RIGHT]+7, y+10-loopCounter_%20/5,
+					                          apdat_.resCom_.seb[83], 2, 17, kairo.unity.surface.TouchOption.Create(2).Margin(20,20,20,20));
+					surface.GameView.AddTouch(g, 29, ret1[WNDRET_BOX_RIGHT]+7, ret1[WNDRET_BOX_BOTTOM]-10+loopCounter_%20/5,
+					                          apdat_.resCom_.seb[83], 3, 19, kairo.unity.surface.TouchOption.Create(2).Margin(20,20,20,20));
 				}
 				apdat_.DrawTitleBar01(g, ret1[WNDRET_BOX_LEFT]+ret1[WNDRET_BOX_WIDTH]/2, ret1[WNDRET_BOX_TOP]-5, data2.name_);
 				
@@ -2065,21 +2065,21 @@ public partial class SubForm : MyFormBase{
 				if (apdat_.contest_!=null) {
 					at=new string[] { LT("閉じる")};
 				}
-				int btnW=AISYOU_DETAIL_LIST_H;
+				int btnW=90;
 				int btnH=33;
 				int margin=btnW+6;
 				int btnX=ret1[WNDRET_BOX_LEFT]+(ret1[WNDRET_BOX_WIDTH]-margin*at.Length+(margin-btnW))/2;
-				int btnY=ret1[WNDRET_BOTTOM]-TYPE_SOUBI_KAIHATSU;
+				int btnY=ret1[WNDRET_BOTTOM]-41;
 				for (int i=0; i<at.Length; i++) {
 					if (apdat_.contest_!=null) {
-						apdat_.resInterface_.seb[TYPE_SHOP_MENU].DrawFrame(g, btnX+margin*i,btnY, apdat_.resInterface_.img,0,-1);
+						apdat_.resInterface_.seb[17].DrawFrame(g, btnX+margin*i,btnY, apdat_.resInterface_.img,0,-1);
 						kairo.unity.ui.TextLayout.Draw (g, at[i], btnX+margin*i, btnY, btnW, btnH-3
 						                                ,kairo.unity.ui.Graphics.GetColorOfRGB(0,0,0), 1, 34);
 					}else{
 						if (data2.state_==2) {
 							g.SetRenderMode(0, 128,127);
 						}
-						apdat_.resInterface_.seb[TYPE_SHOP_MENU].DrawFrame(g, btnX+margin*i,btnY, apdat_.resInterface_.img,0,-1);
+						apdat_.resInterface_.seb[17].DrawFrame(g, btnX+margin*i,btnY, apdat_.resInterface_.img,0,-1);
 						kairo.unity.ui.TextLayout.Draw (g, at[i], btnX+margin*i, btnY, btnW, btnH-3
 						                                ,kairo.unity.ui.Graphics.GetColorOfRGB(0,0,0), 1, 34);
 						if (data2.state_==2) {
@@ -2098,18 +2098,18 @@ public partial class SubForm : MyFormBase{
 		
 		if (type_==67) {
 			int[] ret1 = DrawWindow (g, WINDOW_WIDTH, WINDOW_HEIGHT, LT("コンテストに参加しますか？")
-			                         , 16, 5, TYPE_NEW_HATAKE, 0);
+			                         , 16, 5, 43, 0);
 			data.ContestData data2=contestData_;
 			g.SetColor(main.AppData.COLOR_BLACK);
 			g.DrawString(data2.name_, ret1[WNDRET_LEFT]+ret1[WNDRET_WIDTH]/2, ret1[WNDRET_TOP]+26, 2);
 			int wd=g.StringWidth(data2.name_);
-			apdat_.resCom_.seb[125].DrawFrame(g, ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-wd)/2-TYPE_AISYOU_LIST, ret1[WNDRET_TOP]+ 26-4,
+			apdat_.resCom_.seb[125].DrawFrame(g, ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-wd)/2-22, ret1[WNDRET_TOP]+ 26-4,
 			 apdat_.resCom_.img,data2.icon_,-1);
 			
 			int width=208;
 			int height=95;
 			int x=ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-width)/2;
-			int y=ret1[WNDRET_TOP]+ 20 +TYPE_AISYOU_DETAIL_LIST;
+			int y=ret1[WNDRET_TOP]+ 20 +23;
 			int[] ret2=apdat_.DrawBox2UVWH(g, x, y, width, height,0);
 			
 			game.Map map=apdat_.scene_.GetTownMap();
@@ -2153,12 +2153,12 @@ public partial class SubForm : MyFormBase{
 							g.SetRenderMode(0, 128,127);
 						}
 						apdat_.resCom_.seb[166].DrawFrame(g, x2+2,y3+2, apdat_.resCom_.img,num,-1);
-						g.DrawString(data.HatakeData.PARAM_NAME[num], x2+2+TYPE_BUILD_GROUP_LIST+1,y3+2+2);
+						g.DrawString(data.HatakeData.PARAM_NAME[num], x2+2+18+1,y3+2+2);
 						if (data2.GetShinsaParam(num)<=0) {
-							apdat_.resNum_.seb[20].DrawFrame(g, x2+2+TYPE_TAIKAI_LIST ,ret3[1]+(ret3[3]-10)/2, apdat_.resNum_.img, TYPE_BUILD_INFO, -1);
-							apdat_.resNum_.seb[20].DrawFrame(g, x2+2+TYPE_TAIKAI_LIST-8 ,ret3[1]+(ret3[3]-10)/2, apdat_.resNum_.img, TYPE_BUILD_INFO, -1);
+							apdat_.resNum_.seb[20].DrawFrame(g, x2+2+75 ,ret3[1]+(ret3[3]-10)/2, apdat_.resNum_.img, 13, -1);
+							apdat_.resNum_.seb[20].DrawFrame(g, x2+2+75-8 ,ret3[1]+(ret3[3]-10)/2, apdat_.resNum_.img, 13, -1);
 						}else{
-							apdat_.DrawNumImage(g, 6, "", val, "", x2+2+TYPE_TAIKAI_LIST ,y3+2+3, 0, 2);
+							apdat_.DrawNumImage(g, 6, "", val, "", x2+2+75 ,y3+2+3, 0, 2);
 						}
 						g.SetRenderMode(0, 255,0);
 					}
@@ -2186,27 +2186,27 @@ public partial class SubForm : MyFormBase{
 						g.SetRenderMode(0, 128,127);
 					}
 					apdat_.resCom_.seb[165].DrawFrame(g, x2+2,y3+2, apdat_.resCom_.img,num,-1);
-					g.DrawString(data.ChipModel.PARAM_NAME[num], x2+2+TYPE_BUILD_GROUP_LIST+1,y3+2+2);
+					g.DrawString(data.ChipModel.PARAM_NAME[num], x2+2+18+1,y3+2+2);
 					if (data2.GetShinsaParam(num)<=0) {
-						apdat_.resNum_.seb[20].DrawFrame(g, x2+2+TYPE_TAIKAI_LIST ,ret3[1]+(ret3[3]-10)/2, apdat_.resNum_.img, TYPE_BUILD_INFO, -1);
-						apdat_.resNum_.seb[20].DrawFrame(g, x2+2+TYPE_TAIKAI_LIST-8 ,ret3[1]+(ret3[3]-10)/2, apdat_.resNum_.img, TYPE_BUILD_INFO, -1);
+						apdat_.resNum_.seb[20].DrawFrame(g, x2+2+75 ,ret3[1]+(ret3[3]-10)/2, apdat_.resNum_.img, 13, -1);
+						apdat_.resNum_.seb[20].DrawFrame(g, x2+2+75-8 ,ret3[1]+(ret3[3]-10)/2, apdat_.resNum_.img, 13, -1);
 						g.SetRenderMode(0, 255,0);
 					}else{
-						apdat_.DrawNumImage(g, 6, "", val, "", x2+2+TYPE_TAIKAI_LIST ,y3+2+3, 0, 2);
+						apdat_.DrawNumImage(g, 6, "", val, "", x2+2+75 ,y3+2+3, 0, 2);
 					}
 					g.SetRenderMode(0, 255,0);
 				}
 			}
 			
 			g.SetColor(main.AppData.COLOR_BLACK);
-			g.DrawString(LT("過去最高"), ret2[0]+3, ret2[1]+TYPE_BUILD_GROUP_HATAKE_LIST);
+			g.DrawString(LT("過去最高"), ret2[0]+3, ret2[1]+78);
 			if (data2.best_==-1) {
 				str=LT("記録がありません");
 			}else{
 				str=kairo.unity.util.StringUtil.Replace(LT("<0>票"), ""+data2.best_);
 			}
 			g.SetColor(main.AppData.COLOR_BLUE);
-			g.DrawString(str, ret2[0]+ret2[2]-20, ret2[1]+TYPE_BUILD_GROUP_HATAKE_LIST, 4);
+			g.DrawString(str, ret2[0]+ret2[2]-20, ret2[1]+78, 4);
 			
 			int[] balloon=apdat_.DrawFukidashiEvent(g, ret2[0]+ret2[2]-186
 			                                     , y+height,186, 33
@@ -2214,17 +2214,17 @@ public partial class SubForm : MyFormBase{
 			kairo.unity.ui.TextLayout.Draw (g, data2.comment_,
 			                                          balloon[0],balloon[1],balloon[2],balloon[3]
 			                                          ,main.AppData.COLOR_BLACK, 4, 34);
-			apdat_.resCom_.seb[95].DrawFrame(g, x+9, y+height+6+TYPE_AISYOU_LIST-2+6
+			apdat_.resCom_.seb[95].DrawFrame(g, x+9, y+height+6+22-2+6
 			                         , apdat_.resCom_.img, 0, -1);
 			
 			string[] at=new string[] {LT("参加する"), LT("取りやめる")};
-			int btnW=AISYOU_DETAIL_LIST_H;
+			int btnW=90;
 			int btnH=33;
 			int margin=btnW+6;
 			int btnX=ret1[WNDRET_BOX_LEFT]+(ret1[WNDRET_BOX_WIDTH]-margin*at.Length+(margin-btnW))/2;
-			int btnY=ret1[WNDRET_BOTTOM]-TYPE_SOUBI_KAIHATSU;
+			int btnY=ret1[WNDRET_BOTTOM]-41;
 			for (int i=0; i<at.Length; i++) {
-				apdat_.resInterface_.seb[TYPE_SHOP_MENU].DrawFrame(g, btnX+margin*i,btnY, apdat_.resInterface_.img,0,-1);
+				apdat_.resInterface_.seb[17].DrawFrame(g, btnX+margin*i,btnY, apdat_.resInterface_.img,0,-1);
 				kairo.unity.ui.TextLayout.Draw (g, at[i], btnX+margin*i, btnY, btnW, btnH-3
 				                                ,kairo.unity.ui.Graphics.GetColorOfRGB(0,0,0), 1, 34);
 				
@@ -2237,18 +2237,18 @@ public partial class SubForm : MyFormBase{
 		
 		if (type_==86) {
 			int[] ret1 = DrawWindow (g, WINDOW_WIDTH, WINDOW_HEIGHT, LT("審査結果")
-			                         , 16, 5, TYPE_NEW_HATAKE, 0);
+			                         , 16, 5, 43, 0);
 			data.ContestData data2=contestData_;
 			g.SetColor(main.AppData.COLOR_BLACK);
 			g.DrawString(data2.name_, ret1[WNDRET_LEFT]+ret1[WNDRET_WIDTH]/2, ret1[WNDRET_TOP]+26, 2);
 			int wd=g.StringWidth(data2.name_);
-			apdat_.resCom_.seb[125].DrawFrame(g, ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-wd)/2-TYPE_AISYOU_LIST, ret1[WNDRET_TOP]+ 26-4,
+			apdat_.resCom_.seb[125].DrawFrame(g, ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-wd)/2-22, ret1[WNDRET_TOP]+ 26-4,
 			 apdat_.resCom_.img,data2.icon_,-1);
 			
 			int width=208;
 			int height=125;
 			int x=ret1[WNDRET_LEFT]+(ret1[WNDRET_WIDTH]-width)/2;
-			int y=ret1[WNDRET_TOP]+ 20 +TYPE_AISYOU_DETAIL_LIST;
+			int y=ret1[WNDRET_TOP]+ 20 +23;
 			int[] ret2=apdat_.DrawBox2UVWH(g, x, y, width, height,0);
 			g.SetColor(main.AppData.COLOR_BLACK);
 			g.DrawString(LT("得票数の内訳"), ret2[0]+ret2[2]/2, ret2[1]+4, 2);
@@ -2285,13 +2285,13 @@ public partial class SubForm : MyFormBase{
 						g.SetRenderMode(0, 128,127);
 					}
 					apdat_.resCom_.seb[166].DrawFrame(g, x2+2,y3+2, apdat_.resCom_.img,num,-1);
-					g.DrawString(data.HatakeData.PARAM_NAME[num], x2+2+TYPE_BUILD_GROUP_LIST+1,y3+2+2);
+					g.DrawString(data.HatakeData.PARAM_NAME[num], x2+2+18+1,y3+2+2);
 					int val=apdat_.GetAroundHatakeParam(num, map, xi,yi, range, data2);
 					if (data2.GetShinsaParam(num)<=0) {
-						apdat_.resNum_.seb[20].DrawFrame(g, x2+2+TYPE_TAIKAI_LIST ,label[1]+(label[3]-10)/2, apdat_.resNum_.img, TYPE_BUILD_INFO, -1);
-						apdat_.resNum_.seb[20].DrawFrame(g, x2+2+TYPE_TAIKAI_LIST+8 ,label[1]+(label[3]-10)/2, apdat_.resNum_.img, TYPE_BUILD_INFO, -1);
+						apdat_.resNum_.seb[20].DrawFrame(g, x2+2+75 ,label[1]+(label[3]-10)/2, apdat_.resNum_.img, 13, -1);
+						apdat_.resNum_.seb[20].DrawFrame(g, x2+2+75+8 ,label[1]+(label[3]-10)/2, apdat_.resNum_.img, 13, -1);
 					}else{
-						apdat_.DrawNumImage(g, 6, "", val, "", x2+2+TYPE_RESIDENT_MENU+10, y3+2+3, 0, 2);
+						apdat_.DrawNumImage(g, 6, "", val, "", x2+2+68+10, y3+2+3, 0, 2);
 						g.SetColor(main.AppData.COLOR_BLACK);
 						string votes=kairo.unity.util.StringUtil.Replace(LT("<0>票"), ""+apdat_.contest_.shinsaTensuu_[num]);
 						kairo.unity.ui.TextLayout.Draw (g, votes, valueBox[0], valueBox[1], valueBox[2], valueBox[3], main.AppData.COLOR_BLUE, 0, 34);
@@ -2304,13 +2304,13 @@ public partial class SubForm : MyFormBase{
 						g.SetRenderMode(0, 128,127);
 					}
 					apdat_.resCom_.seb[165].DrawFrame(g, x2+2,y3+2, apdat_.resCom_.img,num,-1);
-					g.DrawString(data.ChipModel.PARAM_NAME[num], x2+2+TYPE_BUILD_GROUP_LIST+1,y3+2+2);
+					g.DrawString(data.ChipModel.PARAM_NAME[num], x2+2+18+1,y3+2+2);
 					int val=apdat_.GetAroundBuildingParam(num, map, xi,yi, range);
 					if (data2.GetShinsaParam(num)<=0) {
-						apdat_.resNum_.seb[20].DrawFrame(g, x2+2+TYPE_TAIKAI_LIST ,label[1]+(label[3]-10)/2, apdat_.resNum_.img, TYPE_BUILD_INFO, -1);
-						apdat_.resNum_.seb[20].DrawFrame(g, x2+2+TYPE_TAIKAI_LIST-8 ,label[1]+(label[3]-10)/2, apdat_.resNum_.img, TYPE_BUILD_INFO, -1);
+						apdat_.resNum_.seb[20].DrawFrame(g, x2+2+75 ,label[1]+(label[3]-10)/2, apdat_.resNum_.img, 13, -1);
+						apdat_.resNum_.seb[20].DrawFrame(g, x2+2+75-8 ,label[1]+(label[3]-10)/2, apdat_.resNum_.img, 13, -1);
 					}else{
-						apdat_.DrawNumImage(g, 6, "", val, "", x2+2+TYPE_RESIDENT_MENU+10, y3+2+3, 0, 2);
+						apdat_.DrawNumImage(g, 6, "", val, "", x2+2+68+10, y3+2+3, 0, 2);
 						g.SetColor(main.AppData.COLOR_BLUE);
 						string votes=kairo.unity.util.StringUtil.Replace(LT("<0>票"), ""+apdat_.contest_.shinsaTensuu_[num]);
 						kairo.unity.ui.TextLayout.Draw (g, votes, valueBox[0], valueBox[1], valueBox[2], valueBox[3], main.AppData.COLOR_BLUE, 0, 34);
@@ -2325,16 +2325,16 @@ public partial class SubForm : MyFormBase{
 			}else{
 				msg=LT("<co=255,0,0>また挑戦しましょう。</co>");
 			}
-			kairo.unity.ui.TextLayout.Draw (g, msg, ret2[0]+TYPE_BUILD_INFO, ret2[1]+ret2[3]-26, ret2[2]-TYPE_BUILD_INFO, 24, main.AppData.COLOR_BLACK, 1, 34);
+			kairo.unity.ui.TextLayout.Draw (g, msg, ret2[0]+13, ret2[1]+ret2[3]-26, ret2[2]-13, 24, main.AppData.COLOR_BLACK, 1, 34);
 			
 			string[] at=new string[] {LT("閉じる")};
-			int btnW=AISYOU_DETAIL_LIST_H;
+			int btnW=90;
 			int btnH=33;
 			int margin=btnW+6;
 			int btnX=ret1[WNDRET_BOX_LEFT]+(ret1[WNDRET_BOX_WIDTH]-margin*at.Length+(margin-btnW))/2;
-			int btnY=ret1[WNDRET_BOTTOM]-TYPE_SOUBI_KAIHATSU;
+			int btnY=ret1[WNDRET_BOTTOM]-41;
 			for (int i=0; i<at.Length; i++) {
-				apdat_.resInterface_.seb[TYPE_SHOP_MENU].DrawFrame(g, btnX+margin*i,btnY, apdat_.resInterface_.img,0,-1);
+				apdat_.resInterface_.seb[17].DrawFrame(g, btnX+margin*i,btnY, apdat_.resInterface_.img,0,-1);
 				kairo.unity.ui.TextLayout.Draw (g, at[i], btnX+margin*i, btnY, btnW, btnH-3
 				                                ,kairo.unity.ui.Graphics.GetColorOfRGB(0,0,0), 1, 34);
 				
@@ -2370,24 +2370,24 @@ public partial class SubForm : MyFormBase{
 			int winnerY=0;
 			for (int i=0; i<ary1_.Size(); i++) {
 				game.Human hm=(game.Human)ary1_.ElementAt(i);
-				int motion=TYPE_SHOP_MENU;
+				int motion=17;
 				if (hm.x_>120) {
-					motion=TYPE_BUILD_GROUP_LIST;
+					motion=18;
 				}
 				int dir=-1;
 				int frm=0;
 				if (step_>=4) {
 					if (i==value2_) {
 						dir=0;
-						motion=TYPE_INFO_MENU;
+						motion=49;
 						if (hm.x_>120) {
 							motion=50;
 						}
 						frm=frame_%apdat_.resBody_.seb[motion].GetMaxFrame();
 					}else{
-						motion=TYPE_CHARA_CATEGORY_LIST;
+						motion=81;
 						if (hm.x_>120) {
-							motion=TYPE_HUKUSOU_MENU;
+							motion=82;
 						}
 						frm=apdat_.resBody_.seb[motion].GetMaxFrame()-1;
 					}
@@ -2406,7 +2406,7 @@ public partial class SubForm : MyFormBase{
 				int numY=topY+(int)hm.y_-32;
 				if (i==0) {
 					apdat_.resCom_.seb[36].Frame();
-					apdat_.resCom_.seb[36].Draw(g, hx, topY+(int)hm.y_-TYPE_SOUBI_HENKOU+update_/10%2, apdat_.resCom_.img, -1);
+					apdat_.resCom_.seb[36].Draw(g, hx, topY+(int)hm.y_-38+update_/10%2, apdat_.resCom_.img, -1);
 				}
 				// 得票数を一桁ずつ確定させていく
 				if (step_==3) {
@@ -2441,7 +2441,7 @@ public partial class SubForm : MyFormBase{
 					}
 				}else if (step_>3) {
 					if (i==value2_) {
-						apdat_.DrawNumImage(g, 0, "", list1_[i], "", numX, numY, 0, TYPE_RESIDENT_MENU);
+						apdat_.DrawNumImage(g, 0, "", list1_[i], "", numX, numY, 0, 68);
 					}else{
 						apdat_.DrawNumImage(g, 0, "", list1_[i], "", numX, numY, 0, 36);
 					}
@@ -2459,7 +2459,7 @@ public partial class SubForm : MyFormBase{
 				if (step_>4) {
 					crownFrm=resEvents_[eventId].seb[2].GetMaxFrame()-1;
 				}
-				resEvents_[eventId].seb[2].DrawFrame(g, winnerX, topY+winnerY-TYPE_INFO_MENU, resEvents_[eventId].img, crownFrm, -1);
+				resEvents_[eventId].seb[2].DrawFrame(g, winnerX, topY+winnerY-49, resEvents_[eventId].img, crownFrm, -1);
 				if (value2_==0) {
 					if (frame_>=resEvents_[eventId].seb[2].GetMaxFrame() || step_>4) {
 						int t=frame_-resEvents_[eventId].seb[2].GetMaxFrame();

@@ -30,28 +30,28 @@ namespace form
             if (type_ == 1 || type_ == 6 ||
                 type_ == 9)
             {
-                int c = apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].GetBoundingRect()[3];
-                int d = apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].GetBoundingRect()[2];
-                apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, (float)(VIEW_W / 2), (float)((VIEW_H - c) / 2), apdat_.resInterface_.img, 0, -1);
-                int[] e = apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].GetSprite(0, 0);
-                e = apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].GetSprite(0, 1);
+                int c = apdat_.resInterface_.seb[45].GetBoundingRect()[3];
+                int d = apdat_.resInterface_.seb[45].GetBoundingRect()[2];
+                apdat_.resInterface_.seb[45].DrawFrame(g, (float)(VIEW_W / 2), (float)((VIEW_H - c) / 2), apdat_.resInterface_.img, 0, -1);
+                int[] e = apdat_.resInterface_.seb[45].GetSprite(0, 0);
+                e = apdat_.resInterface_.seb[45].GetSprite(0, 1);
                 int j = VIEW_W / 2 + e[6];
                 int k = (VIEW_H - c) / 2 + e[7];
                 int m = e[4];
                 int n = e[5];
                 apdat_.DrawBox2UVWH(g, j, k, m, n, 0);
                 TextLayout.Draw(g, text_, (float)j, (float)k, (float)m,
-                    (float)n, Graphics.GetColorOfRGB(37, 35, TYPE_NENMATSU_RANKING), 6, 34);
+                    (float)n, Graphics.GetColorOfRGB(37, 35, 54), 6, 34);
                 if (type_ != 6 || saveState_ == 2)
                 {
-                    int o = AISYOU_DETAIL_LIST_H;
+                    int o = 90;
                     int p = 33;
                     int q = o + 6;
                     int r = j + (m - q * selectButtons_.Length + (q - o)) / 2;
                     int s = k + n + 5;
                     for (int t = 0; t < selectButtons_.Length; t++)
                     {
-                        apdat_.resInterface_.seb[TYPE_SHOP_MENU].DrawFrame(g, (float)(r + q * t), (float)s, apdat_.resInterface_.img, 0, -1);
+                        apdat_.resInterface_.seb[17].DrawFrame(g, (float)(r + q * t), (float)s, apdat_.resInterface_.img, 0, -1);
                         TextLayout.Draw(g, selectButtons_[t], (float)(r + q * t), (float)s, (float)o, (float)(p - 3),
                             Graphics.GetColorOfRGB(0, 0, 0), 1, 34);
                         surface.GameView.AddTouch(g, 36, r + q * t, s, o, p, 131072 | t, TouchOption.Create().Margin(0, 0, 0, 0));
@@ -90,19 +90,19 @@ namespace form
             }
             else if (type_ == 63)
             {
-                int ar = TYPE_BOUSHI_SENTAKU;
-                int @as = TYPE_BUILD_INFO2;
+                int ar = 77;
+                int @as = 25;
                 int bi = 1;
                 int by = menus_.Length;
                 int ch = ar;
                 int cm = @as + 1;
-                int cs = apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].GetBoundingRect()[3];
-                int cv = view_.GetGameWidth() / 2 + apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].GetBoundingRect()[0];
-                int cw = (view_.GetGameHeight() - cs) / 2 + apdat_.resInterface_.seb[TYPE_HATAKE_LEVEL_UP].GetBoundingRect()[1];
-                int cx = cw + 24 + 14 + TYPE_ITEM_SHOP;
+                int cs = apdat_.resInterface_.seb[45].GetBoundingRect()[3];
+                int cv = view_.GetGameWidth() / 2 + apdat_.resInterface_.seb[45].GetBoundingRect()[0];
+                int cw = (view_.GetGameHeight() - cs) / 2 + apdat_.resInterface_.seb[45].GetBoundingRect()[1];
+                int cx = cw + 24 + 14 + 21;
                 if (VIEW_W < VIEW_H)
                 {
-                    cx += TYPE_EVENT_ZENGAMEN;
+                    cx += 47;
                 }
                 for (int cy = 0; cy < by; cy++)
                 {
@@ -112,7 +112,7 @@ namespace form
                     {
                         dg = cy;
                     }
-                    int dh = cv + SOUBI_LIST3_W + db * ch;
+                    int dh = cv + 150 + db * ch;
                     int @do = cx + dg * cm;
                     int dr = Graph.Easing(1, ar, 3, frame_, 80);
                     int dw = Graph.Easing(1, @as, 3, frame_, 80);
@@ -126,10 +126,10 @@ namespace form
                         }
                     }
                     int[] dx = AppData.FillRect3(g, dh, @do, dr, dw, Graphics.GetColorOfRGB(186, 109, 8), Graphics.GetColorOfRGB(255, 236, 211), Graphics.GetColorOfRGB(255, 225, 174));
-                    g.SetColor(237, 154, TYPE_JOB_RANKUP);
+                    g.SetColor(237, 154, 46);
                     g.FillRect((float)(dx[0] + 1), (float)(dx[1] + dx[3] - 2), (float)(dx[2] - 2), 1f);
                     g.FillRect((float)(dx[0] + dx[2] - 2), (float)(dx[1] + 1), 1f, (float)(dx[3] - 2));
-                    g.SetColor(TYPE_HUKUSOU_SENTAKU1, 58, TYPE_BUILD_INFO2);
+                    g.SetColor(83, 58, 25);
                     g.FillRect((float)(dx[0] + dx[2]), (float)(dx[1] + 1), 1f, (float)dx[3]);
                     g.FillRect((float)(dx[0] + 1), (float)(dx[1] + dx[3]), (float)dx[2], 1f);
                     string hi = MENU_STR[menus_[cy][0]];
@@ -158,13 +158,13 @@ namespace form
                         }
                     }
                 }
-                surface.GameView.AddTouch(4, TYPE_AISYOU_LIST, TouchOption.Create(2));
+                surface.GameView.AddTouch(4, 22, TouchOption.Create(2));
             }
             else if (type_ == TYPE_SHOP_MENU)
             {
                 apdat_.DrawZaikoNum3(g, (VIEW_W - 240) / 2, 0, 240, update_, true);
                 int @in = 160;
-                int io = TYPE_TUUSAN_RAIJYOUSYASUU;
+                int io = 48;
                 string[] ip = new string[] { LT("建築する"), LT("アイテムショップ"), LT("ふれあいショップ") };
                 int @is = 1;
                 int lc = ip.Length;
@@ -230,7 +230,7 @@ namespace form
                         {
                             pd = true;
                         }
-                        if (apdat_.yuudouTextData_[TYPE_SHOP_MENU].state_ == 1)
+                        if (apdat_.yuudouTextData_[17].state_ == 1)
                         {
                             pd = true;
                         }
@@ -253,7 +253,7 @@ namespace form
                                 break;
                             }
                         }
-                        if (!apdat_.CheckAlreadyEvent(TYPE_ITEM_SHOP))
+                        if (!apdat_.CheckAlreadyEvent(21))
                         {
                             pb = false;
                         }
@@ -276,7 +276,7 @@ namespace form
                                 break;
                             }
                         }
-                        if (!apdat_.CheckAlreadyEvent(TYPE_NEW_CUSTOMER))
+                        if (!apdat_.CheckAlreadyEvent(28))
                         {
                             pb = false;
                         }
@@ -313,17 +313,17 @@ namespace form
                         }
                         else if (lp == 1)
                         {
-                            apdat_.resCom_.seb[TYPE_CONTEST_RESULT].DrawFrame(g, (float)(ms + 16), (float)(no + io - 12), apdat_.resCom_.img, 0, -1);
+                            apdat_.resCom_.seb[57].DrawFrame(g, (float)(ms + 16), (float)(no + io - 12), apdat_.resCom_.img, 0, -1);
                         }
                         else if (lp == 2)
                         {
-                            apdat_.resCom_.seb[TYPE_CONTEST_RESULT].DrawFrame(g, (float)(ms + 16),
-                                (float)(no + io - 12), apdat_.resCom_.img, TYPE_NOTES, -1);
+                            apdat_.resCom_.seb[57].DrawFrame(g, (float)(ms + 16),
+                                (float)(no + io - 12), apdat_.resCom_.img, 27, -1);
                         }
                     }
                     if (pc)
                     {
-                        apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, (float)(os[0] + 1),
+                        apdat_.resCom_.seb[45].DrawFrame(g, (float)(os[0] + 1),
                         (float)(os[1] + 1), apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
                     }
                     g.PopClip();
@@ -349,10 +349,10 @@ namespace form
                     int[] pl = AppData.FillRect2(g, (VIEW_W - pi) / 2 + 1, pk, pi, pj, AppData.COLOR_BLACK, Graphics.GetColorOfRGB(0x64, 0xBC, 0xFF));
                     g.PushImageClip((float)(pl[0] + 1), (float)(pl[1] + 1), (float)(pl[2] - 2), (float)(pl[3] - 2));
 
-                    apdat_.DrawChipModel(g, apdat_.chipModels_[TYPE_AISYOU_LIST], pl[0] - 4, pl[1] + pl[3] - 20, false, 3);
+                    apdat_.DrawChipModel(g, apdat_.chipModels_[22], pl[0] - 4, pl[1] + pl[3] - 20, false, 3);
                     for (int pm = 0; pm < 3; pm++)
                     {
-                        Character pn = apdat_.characters_[DLGID_TICKET_PATROL + pm];
+                        Character pn = apdat_.characters_[300 + pm];
                         Character po = apdat_.characters_[pn.oyako_];
                         po.Draw(g, pl[0] + 4 + 12 * pm, pl[1] + pl[3], 9, 0);
                     }
@@ -376,7 +376,7 @@ namespace form
             {
                 apdat_.DrawZaikoNum3(g, (VIEW_W - 240) / 2, 0, 240, update_, true);
                 int ps = 114;
-                int pt = TYPE_TUUSAN_RAIJYOUSYASUU;
+                int pt = 48;
                 string[] pu = new string[] { LT("スタッフ一覧"), LT("お客さん一覧"), LT("育てるモノ一覧"), LT("施設一覧"), LT("スポット辞典"), LT("商品一覧") };
                 int pv = 2;
                 int pw = pu.Length / pv;
@@ -539,11 +539,11 @@ namespace form
                         apdat_.resChip_.seb[rb.seb_].DrawFrame(g, (float)qz, (float)ra, apdat_.resChip_.img, rb.frame_, -1);
                         qz = qc - 10 + 12;
                         ra = qd + pt - 10;
-                        rb = apdat_.chipModels_[TYPE_HUKUSOU_SENTAKU2];
+                        rb = apdat_.chipModels_[84];
                         apdat_.resChip_.seb[rb.seb_].DrawFrame(g, (float)qz, (float)ra, apdat_.resChip_.img, rb.frame_, -1);
                         int rc = qc + ps - 14;
                         int rd = qd + pt + 6;
-                        apdat_.characters_[DLGID_TICKET_PATROL].Draw(g, rc, rd, 10, 0);
+                        apdat_.characters_[300].Draw(g, rc, rd, 10, 0);
                     }
                     else if (pz == 3)
                     {
@@ -564,23 +564,23 @@ namespace form
                             {
                                 rh = 4;
                             }
-                            apdat_.resBody_.seb[206].DrawFrame(g, (float)(qc + 6 - rh), (float)(qd + (pt - 16) / 2), apdat_.resBody_.img, TYPE_RESIDENT_LIST, 0);
-                            apdat_.resBody_.seb[206].DrawFrame(g, (float)(qc + ps - 16 - 6 + rh), (float)(qd + (pt - 16) / 2), apdat_.resBody_.img, TYPE_RESIDENT_LIST, 0);
+                            apdat_.resBody_.seb[206].DrawFrame(g, (float)(qc + 6 - rh), (float)(qd + (pt - 16) / 2), apdat_.resBody_.img, 15, 0);
+                            apdat_.resBody_.seb[206].DrawFrame(g, (float)(qc + ps - 16 - 6 + rh), (float)(qd + (pt - 16) / 2), apdat_.resBody_.img, 15, 0);
                         }
                     }
                     g.PopClip();
                     if (qi)
                     {
-                        apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, (float)(qg[0] + 1), (float)(qg[1] + 1), apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+                        apdat_.resCom_.seb[45].DrawFrame(g, (float)(qg[0] + 1), (float)(qg[1] + 1), apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
                     }
                     if (pz != pu.Length - 1)
                     {
                         if (qk > 0)
                         {
                             apdat_.resInterface_.seb[4].DrawFrame(g, (float)(qc + ps - 12), (float)(qd + pt / 2), apdat_.resInterface_.img, 0, -1);
-                            apdat_.DrawNumImage(g, TYPE_ITEM_SHOP, string.Empty, (long)qk, string.Empty, qc + ps - 12, qd + pt / 2, 0, 34);
+                            apdat_.DrawNumImage(g, 21, string.Empty, (long)qk, string.Empty, qc + ps - 12, qd + pt / 2, 0, 34);
                         }
-                        AppData.DrawStringShadow(g, ql, (float)(qc + (ps - (kairo.unity.util.Language.Japanese() ? TYPE_AISYOU_LIST : 0)) / 2), (float)(qd + pt / 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34);
+                        AppData.DrawStringShadow(g, ql, (float)(qc + (ps - (kairo.unity.util.Language.Japanese() ? 22 : 0)) / 2), (float)(qd + pt / 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34);
                     }
                     else
                     {
@@ -601,7 +601,7 @@ namespace form
             {
                 apdat_.DrawZaikoNum3(g, (VIEW_W - 240) / 2, 0, 240, update_, true);
                 int ri = 114;
-                int rj = TYPE_TUUSAN_RAIJYOUSYASUU;
+                int rj = 48;
                 int rk = 232;
                 string[] rl = new string[] { LT("全体情報"), LT("実績"), LT("コンテスト"), LT("イベントコーナー"), LT("大会に出場する") };
                 int rm = 2;
@@ -724,7 +724,7 @@ namespace form
                     }
                     else if (rq == 4)
                     {
-                        if (!apdat_.CheckAlreadyEvent(TAIKAI_LIST_W))
+                        if (!apdat_.CheckAlreadyEvent(104))
                         {
                             rz = false;
                         }
@@ -741,7 +741,7 @@ namespace form
                             sa = true;
                             break;
                         }
-                        if (apdat_.yuudouTextData_[TYPE_RESIDENT_LIST].state_ == 1)
+                        if (apdat_.yuudouTextData_[15].state_ == 1)
                         {
                             sb = true;
                         }
@@ -753,7 +753,7 @@ namespace form
                         sa = false;
                         sb = false;
                         sd = LT("？？？？？");
-                        apdat_.resInterface_.seb[TYPE_BUILD_CONFIRM].DrawFrame(g, (float)rt, (float)ru, apdat_.resInterface_.img, 4, -1);
+                        apdat_.resInterface_.seb[65].DrawFrame(g, (float)rt, (float)ru, apdat_.resInterface_.img, 4, -1);
                         apdat_.resCom_.seb[99].DrawFrame(g, (float)(rt + 6 + 10), (float)(ru + 12), apdat_.resCom_.img, 0, -1);
                         if (kairo.unity.util.Language.Japanese())
                         {
@@ -772,7 +772,7 @@ namespace form
                         }
                         else
                         {
-                            apdat_.resInterface_.seb[TYPE_BUILD_CONFIRM].DrawFrame(g, (float)rt, (float)ru, apdat_.resInterface_.img, rq - 1, -1);
+                            apdat_.resInterface_.seb[65].DrawFrame(g, (float)rt, (float)ru, apdat_.resInterface_.img, rq - 1, -1);
                         }
                         if (kairo.unity.util.Language.Japanese())
                         {
@@ -788,11 +788,11 @@ namespace form
                     if (sc > 0)
                     {
                         apdat_.resInterface_.seb[4].DrawFrame(g, (float)(rt + ri - 12), (float)(ru + rj / 2), apdat_.resInterface_.img, 0, -1);
-                        apdat_.DrawNumImage(g, TYPE_ITEM_SHOP, string.Empty, (long)sc, string.Empty, rt + ri - 12, ru + rj / 2, 0, 34);
+                        apdat_.DrawNumImage(g, 21, string.Empty, (long)sc, string.Empty, rt + ri - 12, ru + rj / 2, 0, 34);
                     }
                     if (sa)
                     {
-                        apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, (float)(ry[0] + 1), (float)(ry[1] + 1), apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+                        apdat_.resCom_.seb[45].DrawFrame(g, (float)(ry[0] + 1), (float)(ry[1] + 1), apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
                     }
                     g.PopClip();
                     if (frame_ >= 5 && sb)
@@ -807,7 +807,7 @@ namespace form
                 if (apdat_.GetHighScore() > 0L)
                 {
                     int sh = 160;
-                    int si = TYPE_NEW_CUSTOMER;
+                    int si = 28;
                     int sj = (VIEW_H - rp * rn + (rp - rj)) / 2 + 3 * rp;
                     int sk = (VIEW_W - sh) / 2;
                     int[] sl = AppData.FillRect3(g, sk, sj, sh, si, Graphics.GetColorOfRGB(128, 69, 0), Graphics.GetColorOfRGB(229, 136, 26), Graphics.GetColorOfRGB(255, 252, 174));
@@ -820,7 +820,7 @@ namespace form
             else if (type_ == TYPE_RESIDENT_MENU)
             {
                 int sm = 160;
-                int sn = TYPE_TUUSAN_RAIJYOUSYASUU;
+                int sn = 48;
                 string[] so = new string[] { LT("引っ越し"), LT("お別れ") };
                 int sp = 1;
                 int sq = so.Length;
@@ -862,7 +862,7 @@ namespace form
             else if (type_ == TYPE_HUKUSOU_MENU)
             {
                 int tc = 160;
-                int td = TYPE_TUUSAN_RAIJYOUSYASUU;
+                int td = 48;
                 string[] te = new string[] { LT("名前を変更する"), LT("見た目を変更する"), LT("帽子を変更する") };
                 int tf = 1;
                 int tg = te.Length;
@@ -904,23 +904,23 @@ namespace form
             else if (type_ == 0)
             {
                 Character ts = apdat_.characters_[humanCharaIndex_];
-                int tt = apdat_.resInterface_.seb[TYPE_SOUBI_KAIHATSU_CONFIRM].GetBoundingRect()[3];
-                apdat_.resInterface_.seb[TYPE_SOUBI_KAIHATSU_CONFIRM].DrawFrame(g, (float)(VIEW_W / 2), (float)((VIEW_H - tt) / 2), apdat_.resInterface_.img, 0, -1);
-                int[] tu = apdat_.resInterface_.seb[TYPE_SOUBI_KAIHATSU_CONFIRM].GetSprite(0, 0);
+                int tt = apdat_.resInterface_.seb[40].GetBoundingRect()[3];
+                apdat_.resInterface_.seb[40].DrawFrame(g, (float)(VIEW_W / 2), (float)((VIEW_H - tt) / 2), apdat_.resInterface_.img, 0, -1);
+                int[] tu = apdat_.resInterface_.seb[40].GetSprite(0, 0);
                 int tv = VIEW_W / 2 + tu[6];
                 int tw = (VIEW_H - tt) / 2 + tu[7];
-                tu = apdat_.resInterface_.seb[TYPE_SOUBI_KAIHATSU_CONFIRM].GetSprite(0, 1);
+                tu = apdat_.resInterface_.seb[40].GetSprite(0, 1);
                 textLay_.Draw(g, (float)(VIEW_W / 2 + tu[6]), (float)((VIEW_H - tt) / 2 + tu[7]));
                 if (textLay_.IsEnd())
                 {
                     apdat_.resCom_.seb[8].Draw(g, (float)(VIEW_W / 2 + tu[6] + tu[4]), (float)((VIEW_H - tt) / 2 + tu[7] + tu[5]), apdat_.resCom_.img, -1);
                 }
-                g.SetColor(Graphics.GetColorOfRGB(TYPE_NEW_CUSTOMER, 61, TYPE_BUILD_INFO2));
+                g.SetColor(Graphics.GetColorOfRGB(28, 61, 25));
                 if (human_ != null)
                 {
                     int tx = 1;
                     g.DrawString(human_.GetName(), (float)(tv + 134), (float)(tw + tt - 16 - 4), 66);
-                    human_.Draw(g, (float)(tv + TYPE_SOUBI_HENKOU), (float)(tw + tt - 16), tx, 0, null);
+                    human_.Draw(g, (float)(tv + 38), (float)(tw + tt - 16), tx, 0, null);
                 }
                 else
                 {
@@ -931,23 +931,23 @@ namespace form
                     g.DrawString(LF("11,,"), ts.GetName(), (float)(tv + 134), (float)(tw + tt - 16 - 4), 66);
                     if (ts.talk_ == -2)
                     {
-                        apdat_.resCom_.seb[95].DrawFrame(g, (float)(tv + TYPE_SOUBI_HENKOU), (float)(tw + tt - 16), apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[95].GetMaxFrame(), -1);
+                        apdat_.resCom_.seb[95].DrawFrame(g, (float)(tv + 38), (float)(tw + tt - 16), apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[95].GetMaxFrame(), -1);
                     }
                     else if (ts.talk_ == -3)
                     {
-                        apdat_.resCom_.seb[TAIKAI_LIST_W].DrawFrame(g, (float)(tv + TYPE_SOUBI_HENKOU), (float)(tw + tt - 16), apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[TAIKAI_LIST_W].GetMaxFrame(), -1);
+                        apdat_.resCom_.seb[104].DrawFrame(g, (float)(tv + 38), (float)(tw + tt - 16), apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[104].GetMaxFrame(), -1);
                     }
                     else if (ts.talk_ == -4)
                     {
-                        apdat_.resCom_.seb[118].DrawFrame(g, (float)(tv + TYPE_SOUBI_HENKOU), (float)(tw + tt - 16), apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[118].GetMaxFrame(), -1);
+                        apdat_.resCom_.seb[118].DrawFrame(g, (float)(tv + 38), (float)(tw + tt - 16), apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[118].GetMaxFrame(), -1);
                     }
                     else if (ts.talk_ != -1)
                     {
-                        apdat_.DrawCommonCharacter(g, tv + TYPE_SOUBI_HENKOU, tw + tt - 16, TYPE_CONTEST_RESULT, ts.talk_);
+                        apdat_.DrawCommonCharacter(g, tv + 38, tw + tt - 16, 57, ts.talk_);
                     }
                     else
                     {
-                        ts.Draw(g, tv + TYPE_SOUBI_HENKOU, tw + tt - 16, 9, 0);
+                        ts.Draw(g, tv + 38, tw + tt - 16, 9, 0);
                     }
                 }
                 surface.GameView.AddTouch(2);
@@ -965,7 +965,7 @@ namespace form
                     int ua = update_ / 10 % 2;
                     int[] ub = resEvents_[ty].seb[0].GetSprite(ua, 0);
                     int uc = tz[WNDRET_LEFT] + 11;
-                    int ud = tz[WNDRET_TOP] + TYPE_AISYOU_LIST;
+                    int ud = tz[WNDRET_TOP] + 22;
                     int ue = ub[4];
                     int uf = ub[5];
                     resEvents_[ty].seb[0].DrawFrame(g, (float)uc, (float)ud, resEvents_[ty].img, 0, 0);
@@ -978,9 +978,9 @@ namespace form
                     resEvents_[ty].seb[0].DrawFrame(g, (float)uc, (float)ud, resEvents_[ty].img, 0, 5);
                     frame_++;
                     int ug = frame_ * 4;
-                    if (ug >= TYPE_RESIDENT_MENU)
+                    if (ug >= 68)
                     {
-                        ug = TYPE_RESIDENT_MENU;
+                        ug = 68;
                     }
                     g.ClipRect((float)(tz[WNDRET_BOX_LEFT] + 2), (float)(tz[WNDRET_BOX_TOP] + 2), 220f, (float)ug, true);
                     TextLayout.Draw(g, eventTexts_[page_], (float)(tz[WNDRET_BOX_LEFT] + 2), (float)(tz[WNDRET_BOX_TOP] + 2),
@@ -1025,7 +1025,7 @@ namespace form
                 }
                 else if (ty == 1)
                 {
-                    g.SetColor(TYPE_ITEM_KOUKA_KODOMO, 162, 255);
+                    g.SetColor(71, 162, 255);
                     g.FillRect(0f, 0f, (float)VIEW_W, (float)(view_.GetGameHeight() - 400));
                     int um = (VIEW_W - 240) / 2;
                     int un = VIEW_W / 2;
@@ -1036,10 +1036,10 @@ namespace form
                     resEvents_[ty].seb[0].DrawFrame(g, (float)un, (float)uo, resEvents_[ty].img, 0, 2);
                     apdat_.DrawSebScale(g, 0, 0, resEvents_[ty].seb[0], 1, VIEW_W, -1);
                     int ut = frame_ % apdat_.resCom_.seb[59].GetMaxFrame();
-                    int uq = um + TYPE_HUKUSOU_MENU;
+                    int uq = um + 82;
                     int ur = uo - 67;
                     apdat_.resCom_.seb[59].DrawFrame(g, (float)uq, (float)ur, apdat_.resCom_.img, ut, -1);
-                    uq = um + 240 - TYPE_HUKUSOU_MENU;
+                    uq = um + 240 - 82;
                     apdat_.resCom_.seb[136].DrawFrame(g, (float)uq, (float)ur, apdat_.resCom_.img, ut, -1);
                     global::game.Human uu = apdat_.GetFirstResident();
                     ut = 0;
@@ -1049,19 +1049,19 @@ namespace form
                     uu.DrawHuman(g, (float)uq, (float)ur, 9, ut, us);
                     int[][] uv = new int[][]
                     {
-                        new int[]{um + TYPE_SOUBI_HENKOU, uo - 51},
-                        new int[]{um + 66, uo - TYPE_TUUSAN_RAIJYOUSYASUU},
-                        new int[]{um + 14, uo - TYPE_SOUBI_LIST},
-                        new int[]{um + TYPE_MANZOKU_LEVEL_UP, uo - 34},
-                        new int[]{um + 240 - 26, uo - TYPE_CONTEST_CONFIRM},
-                        new int[]{um + 240 - TYPE_NENMATSU_RANKING, uo - 51},
-                        new int[]{um + 240 - 14, uo - TYPE_SOUBI_KAIHATSU_CONFIRM},
-                        new int[]{um + 240 - TYPE_MANZOKU_LEVEL_UP, uo - 36}
+                        new int[]{um + 38, uo - 51},
+                        new int[]{um + 66, uo - 48},
+                        new int[]{um + 14, uo - 39},
+                        new int[]{um + 44, uo - 34},
+                        new int[]{um + 240 - 26, uo - 56},
+                        new int[]{um + 240 - 54, uo - 51},
+                        new int[]{um + 240 - 14, uo - 40},
+                        new int[]{um + 240 - 44, uo - 36}
                     };
                     ut = 0;
                     for (int uw = 0; uw < uv.Length; uw++)
                     {
-                        int ux = DLGID_TICKET_PATROL + uw % 3;
+                        int ux = 300 + uw % 3;
                         int uy = 9;
                         if (uw >= uv.Length / 2)
                         {
@@ -1071,9 +1071,9 @@ namespace form
                     }
                     resEvents_[ty].seb[0].DrawFrame(g, (float)um, 0f, resEvents_[ty].img, 2 + up, -1);
                     int uz = frame_ * 3;
-                    if (uz >= TYPE_TUUSAN_RAIJYOUSYASUU)
+                    if (uz >= 48)
                     {
-                        uz = TYPE_TUUSAN_RAIJYOUSYASUU;
+                        uz = 48;
                     }
                     resEvents_[ty].seb[1].DrawFrame(g, (float)(um + 120), 14f, resEvents_[ty].img, 0, 0);
                     int[] va = resEvents_[ty].seb[1].GetSprite(0, 1);
@@ -1094,23 +1094,23 @@ namespace form
             }
             else if (type_ == 4)
             {
-                int[] vf = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, LT("設定"), 16, 5, TYPE_NEW_HATAKE, WNDFLAG_BOX);
+                int[] vf = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, LT("設定"), 16, 5, 43, WNDFLAG_BOX);
                 int vg = vf[WNDRET_BOX_LEFT] + 10;
                 int vh = vf[WNDRET_BOX_TOP] + 12;
-                int vi = TYPE_NEW_CUSTOMER;
-                int vj = vg + TYPE_BUILD_CONFIRM;
-                int vk = vf[WNDRET_BOX_RIGHT] - TYPE_RESIDENT_LIST;
+                int vi = 28;
+                int vj = vg + 65;
+                int vk = vf[WNDRET_BOX_RIGHT] - 15;
                 int vl = 0;
                 while (vl < CONFIG_NAMES.Length)
                 {
                     int vm = 36;
                     if (vl == CONFIG_BGM || vl == CONFIG_SE)
                     {
-                        vm = TYPE_NENMATSU_RANKING;
+                        vm = 54;
                     }
                     else if (vl == CONFIG_ORIENTATION)
                     {
-                        vm = TYPE_TUUSAN_RAIJYOUSYASUU;
+                        vm = 48;
                     }
                     if (select_ == vl)
                     {
@@ -1137,10 +1137,10 @@ namespace form
                     {
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
                         g.DrawString((long)vo, (float)(vj - 12), (float)vh, 4);
-                        surface.GameView.AddTouch(g, TYPE_ITEM_SHOP, vn, vh - 6, vj + 20 - vn, vi, 131072 | vl, TouchOption.Create().ExtendValues(65552));
+                        surface.GameView.AddTouch(g, 21, vn, vh - 6, vj + 20 - vn, vi, 131072 | vl, TouchOption.Create().ExtendValues(65552));
                         surface.GameView.AddTouch(g, 20, vk - 20, vh - 6, 240, vi, 131072 | vl, TouchOption.Create().ExtendValues(65554));
-                        surface.GameView.AddTouch(g, TYPE_GET_ITEM, vj + TYPE_BUILD_INFO2, vh - 6, vk - vj - 50, vi, CONFIG_VALUES[vl],
-                            TouchOption.Drag(g.GetOriginX() + vj + TYPE_BUILD_INFO2, g.GetOriginY(), vk - vj - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | vl));
+                        surface.GameView.AddTouch(g, 19, vj + 25, vh - 6, vk - vj - 50, vi, CONFIG_VALUES[vl],
+                            TouchOption.Drag(g.GetOriginX() + vj + 25, g.GetOriginY(), vk - vj - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | vl));
                     }
                     else
                     {
@@ -1165,7 +1165,7 @@ namespace form
                             }
                             if (vr)
                             {
-                                int vs = TYPE_TUUSAN_RAIJYOUSYASUU;
+                                int vs = 48;
                                 if (CONFIG_VALUE_NAMES[vl].Length == 3)
                                 {
                                     vs = 24;
@@ -1230,35 +1230,35 @@ namespace form
                 if (select_ == CONFIG_QUALITY)
                 {
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(LT("速度優先にすると一部の演出や"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)vh, TYPE_SHOP_MENU);
-                    g.DrawString(LT("表示が削除されます"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)(vh + TYPE_BUILD_GROUP_LIST), TYPE_SHOP_MENU);
+                    g.DrawString(LT("速度優先にすると一部の演出や"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)vh, 17);
+                    g.DrawString(LT("表示が削除されます"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)(vh + 18), 17);
                 }
                 else if (select_ == CONFIG_SPEED)
                 {
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(LT("ゲームの動作速度を変更します"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)vh, TYPE_SHOP_MENU);
+                    g.DrawString(LT("ゲームの動作速度を変更します"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)vh, 17);
                     g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
-                    g.DrawString(LT("ｹﾞｰﾑをｸﾘｱすると変更できます"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)(vh + TYPE_BUILD_GROUP_LIST));
+                    g.DrawString(LT("ｹﾞｰﾑをｸﾘｱすると変更できます"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)(vh + 18));
                 }
                 else if (select_ == CONFIG_BGM || select_ == CONFIG_SE)
                 {
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(LT("ゲーム中のボリュームを"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)vh, TYPE_SHOP_MENU);
-                    g.DrawString(LT("設定します"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)(vh + TYPE_BUILD_GROUP_LIST), TYPE_SHOP_MENU);
+                    g.DrawString(LT("ゲーム中のボリュームを"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)vh, 17);
+                    g.DrawString(LT("設定します"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)(vh + 18), 17);
                 }
                 else if (select_ == CONFIG_ORIENTATION)
                 {
                     if (kairo.common.cfg.Config.TRIAL_VERSION)
                     {
                         g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
-                        g.DrawString(LT("横画面モードは"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)vh, TYPE_SHOP_MENU);
-                        g.DrawString(LT("正式版でご利用頂けます!!"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)(vh + TYPE_BUILD_GROUP_LIST), TYPE_SHOP_MENU);
+                        g.DrawString(LT("横画面モードは"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)vh, 17);
+                        g.DrawString(LT("正式版でご利用頂けます!!"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)(vh + 18), 17);
                     }
                     else
                     {
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                        g.DrawString(LT("本体の向きに合わせて"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)vh, TYPE_SHOP_MENU);
-                        g.DrawString(LT("画面を回転するか設定します"), (float)(vf[WNDRET_BOX_LEFT] + TYPE_RESIDENT_LIST), (float)(vh + TYPE_BUILD_GROUP_LIST), TYPE_SHOP_MENU);
+                        g.DrawString(LT("本体の向きに合わせて"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)vh, 17);
+                        g.DrawString(LT("画面を回転するか設定します"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)(vh + 18), 17);
                     }
                 }
             }
@@ -1271,10 +1271,10 @@ namespace form
                     g.DrawString(LT("このゲームについて"), (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2), (float)(vu[WNDRET_BOX_TOP] + 8), 2);
                     g.SetColor(AppData.COLOR_BLACK);
                     g.DrawString(LT("開園ピクセル牧場") + " " + (kairo.common.cfg.Config.TRIAL_VERSION ? LT("Lite版") : string.Empty), (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2), (float)(vu[WNDRET_BOX_TOP] + 8 + 100), 2);
-                    g.DrawString(LT("(C)カイロソフト"), (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2), (float)(vu[WNDRET_BOX_TOP] + 8 + CORNER_LIST_SEASON_W), 2);
+                    g.DrawString(LT("(C)カイロソフト"), (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2), (float)(vu[WNDRET_BOX_TOP] + 8 + 116), 2);
                     int vv = eventIds_[0];
                     resEvents_[vv].seb[0].DrawFrame(g, (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2),
-                        (float)(vu[WNDRET_BOX_TOP] + TYPE_AISYOU_LIST), resEvents_[vv].img, 0, -1);
+                        (float)(vu[WNDRET_BOX_TOP] + 22), resEvents_[vv].img, 0, -1);
                 }
                 else
                 {
@@ -1292,16 +1292,16 @@ namespace form
                 int wb = Graphics.GetColorOfRGB(179, 179, 179);
                 int wc = Graphics.GetColorOfRGB(0, 162, 24);
                 AppData.FillRect3(g, vz, vy, vw, vx, wa, wb, wc);
-                AppData.DrawGradation(g, (float)(vz + 3), (float)(vy + 3), (float)(vw - 6), (float)(vx - 5), Graphics.GetColorOfRGB(0, TYPE_LOBI, TYPE_RESIDENT_LIST), Graphics.GetColorOfRGB(0, 151, TYPE_BUILD_INFO));
+                AppData.DrawGradation(g, (float)(vz + 3), (float)(vy + 3), (float)(vw - 6), (float)(vx - 5), Graphics.GetColorOfRGB(0, 89, 15), Graphics.GetColorOfRGB(0, 151, 13));
                 int wd = 178;
                 int we = 164;
                 int wf = 120 - wd / 2;
-                int wg = vy + TYPE_BUILD_INFO;
+                int wg = vy + 13;
                 int wh = wg + we;
                 int wi = Graphics.GetColorOfRGB(96, 108, 105);
                 int wj = Graphics.GetColorOfRGB(202, 214, 205);
                 int wk = Graphics.GetColorOfRGB(247, 253, 247);
-                int wl = Graphics.GetColorOfRGB(TAIKAI_LIST_W, 134, 212);
+                int wl = Graphics.GetColorOfRGB(104, 134, 212);
                 AppData.FillRect3(g, wf, wg, wd, we, wi, wj, wk);
                 g.SetColor(wl);
                 g.DrawRect((float)(wf + 5), (float)(wg + 3), (float)(wd - 10 - 1), (float)(we - 6 - 2));
@@ -1312,13 +1312,13 @@ namespace form
                 }
                 if (apdat_.IsTopForm(this))
                 {
-                    surface.GameView.AddTouch(g, 1, TYPE_MANZOKU_LEVEL_UP - frame_ % 20 / 5, vy + 35, apdat_.resCom_.seb[9], 3, 16);
-                    surface.GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5, vy + 35, apdat_.resCom_.seb[9], 1, TYPE_BUILD_GROUP_LIST);
+                    surface.GameView.AddTouch(g, 1, 44 - frame_ % 20 / 5, vy + 35, apdat_.resCom_.seb[9], 3, 16);
+                    surface.GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5, vy + 35, apdat_.resCom_.seb[9], 1, 18);
                 }
                 g.SetColor(Graphics.GetColorOfRGB(246, 245, 243));
-                g.DrawString(kairo.unity.util.StringUtil.Replace(text_, "<name>", apdat_.save_.strs[0]), 120f, (float)(vy + TYPE_NEW_SOUBI), 2);
-                textLay_.Draw(g, (float)(wf + 10), (float)(wg + 37), page_ * TYPE_BUILD_GROUP_LIST * 6);
-                g.SetColor(Graphics.GetColorOfRGB(TYPE_SOUBI_LIST, TYPE_CONTEST_CONFIRM, TYPE_HUKUSOU_SENTAKU2));
+                g.DrawString(kairo.unity.util.StringUtil.Replace(text_, "<name>", apdat_.save_.strs[0]), 120f, (float)(vy + 29), 2);
+                textLay_.Draw(g, (float)(wf + 10), (float)(wg + 37), page_ * 18 * 6);
+                g.SetColor(Graphics.GetColorOfRGB(39, 56, 84));
                 g.DrawString((page_ + 1) + "/" + pagesNum_, 120f, (float)(wh - 20), 2);
                 surface.GameView.AddTouch(2, TouchOption.Create(2));
             }
@@ -1349,8 +1349,8 @@ namespace form
                             g.SetRenderMode(0, 128, 127);
                         }
                         int[] wz = AppData.DrawGradationBox(g, (float)ww, (float)wx, (float)wt, (float)wu,
-                            Graphics.GetColorOfRGB(63, TYPE_SOUBI_LIST, 16), Graphics.GetColorOfRGB(198, 115, 6),
-                            Graphics.GetColorOfRGB(207, 136, TYPE_EVENT_ZENGAMEN), Graphics.GetColorOfRGB(131, 86, TYPE_NEW_HATAKE), 0f);
+                            Graphics.GetColorOfRGB(63, 39, 16), Graphics.GetColorOfRGB(198, 115, 6),
+                            Graphics.GetColorOfRGB(207, 136, 47), Graphics.GetColorOfRGB(131, 86, 43), 0f);
                         if (wv != buildCategory_)
                         {
                             g.SetRenderMode(0, 255, 0);
@@ -1404,7 +1404,7 @@ namespace form
                             int xe = 0;
                             if (loopCounter_ % 20 / 10 == 0)
                             {
-                                apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g,
+                                apdat_.resCom_.seb[45].DrawFrame(g,
                                 (float)(wz[0] + 1), (float)(wz[1] + 1), apdat_.resCom_.img, xe, -1);
                             }
                         }
@@ -1425,13 +1425,13 @@ namespace form
                             8, xg + xf, -touchScroll_, xi, xg);
                     }
                     g.ClipRect(0f, (float)(wn - 5), (float)VIEW_W, (float)(listViewH_ + 5), true);
-                    if (view_.CheckFirstTouch(TYPE_SHOP_MENU))
+                    if (view_.CheckFirstTouch(17))
                     {
-                        surface.GameView.AddTouch(g, TYPE_SHOP_MENU, -1000, -1000, 2000, 2000, 0, TouchOption.Drag(1, 1).Flag(32));
+                        surface.GameView.AddTouch(g, 17, -1000, -1000, 2000, 2000, 0, TouchOption.Drag(1, 1).Flag(32));
                     }
                     else
                     {
-                        surface.GameView.AddTouch(g, TYPE_SHOP_MENU, wo, wn, 103 * numMaxViewW_ + 20, xg, 0, TouchOption.Drag(1, 1).Flag(1));
+                        surface.GameView.AddTouch(g, 17, wo, wn, 103 * numMaxViewW_ + 20, xg, 0, TouchOption.Drag(1, 1).Flag(1));
                     }
                     string xj = LT("2回ﾀｯﾁすると詳細が見れます");
                     string xk = string.Empty;
@@ -1459,8 +1459,8 @@ namespace form
                             if (xr[0] == -1)
                             {
                                 int[] xv = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, true);
-                                int xw = xp + TYPE_NEW_CUSTOMER;
-                                apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)xw, apdat_.resCom_.img, 1, -1);
+                                int xw = xp + 28;
+                                apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)xw, apdat_.resCom_.img, 1, -1);
                                 if (select_ == xl)
                                 {
                                     xj = LT("撤去");
@@ -1470,8 +1470,8 @@ namespace form
                             else if (xr[0] == -2)
                             {
                                 int[] xx = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, true);
-                                int xy = xp + TYPE_NEW_CUSTOMER;
-                                apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)xy, apdat_.resCom_.img, 0, -1);
+                                int xy = xp + 28;
+                                apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)xy, apdat_.resCom_.img, 0, -1);
                                 if (select_ == xl)
                                 {
                                     xj = LT("配置換え");
@@ -1503,29 +1503,29 @@ namespace form
                                         xz = false;
                                     }
                                 }
-                                if (xu.id_ == TYPE_GET_ITEM)
+                                if (xu.id_ == 19)
                                 {
                                     int[] yb = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, xz);
-                                    int yc = xp + TYPE_NEW_CUSTOMER;
+                                    int yc = xp + 28;
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 128, 127);
                                     }
-                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)yc, apdat_.resCom_.img, 3, -1);
+                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)yc, apdat_.resCom_.img, 3, -1);
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 255, 0);
                                     }
                                 }
-                                else if (xu.id_ == TYPE_SHOP_MENU)
+                                else if (xu.id_ == 17)
                                 {
                                     int[] yd = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, xz);
-                                    int ye = xp + TYPE_NEW_CUSTOMER;
+                                    int ye = xp + 28;
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 128, 127);
                                     }
-                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)ye, apdat_.resCom_.img, 4, -1);
+                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)ye, apdat_.resCom_.img, 4, -1);
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 255, 0);
@@ -1534,40 +1534,40 @@ namespace form
                                 else if (xu.id_ == 266)
                                 {
                                     int[] yf = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, xz);
-                                    int yg = xp + TYPE_NEW_CUSTOMER;
+                                    int yg = xp + 28;
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 128, 127);
                                     }
-                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)yg, apdat_.resCom_.img, 9, -1);
+                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)yg, apdat_.resCom_.img, 9, -1);
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 255, 0);
                                     }
                                 }
-                                else if (xu.id_ == TYPE_BUILD_GROUP_LIST)
+                                else if (xu.id_ == 18)
                                 {
                                     int[] yh = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, xz);
-                                    int yi = xp + TYPE_NEW_CUSTOMER;
+                                    int yi = xp + 28;
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 128, 127);
                                     }
-                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)yi, apdat_.resCom_.img, 5, -1);
+                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)yi, apdat_.resCom_.img, 5, -1);
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 255, 0);
                                     }
                                 }
-                                else if (xu.id_ == TYPE_BUILD_GROUP_HATAKE_LIST)
+                                else if (xu.id_ == 78)
                                 {
                                     int[] yj = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, xz);
-                                    int yk = xp + TYPE_NEW_CUSTOMER;
+                                    int yk = xp + 28;
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 128, 127);
                                     }
-                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)yk, apdat_.resCom_.img, 6, -1);
+                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)yk, apdat_.resCom_.img, 6, -1);
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 255, 0);
@@ -1576,12 +1576,12 @@ namespace form
                                 else if (xu.id_ == 1)
                                 {
                                     int[] yl = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, xz);
-                                    int ym = xp + TYPE_NEW_CUSTOMER;
+                                    int ym = xp + 28;
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 128, 127);
                                     }
-                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO + 1), (float)ym, apdat_.resCom_.img, 2, -1);
+                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)ym, apdat_.resCom_.img, 2, -1);
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 255, 0);
@@ -1592,7 +1592,7 @@ namespace form
                                     DrawChipModelPanel(g, xo, xp, 95, 58, xu.id_, -1, true, xz, select_ == xl, false);
                                     if (xu.type_ == 16 && update_ / 10 % 2 == 0)
                                     {
-                                        apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + TYPE_BUILD_INFO), (float)(xp + 20), apdat_.resCom_.img, 7, -1);
+                                        apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13), (float)(xp + 20), apdat_.resCom_.img, 7, -1);
                                     }
                                 }
                                 if (type_ == 10)
@@ -1600,7 +1600,7 @@ namespace form
                                     int yn = 20;
                                     if (apdat_.GetMoney() < xu.GetPrice())
                                     {
-                                        yn = TYPE_AISYOU_LIST;
+                                        yn = 22;
                                     }
                                     apdat_.DrawNumMoneyImage(g, yn, string.Empty, xu.GetPrice(), string.Empty, xo + 95 + 3, xp - 2, 0, 4);
                                     if (xu.new_)
@@ -1608,7 +1608,7 @@ namespace form
                                         int yo = 0;
                                         if (loopCounter_ % 20 / 10 == 0)
                                         {
-                                            apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, (float)(xo - 3),
+                                            apdat_.resCom_.seb[45].DrawFrame(g, (float)(xo - 3),
                                             (float)(xp - 3), apdat_.resCom_.img, yo, -1);
                                         }
                                     }
@@ -1620,7 +1620,7 @@ namespace form
                                         {
                                             yn = 9;
                                         }
-                                        apdat_.DrawNumImage(g, yn, ":" + yp, xo + 95 + 3, xp + 58 - 3 + 6, 0, TYPE_RESIDENT_MENU);
+                                        apdat_.DrawNumImage(g, yn, ":" + yp, xo + 95 + 3, xp + 58 - 3 + 6, 0, 68);
                                     }
                                     xs = xu.GetWidthNum();
                                     if (xu.GetWidthNum() < xu.GetHeightNum())
@@ -1644,44 +1644,44 @@ namespace form
                             }
                             if (type_ == 10 && apdat_.yuudouTextData_[0].state_ == 1)
                             {
-                                if (xu != null && xu.id_ == TYPE_GET_ITEM)
+                                if (xu != null && xu.id_ == 19)
                                 {
-                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + TYPE_NEW_SOUBI + 6), apdat_.resCom_.img, -1);
+                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + 29 + 6), apdat_.resCom_.img, -1);
                                 }
                             }
                             else if (type_ == 10 && apdat_.yuudouTextData_[3].state_ == 1)
                             {
-                                if (xu != null && xu.id_ == TYPE_SHOP_MENU)
+                                if (xu != null && xu.id_ == 17)
                                 {
-                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + TYPE_NEW_SOUBI + 6), apdat_.resCom_.img, -1);
+                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + 29 + 6), apdat_.resCom_.img, -1);
                                 }
                             }
                             else if (apdat_.yuudouTextData_[12].state_ == 1)
                             {
-                                if (xu != null && xu.id_ == TYPE_BUILD_GROUP_LIST)
+                                if (xu != null && xu.id_ == 18)
                                 {
-                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + TYPE_NEW_SOUBI + 6), apdat_.resCom_.img, -1);
+                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + 29 + 6), apdat_.resCom_.img, -1);
                                 }
                             }
                             else if (type_ == 10 && apdat_.yuudouTextData_[5].state_ == 1)
                             {
                                 if (xu != null && xu.type_ == 16)
                                 {
-                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + TYPE_NEW_SOUBI + 6), apdat_.resCom_.img, -1);
+                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + 29 + 6), apdat_.resCom_.img, -1);
                                 }
                             }
                             else if (xl == select_)
                             {
-                                apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + TYPE_NEW_SOUBI + 6), apdat_.resCom_.img, -1);
+                                apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + 29 + 6), apdat_.resCom_.img, -1);
                             }
                         }
-                        AddScrollListTouch(g, xo, xp, 95, 58, wn, xg, xl, TYPE_ITEM_SHOP);
+                        AddScrollListTouch(g, xo, xp, 95, 58, wn, xg, xl, 21);
                     }
                     g.PopClip();
                     string ys = "<co=0,0,255>" + xj + "</co>\n" + xk;
                     int[] yt = apdat_.DrawBottomBox(g, (VIEW_W - 240) / 2 + 60, VIEW_H - 42 + 1);
                     g.PushFont(8);
-                    TextLayout.Draw(g, ys, (float)(yt[0] + 3), (float)(yt[1] + 2), (float)(yt[2] - 6), (float)(yt[3] - 4), AppData.COLOR_BLACK, 1, TYPE_SHOP_MENU);
+                    TextLayout.Draw(g, ys, (float)(yt[0] + 3), (float)(yt[1] + 2), (float)(yt[2] - 6), (float)(yt[3] - 4), AppData.COLOR_BLACK, 1, 17);
                     g.PopFont();
                 }
                 else

@@ -218,13 +218,13 @@ namespace form
 					{
 						int[] build = (int[]) ((java.util.Vector) categories[category]).ElementAt(j);
 						ChipModel model = building.GetModel();
-						if (model.id_ == TYPE_SHOP_MENU && building.hatake_.data_ != null && building.hatake_.data_.type_ == 3)
+						if (model.id_ == 17 && building.hatake_.data_ != null && building.hatake_.data_.type_ == 3)
 						{
 							model = apdat_.chipModels_[266];
 						}
 						if (model.type_ == 16)
 						{
-							model = apdat_.chipModels_[TYPE_BUILD_GROUP_HATAKE_LIST];
+							model = apdat_.chipModels_[78];
 						}
 						if (model.refId_ != - 1)
 						{
@@ -241,13 +241,13 @@ namespace form
 					if (!find)
 					{
 						ChipModel model = building.GetModel();
-						if (model.id_ == TYPE_SHOP_MENU && building.hatake_.data_ != null && building.hatake_.data_.type_ == 3)
+						if (model.id_ == 17 && building.hatake_.data_ != null && building.hatake_.data_.type_ == 3)
 						{
 							model = apdat_.chipModels_[266];
 						}
 						if (model.type_ == 16)
 						{
-							model = apdat_.chipModels_[TYPE_BUILD_GROUP_HATAKE_LIST];
+							model = apdat_.chipModels_[78];
 						}
 						if (model.refId_ != - 1)
 						{
@@ -295,7 +295,7 @@ namespace form
 					for (int i = 0; i < ((java.util.Vector) ary1).Size(); i++)
 					{
 						int[] build = (int[]) ((java.util.Vector) ary1).ElementAt(i);
-						if (build[0] == TYPE_GET_ITEM)
+						if (build[0] == 19)
 						{
 							// 数を計算
 							int count = 0;
@@ -310,7 +310,7 @@ namespace form
 							}
 							build[1] = count;
 						}
-						if (build[0] == TYPE_SHOP_MENU)
+						if (build[0] == 17)
 						{
 							// 数を計算
 							int count = 0;
@@ -340,7 +340,7 @@ namespace form
 							}
 							build[1] = count;
 						}
-						if (build[0] == TYPE_BUILD_GROUP_LIST)
+						if (build[0] == 18)
 						{
 							// 数を計算
 							int count = 0;
@@ -383,7 +383,7 @@ namespace form
 				eventIds_ = new int[]{6};
 				SetEvent(0);
 				
-				jingle_ = TYPE_SOUBI_KAIHATSU_CONFIRM;
+				jingle_ = 40;
 			}
 			else if
 				(type_ == TYPE_NEW_HATAKE)
@@ -392,7 +392,7 @@ namespace form
 				eventIds_ = new int[]{6};
 				SetEvent(0);
 				
-				jingle_ = TYPE_SOUBI_KAIHATSU_CONFIRM;
+				jingle_ = 40;
 			}
 			else if
 				(type_ == TYPE_NEW_CUSTOMER)
@@ -401,7 +401,7 @@ namespace form
 				eventIds_ = new int[]{6};
 				SetEvent(0);
 				
-				jingle_ = TYPE_SOUBI_KAIHATSU_CONFIRM;
+				jingle_ = 40;
 			}
 			else if
 				(type_ == 16)
@@ -410,7 +410,7 @@ namespace form
 				eventIds_ = new int[]{6};
 				SetEvent(0);
 				
-				jingle_ = TYPE_SOUBI_KAIHATSU_CONFIRM;
+				jingle_ = 40;
 
 				human_ = apdat_.GetFirstResident();
 			}
@@ -421,7 +421,7 @@ namespace form
 				eventIds_ = new int[]{6};
 				SetEvent(0);
 				
-				jingle_ = TYPE_MANZOKU_LEVEL_UP;
+				jingle_ = 44;
 			}
 			else if
 				(type_ == TYPE_TUUSAN_RAIJYOUSYASUU)
@@ -430,7 +430,7 @@ namespace form
 				eventIds_ = new int[]{6};
 				SetEvent(0);
 				
-				jingle_ = TYPE_SOUBI_KAIHATSU_CONFIRM;
+				jingle_ = 40;
 				human_ = new Human(1, chara_.id_);
 				human_.ChangeState(0);
 				human_.x_ = 0;
@@ -531,8 +531,8 @@ namespace form
 				
 				jingle_ = 42;
 				
-				if (apdat_.CheckAlreadyEvent(TYPE_BUILD_CONFIRM) == false)
-					apdat_.ExecEvent(TYPE_BUILD_CONFIRM, hatakedata_.name_, null);
+				if (apdat_.CheckAlreadyEvent(65) == false)
+					apdat_.ExecEvent(65, hatakedata_.name_, null);
 			}
 			else if
 				(type_ == TYPE_JOB_RANKUP)
@@ -595,7 +595,7 @@ namespace form
 				{
 					Building building = mapchip_.GetBuilding();
 					
-					listViewH_ = TYPE_NENMATSU_RANKING;
+					listViewH_ = 54;
 					numElements_ = building.syouhin_.Size();
 					numMaxElements_ = numElements_;
 					numMaxViewW_ = 1;
@@ -680,7 +680,7 @@ namespace form
 					}
 					if (BitUtil.Check(human.flag_, 4194304) == false)
 					{
-						list1_[i] = JobData.KORYOU_KEIYAKUKIN_BASE[rank] + sum * JobData.KORYOU_KEIYAKUKIN_ADD[rank] + tyunou * SOUBI_LIST3_W;
+						list1_[i] = JobData.KORYOU_KEIYAKUKIN_BASE[rank] + sum * JobData.KORYOU_KEIYAKUKIN_ADD[rank] + tyunou * 150;
 						human.salary_ = 100 + (sum + tyunou) / 2 * 20;
 						human.salary_ *= human.jobRank_;
 					}
@@ -695,8 +695,8 @@ namespace form
 				if (((java.util.Vector) ary1_).Size() == 0)
 					return Pop();
 				
-				if (apdat_.CheckAlreadyEvent(TYPE_SHOP_MENU) == false)
-					apdat_.ExecEvent(TYPE_SHOP_MENU, null, null);
+				if (apdat_.CheckAlreadyEvent(17) == false)
+					apdat_.ExecEvent(17, null, null);
 			}
 			else if
 				(type_ == TYPE_RESIDENT_LIST)
@@ -871,13 +871,13 @@ namespace form
 				(type_ == TYPE_GET_ITEM)
 			{
 				
-				jingle_ = TYPE_MANZOKU_LEVEL_UP;
+				jingle_ = 44;
 			}
 			else if
 				(type_ == 20)
 			{
 				
-				jingle_ = TYPE_SOUBI_KAIHATSU_CONFIRM;
+				jingle_ = 40;
 			}
 			else if
 				(type_ == TYPE_ITEM_SHOP)
@@ -911,7 +911,7 @@ namespace form
 					}
 				}
 
-				listViewH_ = VIEW_H - 37 - 42 - TYPE_AISYOU_LIST;
+				listViewH_ = VIEW_H - 37 - 42 - 22;
 				touchScroll_ = 0;
 				numElements_ = ((java.util.Vector) ary1_).Size();
 				numMaxElements_ = numElements_;
@@ -1072,7 +1072,7 @@ namespace form
 				eventIds_ = new int[]{6};
 				SetEvent(0);
 				
-				jingle_ = TYPE_HATAKE_LEVEL_UP;
+				jingle_ = 45;
 
 				ary1_ = apdat_.GetResidentList();
 				
@@ -1129,12 +1129,12 @@ namespace form
 
 				if (mapchip_ != null)
 				{
-					if (mapchip_.GetModel().id_ == TYPE_SHOP_MENU)
+					if (mapchip_.GetModel().id_ == 17)
 					{
 						page_ = 1;
 					}
 					
-					if (mapchip_.GetModel().id_ == TYPE_BUILD_GROUP_LIST)
+					if (mapchip_.GetModel().id_ == 18)
 					{
 						page_ = 2;
 					}
@@ -1206,12 +1206,12 @@ namespace form
 				
 				if (mapchip_ != null)
 				{
-					if (mapchip_.GetModel().id_ == TYPE_SHOP_MENU)
+					if (mapchip_.GetModel().id_ == 17)
 					{
 						page_ = 1;
 					}
 
-					if (mapchip_.GetModel().id_ == TYPE_BUILD_GROUP_LIST)
+					if (mapchip_.GetModel().id_ == 18)
 					{
 						page_ = 2;
 					}
@@ -1276,7 +1276,7 @@ namespace form
 				resEvents_ = new ResourceManager[30];
 				eventIds_ = new int[]{7};
 				SetEvent(0);
-				jingle_ = TYPE_HATAKE_LEVEL_UP;
+				jingle_ = 45;
 
 				HatakeData data = mapchip_.GetBuilding().GetHatakeData();
 				if (data.category_ == 0)
@@ -1404,10 +1404,10 @@ namespace form
 				
 				human_.soubi_kaihtasu_id_ = - 1;
 
-				if (apdat_.CheckAlreadyEvent(TYPE_SOUBI_KAIHATSU_CONFIRM) == false)
-					apdat_.ExecEvent(TYPE_SOUBI_KAIHATSU_CONFIRM, null, null);
+				if (apdat_.CheckAlreadyEvent(40) == false)
+					apdat_.ExecEvent(40, null, null);
 				
-				jingle_ = TYPE_SHOP_MENU;
+				jingle_ = 17;
 			}
 			else if
 				(type_ == 42)
@@ -1486,7 +1486,7 @@ namespace form
 				}
 				
 				ary2_ = new java.util.Vector();
-				((java.util.Vector) ary2_).AddElement(apdat_.characters_[DLGID_TICKET_PATROL]);
+				((java.util.Vector) ary2_).AddElement(apdat_.characters_[300]);
 				((java.util.Vector) ary2_).AddElement(apdat_.characters_[301]);
 				((java.util.Vector) ary2_).AddElement(apdat_.characters_[302]);
 				
@@ -1504,7 +1504,7 @@ namespace form
 				eventIds_ = new int[]{6};
 				SetEvent(0);
 				
-				jingle_ = TYPE_SOUBI_KAIHATSU_CONFIRM;
+				jingle_ = 40;
 			}
 			else if
 				(type_ == TYPE_ITEM_KOUKA_KODOMO)
@@ -1512,7 +1512,7 @@ namespace form
 				resEvents_ = new ResourceManager[30];
 				eventIds_ = new int[]{6};
 				SetEvent(0);
-				jingle_ = TYPE_SOUBI_KAIHATSU_CONFIRM;
+				jingle_ = 40;
 			}
 			else if
 				(type_ == TYPE_NENMATSU_RANKING)
@@ -1534,8 +1534,8 @@ namespace form
 				{
 					RankingData data = (RankingData) ((java.util.Vector) ary1_).ElementAt(i);
 					RankingData.sRanking[i] = data.GetRanking();
-					RankingData.sRankingStartFrame[i] = i * TYPE_HATAKE_LEVEL_UP + 30;
-					RankingData.sRankingEffectFrame[i] = RankingData.sRankingStartFrame[i] + TYPE_RESIDENT_LIST;
+					RankingData.sRankingStartFrame[i] = i * 45 + 30;
+					RankingData.sRankingEffectFrame[i] = RankingData.sRankingStartFrame[i] + 15;
 				}
 				
 				resEvents_ = new ResourceManager[30];
@@ -1623,7 +1623,7 @@ namespace form
 				}
 				
 				
-				int[][] pos = new int[][]{new int[]{93, 169}, new int[]{TYPE_SOUBI_KAIHATSU_CONFIRM, 169}, new int[]{146, 169}, new int[]{199, 169}};
+				int[][] pos = new int[][]{new int[]{93, 169}, new int[]{40, 169}, new int[]{146, 169}, new int[]{199, 169}};
 				
 				for (int i = 0; i < ((java.util.Vector) ary1_).Size(); i++)
 				{
@@ -1640,7 +1640,7 @@ namespace form
 				{
 					int apple = (100 - (i * 10));
 
-					int num = TYPE_SOUBI_KAIHATSU_CONFIRM * data.num_ * apple / 100;
+					int num = 40 * data.num_ * apple / 100;
 
 					int sec = 5 + AppData.Random(3);
 					int deltaP = num * sec / 100;
@@ -1698,8 +1698,8 @@ namespace form
 				
 				textLayout = new TextLayout();
 				textLayout.SetSize(layout[4], layout[5]);
-				textLayout.SetSpeed(DLGID_TICKET_PATROL);
-				textLayout.SetColor(Graphics.GetColorOfRGB(37, 35, TYPE_NENMATSU_RANKING));
+				textLayout.SetSpeed(300);
+				textLayout.SetColor(Graphics.GetColorOfRGB(37, 35, 54));
 				textLayout.SetLineSpace(2);
 				textLayout.SetAnchor(34);
 				String message = MyFormBase.LT("審査員の投票も終了し…\nいよいよ結果が発表される模様です!!");
@@ -1708,8 +1708,8 @@ namespace form
 				
 				textLayout = new TextLayout();
 				textLayout.SetSize(layout[4], layout[5]);
-				textLayout.SetSpeed(DLGID_TICKET_PATROL);
-				textLayout.SetColor(Graphics.GetColorOfRGB(37, 35, TYPE_NENMATSU_RANKING));
+				textLayout.SetSpeed(300);
+				textLayout.SetColor(Graphics.GetColorOfRGB(37, 35, 54));
 				textLayout.SetLineSpace(2);
 				textLayout.SetAnchor(34);
 				message = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("果たして<co=0,0,255><0></co>は\n優勝することができるでしょうか…"), apdat_.save_.strs[0]);
@@ -1718,8 +1718,8 @@ namespace form
 
 				textLayout = new TextLayout();
 				textLayout.SetSize(layout[4], layout[5]);
-				textLayout.SetSpeed(DLGID_TICKET_PATROL);
-				textLayout.SetColor(Graphics.GetColorOfRGB(37, 35, TYPE_NENMATSU_RANKING));
+				textLayout.SetSpeed(300);
+				textLayout.SetColor(Graphics.GetColorOfRGB(37, 35, 54));
 				textLayout.SetLineSpace(2);
 				textLayout.SetAnchor(34);
 				message = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("残念ながら優勝を逃しました…\nまた挑戦してみましょう!!"), apdat_.save_.strs[0]);
@@ -1730,7 +1730,7 @@ namespace form
 				textLayout.SetText(message);
 				((java.util.Vector) ary2_).AddElement(textLayout);
 				
-				apdat_.ExecEvent(TYPE_NENMATSU_RANKING, null, null);
+				apdat_.ExecEvent(54, null, null);
 			}
 			else if
 				(type_ == 61)
@@ -1921,7 +1921,7 @@ namespace form
 				{
 					for (int i = 0; i < 20; i++)
 					{
-						int rnd = apdat_.characters_[DLGID_TICKET_PATROL + AppData.Random(12)].oyako_;
+						int rnd = apdat_.characters_[300 + AppData.Random(12)].oyako_;
 						
 						Human human = new Human(2, rnd);
 						((java.util.Vector) ary1_).AddElement(human);
@@ -1992,7 +1992,7 @@ namespace form
 					{
 						for (int j = 0; j < 1; j++)
 						{
-							int offset = (TYPE_SOUBI_KAIHATSU_CONFIRM - list1_[i] + apdat_.resBody_.seb[160].GetMaxFrame()) % apdat_.resBody_.seb[160].GetMaxFrame();
+							int offset = (40 - list1_[i] + apdat_.resBody_.seb[160].GetMaxFrame()) % apdat_.resBody_.seb[160].GetMaxFrame();
 							offset += j * apdat_.resBody_.seb[160].GetMaxFrame();
 							((java.util.Vector) ary4_).AddElement(new int[]{0, offset, i});
 						}
@@ -2020,7 +2020,7 @@ namespace form
 				
 				value4_ = poffos;
 				
-				frame5_ = 10 + AppData.Random(TYPE_SOUBI_KAIHATSU_CONFIRM);
+				frame5_ = 10 + AppData.Random(40);
 			}
 			else if
 				(type_ == TYPE_TAIKAI_LIST)
@@ -2168,7 +2168,7 @@ namespace form
 					{
 						Hatake hatake = map.hatakeList_.ElementAt(i);
 						Building building = hatake.buildings_.FirstElement();
-						if (chipModel_.id_ == TYPE_SHOP_MENU)
+						if (chipModel_.id_ == 17)
 						{
 							if (hatake.data_ != null && hatake.data_.type_ == 1)
 							{
@@ -2405,7 +2405,7 @@ namespace form
 				eventIds_ = new int[]{14};
 				SetEvent(0);
 				
-				apdat_.PlayBgm(TYPE_NOTES);
+				apdat_.PlayBgm(27);
 				
 				value1_ = 3;
 				if (point >= 2000)
@@ -2430,7 +2430,7 @@ namespace form
 			{
 				value0_ = (int) apdat_.GetHighScore();
 				
-				list1_ = new int[]{DLGID_TICKET_PATROL, DLGID_TICKET_PATROL, DLGID_TICKET_PATROL, DLGID_TICKET_PATROL, DLGID_TICKET_PATROL, DLGID_TICKET_PATROL, SOUBI_LIST3_W, TYPE_TAIKAI_LIST, TYPE_BUILD_INFO2};
+				list1_ = new int[]{300, 300, 300, 300, 300, 300, 150, 75, 25};
 				
 				list2_ = new int[9];
 				
@@ -2450,7 +2450,7 @@ namespace form
 					((java.util.Vector) ary1_).AddElement(MyFormBase.LT("コンテストクリア"));
 					((java.util.Vector) ary1_).AddElement(MyFormBase.LT("大会クリア"));
 
-					list1_ = new int[]{DLGID_TICKET_PATROL, DLGID_TICKET_PATROL, DLGID_TICKET_PATROL, DLGID_TICKET_PATROL, DLGID_TICKET_PATROL, SOUBI_LIST3_W, SOUBI_LIST3_W, TYPE_TAIKAI_LIST, TYPE_BUILD_INFO2, SOUBI_LIST3_W, SOUBI_LIST3_W};
+					list1_ = new int[]{300, 300, 300, 300, 300, 150, 150, 75, 25, 150, 150};
 					list2_ = new int[11];
 				}
 				

@@ -180,9 +180,9 @@ namespace form
 			if (model.type_ == 4)
 			{
 				HatakeData d = null ;
-				if (model.id_ == TYPE_GET_ITEM)		d = HatakeData.GetData4Build(0) ;
-				if (model.id_ == TYPE_SHOP_MENU)		d = HatakeData.GetData4Build(1) ;
-				if (model.id_ == TYPE_BUILD_GROUP_LIST)	d = HatakeData.GetData4Build(2) ;
+				if (model.id_ == 19)		d = HatakeData.GetData4Build(0) ;
+				if (model.id_ == 17)		d = HatakeData.GetData4Build(1) ;
+				if (model.id_ == 18)	d = HatakeData.GetData4Build(2) ;
 				d.Draw(g, px, py) ;
 			}
 			else
@@ -512,14 +512,14 @@ namespace form
 
 			g.ClipRect(0, y, VIEW_W, vh, true) ;
 
-			if (view_.CheckFirstTouch(TYPE_SHOP_MENU))
+			if (view_.CheckFirstTouch(17))
 			{
-				GameView.AddTouch(g, TYPE_SHOP_MENU, -1000, -1000, 2000, 2000, 0,
+				GameView.AddTouch(g, 17, -1000, -1000, 2000, 2000, 0,
 					TouchOption.Drag(1, 1).Flag(32)) ;
 			}
 			else
 			{
-				GameView.AddTouch(g, TYPE_SHOP_MENU, x, y, 198, vh, 0,
+				GameView.AddTouch(g, 17, x, y, 198, vh, 0,
 					TouchOption.Drag(1, 1).Flag(1)) ;
 			}
 
@@ -546,7 +546,7 @@ namespace form
 					int num = comb.chipValue_ * ep[1] ;
 
 					// +/-
-					int end_x = apdat_.DrawNumImage(g, TYPE_ITEM_SHOP, AppData.NUM_PLUS, num, CombinationData.CHIP_PARAM_FOTTER[comb.chipParamType_], box[0] + box[2] - 15, ay + 3, 0, 4) ;
+					int end_x = apdat_.DrawNumImage(g, 21, AppData.NUM_PLUS, num, CombinationData.CHIP_PARAM_FOTTER[comb.chipParamType_], box[0] + box[2] - 15, ay + 3, 0, 4) ;
 
 					apdat_.resCom_.seb[165].DrawFrame(g, end_x - 17, ay, apdat_.resCom_.img, comb.chipParamType_) ;
 				}

@@ -208,13 +208,13 @@ namespace form
 		// ボタン(タッチ値はvalue + i)
 		private void DrawButtons(Graphics g, int[] wnd, string[] labels, int value)
 		{
-			int btnW = AISYOU_DETAIL_LIST_H;
+			int btnW = 90;
 			int btnH = 33;
 			int margin = btnW + 6;
 			int x = wnd[WNDRET_BOX_LEFT] + (wnd[WNDRET_BOX_WIDTH] - margin * labels.Length + (margin - btnW)) / 2;
-			int y = wnd[WNDRET_BOTTOM] - TYPE_SOUBI_KAIHATSU;
+			int y = wnd[WNDRET_BOTTOM] - 41;
 			for (int i = 0; i < labels.Length; i++) {
-				apdat_.resInterface_.seb[TYPE_SHOP_MENU].DrawFrame(g, x + margin * i, y, apdat_.resInterface_.img, 0, -1);
+				apdat_.resInterface_.seb[17].DrawFrame(g, x + margin * i, y, apdat_.resInterface_.img, 0, -1);
 				TextLayout.Draw(g, labels[i], x + margin * i, y, btnW, btnH - 3, AppData.COLOR_BLACK, 1, 34);
 				surface.GameView.AddTouch(g, 36, x + margin * i, y, btnW, btnH, value + i, TouchOption.Create().Margin(0, 0, 0, 0));
 			}
@@ -306,10 +306,10 @@ namespace form
 				apdat_.DrawVerticalScroll00(g, listX + stepX * (numMaxViewW_ - 1) + boxW + 2, listY, 8, viewH, -touchScroll_, GetLinesNum() * stepY, viewH);
 			}
 			g.ClipRect(0, listY, VIEW_W, viewH, true);
-			if (view_.CheckFirstTouch(TYPE_SHOP_MENU)) {
-				surface.GameView.AddTouch(g, TYPE_SHOP_MENU, -1000, -1000, 2000, 2000, 0, TouchOption.Drag(1, 1).Flag(32));
+			if (view_.CheckFirstTouch(17)) {
+				surface.GameView.AddTouch(g, 17, -1000, -1000, 2000, 2000, 0, TouchOption.Drag(1, 1).Flag(32));
 			} else {
-				surface.GameView.AddTouch(g, TYPE_SHOP_MENU, listX, listY, stepX * numMaxViewW_, viewH, 0, TouchOption.Drag(1, 1).Flag(1));
+				surface.GameView.AddTouch(g, 17, listX, listY, stepX * numMaxViewW_, viewH, 0, TouchOption.Drag(1, 1).Flag(1));
 			}
 			for (int i = 0; i < numElements_; i++) {
 				int line = i / numMaxViewW_;
@@ -694,7 +694,7 @@ namespace form
 					step_ = 4;
 					frame_ = 0;
 					textLay_ = (TextLayout)ary2_.ElementAt(2);
-					jingle_ = value2_ == 0 ? TYPE_SOUBI_KAIHATSU_CONFIRM : TYPE_MANZOKU_LEVEL_UP;
+					jingle_ = value2_ == 0 ? 40 : 44;
 				}
 			} else if (step_ == 4 && fire) {
 				if (!textLay_.IsEnd()) {
@@ -1678,7 +1678,7 @@ namespace form
 
 		private int[] DrawInfoWindow(Graphics g, string title, int page, int pages)
 		{
-			return DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, title, 16, 5, TYPE_NEW_HATAKE, WNDFLAG_BOX, page, pages);
+			return DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, title, 16, 5, 43, WNDFLAG_BOX, page, pages);
 		}
 
 		// 上(17)下(19)の矢印
@@ -1687,8 +1687,8 @@ namespace form
 			if (!apdat_.IsTopForm(this)) {
 				return;
 			}
-			surface.GameView.AddTouch(g, TYPE_NEW_SOUBI, w[WNDRET_BOX_RIGHT] + 7, w[WNDRET_BOX_TOP] + 10 - loopCounter_ % 20 / 5, apdat_.resCom_.seb[TYPE_HUKUSOU_SENTAKU1], 2, TYPE_SHOP_MENU, TouchOption.Create(2).Margin(20, 20, 20, 20));
-			surface.GameView.AddTouch(g, TYPE_NEW_SOUBI, w[WNDRET_BOX_RIGHT] + 7, w[WNDRET_BOX_BOTTOM] - 10 + loopCounter_ % 20 / 5, apdat_.resCom_.seb[TYPE_HUKUSOU_SENTAKU1], 3, TYPE_GET_ITEM, TouchOption.Create(2).Margin(20, 20, 20, 20));
+			surface.GameView.AddTouch(g, 29, w[WNDRET_BOX_RIGHT] + 7, w[WNDRET_BOX_TOP] + 10 - loopCounter_ % 20 / 5, apdat_.resCom_.seb[83], 2, 17, TouchOption.Create(2).Margin(20, 20, 20, 20));
+			surface.GameView.AddTouch(g, 29, w[WNDRET_BOX_RIGHT] + 7, w[WNDRET_BOX_BOTTOM] - 10 + loopCounter_ % 20 / 5, apdat_.resCom_.seb[83], 3, 19, TouchOption.Create(2).Margin(20, 20, 20, 20));
 		}
 
 		private void DrawResidentInfo(Graphics g)
@@ -1977,7 +1977,7 @@ namespace form
 				DrawText(g, (job != null ? job.name_ : "") + " " + human.jobRank_, r[0] + 26, r[1] + 17, AppData.COLOR_BLUE, 32);
 				DrawText(g, Money(human.GetSalary()), r[0] + r[2] - 4, r[1] + r[3] / 2, AppData.COLOR_BLACK, 36);
 				if (human.new_ && loopCounter_ % 20 / 10 == 0) {
-					apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, r[0] + 1, r[1] + 1, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[45].DrawFrame(g, r[0] + 1, r[1] + 1, apdat_.resCom_.img, 0, -1);
 				}
 			});
 		}
@@ -2056,7 +2056,7 @@ namespace form
 					apdat_.resCom_.seb[188].DrawFrame(g, r[0] + 3, r[1] + 4, apdat_.resCom_.img, data.type_, -1);
 					DrawText(g, data.name_, r[0] + 26, r[1] + r[3] / 2, AppData.COLOR_BLACK, 32);
 					if (data.new_ && loopCounter_ % 20 / 10 == 0) {
-						apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, r[0] + 1, r[1] + 1, apdat_.resCom_.img, 0, -1);
+						apdat_.resCom_.seb[45].DrawFrame(g, r[0] + 1, r[1] + 1, apdat_.resCom_.img, 0, -1);
 					}
 				});
 				return;
@@ -2081,7 +2081,7 @@ namespace form
 				ChipModel model = (ChipModel)ary1_.ElementAt(i);
 				DrawChipModelPanel(g, x, y, HANBAI_SHISETSU_LIST_W, 58, model.id_, -1, true, true, i == select_, false);
 				DrawText(g, model.name_, x + HANBAI_SHISETSU_LIST_W / 2, y + 58, AppData.COLOR_BLACK, 2);
-				apdat_.DrawNumImage(g, 4, ":" + list1_[i], x + HANBAI_SHISETSU_LIST_W + 3, y + 58 - 3, 0, TYPE_RESIDENT_MENU);
+				apdat_.DrawNumImage(g, 4, ":" + list1_[i], x + HANBAI_SHISETSU_LIST_W + 3, y + 58 - 3, 0, 68);
 			});
 		}
 
@@ -2150,7 +2150,7 @@ namespace form
 				DrawChipModelPanel(g, x, y, ZISSEKI_SHOP_LIST_W, ZISSEKI_SHOP_LIST_H - 16, model != null ? model.id_ : -1, -1, true, enable, i == select_, false);
 				DrawText(g, GetZissekiShopPrice(data), x + ZISSEKI_SHOP_LIST_W / 2, y + ZISSEKI_SHOP_LIST_H - 14, AppData.COLOR_BLACK, 2);
 				if (data.new_ && loopCounter_ % 20 / 10 == 0) {
-					apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, x - 3, y - 3, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[45].DrawFrame(g, x - 3, y - 3, apdat_.resCom_.img, 0, -1);
 				}
 				if (i == select_) {
 					name = data.name_;
@@ -2158,7 +2158,7 @@ namespace form
 				}
 			});
 			int[] bottom = apdat_.DrawBottomBox(g, (VIEW_W - 240) / 2 + 60, VIEW_H - 42 + 1);
-			TextLayout.Draw(g, "<co=0,0,255>" + name + "</co>\n" + explain, bottom[0] + 3, bottom[1] + 2, bottom[2] - 6, bottom[3] - 4, AppData.COLOR_BLACK, 1, TYPE_SHOP_MENU);
+			TextLayout.Draw(g, "<co=0,0,255>" + name + "</co>\n" + explain, bottom[0] + 3, bottom[1] + 2, bottom[2] - 6, bottom[3] - 4, AppData.COLOR_BLACK, 1, 17);
 		}
 
 		// 21:アイテムショップ 26:在庫
@@ -2168,7 +2168,7 @@ namespace form
 				DrawWindowFull(g, LT("アイテムショップ"), 0, 0);
 				DrawLabelValue(g, LT("資金"), Money(apdat_.GetMoney()), 12, FULL_TITLE_H + 2, VIEW_W - 24);
 				int listX = (VIEW_W - ITEM_SHOP_LIST_W) / 2;
-				DrawScrollRows(g, listX, ITEM_SHOP_LIST_TOP + TYPE_AISYOU_LIST, ITEM_SHOP_LIST_W, ITEM_SHOP_LIST_H, ITEM_SHOP_LIST_W, ITEM_SHOP_LIST_STEP_Y, (i, x, y) => {
+				DrawScrollRows(g, listX, ITEM_SHOP_LIST_TOP + 22, ITEM_SHOP_LIST_W, ITEM_SHOP_LIST_H, ITEM_SHOP_LIST_W, ITEM_SHOP_LIST_STEP_Y, (i, x, y) => {
 					ItemData item = (ItemData)ary1_.ElementAt(i);
 					int[] r = DrawRow(g, i, x, y, ITEM_SHOP_LIST_W, ITEM_SHOP_LIST_H);
 					item.Draw(g, r[0] + 4, r[1] + 4);
@@ -2176,7 +2176,7 @@ namespace form
 					DrawText(g, Money(GetItemPrice(item)), r[0] + r[2] - 6, r[1] + 6, AppData.COLOR_BLUE, 4);
 					DrawText(g, StringUtil.Replace(LT("所持数 <0>/<1>"), item.GetStock() + "\t" + item.haveMax_), r[0] + r[2] - 6, r[1] + 36, AppData.COLOR_BLACK, 4);
 					if (item.purchaseNew_ && loopCounter_ % 20 / 10 == 0) {
-						apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, r[0] + 1, r[1] + 1, apdat_.resCom_.img, 0, -1);
+						apdat_.resCom_.seb[45].DrawFrame(g, r[0] + 1, r[1] + 1, apdat_.resCom_.img, 0, -1);
 					}
 				});
 				return;
@@ -2219,7 +2219,7 @@ namespace form
 				string value = type_ == 53 ? StringUtil.Replace(LT("<0>個"), "" + data.buildNum_) : Money(data.GetPrice());
 				DrawText(g, value, r[0] + r[2] / 2, r[1] + r[3] - 12, AppData.COLOR_BLACK, 2);
 				if (data.new_ && loopCounter_ % 20 / 10 == 0) {
-					apdat_.resCom_.seb[TYPE_HATAKE_LEVEL_UP].DrawFrame(g, r[0] - 3, r[1] - 3, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[45].DrawFrame(g, r[0] - 3, r[1] - 3, apdat_.resCom_.img, 0, -1);
 				}
 				if (i == select_) {
 					explain = data.name_ + " Lv" + data.level_;

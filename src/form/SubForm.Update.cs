@@ -168,9 +168,9 @@ namespace form
 			{
 				if (flag || apdat_.save_ == null)
 				{
-					if (apdat_.resSound_.sound[TYPE_NOTES].GetState() == 3)
+					if (apdat_.resSound_.sound[27].GetState() == 3)
 					{
-						apdat_.PlayBgm(TYPE_NEW_CUSTOMER);
+						apdat_.PlayBgm(28);
 					}
 				}
 				else
@@ -181,7 +181,7 @@ namespace form
 						{
 							if (frame_ <= data.RankingData.sRankingEffectFrame[data.RankingData.sRankingEffectFrame.Length - 1] - 16)
 							{
-								apdat_.PlayBgm(TYPE_NENMATSU_RANKING);
+								apdat_.PlayBgm(54);
 							}
 							else
 							{
@@ -195,19 +195,19 @@ namespace form
 					}
 					else if (type_ == TYPE_CLEARPOINT)
 					{
-						if (apdat_.resSound_.sound[TYPE_NOTES].GetState() == 3)
+						if (apdat_.resSound_.sound[27].GetState() == 3)
 						{
-							apdat_.PlayBgm(TYPE_NEW_CUSTOMER);
+							apdat_.PlayBgm(28);
 						}
 					}
 					else if (type_ == TYPE_CONTEST_RESULT)
 					{
-						apdat_.PlayBgm(TYPE_NEW_HATAKE);
+						apdat_.PlayBgm(43);
 					}
 					else {
 						if (type_ == TYPE_EVENT_ZENGAMEN) {
-							if (eventIds_ [0] == 1 && apdat_.resSound_.sound [TYPE_SOUBI_HENKOU].GetState () == 3) {
-								apdat_.save_.ints [9] = TYPE_SOUBI_LIST;
+							if (eventIds_ [0] == 1 && apdat_.resSound_.sound [38].GetState () == 3) {
+								apdat_.save_.ints [9] = 39;
 							}
 						}
 						apdat_.PlayBgm(apdat_.save_.ints[9]);

@@ -173,7 +173,7 @@ namespace form
 					}
 				}
 
-				if(apdat_.IsPushSoftLabel(TYPE_NEW_HATAKE))
+				if(apdat_.IsPushSoftLabel(43))
 				{
 					if(GameDefines.isOpenSite){
 						Canvas.OpenBrowser(GameDefines.URL_SITE);
@@ -183,7 +183,7 @@ namespace form
 			} else if(type_ == TYPE_RESIDENT_MENU) {
 				// 住人メニュー
 				if(dialog_ != null) {
-					if(dialog_.dialogId_ == TYPE_CONTEST_RESULT) {
+					if(dialog_.dialogId_ == 57) {
 						string s = StringUtil.Replace(LT("<0>さんと\nお別れしますか？"), human_.GetName());
 						dialog_ = MakeDialog(s, BUTTONSTR_HAI_IIE, 1);
 						return Push(dialog_);
@@ -214,8 +214,8 @@ namespace form
 							if(human_ == apdat_.GetFirstResident()) {
 								return Push(MakeDialog(LT("最初のスタッフとは\nお別れできません。")));
 							}
-							dialog_ = apdat_.ExecEvent(TYPE_CONTEST_RESULT, null, new int[]{human_.id_});
-							dialog_.dialogId_ = TYPE_CONTEST_RESULT;
+							dialog_ = apdat_.ExecEvent(57, null, new int[]{human_.id_});
+							dialog_.dialogId_ = 57;
 						}
 					}
 				}
@@ -684,7 +684,7 @@ namespace form
 				}
 				if(page_ != oldPage && mapchip_ != null) {
 					if(page_ == 0) {
-						listViewH_ = TYPE_TUUSAN_RAIJYOUSYASUU;
+						listViewH_ = 48;
 						numElements_ = building.syouhin_.Size();
 						numMaxElements_ = numElements_;
 						numMaxViewW_ = 1;
@@ -750,7 +750,7 @@ namespace form
 					return Pop();
 				}
 
-				if(apdat_.IsPushSoftLabel(TYPE_SOUBI_KAIHATSU)) {
+				if(apdat_.IsPushSoftLabel(41)) {
 					// 効果一覧
 					return Push(new SubForm(TYPE_AISYOU_LIST));
 				}
@@ -868,7 +868,7 @@ namespace form
 				// 戻る
 				return Pop();
 			}
-			if(apdat_.IsPushSoftLabel(TYPE_SOUBI_KAIHATSU)) {
+			if(apdat_.IsPushSoftLabel(41)) {
 				// 効果一覧
 				return Push(new SubForm(TYPE_AISYOU_LIST));
 			}
