@@ -299,7 +299,7 @@ namespace form
 									if(corner != null){
 										apdat_.DrawSebScale(g, viewX, ay - BTM_BAR_HEIGHT, apdat_.resCom_.seb[39], 0, gameWidth, -1);
 										apdat_.resCom_.seb[65].DrawFrame(g, viewl+6, ay - 16, apdat_.resCom_.img, corner.GetSeason(), 1);
-										g.DrawString(corner.data_.name_, viewl+VIEW_Y, ay - 16, 1, AppData.COLOR_WHITE);
+										g.DrawString(corner.data_.name_, viewl+19, ay - 16, 1, AppData.COLOR_WHITE);
 									}
 									else if(building.GetHomeResident() != null){
 										LH = DrawCharacterInfo(g, building.GetHomeResident());
@@ -386,7 +386,7 @@ namespace form
 			else{
 				meg = StringUtil.Replace(MyFormBase.LT("<0>　<1>ﾏｽ"), building.hatake_.data_.name_ + "\t" + building.hatake_.buildings_.Size());
 			}
-			g.DrawString(meg, viewl+VIEW_Y, ay - 31, 1, AppData.COLOR_WHITE);
+			g.DrawString(meg, viewl+19, ay - 31, 1, AppData.COLOR_WHITE);
 			apdat_.resCom_.seb[65].DrawFrame(g, viewl+viewm-4 - 13, ay - 31+1, apdat_.resCom_.img, building.hatake_.data_.season_, 1);
 			AppData.DrawFillGaugeBar(g, viewl+viewm-4-34 - 15, ay - 31+2, 34, 10, building.hatake_.data_.exp_, building.hatake_.data_.GetNextExp(), AppData.COLOR_WHITE, AppData.COLOR_BLUE, AppData.COLOR_BLACK);
 			if(building.hatake_.data_.IsLevelMax()){
@@ -454,15 +454,15 @@ namespace form
 					g.DrawString(MyFormBase.LF("10,,"), human.GetName(), viewl+24, ay - 16, 1, AppData.COLOR_WHITE);
 					Character character = human.GetCharacter();
 					CharaCategoryData data = character.GetCharaCategory();
-					apdat_.resCom_.seb[190].DrawFrame(g, viewl+132+21, ay - VIEW_Y + 1, apdat_.resCom_.img, 0, -1);
-					apdat_.resCom_.seb[131].DrawFrame(g, viewl+132+21+23, ay - VIEW_Y + 4, apdat_.resCom_.img, 0, -1);
-					apdat_.DrawNumImage(g, 7, "", data.level_, "", viewl+132+21+23+13, ay - VIEW_Y + 3, 0, 1);
+					apdat_.resCom_.seb[190].DrawFrame(g, viewl+132+21, ay - 19 + 1, apdat_.resCom_.img, 0, -1);
+					apdat_.resCom_.seb[131].DrawFrame(g, viewl+132+21+23, ay - 19 + 4, apdat_.resCom_.img, 0, -1);
+					apdat_.DrawNumImage(g, 7, "", data.level_, "", viewl+132+21+23+13, ay - 19 + 3, 0, 1);
 					if(data.level_ >= 30){
 						if(update_ / 10 % 2 == 0){
-							apdat_.resCom_.seb[121].DrawFrame(g, viewl+132+21+23+13, ay - VIEW_Y + 3+2, apdat_.resCom_.img, 0, -1);
+							apdat_.resCom_.seb[121].DrawFrame(g, viewl+132+21+23+13, ay - 19 + 3+2, apdat_.resCom_.img, 0, -1);
 						}
 					}
-					apdat_.DrawGaugeManzoku(g, viewl+132+4+23+13+48, ay - VIEW_Y + 6, data.exp_, data.GetNextExp());
+					apdat_.DrawGaugeManzoku(g, viewl+132+4+23+13+48, ay - 19 + 6, data.exp_, data.GetNextExp());
 				}
 				else{
 					g.DrawString(MyFormBase.LF("10,,"), MyFormBase.LT("審査員"), viewl+24, ay - 16, 1, AppData.COLOR_WHITE);

@@ -34,7 +34,7 @@ namespace form
 			}
 			int rep = 1;
 			
-			if (apdat_.save_.ints[STATE_CHANGE_HATAKE] == 1)
+			if (apdat_.save_.ints[11] == 1)
 			{
 				rep = 2;
 			}

@@ -69,7 +69,7 @@ namespace form
         {
             errFunc_ = 2;
             errLine_ = 0;
-            bool isAutoBuildMode = apdat_.save_.ints[STATE_BUILD_HATAKE_AROUND] != 0;
+            bool isAutoBuildMode = apdat_.save_.ints[10] != 0;
             //------------------------------------
 
             Map map = apdat_.scene_.GetCurrentMap();
@@ -111,9 +111,9 @@ namespace form
                     || state_ == 5 || state_ == STATE_CHANGE_HATAKE || state_ == STATE_CHANGE_HATAKE_AROUND
                     || state_ == STATE_CONTEST_SELECT || state_ == STATE_RESIDENT_HIKKOSHI || state_ == STATE_EVENT_CORNER || state_ == STATE_CAPTURE)
                 {
-                    if (view_.CheckFirstTouch(STATE_CAPTURE))
+                    if (view_.CheckFirstTouch(17))
                     {
-                        GameView.AddTouch(g, STATE_CAPTURE, -1000, -1000, 2000, 2000, 0, TouchOption.Drag(1, 1).Flag(40));
+                        GameView.AddTouch(g, 17, -1000, -1000, 2000, 2000, 0, TouchOption.Drag(1, 1).Flag(40));
                     }
                     else
                     {
@@ -122,7 +122,7 @@ namespace form
                         {
                             gameH -= 35;
                         }
-                        GameView.AddTouch(g, STATE_CAPTURE, 0, VIEW_Y, VIEW_W, gameH, 0, TouchOption.Drag(1, 1));
+                        GameView.AddTouch(g, 17, 0, VIEW_Y, VIEW_W, gameH, 0, TouchOption.Drag(1, 1));
                     }
                 }
             }
@@ -175,7 +175,7 @@ namespace form
                     ||state_ == 2 || state_ == 5 || state_ == STATE_CHANGE_HATAKE
                     || state_ == STATE_CONTEST_SELECT || state_ == STATE_EVENT_CORNER)
                 {
-                    if (view_.CheckFirstTouch(STATE_CAPTURE))//シーン
+                    if (view_.CheckFirstTouch(17))//シーン
                     {
                         if(!isBuildTrack_ && touchBuildDrag_)
                         {
@@ -253,7 +253,7 @@ namespace form
                         else if(focus_.fukidashiNo_ == -1)
                         {
                             y += focus_.headOffY_ * scale_ / 100.0f - 30;
-                            apdat_.resInterface_.seb[STATE_BUILD_HATAKE_AROUND].DrawFrame(g, x - 15, y, apdat_.resInterface_.img, 7);
+                            apdat_.resInterface_.seb[10].DrawFrame(g, x - 15, y, apdat_.resInterface_.img, 7);
                             GameView.AddTouch(g, 27, (int)x - 15, (int)y, 30, 30, 
                                 20, TouchOption.Create(4).Margin(0, 0, 0, 0));
                         }
@@ -303,13 +303,13 @@ namespace form
                                     int dy = (int)y - 12;
                                     int wt = 39;
                                     int ht = 24;
-                                    apdat_.resInterface_.seb[STATE_RESIDENT_HIKKOSHI].DrawFrame(g, dx, dy, apdat_.resInterface_.img, 0);
+                                    apdat_.resInterface_.seb[15].DrawFrame(g, dx, dy, apdat_.resInterface_.img, 0);
                                     if (state_ == 0)
                                     {
                                         GameView.AddTouch(g, 32, dx, dy, wt, ht,
                                             131072, TouchOption.Create(4).Margin(0, 0, 0, 0));
                                     }
-                                    if (model.type_ == STATE_EVENT_CORNER)
+                                    if (model.type_ == 16)
                                     {
                                         if (building.resident_ != null && building.resident_.type_ == 0)
                                         {
@@ -341,11 +341,11 @@ namespace form
                             else
                             {
                                 x = x - 35;
-                                apdat_.resInterface_.seb[STATE_BUILD_HATAKE_AROUND].DrawFrame(g, x, y, apdat_.resInterface_.img, 5);
+                                apdat_.resInterface_.seb[10].DrawFrame(g, x, y, apdat_.resInterface_.img, 5);
                                 GameView.AddTouch(g, 32, (int)x, (int)y, 30, 30,
                                     132072, TouchOption.Create(4).Margin(0, 0, 0, 0));
                                 x = x + 35;
-                                apdat_.resInterface_.seb[STATE_BUILD_HATAKE_AROUND].DrawFrame(g, x, y, apdat_.resInterface_.img, 6);
+                                apdat_.resInterface_.seb[10].DrawFrame(g, x, y, apdat_.resInterface_.img, 6);
                                 GameView.AddTouch(g, 32, (int)x, (int)y, 30, 30,
                                     133072, TouchOption.Create(4).Margin(0, 0, 0, 0));
                             }
@@ -355,7 +355,7 @@ namespace form
             }
 
             //------------------------------------
-            errLine_ = DLGID_TESTLIMIT;
+            errLine_ = 100;
             if (apdat_.IsTopForm(this) && isNotScene)
             {
                 if (state_ == 1 || state_ == STATE_BUILD_CHILD || state_ == 6 || state_ == 9
@@ -393,11 +393,11 @@ namespace form
                         if (hasAroud)
                         {
                             x -= 35;
-                            apdat_.resInterface_.seb[STATE_BUILD_HATAKE_AROUND].DrawFrame(g, x, y, apdat_.resInterface_.img, 0);
+                            apdat_.resInterface_.seb[10].DrawFrame(g, x, y, apdat_.resInterface_.img, 0);
                             GameView.AddTouch(g, 27, (int)x, (int)y, 30, 30,
                             851971, TouchOption.Create(4).Margin(0, 0, 0, 0));
                             x += 35;
-                            apdat_.resInterface_.seb[STATE_BUILD_HATAKE_AROUND].DrawFrame(g, x, y, apdat_.resInterface_.img, 1);
+                            apdat_.resInterface_.seb[10].DrawFrame(g, x, y, apdat_.resInterface_.img, 1);
                             GameView.AddTouch(g, 32, (int)x, (int)y, 30, 30,
                                 20, TouchOption.Create(4).Margin(0, 0, 0, 0));
                         }
@@ -502,14 +502,14 @@ namespace form
                         GameView.AddTouch(g, 32, (int)x, (int)y, 30, 30,
                             20, TouchOption.Create(4).Margin(0, 0, 0, 0));
                     }
-                    errLine_ = SCALE_MAX_DEFFALT;
+                    errLine_ = 200;
                 }
                 else if (state_ == STATE_RESIDENT_HIKKOSHI)
                 {
                     errLine_ = 210;
                     float x = (apdat_.save_.ints[4] + drawDx) * scale_ / 100.0f;
                     float y = (apdat_.save_.ints[5] + drawDy) * scale_ / 100.0f + 30;
-                    if (mapChip != null && mapChip.GetModel() != null && mapChip.GetModel().type_ == STATE_EVENT_CORNER && mapChip.GetBuilding() != human_.home_)
+                    if (mapChip != null && mapChip.GetModel() != null && mapChip.GetModel().type_ == 16 && mapChip.GetBuilding() != human_.home_)
                     {
                         x -= 35;
                     }
@@ -520,7 +520,7 @@ namespace form
                     apdat_.resInterface_.seb[10].DrawFrame(g, x, y, apdat_.resInterface_.img, 0);
                     GameView.AddTouch(g, 27, (int)x, (int)y, 30, 30, 
                         851971, TouchOption.Create(4).Margin(0, 0, 0, 0));
-                    if (mapChip != null && mapChip.GetModel() != null && mapChip.GetModel().type_ == STATE_EVENT_CORNER && mapChip.GetBuilding() != human_.home_)
+                    if (mapChip != null && mapChip.GetModel() != null && mapChip.GetModel().type_ == 16 && mapChip.GetBuilding() != human_.home_)
                     {
                         x += 35;
                         apdat_.resInterface_.seb[10].DrawFrame(g, x, y, apdat_.resInterface_.img, 1);

@@ -30,7 +30,7 @@ namespace form
                 {
                     apdat_.save_.ints[2] = 0;
                     apdat_.save_.ints[1]++;
-                    if (apdat_.save_.ints[1] >= STATE_CHANGE_HATAKE_AROUND)
+                    if (apdat_.save_.ints[1] >= 12)
                     {
                         apdat_.save_.ints[1] = 0;
                         apdat_.save_.ints[0]++;
@@ -42,8 +42,8 @@ namespace form
             int sec2 = apdat_.GetTime();
             int hour1 = sec1 / 3600;
             int hour2 = sec2 / 3600;
-            int min1 = (((sec1 / SCALE_MIN_DEFFALT) % SCALE_MIN_DEFFALT) / STATE_BUILD_HATAKE_AROUND) * STATE_BUILD_HATAKE_AROUND;
-            int min2 = (((sec2 / SCALE_MIN_DEFFALT) % SCALE_MIN_DEFFALT) / STATE_BUILD_HATAKE_AROUND) * STATE_BUILD_HATAKE_AROUND;
+            int min1 = (((sec1 / 60) % 60) / 10) * 10;
+            int min2 = (((sec2 / 60) % 60) / 10) * 10;
 
             int weather = apdat_.GetWeather();
 
@@ -90,7 +90,7 @@ namespace form
             // 週が変わるごとに //
             if (old_week_num != apdat_.save_.ints[2])
             {
-                if (apdat_.save_.ints[2] == 3 && apdat_.save_.ints[1] == STATE_CHANGE_HATAKE)
+                if (apdat_.save_.ints[2] == 3 && apdat_.save_.ints[1] == 11)
                 {
                     if (!apdat_.CheckAlreadyEvent(47))
                     {
@@ -128,7 +128,7 @@ namespace form
             // 月が変わるごとに //
             if (apdat_.save_.ints[1] != old_state)
             {
-                if (!apdat_.CheckAlreadyEvent(67) && apdat_.save_.ints[1] == STATE_CHANGE_HATAKE)
+                if (!apdat_.CheckAlreadyEvent(67) && apdat_.save_.ints[1] == 11)
                 {
                     apdat_.ExecEvent(67);
                 }
@@ -325,11 +325,11 @@ namespace form
 
             if (apdat_.CheckNightTime())
             {
-                apdat_.save_.ints[STATE_RESIDENT_HIKKOSHI] = AppData.Clamp(apdat_.save_.ints[STATE_RESIDENT_HIKKOSHI] + 1, 0, 40);
+                apdat_.save_.ints[15] = AppData.Clamp(apdat_.save_.ints[15] + 1, 0, 40);
             }
             else
             {
-                apdat_.save_.ints[STATE_RESIDENT_HIKKOSHI] = AppData.Clamp(apdat_.save_.ints[STATE_RESIDENT_HIKKOSHI] - 1, 0, 40);
+                apdat_.save_.ints[15] = AppData.Clamp(apdat_.save_.ints[15] - 1, 0, 40);
             }
         }
 
@@ -529,7 +529,7 @@ namespace form
             }
             else if(ci.type_ == 4) {
                 ChangeState(9);
-                if(ci.id_ == VIEW_Y) {
+                if(ci.id_ == 19) {
                     if(!apdat_.CheckAlreadyEvent(2)) {
                         apdat_.ExecEvent(2);
                     }
@@ -541,7 +541,7 @@ namespace form
             else {
                 ChangeState(1);
                 game.Map map = apdat_.scene_.GetTownMap();
-                if(ci.type_ == STATE_EVENT_CORNER) {
+                if(ci.type_ == 16) {
                     // イベントコーナー
                 }
                 else if(ci.IsHanbaiShisetsu()) {
@@ -549,7 +549,7 @@ namespace form
                         apdat_.ExecEvent(79);
                     }
                 }
-                else if(ci.type_ == STATE_CAPTURE) {
+                else if(ci.type_ == 17) {
                     if(!apdat_.CheckAlreadyEvent(142)) {
                         apdat_.ExecEvent(142);
                     }
@@ -705,7 +705,7 @@ namespace form
                         continue;
                     }
                     if (ci != null) {
-                        buildPermissions_[h][w] = ci.Check(STATE_EVENT_CORNER);
+                        buildPermissions_[h][w] = ci.Check(16);
                         // 撤去条件
                         if (ci != null && buildPermissions_[h][w] && ci.removalTermScript_.Length > 0) {
                             buildPermissions_[h][w] = apdat_.CheckTermScript(ci.removalTermScript_, null);
@@ -815,7 +815,7 @@ namespace form
                     {
                         continue;
                     }
-                    if (ci.type_ != STATE_EVENT_CORNER)
+                    if (ci.type_ != 16)
                     {
                         continue;
                     }

@@ -20,7 +20,7 @@ namespace form {
 			}
 			apdat_.PlayBgm(apdat_.save_.ints[9]);
 
-			errLine_=STATE_BUILD_HATAKE_AROUND;//debug
+			errLine_=10;//debug
 
 			if(apdat_.delayForms_.Size() > 0){
 				dialog_ = apdat_.delayForms_.LastElement();
@@ -52,16 +52,16 @@ namespace form {
 				int toX, toY;
 				if(this.catchHuman_ != null){
 					toX = (int)this.catchHuman_.x_;
-					toY = (int)this.catchHuman_.y_ - STATE_BUILD_HATAKE_AROUND - (int)this.catchHuman_.z_;
+					toY = (int)this.catchHuman_.y_ - 10 - (int)this.catchHuman_.z_;
 				}else if(this.catchEndCursorX_==int.MaxValue){
 					toX = this.catchMapChip_.drawX_ + 24;
-					toY = this.catchMapChip_.drawY_ + STATE_CHANGE_HATAKE_AROUND;
+					toY = this.catchMapChip_.drawY_ + 12;
 				}else{
 					toX = this.catchEndCursorX_;
 					toY = this.catchEndCursorY_;
 				}
 				
-				int frame = STATE_EVENT_CORNER;
+				int frame = 16;
 				toX = Graph.Easing(catchStartCursorX_, toX, frame, catchFrame_, 80);
 				toY = Graph.Easing(catchStartCursorY_, toY, frame, catchFrame_, 80);
 				this.SetCursor(toX, toY);
@@ -105,7 +105,7 @@ namespace form {
 						if(this.item_ != null){
 							if(this.item_.Check(4096)){
 								for(int i=0;i<this.item_.month_+1;i++){
-									int m = (apdat_.save_.ints[1]+i)%STATE_CHANGE_HATAKE_AROUND;
+									int m = (apdat_.save_.ints[1]+i)%12;
 									apdat_.weathers_[m] = 0;
 								}
 							}
@@ -121,7 +121,7 @@ namespace form {
 				return true;
 			}
 
-			errLine_=DLGID_TESTLIMIT;//debug
+			errLine_=100;//debug
 
 			if(!this.sceneMode_ &&
 			   this.state_!=3 && this.state_!=4 && this.state_!=8 && this.state_!=STATE_CAPTURE && this.state_!=STATE_CAPTURE_EXE){
@@ -136,11 +136,11 @@ namespace form {
 				apdat_.drawCounter_ = (apdat_.drawCounter_+1) % int.MaxValue;
 			}
 			
-			if(!apdat_.CheckAlreadyEvent(STATE_CAPTURE_EXE)){
+			if(!apdat_.CheckAlreadyEvent(18)){
 				if(Building.sFindCombinationWait_ > -1){
 					Building.sFindCombinationWait_--;
 					if(Building.sFindCombinationWait_ < 0){
-						apdat_.ExecEvent(STATE_CAPTURE_EXE,null,null);
+						apdat_.ExecEvent(18,null,null);
 					}
 				}
 			}
@@ -154,11 +154,11 @@ namespace form {
 				}
 			}
 
-			if(!apdat_.CheckAlreadyEvent(VIEW_Y)){
+			if(!apdat_.CheckAlreadyEvent(19)){
 				if(Hatake.sKisetsuEffectWait_ > -1){
 					Hatake.sKisetsuEffectWait_--;
 					if(Hatake.sKisetsuEffectWait_ < 0){
-						apdat_.ExecEvent(VIEW_Y,null,null);
+						apdat_.ExecEvent(19,null,null);
 					}
 				}
 			}
@@ -234,7 +234,7 @@ namespace form {
 						}
 					}
 					
-					errLine_=SCALE_MAX_DEFFALT;//debug
+					errLine_=200;//debug
 					if(apdat_.CheckAlreadyEvent(66) && apdat_.delayEvents_.Size() == 0){
 						for(int i=0;i<apdat_.characters_.Length;i++){
 							if(apdat_.characters_[i] == null){
@@ -258,7 +258,7 @@ namespace form {
 					}
 					
 					errLine_=210;//debug
-					if(apdat_.CheckAlreadyEvent(STATE_BUILD_HATAKE_AROUND) && apdat_.CheckAlreadyEvent(37) && !apdat_.CheckAlreadyEvent(41)){
+					if(apdat_.CheckAlreadyEvent(10) && apdat_.CheckAlreadyEvent(37) && !apdat_.CheckAlreadyEvent(41)){
 						for(int i=0;i<apdat_.equipData_.Length;i++){
 							if(apdat_.equipData_[i] == null){
 								continue;
@@ -344,7 +344,7 @@ namespace form {
 							if(apdat_.CheckTermScript(apdat_.yuudouTextData_[i].finishTermScript_, null)){
 								apdat_.yuudouTextData_[i].ChangeState(2);
 								map.RemoveYuudouHistory(i);
-							}else if(i == STATE_CHANGE_HATAKE){
+							}else if(i == 11){
 								bool allMax = true;
 								Vector<Human> residents = apdat_.GetResidentList();
 								for(int j=0;j<residents.Size();j++){
@@ -424,11 +424,11 @@ namespace form {
 				
 				errLine_=320;//debug
 				
-				if(apdat_.save_.ints[STATE_BUILD_CHILD] == 0){
+				if(apdat_.save_.ints[13] == 0){
 					if((apdat_.save_.ints[0]==25 && apdat_.save_.ints[1]>=3) ||
 					   (apdat_.save_.ints[0]>=26)){
-						apdat_.save_.ints[STATE_BUILD_CHILD] = 1;
-						apdat_.sysSave_.ints[STATE_CHANGE_HATAKE] = 1;
+						apdat_.save_.ints[13] = 1;
+						apdat_.sysSave_.ints[11] = 1;
 						apdat_.SaveSystem();
 						
 						apdat_.ExecEvent(97,apdat_.save_.strs[0]+"\t"+26,null);
@@ -543,7 +543,7 @@ namespace form {
 				errLine_=420;//debug
 
 				if(apdat_.GetWeather()==2 || apdat_.GetWeather()==4){
-					if(apdat_.save_.ints[STATE_BUILD_HATAKE_AROUND] != 0){
+					if(apdat_.save_.ints[10] != 0){
 						game.Map map2 = apdat_.scene_.GetTownMap();
 						int left = main.AppData.ClampMin(map2.GetCellLocation(camX_, camY_)[0], map2.lotLeft_);
 						int right = main.AppData.ClampMax(map2.GetCellLocation(VIEW_W + camX_, VIEW_H + camY_)[0], map2.lotRight_);
@@ -599,8 +599,8 @@ namespace form {
 						for(int i=0;i<apdat_.charaCategoryData_.Length;i++){
 							numByBunrui[i] = typeNums[apdat_.charaCategoryData_[i].sukinamono_];
 							int param = numByBunrui[i];
-							if(param > 0 && param < STATE_BUILD_HATAKE_AROUND){
-								param = STATE_BUILD_HATAKE_AROUND;
+							if(param > 0 && param < 10){
+								param = 10;
 							}
 							total += param;
 						}
@@ -609,16 +609,16 @@ namespace form {
 						int customerMax = apdat_.GetTotalBuildingParam(2);
 						int customerRate = 0;
 						int param_ = customerMax;
-						for(int i=0;i<customerMax/DLGID_TESTLIMIT+1;i++){
-							int param2 = param_ >= DLGID_TESTLIMIT ? DLGID_TESTLIMIT : param_ % DLGID_TESTLIMIT;
+						for(int i=0;i<customerMax/100+1;i++){
+							int param2 = param_ >= 100 ? 100 : param_ % 100;
 							param_ -= param2;
-							customerRate += param2 / (STATE_BUILD_HATAKE_AROUND + i);
+							customerRate += param2 / (10 + i);
 						}
 						customerRate += 3;
 						if(apdat_.GetMoney() < 0){
 							customerRate += 5;
 						}
-						customerRate += hatakeTotal / STATE_BUILD_HATAKE_AROUND;
+						customerRate += hatakeTotal / 10;
 						if(customerRate >= 180){
 							customerRate = 180;
 						}
@@ -626,10 +626,10 @@ namespace form {
 							customerRate = 5;
 						}
 						if(apdat_.GetWeather()==2){
-							customerRate = customerRate * 75/DLGID_TESTLIMIT;
+							customerRate = customerRate * 75/100;
 						}
 						if(apdat_.GetWeather()==4){
-							customerRate = customerRate * 35/DLGID_TESTLIMIT;
+							customerRate = customerRate * 35/100;
 						}
 
 						game.Map map2 = apdat_.scene_.GetTownMap();
@@ -694,12 +694,12 @@ namespace form {
 								}
 							}
 							if(map2.uniqueItem_[j].Check(2097152)){
-								int add = customerRate2*30/DLGID_TESTLIMIT;
+								int add = customerRate2*30/100;
 								if(add < 5){
 									add = 5;
 								}
-								if(add > STATE_RESIDENT_HIKKOSHI){
-									add = STATE_RESIDENT_HIKKOSHI;
+								if(add > 15){
+									add = 15;
 								}
 								customerRate += add;
 							}
@@ -742,7 +742,7 @@ namespace form {
 								}
 								apdat_.save_.ints[23] = interval;
 								if(customerRate2 != customerRate){
-									apdat_.save_.ints[23] = STATE_BUILD_HATAKE_AROUND + main.AppData.Random(STATE_BUILD_HATAKE_AROUND); 
+									apdat_.save_.ints[23] = 10 + main.AppData.Random(10); 
 								}
 								
 								int index2 = main.AppData.Random(customers.Size());
@@ -755,14 +755,14 @@ namespace form {
 								customer.map_ = apdat_.scene_.GetTownMap();
 								int rate = category.GetCustomerParam(3);
 								int rateRyokou = category.GetCustomerParam(4);
-								bool isRyokou = main.AppData.Random(DLGID_TESTLIMIT) < rateRyokou;
+								bool isRyokou = main.AppData.Random(100) < rateRyokou;
 
 								for(int j=0;j<map2.uniqueItem_.Length;j++){
 									if(map2.uniqueItem_[j]==null){
 										continue;
 									}
 									if(map2.uniqueItem_[j].Check(8192)){
-										isRyokou = main.AppData.Random(DLGID_TESTLIMIT) < 50;
+										isRyokou = main.AppData.Random(100) < 50;
 										break;
 									}
 								}
@@ -819,8 +819,8 @@ namespace form {
 										StartCatch(customer_o,true);
 									}
 									
-									int percent = DLGID_TESTLIMIT - (apdat_.save_.ints[44]-1) * 25;
-									apdat_.save_.ints[45] = (main.AppData.GetMonthFrame(3)*percent)/DLGID_TESTLIMIT;
+									int percent = 100 - (apdat_.save_.ints[44]-1) * 25;
+									apdat_.save_.ints[45] = (main.AppData.GetMonthFrame(3)*percent)/100;
 								}else if(touchi < rate*2 && rate > 1){
 
 									apdat_.humans_.AddElement(customer);
@@ -912,7 +912,7 @@ namespace form {
 									kino = false;
 									
 									apdat_.humans_.AddElement(customer);
-									apdat_.save_.ints[43] = SCALE_MAX_DEFFALT;
+									apdat_.save_.ints[43] = 200;
 									
 									if(!isContest && !apdat_.CheckAlreadyEvent(106)){
 										apdat_.ExecEvent(106,null,null);
@@ -1022,7 +1022,7 @@ namespace form {
 						game.Map.MapHistory hist = map1.history_.ElementAt(j);
 						hist.frame_++;
 
-						if(hist.yuudouId_ != -1 && hist.frame_ >= DLGID_TESTLIMIT){
+						if(hist.yuudouId_ != -1 && hist.frame_ >= 100){
 							hist.frame_ = 99;
 						}
 						
@@ -1033,7 +1033,7 @@ namespace form {
 					for(int j=0;j<map1.itemPopup_.Size();j++){
 						int[] destructPop = map1.itemPopup_.FirstElement();
 						destructPop[0]++;
-						if(destructPop[0] >= SCALE_MIN_DEFFALT){
+						if(destructPop[0] >= 60){
 							map1.itemPopup_.RemoveElementAt(j);
 						}
 						break;
@@ -1043,10 +1043,10 @@ namespace form {
 						for(int j=map1.buildings_.Size()-1;j>=0;j--){
 							Building building = map1.buildings_.ElementAt(j);
 							
-							if(building.GetModel().type_ == STATE_EVENT_CORNER){
+							if(building.GetModel().type_ == 16){
 								if(building.IsConstructing()){
 									if(building.resident_!=null && building.resident_.visit_==building){
-										if(building.resident_.state_ == STATE_BUILD_HATAKE_AROUND && building.Update()){
+										if(building.resident_.state_ == 10 && building.Update()){
 											cameraChanged = true;
 										}
 									}
@@ -1119,7 +1119,7 @@ namespace form {
 										animal1.map_ = oyaGroup.map_;
 										animal1.x_ = building2.GetMapChip().drawX_;
 										animal1.y_ = building2.GetMapChip().drawY_ + 2;
-										animal1.ChangeState(STATE_CHANGE_HATAKE);
+										animal1.ChangeState(11);
 										animal1.AddCommandWait(20,false);
 										animal1.AddCommandState(0);
 									}else{
@@ -1135,7 +1135,7 @@ namespace form {
 									routiId = building.hatake_.data_.GetCharacter().oyako_;
 									
 									ItemKouka itemKouka = new ItemKouka(building2.item_.id_, building2.xi_, building2.yi_);
-									itemKouka.frame_ = SCALE_MIN_DEFFALT;
+									itemKouka.frame_ = 60;
 									itemKouka.charaId_ = routiId;
 									apdat_.itemKoukaTsuuchi_.AddElement(itemKouka);
 									
@@ -1171,7 +1171,7 @@ namespace form {
 						for(int j=0;j<map1.hatakeList_.Size();j++){
 							Hatake hatake = map1.hatakeList_.ElementAt(j);
 							Building building = hatake.buildings_.FirstElement();
-							if(building.GetModelId() != VIEW_Y){
+							if(building.GetModelId() != 19){
 								continue;
 							}
 							if(hatake.data_ == null){
@@ -1212,53 +1212,53 @@ namespace form {
 				}
 				
 				value = apdat_.GetTotalHatakeParam(1);
-				if(value > apdat_.save_.lngs[STATE_BUILD_HATAKE_AROUND]){
-					apdat_.save_.lngs[STATE_BUILD_HATAKE_AROUND] = value;
+				if(value > apdat_.save_.lngs[10]){
+					apdat_.save_.lngs[10] = value;
 				}
 				
 				value = apdat_.GetTotalHatakeParam(2);
-				if(value > apdat_.save_.lngs[STATE_CHANGE_HATAKE]){
-					apdat_.save_.lngs[STATE_CHANGE_HATAKE] = value;
+				if(value > apdat_.save_.lngs[11]){
+					apdat_.save_.lngs[11] = value;
 				}
 				
 				value = apdat_.GetTotalHatakeParam(3);
-				if(value > apdat_.save_.lngs[STATE_CHANGE_HATAKE_AROUND]){
-					apdat_.save_.lngs[STATE_CHANGE_HATAKE_AROUND] = value;
+				if(value > apdat_.save_.lngs[12]){
+					apdat_.save_.lngs[12] = value;
 				}
 
 				value = apdat_.GetTotalBuildingParam(2);
-				if(value > apdat_.save_.lngs[STATE_BUILD_CHILD]){
-					apdat_.save_.lngs[STATE_BUILD_CHILD] = value;
+				if(value > apdat_.save_.lngs[13]){
+					apdat_.save_.lngs[13] = value;
 				}
 				
 				value = apdat_.GetTotalBuildingParam(3);
-				if(value > apdat_.save_.lngs[STATE_CONTEST_SELECT]){
-					apdat_.save_.lngs[STATE_CONTEST_SELECT] = value;
+				if(value > apdat_.save_.lngs[14]){
+					apdat_.save_.lngs[14] = value;
 				}
 				
 				value = apdat_.GetHatakeTypeNum(0);
-				if(value > apdat_.save_.lngs[STATE_RESIDENT_HIKKOSHI]){
-					apdat_.save_.lngs[STATE_RESIDENT_HIKKOSHI] = value;
+				if(value > apdat_.save_.lngs[15]){
+					apdat_.save_.lngs[15] = value;
 				}
 				
 				value = apdat_.GetHatakeTypeNum(1);
-				if(value > apdat_.save_.lngs[STATE_EVENT_CORNER]){
-					apdat_.save_.lngs[STATE_EVENT_CORNER] = value;
+				if(value > apdat_.save_.lngs[16]){
+					apdat_.save_.lngs[16] = value;
 				}
 				
 				value = apdat_.GetHatakeTypeNum(3);
-				if(value > apdat_.save_.lngs[STATE_CAPTURE_EXE]){
-					apdat_.save_.lngs[STATE_CAPTURE_EXE] = value;
+				if(value > apdat_.save_.lngs[18]){
+					apdat_.save_.lngs[18] = value;
 				}
 				
 				value = apdat_.GetAnimalNum();
-				if(value > apdat_.save_.lngs[STATE_CAPTURE]){
-					apdat_.save_.lngs[STATE_CAPTURE] = value;
+				if(value > apdat_.save_.lngs[17]){
+					apdat_.save_.lngs[17] = value;
 				}
 				
 				value = apdat_.GetResidentNum();
-				if(value > apdat_.save_.lngs[VIEW_Y]){
-					apdat_.save_.lngs[VIEW_Y] = value;
+				if(value > apdat_.save_.lngs[19]){
+					apdat_.save_.lngs[19] = value;
 				}
 				
 				errLine_=450;//debug
@@ -1313,7 +1313,7 @@ namespace form {
 										select_ = 0;
 										ResetOffscreen();
 									}else{
-										sprite = new SubForm(STATE_CHANGE_HATAKE_AROUND);
+										sprite = new SubForm(12);
 										sprite.human_ = focus_;
 										base.Push(sprite);
 									}
@@ -1358,8 +1358,8 @@ namespace form {
 									}
 									
 									if(mapChipModel1.Check(32)){
-										if(building!=null && mapChipModel1.type_ == STATE_EVENT_CORNER && building.GetHomeResident() != null){
-											SubForm residentSubForm = new SubForm(STATE_CHANGE_HATAKE_AROUND);
+										if(building!=null && mapChipModel1.type_ == 16 && building.GetHomeResident() != null){
+											SubForm residentSubForm = new SubForm(12);
 											residentSubForm.human_ = building.GetHomeResident();
 											return base.Push(residentSubForm);
 										}
@@ -1374,7 +1374,7 @@ namespace form {
 											charaSubForm.hatakedata_ = building.GetHatakeData();
 											return base.Push(charaSubForm);
 										}
-										SubForm customerSubForm = new SubForm(STATE_BUILD_CHILD);
+										SubForm customerSubForm = new SubForm(13);
 										customerSubForm.mapchip_ = mapChip1;
 										customerSubForm.chipModel_ = mapChip1.GetModel();
 										return base.Push(customerSubForm);
@@ -1389,11 +1389,11 @@ namespace form {
 			case 7:{
 				errLine_=680;//debug
 				
-				if(frame_ < STATE_BUILD_HATAKE_AROUND){
-				}else if(frame_ == STATE_BUILD_HATAKE_AROUND){
+				if(frame_ < 10){
+				}else if(frame_ == 10){
 					game.Map map2 = apdat_.scene_.GetTownMap();
 					map2.Enlarge();
-					apdat_.PlaySe(STATE_CHANGE_HATAKE_AROUND);
+					apdat_.PlaySe(12);
 					ResetOffscreen();
 				}else if(frame_ >= 40){
 					ResetOffscreen();
@@ -1504,7 +1504,7 @@ namespace form {
 								
 								mapChip.SetChildBuilding(buildNo_,buildRotate_,true);
 								
-								apdat_.PlaySe(STATE_CHANGE_HATAKE);
+								apdat_.PlaySe(11);
 								
 								if(itemNo_ != -1){
 									mapChip.child_.SetItem(apdat_.itemData_[itemNo_], apdat_.itemData_[itemNo_].GetMonthFrame());
@@ -1583,7 +1583,7 @@ namespace form {
 								
 								int rotate = buildRotate_;
 
-								if(model.type_ == STATE_BUILD_HATAKE_AROUND){
+								if(model.type_ == 10){
 									MapChip underMapChip = map2.mapchips_[xy[1]][xy[0]];
 									int underFrame = underMapChip.GetFrame();
 									if(underFrame == 1){
@@ -1601,7 +1601,7 @@ namespace form {
 								MapChip mapChip = map2.mapchips_[xy[1]][xy[0]];
 								Building building = mapChip.GetBuilding();
 								
-								apdat_.PlaySe(STATE_CHANGE_HATAKE);
+								apdat_.PlaySe(11);
 								
 								if(itemNo_ != -1){
 									building.SetItem(apdat_.itemData_[itemNo_], apdat_.itemData_[itemNo_].GetMonthFrame());
@@ -1617,7 +1617,7 @@ namespace form {
 								}else{
 									BuildMode(buildNo_, -1);
 								}
-								if(!apdat_.CheckAlreadyEvent(171) && apdat_.chipModels_[buildNo_].type_ == STATE_CAPTURE){
+								if(!apdat_.CheckAlreadyEvent(171) && apdat_.chipModels_[buildNo_].type_ == 17){
 									apdat_.ExecEvent(171,null,null);
 								}
 								
@@ -1626,10 +1626,10 @@ namespace form {
 								buildEffectWait_ = 40;
 								BuildAfter();
 								
-								if(model.type_ == STATE_EVENT_CORNER){
+								if(model.type_ == 16){
 									if(building != null){
 										ChangeState(0);
-										if(building.GetModel().type_==STATE_EVENT_CORNER && building.GetHomeResident() == null){
+										if(building.GetModel().type_==16 && building.GetHomeResident() == null){
 											int residentNum = 0;
 											for(int i=0;i<apdat_.humans_.Size();i++){
 												Human human1 = apdat_.humans_.ElementAt(i);
@@ -1655,7 +1655,7 @@ namespace form {
 													}
 												}
 											}else{
-												SubForm sprite = new SubForm(STATE_BUILD_CHILD);
+												SubForm sprite = new SubForm(13);
 												sprite.mapchip_ = mapChip;
 												sprite.chipModel_ = mapChip.GetModel();
 												return base.Push(sprite);
@@ -1745,7 +1745,7 @@ namespace form {
 									map2.update_ = true;
 								}
 								
-								apdat_.PlaySe(STATE_CHANGE_HATAKE_AROUND);
+								apdat_.PlaySe(12);
 								ResetOffscreen();
 								DestructMode();
 								
@@ -1761,7 +1761,7 @@ namespace form {
 									mapChipModel1 = mapchip1.child_.GetModel();
 									BuildBefore();
 									mapchip1.RemoveChildBuilding(true);
-									apdat_.PlaySe(STATE_CHANGE_HATAKE_AROUND);
+									apdat_.PlaySe(12);
 									DestructMode();
 									BuildAfter();
 									ResetOffscreen();
@@ -1819,7 +1819,7 @@ namespace form {
 													apdat_.UpdateZaikoNum();
 												}
 											}
-											apdat_.PlaySe(STATE_CHANGE_HATAKE_AROUND);
+											apdat_.PlaySe(12);
 											
 											DestructMode();
 											BuildAfter();
@@ -1878,7 +1878,7 @@ namespace form {
 										map2.Build(buildNo_,xy[0],xy[1],b1.buildWait_<=0,rotate);
 										Building.log_ = true;
 										Building b2 = mc1.GetBuilding();
-										if(cm1.type_==STATE_EVENT_CORNER && b1rr!=null){
+										if(cm1.type_==16 && b1rr!=null){
 											b2.SetResident(b1rr);
 											b1rr.ClearQueue();
 											b1rr.ClearVisit();
@@ -1889,7 +1889,7 @@ namespace form {
 										}
 										b2.buildWait_ = b1.buildWait_;
 										b2.UpdateCombinations();
-										if(cm1.type_ == STATE_EVENT_CORNER){
+										if(cm1.type_ == 16){
 											b2.buildWait_ = cm1.GetBuildWait();
 										}
 										if(b1.vehicleHuman_ != null){
@@ -1908,7 +1908,7 @@ namespace form {
 										buildEffectWait_ = 40;
 										BuildAfter();
 										
-										apdat_.PlaySe(STATE_CHANGE_HATAKE);
+										apdat_.PlaySe(11);
 									}
 									
 									ChangeChipMode();
@@ -1960,7 +1960,7 @@ namespace form {
 							if(price > apdat_.GetMoney()){
 								return base.Push(SubForm.MakeDialog(LT("お金が足りません。")));
 							}
-							apdat_.PlaySe(STATE_CHANGE_HATAKE);
+							apdat_.PlaySe(11);
 							apdat_.SubMoney(price,0);
 							BuildBefore();
 							
@@ -2062,8 +2062,8 @@ namespace form {
 						if(mapChip != null && mapChip.GetBuilding() != null && mapChip.GetBuilding().hatake_ != null
 						   && buildHatakeAround_.Contains(mapChip.GetBuilding().hatake_)){
 							Hatake hatake = mapChip.GetBuilding().hatake_;
-							if(hatake.buildings_.Size() + 1 > DLGID_TESTLIMIT){
-								string dialog = StringUtil.Replace(LT("<0>マスを超える<1>を作成することはできません"), DLGID_TESTLIMIT + "\t" + apdat_.chipModels_[buildNo_].name_);
+							if(hatake.buildings_.Size() + 1 > 100){
+								string dialog = StringUtil.Replace(LT("<0>マスを超える<1>を作成することはできません"), 100 + "\t" + apdat_.chipModels_[buildNo_].name_);
 								return base.Push(SubForm.MakeDialog(LT(dialog)));
 							}
 							ChangeChipHatake(buildRoadStartX_, buildRoadStartY_, hatake, xy[0], xy[1]);
@@ -2121,7 +2121,7 @@ namespace form {
 								buildRoadStartX_ = startX;
 								buildRoadStartY_ = startY;
 							}
-							if(touchModel.id_ == VIEW_Y && !apdat_.CheckAlreadyEvent(3)){
+							if(touchModel.id_ == 19 && !apdat_.CheckAlreadyEvent(3)){
 								apdat_.ExecEvent(3,null,null);
 							}
 						}else{
@@ -2139,10 +2139,10 @@ namespace form {
 								buildRoadEndY_ = -1;
 								return base.Push(SubForm.MakeDialog(LT("設置できる上限数を超えています")));
 							}
-							if(chips.Size() > DLGID_TESTLIMIT){
+							if(chips.Size() > 100){
 								buildRoadEndX_ = -1;
 								buildRoadEndY_ = -1;
-								string dialog = StringUtil.Replace(LT("<0>マスを超える<1>を作成することはできません"), DLGID_TESTLIMIT + "\t" + apdat_.chipModels_[buildNo_].name_);
+								string dialog = StringUtil.Replace(LT("<0>マスを超える<1>を作成することはできません"), 100 + "\t" + apdat_.chipModels_[buildNo_].name_);
 								return base.Push(SubForm.MakeDialog(LT(dialog)));
 							}
 							
@@ -2210,11 +2210,11 @@ namespace form {
 								}
 							}
 							
-							if(chips.Size() + hatake.buildings_.Size() > DLGID_TESTLIMIT){
-								string dialog = StringUtil.Replace(LT("<0>マスを超える<1>を作成することはできません"), DLGID_TESTLIMIT + "\t" + apdat_.chipModels_[buildNo_].name_);
+							if(chips.Size() + hatake.buildings_.Size() > 100){
+								string dialog = StringUtil.Replace(LT("<0>マスを超える<1>を作成することはできません"), 100 + "\t" + apdat_.chipModels_[buildNo_].name_);
 								return base.Push(SubForm.MakeDialog(LT(dialog)));
 							}
-							apdat_.PlaySe(STATE_CHANGE_HATAKE);
+							apdat_.PlaySe(11);
 							BuildBefore();
 							for(int k=chips.Size(), l=0;l<k;l++){
 								for(int j=0;j<chips.Size();j++){
@@ -2281,7 +2281,7 @@ namespace form {
 						game.Map map1 = apdat_.scene_.GetCurrentMap();
 						if(map1.CheckLot(xy[0], xy[1])){
 							if(buildPermissions_[xy[1]][xy[0]]){
-								apdat_.PlaySe(STATE_CHANGE_HATAKE);
+								apdat_.PlaySe(11);
 								ChangeState(0);
 								SubForm subForm = new SubForm(67);
 								subForm.value0_ = xy[0];
@@ -2369,7 +2369,7 @@ namespace form {
 								
 								apdat_.SubMoney(apdat_.cornerData_[cornerNo_].price_,0);
 								
-								apdat_.PlaySe(STATE_CHANGE_HATAKE);
+								apdat_.PlaySe(11);
 								ChangeState(0);
 								
 								buildEffectX_ = xy[0];
@@ -2426,9 +2426,9 @@ namespace form {
 				if(menuCommandOld==8){
 					return base.Push(menu_);
 				}else if(menuCommandOld==30){
-					return base.Push(new SubForm(STATE_BUILD_HATAKE_AROUND));
+					return base.Push(new SubForm(10));
 				}else if(menuCommandOld==33){
-					return base.Push(new SubForm(STATE_CAPTURE));
+					return base.Push(new SubForm(17));
 				}else if(menuCommandOld==31){
 					return base.Push(new SubForm(49));
 				}else if(menuCommandOld==32){
@@ -2441,7 +2441,7 @@ namespace form {
 					return base.Push(new SubForm(26));
 				}else if(menuCommandOld==3){
 					ChangeState(0);
-				}else if(menuCommandOld==STATE_BUILD_CHILD){
+				}else if(menuCommandOld==13){
 					int idx = buildNo_;
 					if(apdat_.chipModels_[idx].refId_ != -1){
 						for(int i=1;i<apdat_.chipModels_.Length;i++){

@@ -19,7 +19,7 @@ namespace form
 			this.errFunc_ = 5;
 			this.errLine_ = 0;
 			long startMillis = java.lang.JSystem.CurrentTimeMillis();
-			bool showParamEffect = this.apdat_.save_.ints[STATE_BUILD_HATAKE_AROUND] != 0;
+			bool showParamEffect = this.apdat_.save_.ints[10] != 0;
 			game.Map currentMap = this.apdat_.scene_.GetCurrentMap();
 			int[] curCellLocation = this.GetCurCellLocation();
 			bool normalMode = !this.sceneMode_;
@@ -29,7 +29,7 @@ namespace form
 			int offsetY = VIEW_Y - this.camY_;
 			this.apdat_.ClearZSortObjects(0);
 			this.apdat_.ClearZSortObjects(2);
-			this.errLine_ = STATE_BUILD_HATAKE_AROUND;
+			this.errLine_ = 10;
 			try
 			{
 				VIEW_W = this.GetGameWidth();
@@ -42,10 +42,10 @@ namespace form
 					human.draw_ = false;
 					if (human.map_ == currentMap)
 					{
-						int rectX = (int)human.x_ - 40 * character.GetScale() / DLGID_TESTLIMIT;
-						int rectY = (int)human.y_ - (int)human.z_ - 85 * character.GetScale() / DLGID_TESTLIMIT;
-						int rectW = 80 * character.GetScale() / DLGID_TESTLIMIT;
-						int rectH = 85 * character.GetScale() / DLGID_TESTLIMIT;
+						int rectX = (int)human.x_ - 40 * character.GetScale() / 100;
+						int rectY = (int)human.y_ - (int)human.z_ - 85 * character.GetScale() / 100;
+						int rectW = 80 * character.GetScale() / 100;
+						int rectH = 85 * character.GetScale() / 100;
 						if (human.type_ == 3)
 						{
 							int[] vehicleRect = this.apdat_.GetBRectSeb(this.apdat_.resVehicle_.seb[human.vehicle_.seb_ + human.dir_], (int)human.x_, (int)human.y_, 0);
@@ -90,7 +90,7 @@ namespace form
 							int alpha = 255;
 							int chipX = mapChip.drawX_;
 							int chipY = mapChip.drawY_ - mapChip.GetHeight();
-							this.errLine_ = SCALE_MIN_DEFFALT;
+							this.errLine_ = 60;
 							data.ChipModel model = mapChip.GetModel();
 							game.Building building = mapChip.GetBuilding();
 							game.ModelObject underStackTop = mapChip.GetUnderStackTop();
@@ -153,7 +153,7 @@ namespace form
 									bool onScreen = 0 <= markRect[0] + markRect[2] && VIEW_Y <= markRect[1] + markRect[3] && 0 + VIEW_W >= markRect[0] && VIEW_Y + VIEW_H >= markRect[1];
 									if (onScreen)
 									{
-										this.apdat_.InsertGameObject(0, 3, 0, chipY + SCALE_MIN_DEFFALT, 3, 0, chipX, chipY, option, -1, alpha, DLGID_TESTLIMIT);
+										this.apdat_.InsertGameObject(0, 3, 0, chipY + 60, 3, 0, chipX, chipY, option, -1, alpha, 100);
 									}
 								}
 							}
@@ -202,7 +202,7 @@ namespace form
 									};
 								}
 							}
-							this.errLine_ = DLGID_TESTLIMIT;
+							this.errLine_ = 100;
 							if (mapChip.IsConstructing())
 							{
 								this.errLine_ = 110;
@@ -212,17 +212,17 @@ namespace form
 								int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[model.seb_], offsetX + chipX, offsetY + chipY, buildFrame);
 								if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 								{
-									this.apdat_.InsertGameObject(0, 8, model.id_ * 10000 + l * DLGID_TESTLIMIT + m, depth, model.seb_, buildFrame, chipX, chipY, 0);
+									this.apdat_.InsertGameObject(0, 8, model.id_ * 10000 + l * 100 + m, depth, model.seb_, buildFrame, chipX, chipY, 0);
 								}
-								if (this.state_ == 0 && mapChip.GetModel().type_ == STATE_EVENT_CORNER && building.resident_ == null && mapChip.GetParentXi() == -1)
+								if (this.state_ == 0 && mapChip.GetModel().type_ == 16 && building.resident_ == null && mapChip.GetParentXi() == -1)
 								{
-									rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[model.seb_], offsetX + chipX + 24, offsetY + chipY + this.apdat_.drawCounter_ / STATE_BUILD_HATAKE_AROUND % 2, mapChip.GetFrame());
+									rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[model.seb_], offsetX + chipX + 24, offsetY + chipY + this.apdat_.drawCounter_ / 10 % 2, mapChip.GetFrame());
 									if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 									{
 										int iconX = chipX + 24;
-										int iconY = chipY - this.apdat_.drawCounter_ / STATE_BUILD_HATAKE_AROUND % 2 - STATE_CAPTURE_EXE * model.sizeHeight_;
-										this.apdat_.InsertGameObject(2, 4, 0, depth + DLGID_TESTLIMIT, STATE_BUILD_HATAKE_AROUND, 0, iconX, iconY - 35, option, 0, alpha, DLGID_TESTLIMIT);
-										this.apdat_.InsertGameObject(2, 4, 0, depth + 101, 82, 0, iconX, iconY, option, 0, alpha, DLGID_TESTLIMIT);
+										int iconY = chipY - this.apdat_.drawCounter_ / 10 % 2 - 18 * model.sizeHeight_;
+										this.apdat_.InsertGameObject(2, 4, 0, depth + 100, 10, 0, iconX, iconY - 35, option, 0, alpha, 100);
+										this.apdat_.InsertGameObject(2, 4, 0, depth + 101, 82, 0, iconX, iconY, option, 0, alpha, 100);
 									}
 								}
 							}
@@ -233,47 +233,47 @@ namespace form
 								if (underStackTopModel != null && underStackTopModel.type_ == 3)
 								{
 									int stackSeb = underStackTopModel.seb_;
-									int stackDepth = mapChip.drawY_ + STATE_CHANGE_HATAKE_AROUND;
+									int stackDepth = mapChip.drawY_ + 12;
 									stackDepth -= 960;
 									if (underStackTopModel.Check(2))
 									{
 										stackDepth -= 479;
 									}
 									int stackFrame = mapChip.GetUnderStackTop().frame_;
-									if (this.update_ / STATE_BUILD_HATAKE_AROUND % 2 == 1)
+									if (this.update_ / 10 % 2 == 1)
 									{
 										stackSeb++;
 									}
 									int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[stackSeb], offsetX + chipX, offsetY + chipY, stackFrame);
 									if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 									{
-										this.apdat_.InsertGameObject(0, 9, underStackTopModel.id_ * 10000 + l * DLGID_TESTLIMIT + m, stackDepth, stackSeb, stackFrame, chipX, chipY, option, -1, alpha, DLGID_TESTLIMIT);
+										this.apdat_.InsertGameObject(0, 9, underStackTopModel.id_ * 10000 + l * 100 + m, stackDepth, stackSeb, stackFrame, chipX, chipY, option, -1, alpha, 100);
 									}
 								}
 								this.errLine_ = 130;
 								if (building != null && building.item_ != null && mapChip.GetParentXi() == -1)
 								{
-									int itemDepth = mapChip.drawY_ + STATE_CHANGE_HATAKE_AROUND;
-									int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resCom_.seb[114], offsetX + chipX + 24, offsetY + chipY + STATE_CHANGE_HATAKE_AROUND, 0);
+									int itemDepth = mapChip.drawY_ + 12;
+									int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resCom_.seb[114], offsetX + chipX + 24, offsetY + chipY + 12, 0);
 									if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 									{
-										this.apdat_.InsertGameObject(0, 23, 0, itemDepth + 4, building.item_.GetMonthFrame(), building.itemFrame_, chipX + 24, chipY + STATE_CHANGE_HATAKE_AROUND, 0);
+										this.apdat_.InsertGameObject(0, 23, 0, itemDepth + 4, building.item_.GetMonthFrame(), building.itemFrame_, chipX + 24, chipY + 12, 0);
 									}
 									int markFrame = this.update_ % this.apdat_.resGame_.seb[50].GetMaxFrame();
-									rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[50], offsetX + chipX, offsetY + chipY - (model.GetHeightNum() - 1) * STATE_CHANGE_HATAKE_AROUND, 0);
+									rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[50], offsetX + chipX, offsetY + chipY - (model.GetHeightNum() - 1) * 12, 0);
 									if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 									{
-										this.apdat_.InsertGameObject(2, 3, 0, itemDepth + 5, 50, markFrame, chipX, chipY - (model.GetHeightNum() - 1) * STATE_CHANGE_HATAKE_AROUND, 0);
+										this.apdat_.InsertGameObject(2, 3, 0, itemDepth + 5, 50, markFrame, chipX, chipY - (model.GetHeightNum() - 1) * 12, 0);
 									}
 								}
 								this.errLine_ = 140;
 								if (mapChip.child_ != null && mapChip.child_.item_ != null)
 								{
-									int childDepth = mapChip.drawY_ + STATE_CHANGE_HATAKE_AROUND;
-									int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resCom_.seb[114], offsetX + chipX + 24, offsetY + chipY + STATE_CHANGE_HATAKE_AROUND, 0);
+									int childDepth = mapChip.drawY_ + 12;
+									int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resCom_.seb[114], offsetX + chipX + 24, offsetY + chipY + 12, 0);
 									if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 									{
-										this.apdat_.InsertGameObject(0, 23, 0, childDepth + 4, mapChip.child_.item_.GetMonthFrame(), mapChip.child_.itemFrame_, chipX + 24, chipY + STATE_CHANGE_HATAKE_AROUND, 0);
+										this.apdat_.InsertGameObject(0, 23, 0, childDepth + 4, mapChip.child_.item_.GetMonthFrame(), mapChip.child_.itemFrame_, chipX + 24, chipY + 12, 0);
 									}
 								}
 								this.errLine_ = 150;
@@ -283,7 +283,7 @@ namespace form
 									int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[markSeb], offsetX + mapChip.drawX_, offsetY + mapChip.drawY_, building.GetFrame());
 									if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 									{
-										int markDepth = mapChip.drawY_ - 24 + SCALE_MIN_DEFFALT;
+										int markDepth = mapChip.drawY_ - 24 + 60;
 										this.apdat_.InsertGameObject(0, 3, 0, markDepth, 3, 4, mapChip.drawX_, mapChip.drawY_, 0);
 									}
 								}
@@ -315,7 +315,7 @@ namespace form
 											game.MapChip partChip = currentMap.mapchips_[l - (model.structure_.Length - 1) + i][m - (model.structure_[i].Length - 1) + j];
 											int partX = partChip.drawX_;
 											int partY = partChip.drawY_ - partChip.GetHeight();
-											int partDepth = partChip.drawY_ + STATE_CHANGE_HATAKE_AROUND;
+											int partDepth = partChip.drawY_ + 12;
 											this.errLine_ = 190;
 											if (hasCombination && building.hatake_ == null)
 											{
@@ -331,7 +331,7 @@ namespace form
 														int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[outlineSeb], offsetX + partX, offsetY + partY, 3);
 														if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 														{
-															this.apdat_.InsertGameObject(0, 3, 0, partDepth - 1 - STATE_CHANGE_HATAKE_AROUND, outlineSeb, 3, partX, partY, 0);
+															this.apdat_.InsertGameObject(0, 3, 0, partDepth - 1 - 12, outlineSeb, 3, partX, partY, 0);
 														}
 													}
 													if (i == 0)
@@ -339,7 +339,7 @@ namespace form
 														int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[outlineSeb], offsetX + partX, offsetY + partY, 0);
 														if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 														{
-															this.apdat_.InsertGameObject(0, 3, 0, partDepth - 1 - STATE_CHANGE_HATAKE_AROUND, outlineSeb, 0, partX, partY, 0);
+															this.apdat_.InsertGameObject(0, 3, 0, partDepth - 1 - 12, outlineSeb, 0, partX, partY, 0);
 														}
 													}
 													if (j == model.structure_[0].Length - 1)
@@ -360,8 +360,8 @@ namespace form
 													}
 												}
 											}
-											this.errLine_ = SCALE_MAX_DEFFALT;
-											if (this.state_ == STATE_CONTEST_SELECT && this.update_ / STATE_BUILD_HATAKE_AROUND % 2 == 0 && !this.apdat_.contestData_[this.contestNo_].IsHatake() && contestModels.Contains(model))
+											this.errLine_ = 200;
+											if (this.state_ == STATE_CONTEST_SELECT && this.update_ / 10 % 2 == 0 && !this.apdat_.contestData_[this.contestNo_].IsHatake() && contestModels.Contains(model))
 											{
 												int contestSeb = 34;
 												if (j == 0)
@@ -369,7 +369,7 @@ namespace form
 													int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[contestSeb], offsetX + partX, offsetY + partY, 3);
 													if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 													{
-														this.apdat_.InsertGameObject(2, 3, 0, partDepth - 1 - STATE_CHANGE_HATAKE_AROUND, contestSeb, 3, partX, partY, 0);
+														this.apdat_.InsertGameObject(2, 3, 0, partDepth - 1 - 12, contestSeb, 3, partX, partY, 0);
 													}
 												}
 												if (i == 0)
@@ -377,7 +377,7 @@ namespace form
 													int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[contestSeb], offsetX + partX, offsetY + partY, 0);
 													if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 													{
-														this.apdat_.InsertGameObject(2, 3, 0, partDepth - 1 - STATE_CHANGE_HATAKE_AROUND, contestSeb, 0, partX, partY, 0);
+														this.apdat_.InsertGameObject(2, 3, 0, partDepth - 1 - 12, contestSeb, 0, partX, partY, 0);
 													}
 												}
 												if (j == model.structure_[0].Length - 1)
@@ -398,12 +398,12 @@ namespace form
 												}
 											}
 											this.errLine_ = 210;
-											if (this.state_ == 1 && this.itemNo_ != -1 && this.apdat_.itemData_[this.itemNo_].Check(512) && model.type_ == STATE_EVENT_CORNER)
+											if (this.state_ == 1 && this.itemNo_ != -1 && this.apdat_.itemData_[this.itemNo_].Check(512) && model.type_ == 16)
 											{
 												int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[3], offsetX + partX, offsetY + partY, 4);
 												if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 												{
-													this.apdat_.InsertGameObject(0, 3, 0, partDepth + 1 + 6 + SCALE_MIN_DEFFALT, 3, 4, partX, partY, 0);
+													this.apdat_.InsertGameObject(0, 3, 0, partDepth + 1 + 6 + 60, 3, 4, partX, partY, 0);
 												}
 											}
 											this.errLine_ = 220;
@@ -452,49 +452,49 @@ namespace form
 															sprites = this.apdat_.resGame_.seb[comboSeb].GetSprites(frame);
 															if (sprites[1][1] != -1)
 															{
-																this.apdat_.InsertGameObject(0, 3, 0, partDepth - 24 + 1, comboSeb, frame, partX + 24, partY - STATE_CHANGE_HATAKE_AROUND, 0, 1);
+																this.apdat_.InsertGameObject(0, 3, 0, partDepth - 24 + 1, comboSeb, frame, partX + 24, partY - 12, 0, 1);
 															}
 															if (sprites[2][1] != -1)
 															{
-																this.apdat_.InsertGameObject(0, 3, 0, partDepth - 24 + 1, comboSeb, frame, partX + 24, partY - STATE_CHANGE_HATAKE_AROUND, 0, 2);
+																this.apdat_.InsertGameObject(0, 3, 0, partDepth - 24 + 1, comboSeb, frame, partX + 24, partY - 12, 0, 2);
 															}
 															if (sprites[3][1] != -1)
 															{
-																this.apdat_.InsertGameObject(0, 3, 0, partDepth - STATE_CHANGE_HATAKE_AROUND + 1, comboSeb, frame, partX + 24, partY - STATE_CHANGE_HATAKE_AROUND, 0, 3);
+																this.apdat_.InsertGameObject(0, 3, 0, partDepth - 12 + 1, comboSeb, frame, partX + 24, partY - 12, 0, 3);
 															}
 															if (sprites[4][1] != -1)
 															{
-																this.apdat_.InsertGameObject(0, 3, 0, partDepth - STATE_CHANGE_HATAKE_AROUND + 1, comboSeb, frame, partX + 24, partY - STATE_CHANGE_HATAKE_AROUND, 0, 4);
+																this.apdat_.InsertGameObject(0, 3, 0, partDepth - 12 + 1, comboSeb, frame, partX + 24, partY - 12, 0, 4);
 															}
 															neighbor = currentMap.mapchips_[l][m - 1];
 															frame = neighbor.GetFrame(false);
 															sprites = this.apdat_.resGame_.seb[comboSeb].GetSprites(frame);
 															if (sprites[1][1] != -1)
 															{
-																this.apdat_.InsertGameObject(0, 3, 0, partDepth - 24 + 1, comboSeb, frame, partX - 24, partY - STATE_CHANGE_HATAKE_AROUND, 0, 1);
+																this.apdat_.InsertGameObject(0, 3, 0, partDepth - 24 + 1, comboSeb, frame, partX - 24, partY - 12, 0, 1);
 															}
 															if (sprites[2][1] != -1)
 															{
-																this.apdat_.InsertGameObject(0, 3, 0, partDepth - 24 + 1, comboSeb, frame, partX - 24, partY - STATE_CHANGE_HATAKE_AROUND, 0, 2);
+																this.apdat_.InsertGameObject(0, 3, 0, partDepth - 24 + 1, comboSeb, frame, partX - 24, partY - 12, 0, 2);
 															}
 															if (sprites[3][1] != -1)
 															{
-																this.apdat_.InsertGameObject(0, 3, 0, partDepth - STATE_CHANGE_HATAKE_AROUND + 1, comboSeb, frame, partX - 24, partY - STATE_CHANGE_HATAKE_AROUND, 0, 3);
+																this.apdat_.InsertGameObject(0, 3, 0, partDepth - 12 + 1, comboSeb, frame, partX - 24, partY - 12, 0, 3);
 															}
 															if (sprites[4][1] != -1)
 															{
-																this.apdat_.InsertGameObject(0, 3, 0, partDepth - STATE_CHANGE_HATAKE_AROUND + 1, comboSeb, frame, partX - 24, partY - STATE_CHANGE_HATAKE_AROUND, 0, 4);
+																this.apdat_.InsertGameObject(0, 3, 0, partDepth - 12 + 1, comboSeb, frame, partX - 24, partY - 12, 0, 4);
 															}
 															neighbor = currentMap.mapchips_[l][m];
 															frame = neighbor.GetFrame(false);
 															sprites = this.apdat_.resGame_.seb[comboSeb].GetSprites(frame);
 															if (sprites[1][1] != -1)
 															{
-																this.apdat_.InsertGameObject(0, 3, 0, partDepth - STATE_CHANGE_HATAKE_AROUND + 1, comboSeb, frame, partX, partY, 0, 1);
+																this.apdat_.InsertGameObject(0, 3, 0, partDepth - 12 + 1, comboSeb, frame, partX, partY, 0, 1);
 															}
 															if (sprites[2][1] != -1)
 															{
-																this.apdat_.InsertGameObject(0, 3, 0, partDepth - STATE_CHANGE_HATAKE_AROUND + 1, comboSeb, frame, partX, partY, 0, 2);
+																this.apdat_.InsertGameObject(0, 3, 0, partDepth - 12 + 1, comboSeb, frame, partX, partY, 0, 2);
 															}
 															if (sprites[3][1] != -1)
 															{
@@ -519,16 +519,16 @@ namespace form
 														int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[comboSeb], offsetX + partX, offsetY + partY, 0);
 														if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 														{
-															this.apdat_.InsertGameObject(0, 3, 0, partDepth - 1 - STATE_CHANGE_HATAKE_AROUND, comboSeb, hatakeFrame, partX, partY, 0, 1);
-															this.apdat_.InsertGameObject(0, 3, 0, partDepth + 1 + STATE_CHANGE_HATAKE_AROUND, comboSeb, hatakeFrame, partX, partY, 0, 3);
-															this.apdat_.InsertGameObject(0, 3, 0, partDepth + 1 + STATE_CHANGE_HATAKE_AROUND, comboSeb, hatakeFrame, partX, partY, 0, 4);
-															this.apdat_.InsertGameObject(0, 3, 0, partDepth - 1 - STATE_CHANGE_HATAKE_AROUND, comboSeb, hatakeFrame, partX, partY, 0, 2);
+															this.apdat_.InsertGameObject(0, 3, 0, partDepth - 1 - 12, comboSeb, hatakeFrame, partX, partY, 0, 1);
+															this.apdat_.InsertGameObject(0, 3, 0, partDepth + 1 + 12, comboSeb, hatakeFrame, partX, partY, 0, 3);
+															this.apdat_.InsertGameObject(0, 3, 0, partDepth + 1 + 12, comboSeb, hatakeFrame, partX, partY, 0, 4);
+															this.apdat_.InsertGameObject(0, 3, 0, partDepth - 1 - 12, comboSeb, hatakeFrame, partX, partY, 0, 2);
 														}
 													}
 												}
 											}
 											this.errLine_ = 240;
-											if (this.state_ == STATE_CONTEST_SELECT && this.update_ / STATE_BUILD_HATAKE_AROUND % 2 == 0 && this.apdat_.contestData_[this.contestNo_].IsHatake() && building.hatake_ != null && building.hatake_.data_ != null)
+											if (this.state_ == STATE_CONTEST_SELECT && this.update_ / 10 % 2 == 0 && this.apdat_.contestData_[this.contestNo_].IsHatake() && building.hatake_ != null && building.hatake_.data_ != null)
 											{
 												if (building.hatake_.data_.type_ == 2 || building.hatake_.state_ == 5)
 												{
@@ -540,14 +540,14 @@ namespace form
 														if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 														{
 															int targetDepth = mapChip.drawY_ + 24;
-															if (building.GetModelId() == STATE_CAPTURE_EXE)
+															if (building.GetModelId() == 18)
 															{
 																game.MapChip neighbor = currentMap.mapchips_[l - 1][m - 1];
 																this.apdat_.InsertGameObject(2, 3, 0, targetDepth, targetSeb, neighbor.GetFrame(false), partX, partY - 24, option);
 																neighbor = currentMap.mapchips_[l - 1][m];
-																this.apdat_.InsertGameObject(2, 3, 0, targetDepth, targetSeb, neighbor.GetFrame(false), partX + 24, partY - STATE_CHANGE_HATAKE_AROUND, option);
+																this.apdat_.InsertGameObject(2, 3, 0, targetDepth, targetSeb, neighbor.GetFrame(false), partX + 24, partY - 12, option);
 																neighbor = currentMap.mapchips_[l][m - 1];
-																this.apdat_.InsertGameObject(2, 3, 0, targetDepth, targetSeb, neighbor.GetFrame(false), partX - 24, partY - STATE_CHANGE_HATAKE_AROUND, option);
+																this.apdat_.InsertGameObject(2, 3, 0, targetDepth, targetSeb, neighbor.GetFrame(false), partX - 24, partY - 12, option);
 																neighbor = currentMap.mapchips_[l][m];
 																this.apdat_.InsertGameObject(2, 3, 0, targetDepth, targetSeb, neighbor.GetFrame(false), partX, partY, option);
 															}
@@ -581,7 +581,7 @@ namespace form
 														if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 														{
 															int hatakeDepth = partChip.drawY_ + 6 - 1;
-															this.apdat_.InsertGameObject(0, 9, model.id_ * 10000 + l * DLGID_TESTLIMIT + m, hatakeDepth, drawSeb, partFrame, partX, partY, option, -1, alpha, DLGID_TESTLIMIT);
+															this.apdat_.InsertGameObject(0, 9, model.id_ * 10000 + l * 100 + m, hatakeDepth, drawSeb, partFrame, partX, partY, option, -1, alpha, 100);
 															if (building.camera_)
 															{
 																this.apdat_.InsertGameObject(0, 4, 0, hatakeDepth + 2, 116, this.update_ % 8, partX, partY, 0);
@@ -597,8 +597,8 @@ namespace form
 															int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[cropSeb], offsetX + chipX, offsetY + chipY, partFrame);
 															if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 															{
-																int cropDepth = partChip.drawY_ + STATE_CHANGE_HATAKE_AROUND - 2;
-																this.apdat_.InsertGameObject(0, 9, model.id_ * 10000 + l * DLGID_TESTLIMIT + m, cropDepth, cropSeb, partFrame, partX, partY, option, -1, alpha, DLGID_TESTLIMIT);
+																int cropDepth = partChip.drawY_ + 12 - 2;
+																this.apdat_.InsertGameObject(0, 9, model.id_ * 10000 + l * 100 + m, cropDepth, cropSeb, partFrame, partX, partY, option, -1, alpha, 100);
 															}
 														}
 													}
@@ -607,15 +607,15 @@ namespace form
 														bool isTarget = false;
 														if (this.state_ == 9 || this.state_ == STATE_BUILD_HATAKE_AROUND)
 														{
-															if (this.apdat_.chipModels_[this.buildNo_].id_ == VIEW_Y && building.hatake_.data_.category_ == 0)
+															if (this.apdat_.chipModels_[this.buildNo_].id_ == 19 && building.hatake_.data_.category_ == 0)
 															{
 																isTarget = true;
 															}
-															if (this.apdat_.chipModels_[this.buildNo_].id_ == STATE_CAPTURE && building.hatake_.data_.category_ == 1)
+															if (this.apdat_.chipModels_[this.buildNo_].id_ == 17 && building.hatake_.data_.category_ == 1)
 															{
 																isTarget = true;
 															}
-															if (this.apdat_.chipModels_[this.buildNo_].id_ == STATE_CAPTURE_EXE && building.hatake_.data_.category_ == 2)
+															if (this.apdat_.chipModels_[this.buildNo_].id_ == 18 && building.hatake_.data_.category_ == 2)
 															{
 																isTarget = true;
 															}
@@ -663,26 +663,26 @@ namespace form
 														}
 														if (isTarget)
 														{
-															if (this.draw_ / STATE_EVENT_CORNER % 2 == 0)
+															if (this.draw_ / 16 % 2 == 0)
 															{
 																int paramTotal = building.hatake_.GetParam(0, true) + building.hatake_.GetParam(1, true) + building.hatake_.GetParam(2, true) + building.hatake_.GetParam(3, true);
-																this.apdat_.InsertGameObject(2, 4, 0, partDepth + SCALE_MIN_DEFFALT + 24, 30, 8 + data.HatakeData.GetRank(paramTotal), partX + 24, partY - STATE_CHANGE_HATAKE_AROUND);
+																this.apdat_.InsertGameObject(2, 4, 0, partDepth + 60 + 24, 30, 8 + data.HatakeData.GetRank(paramTotal), partX + 24, partY - 12);
 															}
 															else
 															{
 																int season = building.hatake_.data_.season_;
-																this.apdat_.InsertGameObject(2, 4, 0, partDepth + SCALE_MIN_DEFFALT + 24, 65, season, partX + 24 - 8, partY - STATE_CHANGE_HATAKE_AROUND, 0, 1);
+																this.apdat_.InsertGameObject(2, 4, 0, partDepth + 60 + 24, 65, season, partX + 24 - 8, partY - 12, 0, 1);
 															}
 														}
 													}
 												}
-												else if (this.state_ == 0 && !building.michiganai_ && partFrame != STATE_RESIDENT_HIKKOSHI)
+												else if (this.state_ == 0 && !building.michiganai_ && partFrame != 15)
 												{
-													this.apdat_.InsertGameObject(2, 4, 0, partDepth + SCALE_MIN_DEFFALT + 24, 134, 3, partX + 24, partY + 4 + this.update_ / STATE_BUILD_HATAKE_AROUND % 2);
+													this.apdat_.InsertGameObject(2, 4, 0, partDepth + 60 + 24, 134, 3, partX + 24, partY + 4 + this.update_ / 10 % 2);
 												}
 												this.errLine_ = 280;
 											}
-											else if (model.type_ == STATE_EVENT_CORNER)
+											else if (model.type_ == 16)
 											{
 												this.errLine_ = 290;
 												game.Human homeResident = building.GetHomeResident();
@@ -690,23 +690,23 @@ namespace form
 												{
 													int useX = mapChip.GetUsePos(-1)[0];
 													int useY = mapChip.GetUsePos(-1)[1] - mapChip.GetHeight() - 20;
-													this.apdat_.InsertGameObject(2, STATE_CONTEST_SELECT, 10000 + l * DLGID_TESTLIMIT + m, partDepth + 101, 0, 0, useX, useY);
+													this.apdat_.InsertGameObject(2, 14, 10000 + l * 100 + m, partDepth + 101, 0, 0, useX, useY);
 													if (homeResident.state_ == 34)
 													{
 														int residentFrame = this.apdat_.drawCounter_ % this.apdat_.resGame_.seb[20].GetMaxFrame();
-														this.apdat_.InsertGameObject(2, 3, 0, partDepth + DLGID_TESTLIMIT, 20, residentFrame, useX, useY - 41, option, -1, alpha, DLGID_TESTLIMIT);
+														this.apdat_.InsertGameObject(2, 3, 0, partDepth + 100, 20, residentFrame, useX, useY - 41, option, -1, alpha, 100);
 													}
 												}
 												else if (homeResident == null && this.state_ == 0)
 												{
 													partDepth = mapChip.drawY_;
-													int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[model.seb_], offsetX + chipX + 24, offsetY + chipY + this.apdat_.drawCounter_ / STATE_BUILD_HATAKE_AROUND % 2, mapChip.GetFrame());
+													int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[model.seb_], offsetX + chipX + 24, offsetY + chipY + this.apdat_.drawCounter_ / 10 % 2, mapChip.GetFrame());
 													if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 													{
 														int iconX = chipX + 24;
-														int iconY = chipY - this.apdat_.drawCounter_ / STATE_BUILD_HATAKE_AROUND % 2 - STATE_CAPTURE_EXE * model.sizeHeight_;
-														this.apdat_.InsertGameObject(2, 4, 0, partDepth + DLGID_TESTLIMIT, STATE_BUILD_HATAKE_AROUND, 0, iconX, iconY - 35, option, 0, alpha, DLGID_TESTLIMIT);
-														this.apdat_.InsertGameObject(2, 4, 0, partDepth + 101, 82, 0, iconX, iconY, option, 0, alpha, DLGID_TESTLIMIT);
+														int iconY = chipY - this.apdat_.drawCounter_ / 10 % 2 - 18 * model.sizeHeight_;
+														this.apdat_.InsertGameObject(2, 4, 0, partDepth + 100, 10, 0, iconX, iconY - 35, option, 0, alpha, 100);
+														this.apdat_.InsertGameObject(2, 4, 0, partDepth + 101, 82, 0, iconX, iconY, option, 0, alpha, 100);
 													}
 												}
 												this.errLine_ = 300;
@@ -718,7 +718,7 @@ namespace form
 												int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resChip_.seb[model.seb_], offsetX + chipX, offsetY + chipY, partFrame);
 												if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 												{
-													this.apdat_.InsertGameObject(0, 9, model.id_ * 10000 + l * DLGID_TESTLIMIT + m, partDepth, model.seb_, partFrame, chipX, chipY, option, -1, alpha, DLGID_TESTLIMIT);
+													this.apdat_.InsertGameObject(0, 9, model.id_ * 10000 + l * 100 + m, partDepth, model.seb_, partFrame, chipX, chipY, option, -1, alpha, 100);
 												}
 												this.errLine_ = 320;
 											}
@@ -726,7 +726,7 @@ namespace form
 											{
 												this.errLine_ = 330;
 												data.VehicleData vehicleData = this.apdat_.vehicleData_[model.vehicle_];
-												this.apdat_.InsertGameObject(0, STATE_CHANGE_HATAKE_AROUND, 0, partDepth, vehicleData.seb_ + (building.GetFrame() + 2) % 4, 0, chipX + 24, chipY + STATE_CHANGE_HATAKE_AROUND, option, -1, alpha, DLGID_TESTLIMIT);
+												this.apdat_.InsertGameObject(0, 12, 0, partDepth, vehicleData.seb_ + (building.GetFrame() + 2) % 4, 0, chipX + 24, chipY + 12, option, -1, alpha, 100);
 												this.errLine_ = 340;
 											}
 										}
@@ -740,7 +740,7 @@ namespace form
 				this.errLine_ = 360;
 				if (this.state_ == STATE_BUILD_HATAKE_AROUND || this.state_ == STATE_CHANGE_HATAKE_AROUND)
 				{
-					if (this.frame_ / STATE_BUILD_HATAKE_AROUND % 2 == 0)
+					if (this.frame_ / 10 % 2 == 0)
 					{
 						for (int hatakeIndex = 0; hatakeIndex < this.buildHatakeAround_.Size(); hatakeIndex++)
 						{
@@ -753,16 +753,16 @@ namespace form
 								int baseY = hatakeChip.drawY_;
 								int depth = hatakeChip.drawY_ + 240;
 								int outlineSeb = 44;
-								if (hatakeBuilding.GetModelId() == STATE_CAPTURE_EXE)
+								if (hatakeBuilding.GetModelId() == 18)
 								{
 									int cellX = hatakeChip.xi_;
 									int cellY = hatakeChip.yi_;
 									hatakeChip = currentMap.mapchips_[cellY - 1][cellX - 1];
 									this.apdat_.InsertGameObject(2, 3, 0, depth, outlineSeb, hatakeChip.GetFrame(false), baseX, baseY - 24, 0);
 									hatakeChip = currentMap.mapchips_[cellY - 1][cellX];
-									this.apdat_.InsertGameObject(2, 3, 0, depth, outlineSeb, hatakeChip.GetFrame(false), baseX + 24, baseY - STATE_CHANGE_HATAKE_AROUND, 0);
+									this.apdat_.InsertGameObject(2, 3, 0, depth, outlineSeb, hatakeChip.GetFrame(false), baseX + 24, baseY - 12, 0);
 									hatakeChip = currentMap.mapchips_[cellY][cellX - 1];
-									this.apdat_.InsertGameObject(2, 3, 0, depth, outlineSeb, hatakeChip.GetFrame(false), baseX - 24, baseY - STATE_CHANGE_HATAKE_AROUND, 0);
+									this.apdat_.InsertGameObject(2, 3, 0, depth, outlineSeb, hatakeChip.GetFrame(false), baseX - 24, baseY - 12, 0);
 									hatakeChip = currentMap.mapchips_[cellY][cellX];
 									this.apdat_.InsertGameObject(2, 3, 0, depth, outlineSeb, hatakeChip.GetFrame(false), baseX, baseY, 0);
 								}
@@ -786,7 +786,7 @@ namespace form
 						{
 							int balloonX = buildingChip.drawX_;
 							int balloonY = buildingChip.drawY_;
-							int balloonDepth = buildingChip.drawY_ + STATE_CHANGE_HATAKE_AROUND;
+							int balloonDepth = buildingChip.drawY_ + 12;
 							data.ChipModel buildingModel = mapBuilding.GetModel();
 							int offsetY_ = -30 - mapBuilding.GetHeight();
 							int widthNum = buildingModel.GetWidthNum();
@@ -797,7 +797,7 @@ namespace form
 								heightNum = buildingModel.structure_.Length;
 							}
 							balloonX += -(widthNum - 1) * 24 / 2 + (heightNum - 1) * 24 / 2;
-							balloonY += -(widthNum - 1) * STATE_CHANGE_HATAKE_AROUND / 2 - heightNum * STATE_CHANGE_HATAKE_AROUND / 2;
+							balloonY += -(widthNum - 1) * 12 / 2 - heightNum * 12 / 2;
 							if (this.state_ == 0 && mapBuilding.fukidashiNo_ != -1)
 							{
 								int[] rect = this.apdat_.GetBRectFukidashi(balloonX + 24, balloonY + 23 + offsetY_);
@@ -809,7 +809,7 @@ namespace form
 							else if (mapBuilding.michiganai_)
 							{
 								bool showBalloon = true;
-								if (buildingModel.type_ == 4 && mapBuilding.GetFrame() == STATE_RESIDENT_HIKKOSHI)
+								if (buildingModel.type_ == 4 && mapBuilding.GetFrame() == 15)
 								{
 									showBalloon = false;
 								}
@@ -836,10 +836,10 @@ namespace form
 								int paramXi = param[5];
 								int paramYi = param[6];
 								game.MapChip paramChip = currentMap.mapchips_[paramYi][paramXi];
-								int depth = paramChip.drawY_ + STATE_CHANGE_HATAKE_AROUND + 23;
+								int depth = paramChip.drawY_ + 12 + 23;
 								int iconX = paramChip.drawX_ + 24;
-								int iconY = paramChip.drawY_ - STATE_BUILD_HATAKE_AROUND - STATE_BUILD_HATAKE_AROUND;
-								this.apdat_.InsertGameObject(0, BOTTOM_INFO_BAR, param[6] * DLGID_TESTLIMIT + param[5], depth, 0, param[4], iconX, iconY);
+								int iconY = paramChip.drawY_ - 10 - 10;
+								this.apdat_.InsertGameObject(0, 22, param[6] * 100 + param[5], depth, 0, param[4], iconX, iconY);
 							}
 						}
 					}
@@ -876,7 +876,7 @@ namespace form
 												this.apdat_.InsertGameObject(0, paint[0], paint[1], paint[2], paint[3], paint[4], paint[5], paint[6], 0);
 												if (human.type_ == 2 && human.home_ != null && human.home_.camera_)
 												{
-													this.apdat_.InsertGameObject(0, 4, 0, paint[2] + 1, 116, this.update_ % 8, paint[5] - 24, paint[6] - STATE_CHANGE_HATAKE_AROUND, 0);
+													this.apdat_.InsertGameObject(0, 4, 0, paint[2] + 1, 116, this.update_ % 8, paint[5] - 24, paint[6] - 12, 0);
 												}
 											}
 											if (human.IsHaveVehicle() && !human.IsRideVehicle())
@@ -885,8 +885,8 @@ namespace form
 												int vehicleY = (int)human.lastVehicleY_;
 												int vehicleSeb = human.vehicle_.seb_ + human.lastVehicleDir_;
 												game.MapChip vehicleChip = currentMap.GetMapChip(human.lastVehicleX_, human.lastVehicleY_);
-												int vehicleDepth = vehicleChip.drawY_ + STATE_CHANGE_HATAKE_AROUND;
-												this.apdat_.InsertGameObject(0, STATE_CHANGE_HATAKE_AROUND, humanIndex, vehicleDepth, vehicleSeb, 0, vehicleX, vehicleY, 0);
+												int vehicleDepth = vehicleChip.drawY_ + 12;
+												this.apdat_.InsertGameObject(0, 12, humanIndex, vehicleDepth, vehicleSeb, 0, vehicleX, vehicleY, 0);
 											}
 										}
 									}
@@ -905,7 +905,7 @@ namespace form
 												int depthOffset = 0;
 												int vehicleSeb = vehicle.seb_ + human.dir_;
 												int vehicleFrame = human.frame_ % this.apdat_.resVehicle_.seb[vehicleSeb].GetMaxFrame();
-												this.apdat_.InsertGameObject(0, STATE_CHANGE_HATAKE_AROUND, humanIndex, paint[2] + depthOffset, vehicleSeb, vehicleFrame, paint[5], paint[6], 0);
+												this.apdat_.InsertGameObject(0, 12, humanIndex, paint[2] + depthOffset, vehicleSeb, vehicleFrame, paint[5], paint[6], 0);
 											}
 										}
 									}
@@ -927,8 +927,8 @@ namespace form
 										}
 										if (human.addParameterWait_ <= 0 && human.addParameterFrame_ > 0)
 										{
-											rect = this.apdat_.GetBRectFukidashi(offsetX + drawX, offsetY + drawY - STATE_BUILD_HATAKE_AROUND);
-											if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0] - STATE_BUILD_HATAKE_AROUND, rect[1], rect[2] + 20, rect[3]))
+											rect = this.apdat_.GetBRectFukidashi(offsetX + drawX, offsetY + drawY - 10);
+											if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0] - 10, rect[1], rect[2] + 20, rect[3]))
 											{
 												for (int paintIndex = 0; paintIndex < human.paintNum_; paintIndex++)
 												{
@@ -937,20 +937,20 @@ namespace form
 													{
 														if (showParamEffect)
 														{
-															this.apdat_.InsertGameObject(0, STATE_BUILD_HATAKE_AROUND, humanIndex, paint[2] + 2, 92, humanIndex, paint[5], paint[6], 0);
+															this.apdat_.InsertGameObject(0, 10, humanIndex, paint[2] + 2, 92, humanIndex, paint[5], paint[6], 0);
 														}
 													}
 													else if (human.addParameterType_ == 1)
 													{
 														if (showParamEffect)
 														{
-															this.apdat_.InsertGameObject(0, STATE_BUILD_HATAKE_AROUND, humanIndex, paint[2] + 2, 92, humanIndex, paint[5], paint[6], 0);
-															this.apdat_.InsertGameObject(0, 4, humanIndex, paint[2] + 3, 68, human.addParameterFrame_, headX, headY - STATE_BUILD_HATAKE_AROUND, 0);
+															this.apdat_.InsertGameObject(0, 10, humanIndex, paint[2] + 2, 92, humanIndex, paint[5], paint[6], 0);
+															this.apdat_.InsertGameObject(0, 4, humanIndex, paint[2] + 3, 68, human.addParameterFrame_, headX, headY - 10, 0);
 														}
 													}
 													else
 													{
-														this.apdat_.InsertGameObject(0, 6, humanIndex, paint[2] + 2, 0, human.addParameterType_, headX, headY - STATE_BUILD_HATAKE_AROUND, 0);
+														this.apdat_.InsertGameObject(0, 6, humanIndex, paint[2] + 2, 0, human.addParameterType_, headX, headY - 10, 0);
 													}
 												}
 											}
@@ -968,7 +968,7 @@ namespace form
 					{
 						int[] uniqueItemPos = currentMap.GetUniqueItemPos(itemIndex);
 						game.MapChip itemChip = currentMap.mapchips_[uniqueItemPos[1]][uniqueItemPos[0]];
-						int itemDepth = itemChip.drawY_ + STATE_CHANGE_HATAKE_AROUND + 1;
+						int itemDepth = itemChip.drawY_ + 12 + 1;
 						int itemX = itemChip.drawX_;
 						int itemY = itemChip.drawY_ - itemChip.GetHeight();
 						data.ChipModel itemModel = this.apdat_.chipModels_[currentMap.uniqueItem_[itemIndex].chip_];
@@ -982,10 +982,10 @@ namespace form
 						{
 							this.apdat_.InsertGameObject(0, 9, 0, itemDepth, itemModel.seb_, itemFrame, itemX, itemY);
 						}
-						rect = this.apdat_.GetBRectSeb(this.apdat_.resCom_.seb[114], offsetX + itemX + 24, offsetY + itemY + STATE_CHANGE_HATAKE_AROUND, 0);
+						rect = this.apdat_.GetBRectSeb(this.apdat_.resCom_.seb[114], offsetX + itemX + 24, offsetY + itemY + 12, 0);
 						if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 						{
-							this.apdat_.InsertGameObject(0, 23, 0, itemDepth + 4, currentMap.uniqueItem_[itemIndex].GetMonthFrame(), currentMap.uniqueItemFrame_[itemIndex], itemX + 24, itemY + STATE_CHANGE_HATAKE_AROUND, 0);
+							this.apdat_.InsertGameObject(0, 23, 0, itemDepth + 4, currentMap.uniqueItem_[itemIndex].GetMonthFrame(), currentMap.uniqueItemFrame_[itemIndex], itemX + 24, itemY + 12, 0);
 						}
 					}
 				}
@@ -995,7 +995,7 @@ namespace form
 					if (this.apdat_.contest_.xi_ != -1)
 					{
 						game.MapChip contestChip = currentMap.mapchips_[this.apdat_.contest_.yi_][this.apdat_.contest_.xi_];
-						int contestDepth = contestChip.drawY_ + STATE_CHANGE_HATAKE_AROUND;
+						int contestDepth = contestChip.drawY_ + 12;
 						int contestFrame = this.update_ % this.apdat_.resGame_.seb[33].GetMaxFrame();
 						int contestX = contestChip.drawX_;
 						int contestY = contestChip.drawY_ - contestChip.GetHeight();
@@ -1023,7 +1023,7 @@ namespace form
 							game.MapChip lotChip = currentMap.mapchips_[row][col];
 							int lotX = lotChip.drawX_;
 							int lotY = lotChip.drawY_ - lotChip.GetHeight();
-							int lotDepth = lotChip.drawY_ + STATE_CHANGE_HATAKE_AROUND - SCALE_MIN_DEFFALT + 1;
+							int lotDepth = lotChip.drawY_ + 12 - 60 + 1;
 							int edgeFrame = 0;
 							if (row == top && col == left)
 							{
@@ -1086,7 +1086,7 @@ namespace form
 								game.MapChip lotChip = currentMap.mapchips_[row][col];
 								int lotX = lotChip.drawX_;
 								int lotY = lotChip.drawY_ - lotChip.GetHeight();
-								int lotDepth = lotChip.drawY_ + STATE_CHANGE_HATAKE_AROUND - SCALE_MIN_DEFFALT;
+								int lotDepth = lotChip.drawY_ + 12 - 60;
 								if (cornerIndex == this.apdat_.GetSeason())
 								{
 									lotDepth += 2;
@@ -1142,7 +1142,7 @@ namespace form
 				{
 					game.MapChip cursorChip = currentMap.mapchips_[curCellLocation[1]][curCellLocation[0]];
 					data.ChipModel cursorModel = cursorChip.GetModel();
-					if (cursorModel != null && cursorModel.type_ == STATE_EVENT_CORNER && cursorChip.GetBuilding().resident_ != null)
+					if (cursorModel != null && cursorModel.type_ == 16 && cursorChip.GetBuilding().resident_ != null)
 					{
 						game.Building home = cursorChip.GetBuilding();
 						int[] aroundRect = home.GetAroundRect(home.resident_.GetWalkRange());
@@ -1160,7 +1160,7 @@ namespace form
 										{
 											int rangeX = rangeChip.drawX_;
 											int rangeY = rangeChip.drawY_ - rangeChip.GetHeight();
-											int rangeDepth = rangeChip.drawY_ + STATE_CHANGE_HATAKE_AROUND - SCALE_MIN_DEFFALT + 2;
+											int rangeDepth = rangeChip.drawY_ + 12 - 60 + 2;
 											int[] rect = this.apdat_.GetBRectSeb(this.apdat_.resGame_.seb[34], offsetX + rangeX, offsetY + rangeY, 4);
 											if (KairoMath.CheckHitRect(0, VIEW_Y, VIEW_W, VIEW_H, rect[0], rect[1], rect[2], rect[3]))
 											{
@@ -1187,7 +1187,7 @@ namespace form
 								game.MapChip areaChip = currentMap.mapchips_[row][col];
 								int areaX = areaChip.drawX_;
 								int areaY = areaChip.drawY_ - areaChip.GetHeight();
-								int areaDepth = areaChip.drawY_ + STATE_CHANGE_HATAKE_AROUND - SCALE_MIN_DEFFALT + 1;
+								int areaDepth = areaChip.drawY_ + 12 - 60 + 1;
 								int edgeFrame = 0;
 								if (row == top && col == left)
 								{

@@ -344,19 +344,19 @@ namespace form
 						base.Init();
 						kairo.unity.graphics.Offscreen.SetLowDepthScaling(102.4f);
 						canvas_.DecideKeyState();
-						scale_ = DLGID_TESTLIMIT;
+						scale_ = 100;
 						pinchScaleValue_ = 120;
 						InitOffscreen();
 						menu_ = new SubForm(2, 5, 25);
 						SetCursor(apdat_.save_.ints[4], apdat_.save_.ints[5]);
 						ChangeState(0);
 						script_ = new java.util.Vector();
-						app_.SetOrientation(apdat_.sysSave_.ints[STATE_CHANGE_HATAKE_AROUND]);
+						app_.SetOrientation(apdat_.sysSave_.ints[12]);
 						SetTouchValue(393216, GetTouchValue(393216, 0));
 						ResetCursor();
 						VIEW_W = view_.GetGameWidth();
 						VIEW_H = view_.GetGameHeight() - VIEW_Y;
-						if (apdat_.save_.ints[STATE_BUILD_HATAKE_AROUND] == 0)
+						if (apdat_.save_.ints[10] == 0)
 						{
 								SetRenderTextureFormat(kairo.unity.ui.Image.Format.RGB565);
 						}
@@ -371,8 +371,8 @@ namespace form
 
 				public void GameScreenLayout(out int width, out int height, out kairo.unity.ui.Image.Format format, out kairo.unity.ui.Image.Filter filterMode)
 				{
-						width = view_.GetGameWidth() * DLGID_TESTLIMIT / SCALE_MIN_DEFFALT + 1;
-						height = view_.GetGameHeight() * DLGID_TESTLIMIT / SCALE_MIN_DEFFALT + 1;
+						width = view_.GetGameWidth() * 100 / SCALE_MIN_DEFFALT + 1;
+						height = view_.GetGameHeight() * 100 / SCALE_MIN_DEFFALT + 1;
 						format = offscreenImageFormat_;
 						filterMode = kairo.unity.ui.Image.Filter.POINT;
 				}
@@ -435,12 +435,12 @@ namespace form
 				// 見えるマップの大きさ
 				public override int GetGameWidth()
 				{
-						return view_.GetGameWidth() * DLGID_TESTLIMIT / scale_;
+						return view_.GetGameWidth() * 100 / scale_;
 				}
 
 				public override int GetGameHeight()
 				{
-						return view_.GetGameHeight() * DLGID_TESTLIMIT / scale_;
+						return view_.GetGameHeight() * 100 / scale_;
 				}
 
 				// 画面 = (マップ + offset) * scale_ / 100

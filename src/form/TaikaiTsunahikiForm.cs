@@ -111,7 +111,7 @@ namespace form
             apdat_.resTaikai_ = new ResourceManager(null, null, null, null, null, null, null);
             apdat_.resTaikai_.Load(RecordStore.ReadRecord(1, 17), 3);
             scale_ = 100;
-            pinchScaleValue_ = FEED_IN_OUT_FRAME2 * 2; // 120; //
+            pinchScaleValue_ = 60 * 2; // 120; //
             InitOffscreen();
             menu_ = new SubForm(2, 5, 25);
             SetCameraPosition(VIEW_X, VIEW_Y);
@@ -150,39 +150,39 @@ namespace form
                 pl_stamina = data_.GetTaisyouHatakeParam(0);
                 en_stamina = data_.GetTaisyouHatakeParam(1);
                 kaihuku_kouka = 100 * (data_.GetSkillHatakeParam(0) / 2) / pl_power;
-                if (kaihuku_kouka >= SCALE_MAX_DEFFALT)
+                if (kaihuku_kouka >= 200)
                 {
-                    kaihuku_kouka = SCALE_MAX_DEFFALT;
+                    kaihuku_kouka = 200;
                 }
             }
             int DEFAULT_PARAM_ON_OFF = 100;
             int _pl_stamina = pl_stamina * 100 / pl_power;
             int _pl_stamina2 = DEFAULT_PARAM_ON_OFF * (_pl_stamina) / 100;
-            if (_pl_stamina2 < DEFAULT_PARAM_ON_OFF * PINCH_SACLE_PADDING / 100)
+            if (_pl_stamina2 < DEFAULT_PARAM_ON_OFF * 40 / 100)
             {
-                _pl_stamina2 = DEFAULT_PARAM_ON_OFF * PINCH_SACLE_PADDING / 100;
+                _pl_stamina2 = DEFAULT_PARAM_ON_OFF * 40 / 100;
             }
             int _en_stamina = en_stamina * 100 / pl_defence;
             int _en_stamina2 = DEFAULT_PARAM_ON_OFF * (_en_stamina) / 100;
-            if (_en_stamina2 < DEFAULT_PARAM_ON_OFF * PINCH_SACLE_PADDING / 100)
+            if (_en_stamina2 < DEFAULT_PARAM_ON_OFF * 40 / 100)
             {
-                _en_stamina2 = DEFAULT_PARAM_ON_OFF * PINCH_SACLE_PADDING / 100;
+                _en_stamina2 = DEFAULT_PARAM_ON_OFF * 40 / 100;
             }
-            player_ = new TsunahikiObject(TsunahikiObject.TYPE_PLAYER, SCALE_MAX_ZENTAI, 100, _pl_stamina2, _en_stamina2, kaihuku_kouka);
-            enemy_ = new TsunahikiObject(TsunahikiObject.TYPE_ENEMY, SCALE_MAX_ZENTAI, 100, DEFAULT_PARAM_ON_OFF, DEFAULT_PARAM_ON_OFF, en_power);
+            player_ = new TsunahikiObject(TsunahikiObject.TYPE_PLAYER, 20, 100, _pl_stamina2, _en_stamina2, kaihuku_kouka);
+            enemy_ = new TsunahikiObject(TsunahikiObject.TYPE_ENEMY, 20, 100, DEFAULT_PARAM_ON_OFF, DEFAULT_PARAM_ON_OFF, en_power);
             player_.human_ = apdat_.GetFirstResident();
 
             //相手方レジデント
             if (data_.Check(4))
             {
                 //ひとりチャレンジ
-                for (int i = 0; i < SCALE_MAX_ZENTAI; i++)
+                for (int i = 0; i < 20; i++)
                 {
                     int charaindex = 300 + AppData.Random(10);
                     Human animal = new Human(2, charaindex);
                     player_.animals_.AddElement(animal);
                 }
-                for (int i = 0; i < SCALE_MAX_ZENTAI; i++)
+                for (int i = 0; i < 20; i++)
                 {
                     int charaindex = 300 + AppData.Random(10);
                     Human animal = new Human(2, charaindex);
@@ -286,7 +286,7 @@ namespace form
             objects_[0] = player_;
             objects_[1] = enemy_;
 
-            secondFrame_ = data_.second_ * SCALE_MAX_ZENTAI + 19;
+            secondFrame_ = data_.second_ * 20 + 19;
             return true;
         }
 
@@ -297,8 +297,8 @@ namespace form
          */
         public void GameScreenLayout(out int width, out int height, out Image.Format format, out Image.Filter filterMode)
         {
-            width = view_.GetGameWidth() * 100 / FEED_IN_OUT_FRAME2 + 1;
-            height = view_.GetGameHeight() * 100 / FEED_IN_OUT_FRAME2 + 1;
+            width = view_.GetGameWidth() * 100 / 60 + 1;
+            height = view_.GetGameHeight() * 100 / 60 + 1;
             format = Image.Format.Format565;
             filterMode = Image.Filter.FilterNew;
         }
@@ -376,8 +376,8 @@ namespace form
                 int SPACE_H = 14;
 
                 int temp_y = (VIEW_H - BACK_HEIGHT) / 2 + SPACE_H * 2 - 1;
-                int temp_x = (VIEW_W - BACK_HEIGHT) / 2;
-                int temp_x2 = (VIEW_W - BACK_HEIGHT) / 2 + BACK_HEIGHT - TIME_OFFSET;
+                int temp_x = (VIEW_W - 240) / 2;
+                int temp_x2 = (VIEW_W - 240) / 2 + 240 - TIME_OFFSET;
 
                 g.SetColor(98, 219, 255);
                 g.FillRect(0, temp_y, VIEW_W, SPACE_H);
@@ -386,8 +386,8 @@ namespace form
                 DrawGaugeBar(g, temp_x, temp_y, player_.stamina_, player_.staminaLimit_, false);
                 DrawGaugeBar(g, temp_x2, temp_y, enemy_.stamina_, enemy_.staminaLimit_, true);
 
-                AppData.FillRect2(g, temp_x + TIME_OFFSET, temp_y, BACK_HEIGHT - TIME_OFFSET * 2, SPACE_H, Graphics.GetColorOfRGB(0, 170, 120), Graphics.GetColorOfRGB(0, 255, 120));
-                apdat_.resTaikai_.seb[3].DrawFrame(g, temp_x + TIME_OFFSET + (BACK_HEIGHT - TIME_OFFSET * 2) / 2 - 11 + (Language.English() ? (-4) : 0), temp_y + (SPACE_H - 7) / 2, apdat_.resTaikai_.img, 0, -1);
+                AppData.FillRect2(g, temp_x + TIME_OFFSET, temp_y, 240 - TIME_OFFSET * 2, SPACE_H, Graphics.GetColorOfRGB(0, 170, 120), Graphics.GetColorOfRGB(0, 255, 120));
+                apdat_.resTaikai_.seb[3].DrawFrame(g, temp_x + TIME_OFFSET + (240 - TIME_OFFSET * 2) / 2 - 11 + (Language.English() ? (-4) : 0), temp_y + (SPACE_H - 7) / 2, apdat_.resTaikai_.img, 0, -1);
 
                 MakeZSortMain(g);
                 errLine_ = 500;
@@ -414,7 +414,7 @@ namespace form
                 apdat_.resTaikai_.seb[27].DrawFrame(g, temp_x2 + TIME_OFFSET - 1, temp_y + SPACE_H + 1, apdat_.resTaikai_.img, 1, -1);
                 int temp_y2 = temp_y + SPACE_H + 1;
                 apdat_.resTaikai_.seb[14].DrawFrame(g, VIEW_W / 2 - 23, temp_y2, apdat_.resTaikai_.img, 0, -1);
-                int second = secondFrame_ / SCALE_MAX_ZENTAI;
+                int second = secondFrame_ / 20;
                 int ten = second / 10;
                 int one = second % 10;
                 apdat_.DrawNumImage(g, 24, "", ten, "", VIEW_W / 2 - 23 + 18, temp_y2, 0, 1);
@@ -428,7 +428,7 @@ namespace form
                 int temp_area_y2 = SPACE_H + apdat_.resTaikai_.seb[0].GetBoundingRect()[3];
 
                 float temp_x3 = VIEW_W / 2;
-                float temp_y3 = anim_centery + FEED_IN_OUT_FRAME;
+                float temp_y3 = anim_centery + 30;
 
                 if (state_ == STATE_FEED_IN)
                 {
@@ -485,19 +485,19 @@ namespace form
                 else if (state_ == STATE_WIN)
                 {
                     float temp_x4 = temp_x3;
-                    float temp_y4 = temp_y3 + Graph.Easing(120, 0, SCALE_MAX_ZENTAI, frame_, 80);
+                    float temp_y4 = temp_y3 + Graph.Easing(120, 0, 20, frame_, 80);
                     g.PushImageClip(VIEW_X, temp_area_y, VIEW_W, temp_area_y2);
                     int offset_frame = 0;
-                    if (frame_ >= SCALE_MAX_ZENTAI)
+                    if (frame_ >= 20)
                     {
-                        offset_frame = (frame_ - SCALE_MAX_ZENTAI) / 10 % 2;
+                        offset_frame = (frame_ - 20) / 10 % 2;
                     }
                     apdat_.resTaikai_.seb[4].DrawFrame(g, temp_x4, temp_y4, apdat_.resTaikai_.img, offset_frame, -1);
                     g.PopImageClip();
                 }
                 else if (state_ == STATE_LOSE)
                 {
-                    int alpha = Graph.Easing(255, 128, PINCH_SACLE_PADDING, frame_, 0);
+                    int alpha = Graph.Easing(255, 128, 40, frame_, 0);
                     g.SetRenderMode(1, 255 - alpha, alpha);
                     g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
                     g.FillRect(0, temp_area_y, VIEW_W, temp_area_y2);
@@ -505,7 +505,7 @@ namespace form
 
                     float temp_x4 = temp_x3;
                     float temp_y4 = temp_y3;
-                    int change_frame = Graph.Easing(1, 255, PINCH_SACLE_PADDING, frame_, 0);
+                    int change_frame = Graph.Easing(1, 255, 40, frame_, 0);
                     g.PushImageClip(VIEW_X, temp_area_y, VIEW_W, temp_area_y2);
                     if (change_frame != 255)
                     {
@@ -520,7 +520,7 @@ namespace form
                 }
                 else if (state_ == STATE_DRAW)
                 {
-                    int alpha = Graph.Easing(255, 128, PINCH_SACLE_PADDING, frame_, 0);
+                    int alpha = Graph.Easing(255, 128, 40, frame_, 0);
                     g.SetRenderMode(1, 255 - alpha, alpha);
                     g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
                     g.FillRect(0, temp_area_y, VIEW_W, temp_area_y2);
@@ -528,7 +528,7 @@ namespace form
 
                     float temp_x4 = temp_x3;
                     float temp_y4 = temp_y3;
-                    int change_frame = Graph.Easing(1, 255, PINCH_SACLE_PADDING, frame_, 0);
+                    int change_frame = Graph.Easing(1, 255, 40, frame_, 0);
                     g.PushImageClip(VIEW_X, temp_area_y, VIEW_W, temp_area_y2);
                     if (change_frame != 255)
                     {
@@ -543,7 +543,7 @@ namespace form
                 }
                 else if (state_ == STATE_MAIN && frame_ < FEED_IN_OUT_FRAME)
                 {
-                    int alpha = Graph.Easing(255, 0, SCALE_MAX_ZENTAI, frame_, -80);
+                    int alpha = Graph.Easing(255, 0, 20, frame_, -80);
                     g.SetRenderMode(1, alpha, 255 - alpha);
                     apdat_.resTaikai_.seb[6].DrawFrame(g, temp_x3, temp_y3, apdat_.resTaikai_.img, 0, -1);
                     g.SetRenderMode(0, 255, 0);
@@ -629,19 +629,19 @@ namespace form
                 if (type == 1)
                 {
                     Push(SubForm.MakeWait(data[1]));
-                    script_.RemoveElementAt(SCR_EVENT);
+                    script_.RemoveElementAt(0);
                     break;
                 }
                 if (type == 0)
                 {
                     apdat_.ExecEvent(data[1], apdat_.save_.strs[0], null);
-                    script_.RemoveElementAt(SCR_EVENT);
+                    script_.RemoveElementAt(0);
                     break;
                 }
                 if (type == 2)
                 {
-                    sceneMode_ = (data[1] == SCR_WAIT) ? true : false;
-                    script_.RemoveElementAt(SCR_EVENT);
+                    sceneMode_ = (data[1] == 1) ? true : false;
+                    script_.RemoveElementAt(0);
                     continue;
                 }
                 if (type == 3)
@@ -691,10 +691,10 @@ namespace form
             }
             if (Config.DEBUG_FAST && canvas_.CheckKeyState(16))
             {
-                frameSkip = SCALE_MAX_ZENTAI;
+                frameSkip = 20;
                 if (canvas_.CheckKeyState(32))
                 {
-                    frameSkip *= SCALE_MAX_ZENTAI;
+                    frameSkip *= 20;
                 }
             }
             if (Config.DEBUG_FAST && canvas_.CheckKeyState(32))
@@ -705,7 +705,7 @@ namespace form
                     frameSkip *= 2;
                 }
             }
-            if (Config.DEBUG_FAST && canvas_.CheckKeyState(128) && (update_ % SCALE_MAX_ZENTAI) != 0)
+            if (Config.DEBUG_FAST && canvas_.CheckKeyState(128) && (update_ % 20) != 0)
             {
                 return true;
             }
@@ -825,7 +825,7 @@ namespace form
                 }
                 if (frameCount == 0 && canvas_.CheckKeyPulse(1048576))
                 {
-                    if (select_ == SCALE_MAX_DEFFALT)
+                    if (select_ == 200)
                     {
                         if (player_.GetStaminaHiku() <= player_.stamina_)
                         {
@@ -872,21 +872,21 @@ namespace form
             }
             else if (state_ == STATE_WIN)
             {
-                if (frameCount == 0 && frame_ >= PINCH_SACLE_PADDING && canvas_.CheckKeyPulse(1048576))
+                if (frameCount == 0 && frame_ >= 40 && canvas_.CheckKeyPulse(1048576))
                 {
                     return Pop();
                 }
             }
             else if (state_ == STATE_LOSE)
             {
-                if (frameCount == 0 && frame_ >= PINCH_SACLE_PADDING && canvas_.CheckKeyPulse(1048576))
+                if (frameCount == 0 && frame_ >= 40 && canvas_.CheckKeyPulse(1048576))
                 {
                     return Pop();
                 }
             }
             else if (state_ == STATE_DRAW)
             {
-                if (frameCount == 0 && frame_ >= PINCH_SACLE_PADDING && canvas_.CheckKeyPulse(1048576))
+                if (frameCount == 0 && frame_ >= 40 && canvas_.CheckKeyPulse(1048576))
                 {
                     return Pop();
                 }
@@ -900,7 +900,7 @@ namespace form
                     apdat_.save_.ints[48] = 1;
                     SetStateSoftLabel(state_);
                 }
-                if (apdat_.IsPushSoftLabel(PINCH_SACLE_PADDING))
+                if (apdat_.IsPushSoftLabel(40))
                 {
                     apdat_.save_.ints[48] = 0;
                     SetStateSoftLabel(state_);
@@ -1038,13 +1038,13 @@ namespace form
                         {
                             inc = -12;
                             morph_x = -28;
-                            shift_x = -SCALE_MAX_ZENTAI;
+                            shift_x = -20;
                         }
                         else
                         {
                             inc = 12;
                             morph_x = 28;
-                            shift_x = SCALE_MAX_ZENTAI;
+                            shift_x = 20;
                         }
                         int posx2 = VIEW_W / 2 + lineoffset + morph_x + j * inc;
                         int posy2 = anim_centery + 76 + j % 2 * 10;
@@ -1171,7 +1171,7 @@ namespace form
                 can_drag = true;
             }
 
-            int interval = BACK_HEIGHT / TsunahikiObject.SKILL_TEXT.Length - 1;
+            int interval = 240 / TsunahikiObject.SKILL_TEXT.Length - 1;
             int skill_width = interval + 1;
             int skill_height = 32;
             int menu_y = (VIEW_H - BACK_HEIGHT) / 2 + 147;
@@ -1179,7 +1179,7 @@ namespace form
             foreach (string operate in TsunahikiObject.SKILL_TEXT)
             {
                 int index = Array.IndexOf(TsunahikiObject.SKILL_TEXT, operate);
-                int skill_x = (VIEW_W - BACK_HEIGHT) / 2 + index * skill_width;
+                int skill_x = (VIEW_W - 240) / 2 + index * skill_width;
                 int skill_y = menu_y;
                 int cost = player_.GetSkillCost(index);
                 int val = player_.GetSkillValue(index);
@@ -1251,7 +1251,7 @@ namespace form
                             disable_x = 4;
                         }
                         apdat_.resTaikai_.seb[3].DrawFrame(g, box[0] + 7 - 4 + stamina_x, box[1] + 21 - 1, apdat_.resTaikai_.img, 0, -1);
-                        int flag = SCALE_MAX_ZENTAI;
+                        int flag = 20;
                         if (cost > player_.GetStaminaPercent())
                         {
                             flag = 22;
@@ -1268,7 +1268,7 @@ namespace form
                 }
             }
             int main_button_y = menu_y + skill_height + 11;
-            int[] main_button = new int[] { (VIEW_W - 182) / 2, main_button_y, 182, PINCH_SACLE_PADDING };
+            int[] main_button = new int[] { (VIEW_W - 182) / 2, main_button_y, 182, 40 };
             int flag2 = 0;
             if (player_.GetStaminaHiku() <= player_.stamina_)
             {
@@ -1277,7 +1277,7 @@ namespace form
             apdat_.resTaikai_.seb[33].DrawFrame(g, main_button[0], main_button[1], apdat_.resTaikai_.img, flag2, -1);
             main.AppData.DrawTextLayoutShadow(g, LT("綱を引く"), main_button[0], main_button[1], main_button[2], main_button[3], main.AppData.COLOR_WHITE, main.AppData.COLOR_BLACK, 0, 34);
             apdat_.resTaikai_.seb[3].DrawFrame(g, (main_button[0] + 139 - 4 - 5 + (Language.English() ? (-8) : 0)), main_button[1] + 28 - 1, apdat_.resTaikai_.img, 0, -1);
-            int flag3 = SCALE_MAX_ZENTAI;
+            int flag3 = 20;
             if (player_.GetStaminaHiku() > player_.stamina_)
             {
                 flag3 = 22;
@@ -1285,7 +1285,7 @@ namespace form
             apdat_.DrawNumImage(g, flag3, "", player_.GetStaminaHiku(), AppData.NUM_PERCENT, main_button[0] + main_button[2] - 6 - 5, main_button[1] + 26, 0, 4);
             if (player_.GetStaminaHiku() <= player_.stamina_ && can_drag)
             {
-                surface.GameView.AddTouch(g, 32, main_button[0], main_button[1], main_button[2], main_button[3], 131272, TouchOption.Create().Margin(PINCH_SACLE_PADDING, PINCH_SACLE_PADDING, 5, 10));
+                surface.GameView.AddTouch(g, 32, main_button[0], main_button[1], main_button[2], main_button[3], 131272, TouchOption.Create().Margin(40, 40, 5, 10));
             }
 
             if (state_ != STATE_MAIN)
@@ -1395,7 +1395,7 @@ namespace form
                     sLabel = 39;
                     if (apdat_.save_.ints[48] == 1)
                     {
-                        sLabel = PINCH_SACLE_PADDING;
+                        sLabel = 40;
                     }
                 }
                 SetSoftLabel(AppData.softLabels_[sLabel],
@@ -1570,7 +1570,7 @@ namespace form
                             frameSkipList_ = new int[aveFps_];
                             for (int i = 0; i < frameSkipList_.Length; i++)
                             {
-                                if (i < (SCALE_MAX_ZENTAI - aveFps_) / 2)
+                                if (i < (20 - aveFps_) / 2)
                                 {
                                     frameSkipList_[i] = 2;
                                 }
@@ -1831,7 +1831,7 @@ namespace form
 
             public int GetAnimalSeb()
             {
-                int temp_state = FRAME_POWERUP;
+                int temp_state = 16;
                 if (state_ == STATE_HIKU)
                 {
                     temp_state = 8;
@@ -1845,7 +1845,7 @@ namespace form
 
             public int GetResidentSeb()
             {
-                int temp_state = FRAME_POWERUP;
+                int temp_state = 16;
                 if (state_ == STATE_HIKU)
                 {
                     temp_state = 48;
@@ -1923,9 +1923,9 @@ namespace form
                             {
                                 prob = 5;
                             }
-                            if (GetStaminaPercent() <= COST_SPEEDUP)
+                            if (GetStaminaPercent() <= 25)
                             {
-                                prob = COST_SPEEDUP;
+                                prob = 25;
                             }
                         }
                         if ((frame_ % okifreq) == 0 && AppData.Random(100) < prob)
@@ -1940,14 +1940,14 @@ namespace form
                         prob2 = 1;
                         if (line < target_.line_ * 3 / 4)
                         {
-                            if (GetStaminaPercent() >= COST_POWERUP)
+                            if (GetStaminaPercent() >= 75)
                             {
                                 prob2 = 10;
                             }
                         }
                         else if (line < target_.line_ * 2 / 4)
                         {
-                            if (GetStaminaPercent() >= PINCH_SACLE_PADDING)
+                            if (GetStaminaPercent() >= 40)
                             {
                                 prob2 = 10;
                             }
@@ -1957,14 +1957,14 @@ namespace form
                     {
                         if (line > target_.line_ * 3 / 4)
                         {
-                            if (GetStaminaPercent() >= COST_POWERUP)
+                            if (GetStaminaPercent() >= 75)
                             {
                                 prob2 = 100;
                             }
                         }
                         else if (line > target_.line_ * 2 / 4)
                         {
-                            if (GetStaminaPercent() >= PINCH_SACLE_PADDING)
+                            if (GetStaminaPercent() >= 40)
                             {
                                 prob2 = 100;
                             }
@@ -1977,7 +1977,7 @@ namespace form
                         {
                             flag2 = AppData.Random(2);
                         }
-                        if (type_ == TYPE_PLAYER && GetStaminaPercent() < COST_SPEEDUP && kaihukuUpNokori_ > 0)
+                        if (type_ == TYPE_PLAYER && GetStaminaPercent() < 25 && kaihukuUpNokori_ > 0)
                         {
                             SkillEnable(SKILL_KAIHUKUUP);
                         }
@@ -2134,7 +2134,7 @@ namespace form
 
             public bool IsLowStamina()
             {
-                return (GetStaminaPercent() <= SCALE_MAX_ZENTAI);
+                return (GetStaminaPercent() <= 20);
             }
 
             public void SubStamina(int sub)
@@ -2278,9 +2278,9 @@ namespace form
         internal FastVector touchCameraPoint_ = new FastVector();
 
         //--------------------------------------------------------------------
-        public static int VIEW_W = BACK_HEIGHT;
+        public static int VIEW_W = 240;
 
-        public static int VIEW_H = BACK_HEIGHT;
+        public static int VIEW_H = 240;
 
         //--------------------------------------------------------------------
         internal long updateMillis_;
