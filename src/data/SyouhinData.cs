@@ -172,7 +172,7 @@ public class SyouhinData : BaseData{
 				value=apdat_.hatakeData_[hatake_].GetParam(4);
 			}
 			total+=value;
-			int lp=value*TERMTYPE_KUDAMONO_KISETSU/100;
+			int lp=value*10/100;
 			if(lp<5){
 				lp=5;
 			}
@@ -202,7 +202,7 @@ public class SyouhinData : BaseData{
 		int total=0;
 		if(p==koukaType_){
 			total+=koukaValue_;
-			int lp=koukaValue_*TERMTYPE_KUDAMONO_KISETSU/100;
+			int lp=koukaValue_*10/100;
 			if(lp<1){
 				lp=1;
 			}

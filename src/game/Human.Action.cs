@@ -60,10 +60,10 @@ namespace game
 						PayMoney(p);
 						if(i == num-1) {
 							if(result == 0) {
-								apdat_.AddEffectSurplus(x, y, p, -1, STATE_CAMERA, 0);
+								apdat_.AddEffectSurplus(x, y, p, -1, 30, 0);
 							}
 							else {
-								apdat_.AddEffectSurplus(x, y, result+p, p, STATE_CAMERA, en);
+								apdat_.AddEffectSurplus(x, y, result+p, p, 30, en);
 							}
 						}
 						else {
@@ -103,10 +103,10 @@ namespace game
 					PayMoney(exp);
 					if(index_ == num_syouhins-1) {
 						if(result == 0) {
-							apdat_.AddEffectSurplus(x, y, exp, -1, STATE_CAMERA, 0);
+							apdat_.AddEffectSurplus(x, y, exp, -1, 30, 0);
 						}
 						else {
-							apdat_.AddEffectSurplus(x, y, result+exp, exp, STATE_CAMERA, en);
+							apdat_.AddEffectSurplus(x, y, result+exp, exp, 30, en);
 						}
 					}
 					else {
@@ -216,7 +216,7 @@ namespace game
 								int l = (r0+k)%size0;
 								int[] chip = building0.combinations_.ElementAt(l);
 								CombinationData data = apdat_.combinationData_[chip[0]];
-								if(data.hatakeParamType_ != STATE_HATAKE) {
+								if(data.hatakeParamType_ != 15) {
 									continue;
 								}
 								MapChip mapchip0 = map_.mapchips_[chip[3]][chip[2]];
@@ -761,7 +761,7 @@ namespace game
 							_hatake5list.AddElement(building0);
 						}
 						else {
-							if(!model0.Check(FLAG_SHINSAIN)) {
+							if(!model0.Check(32768)) {
 								continue;
 							}
 							if(flagHanbaishisetsu) {
@@ -856,7 +856,7 @@ namespace game
 							if(model0 == null) {
 								continue;
 							}
-							if(!model0.Check(FLAG_SHINSAIN)) {
+							if(!model0.Check(32768)) {
 								continue;
 							}
 							if(model0.IsHanbaiShisetsu()) {

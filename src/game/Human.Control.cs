@@ -99,7 +99,7 @@ namespace game
 							{
 								emotion = 50;
 							}
-							SetFukidashi(emotion, STATE_CAMERA);
+							SetFukidashi(emotion, 30);
 						}
 						else if (syouhins_.Size() > 0)
 						{
@@ -120,11 +120,11 @@ namespace game
 									{
 										if (paidTotal == 0)
 										{
-											apdat_.AddEffectSurplus(effectX, effectY, paramChip, -1, STATE_CAMERA, 0);
+											apdat_.AddEffectSurplus(effectX, effectY, paramChip, -1, 30, 0);
 										}
 										else
 										{
-											apdat_.AddEffectSurplus(effectX, effectY, paidTotal + paramChip, paramChip, STATE_CAMERA, effectDelay);
+											apdat_.AddEffectSurplus(effectX, effectY, paidTotal + paramChip, paramChip, 30, effectDelay);
 										}
 									}
 									else if (paidTotal == 0)
@@ -153,7 +153,7 @@ namespace game
 							{
 								emotion2 = 37;
 							}
-							SetFukidashi(emotion2, STATE_CAMERA);
+							SetFukidashi(emotion2, 30);
 						}
 					}
 				}
@@ -209,7 +209,7 @@ namespace game
 							{
 								combinationBonus4 += 100;
 							}
-							if (vehicle_ != null && vehicle_.Check(FLAG_VISITED))
+							if (vehicle_ != null && vehicle_.Check(64))
 							{
 								combinationBonus += 10;
 								combinationBonus2 += 10;
@@ -233,10 +233,10 @@ namespace game
 							{
 								combinationBonus4 = 0;
 							}
-							int paramChance = STATE_CAMERA + combinationBonus + combinationBonus2 + combinationBonus3;
-							int expChance = STATE_CAMERA + combinationBonus4;
+							int paramChance = 30 + combinationBonus + combinationBonus2 + combinationBonus3;
+							int expChance = 30 + combinationBonus4;
 							int fukidashiChance = 40;
-							if (!apdat_.CheckAlreadyEvent(66) && !apdat_.CheckAlreadyEvent(STATE_TO_SKY))
+							if (!apdat_.CheckAlreadyEvent(66) && !apdat_.CheckAlreadyEvent(22))
 							{
 								paramChance = (expChance = 0);
 							}
@@ -358,7 +358,7 @@ namespace game
 									{
 										exp += exp * GetEquipTokutyouValue(7) / 100;
 									}
-									visit_.hatake_.AddParamExp(exp, STATE_CAMERA, GetMapChip().xi_, GetMapChip().yi_);
+									visit_.hatake_.AddParamExp(exp, 30, GetMapChip().xi_, GetMapChip().yi_);
 								}
 								if (!apdat_.CheckAlreadyEvent(12))
 								{
@@ -416,7 +416,7 @@ namespace game
 								int jobBonus = 0;
 								if (GetJobData().tokuiCategory_ == visit_.hatake_.data_.category_)
 								{
-									jobBonus = STATE_CAMERA;
+									jobBonus = 30;
 								}
 								else if (GetJobData().tokuiCategory_ != -1)
 								{
@@ -596,7 +596,7 @@ namespace game
 							{
 								useTime = model.useTime_;
 							}
-							int payTime = useTime - SCR_GET_ON;
+							int payTime = useTime - 20;
 							VisitAnimeData visitAnimeData = null;
 							if (model.visitAnime_.Length > 0)
 							{
@@ -611,18 +611,18 @@ namespace game
 									visitAnimeData = apdat_.visitAnimeData_[firstSyouhin.visitAnime_];
 								}
 							}
-							if (visitAnimeData != null && visitTime_ == useTime * STATE_DOUBUTSU_WAIT / 100 && (apdat_.save_.ints[10] != 0 || main.AppData.Random(2) == 0))
+							if (visitAnimeData != null && visitTime_ == useTime * 25 / 100 && (apdat_.save_.ints[10] != 0 || main.AppData.Random(2) == 0))
 							{
 								if (syouhins_.Size() > 0 && state_ == STATE_VISIT_SYOUHIN && syouhinState_ != 1 && visitAnimeData.fukidashi_.Length > 0)
 								{
 									int fukidashiIndex = main.AppData.Random(visitAnimeData.fukidashi_.Length);
 									if (!model.Check(8))
 									{
-										SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], STATE_CAMERA);
+										SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], 30);
 									}
 									else
 									{
-										SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], STATE_CAMERA);
+										SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], 30);
 									}
 								}
 								else if (model.fukidashi_.Length > 0)
@@ -630,11 +630,11 @@ namespace game
 									int fukidashiIndex = main.AppData.Random(model.fukidashi_.Length);
 									if (!model.Check(8))
 									{
-										SetFukidashi(model.fukidashi_[fukidashiIndex], STATE_CAMERA);
+										SetFukidashi(model.fukidashi_[fukidashiIndex], 30);
 									}
 									else
 									{
-										SetFukidashi(model.fukidashi_[fukidashiIndex], STATE_CAMERA);
+										SetFukidashi(model.fukidashi_[fukidashiIndex], 30);
 									}
 								}
 								else if (visitAnimeData.fukidashi_.Length > 0)
@@ -642,11 +642,11 @@ namespace game
 									int fukidashiIndex = main.AppData.Random(visitAnimeData.fukidashi_.Length);
 									if (!model.Check(8))
 									{
-										SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], STATE_CAMERA);
+										SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], 30);
 									}
 									else
 									{
-										SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], STATE_CAMERA);
+										SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], 30);
 									}
 								}
 							}
@@ -702,9 +702,9 @@ namespace game
 												}
 											}
 										}
-										if (kounyuusuu > 1 && apdat_.delayEvents_.Size() == 0 && !apdat_.CheckAlreadyEvent(STATE_CAMERA) && model.IsHanbaiShisetsu())
+										if (kounyuusuu > 1 && apdat_.delayEvents_.Size() == 0 && !apdat_.CheckAlreadyEvent(30) && model.IsHanbaiShisetsu())
 										{
-											apdat_.ExecEvent(STATE_CAMERA, null, null);
+											apdat_.ExecEvent(30, null, null);
 											apdat_.frmGame_.StartCatch(this, true);
 										}
 									}
@@ -775,7 +775,7 @@ namespace game
 								int manzokudo = RandomManzokudo(visit_);
 								if (manzokudo > 0)
 								{
-									AddParameterSatisfaction(manzokudo, (searchCount_ < searchLimit_) ? STATE_HATAKE : 0, (int)x_, (int)y_);
+									AddParameterSatisfaction(manzokudo, (searchCount_ < searchLimit_) ? 15 : 0, (int)x_, (int)y_);
 								}
 							}
 							if (groupType_ == 2 && groupChildren_ != null)
@@ -843,13 +843,13 @@ namespace game
 					if (visitTime_ == 10 && (apdat_.save_.ints[10] != 0 || main.AppData.Random(2) == 0))
 					{
 						int fukidashiIndex = main.AppData.Random(visitAnimeData.fukidashi_.Length);
-						SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], STATE_CAMERA);
+						SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], 30);
 					}
-					if (visitTime_ == duration - SCR_GET_ON || visitTime_ == duration - 40)
+					if (visitTime_ == duration - 20 || visitTime_ == duration - 40)
 					{
 						if (BitUtil.Check(flag_, FLAG_SHINSAIN))
 						{
-							if (visitTime_ == duration - SCR_GET_ON && apdat_.contest_ != null)
+							if (visitTime_ == duration - 20 && apdat_.contest_ != null)
 							{
 								int randomTouhyousuu = apdat_.contest_.GetRandomTouhyousuu(searchCount_);
 								AddParameterTouhyou(randomTouhyousuu, 0);
@@ -867,7 +867,7 @@ namespace game
 									MapChip frontChip = map_.mapchips_[frontY][frontX];
 									if (frontChip.GetBuilding() != null && frontChip.GetModel().type_ == 4)
 									{
-										if (visitTime_ == duration - SCR_GET_ON)
+										if (visitTime_ == duration - 20)
 										{
 											int count = 1;
 											int wait = 0;
@@ -903,7 +903,7 @@ namespace game
 						int manzokudo = RandomManzokudo(visit_);
 						if (manzokudo > 0)
 						{
-							AddParameterSatisfaction(manzokudo, (searchCount_ < searchLimit_) ? STATE_HATAKE : 0, (int)x_, (int)y_);
+							AddParameterSatisfaction(manzokudo, (searchCount_ < searchLimit_) ? 15 : 0, (int)x_, (int)y_);
 						}
 					}
 					if (visit_ != null)
@@ -931,9 +931,9 @@ namespace game
 					if (visitTime_ == 10 && (apdat_.save_.ints[10] != 0 || main.AppData.Random(2) == 0))
 					{
 						int fukidashiIndex = main.AppData.Random(visitAnimeData.fukidashi_.Length);
-						SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], STATE_CAMERA);
+						SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], 30);
 					}
-					if (visitTime_ == duration - SCR_GET_ON && BitUtil.Check(flag_, FLAG_SHINSAIN) && apdat_.contest_ != null)
+					if (visitTime_ == duration - 20 && BitUtil.Check(flag_, FLAG_SHINSAIN) && apdat_.contest_ != null)
 					{
 						int randomTouhyousuu = apdat_.contest_.GetRandomTouhyousuu(searchCount_);
 						AddParameterTouhyou(randomTouhyousuu, 0);
@@ -944,7 +944,7 @@ namespace game
 						{
 							cameraBuilding_ = null;
 						}
-						else if (visitTime_ == SCR_GET_ON)
+						else if (visitTime_ == 20)
 						{
 							cameraBuilding_.camera_ = false;
 							cameraBuilding_.cameraHuman_ = null;
@@ -997,12 +997,12 @@ namespace game
 							int manzokudo = RandomManzokudo(visit_);
 							if (manzokudo > 0)
 							{
-								AddParameterSatisfaction(manzokudo, (searchCount_ < searchLimit_) ? STATE_HATAKE : 0, (int)x_, (int)y_);
+								AddParameterSatisfaction(manzokudo, (searchCount_ < searchLimit_) ? 15 : 0, (int)x_, (int)y_);
 							}
 						}
-						if (!apdat_.CheckAlreadyEvent(FLAG_FRIEND) && apdat_.CheckAlreadyEvent(127))
+						if (!apdat_.CheckAlreadyEvent(128) && apdat_.CheckAlreadyEvent(127))
 						{
-							apdat_.ExecEvent(FLAG_FRIEND, null, null);
+							apdat_.ExecEvent(128, null, null);
 							apdat_.frmGame_.StartCatch(this, true);
 						}
 					}
@@ -1031,7 +1031,7 @@ namespace game
 						int fukidashiIndex = main.AppData.Random(visitAnimeData.fukidashi_.Length);
 						SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], 40);
 					}
-					if (visitTime_ == duration - SCR_GET_ON && BitUtil.Check(flag_, FLAG_SHINSAIN) && apdat_.contest_ != null)
+					if (visitTime_ == duration - 20 && BitUtil.Check(flag_, FLAG_SHINSAIN) && apdat_.contest_ != null)
 					{
 						int randomTouhyousuu = apdat_.contest_.GetRandomTouhyousuu(searchCount_);
 						AddParameterTouhyou(randomTouhyousuu, 0);

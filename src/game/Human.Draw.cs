@@ -136,7 +136,7 @@ namespace game
 
         }
         if((state==2 || state==STATE_VISIT_SYOUHIN)
-          && visit!=null && visit.GetModel().type_==SCR_RETURN_EXIT){
+          && visit!=null && visit.GetModel().type_==17){
             //休憩所の看板なら向きを修正する
             if(groupChildren_!=null){
               if(dir==0 || dir==1){
@@ -342,12 +342,12 @@ namespace game
       ins[2]=mapChip_.drawY_+ (int)(((y_-6) -mapChip_.drawY_)/2f);
     }
   }
-  if(chipModel_.visitAnime_.Length>0 && frame_ > SCR_GET_ON ){
+  if(chipModel_.visitAnime_.Length>0 && frame_ > 20 ){
     int visit_anime_index=seed_%chipModel_.visitAnime_.Length;
     VisitAnimeData vad=apdat_.visitAnimeData_[chipModel_.visitAnime_[visit_anime_index]];
 
     ins[3]=vad.sebHuman_+dir;
-    ins[4]=frame_-SCR_GET_ON;
+    ins[4]=frame_-20;
   }
 }
         }else if(state==STATE_VISIT_SYOUHIN && visit!=null ){
@@ -387,7 +387,7 @@ namespace game
 }else if(state==16 ){
   ins[3]=168+dir;
 }else if(state==6){
-  if(frame_>=10 && frame_<SCR_GET_ON){
+  if(frame_>=10 && frame_<20){
     ins[3]=40+dir;
   }
   ins[4]=0;
@@ -395,9 +395,9 @@ namespace game
   int pier=dir;
   if(frame_<10 && GetVehicle()!=null && GetVehicle().sebHuman_==-1 ){
     ins[3]=-1;
-  }else if(frame_<STATE_CAMERA){
+  }else if(frame_<30){
       pier=(dir+2) % 4;
-      if(frame_>=10 && frame_<SCR_GET_ON){
+      if(frame_>=10 && frame_<20){
         ins[3]=40+pier;
       }
   }
@@ -452,8 +452,8 @@ namespace game
         if(syouhins_.Size()>0 && state!=2){
           data.SyouhinData syouhin=(data.SyouhinData)syouhins_.FirstElement();
           if( syouhin.icon_!=-1 ){
-           if(state>=16 && state<=SCR_ACTION){
-               ins[3]=SCR_GET_ON+dir;
+           if(state>=16 && state<=19){
+               ins[3]=20+dir;
            }
         if(state>=0 && state<=3){
                ins[3]=4+dir;;
@@ -595,7 +595,7 @@ namespace game
       data.VisitAnimeData vad=null;
 
       if(state_==2 && visit_!=null ){
-        if(frame_>=SCR_GET_ON){
+        if(frame_>=20){
           if(visit_.GetModel().visitAnime_.Length>0 ){
             int visit_anime_index=seed_%visit_.GetModel().visitAnime_.Length;
             vad=apdat_.visitAnimeData_[visit_.GetModel().visitAnime_[visit_anime_index]];
@@ -627,7 +627,7 @@ namespace game
       }
       if(state_==STATE_VISIT_SYOUHIN && vad !=null
       && apdat_.save_.ints[10]!=0 && vad.Check(4) &&
-        (visit_.GetModel().type_==SCR_RETURN_EXIT) ){
+        (visit_.GetModel().type_==17) ){
         int x_offset=(dir_==1)?10:-10;
         int y_offset=(syouhins_.Size()-1)*-(4);
         y_offset=y_offset/2;
@@ -683,7 +683,7 @@ namespace game
         }
 
 
-        int anime=(int)(auraFrame_/STATE_CAMERA)%4;
+        int anime=(int)(auraFrame_/30)%4;
         for(int i=0;i<4;i++){
           int anime_type=(anime+i)%4;
           if(kairo.unity.util.BitUtil.Check(check_comb,1<<anime_type)){

@@ -697,9 +697,9 @@ namespace game {
                     if (r == 0) {
                         SetFukidashi(5, 40);
                     } else if (r == 1) {
-                        SetFukidashi(Human.SCR_SCRIPT_BIND, 40);
+                        SetFukidashi(18, 40);
                     } else if (r == 2) {
-                        SetFukidashi(Human.SCR_RETURN_EXIT, 40);
+                        SetFukidashi(17, 40);
                     }
                 }
             }

@@ -565,31 +565,31 @@ namespace game
 				{
 					if (frame_ < 10)
 					{
-						apdat_.resGame_.seb[BACK_H].DrawFrame(g, offsetX + cX, bY, apdat_.resGame_.img, layer, -1);
+						apdat_.resGame_.seb[35].DrawFrame(g, offsetX + cX, bY, apdat_.resGame_.img, layer, -1);
 					}
 					else if (frame_ < (10 + 20))
 					{
 						offsetX = Graph.Easing(0, -w, 20, frame_ - 10, 80);
 
 						g.ClipRect(offsetX, 0, w, h, true);
-						apdat_.resGame_.seb[BACK_H].DrawFrame(g, offsetX + cX, bY, apdat_.resGame_.img, layer, -1);
+						apdat_.resGame_.seb[35].DrawFrame(g, offsetX + cX, bY, apdat_.resGame_.img, layer, -1);
 						g.PopClip();
 
 						g.ClipRect(offsetX + w, 0, w, h, true);
-						layer = apdat_.resGame_.seb[BACK_H].GetMaxFrame() - 1;
-						apdat_.resGame_.seb[BACK_H].DrawFrame(g, offsetX + cX + w, bY, apdat_.resGame_.img, layer, -1);
+						layer = apdat_.resGame_.seb[35].GetMaxFrame() - 1;
+						apdat_.resGame_.seb[35].DrawFrame(g, offsetX + cX + w, bY, apdat_.resGame_.img, layer, -1);
 						g.PopClip();
 					}
 					else
 					{
-						layer = apdat_.resGame_.seb[BACK_H].GetMaxFrame() - 1;
-						apdat_.resGame_.seb[BACK_H].DrawFrame(g, offsetX + cX, bY, apdat_.resGame_.img, layer, -1);
+						layer = apdat_.resGame_.seb[35].GetMaxFrame() - 1;
+						apdat_.resGame_.seb[35].DrawFrame(g, offsetX + cX, bY, apdat_.resGame_.img, layer, -1);
 
 						offsetX = -w;
 					}
 				}
 				else
-					apdat_.resGame_.seb[BACK_H].DrawFrame(g, cX, bY, apdat_.resGame_.img, layer, -1);
+					apdat_.resGame_.seb[35].DrawFrame(g, cX, bY, apdat_.resGame_.img, layer, -1);
 
 				for (int i = 0; i < objs_.Size(); i++)
 				{

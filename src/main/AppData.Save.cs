@@ -226,13 +226,13 @@ namespace main
 				save_.bins[32] = bout.ToByteArray();
 				bout.Close();
 
-				saveLine_ = RESCOM_SEB_STR_MANZOKU;//190
+				saveLine_ = 190;//190
 				bout = new ByteArrayOutputStream();
 				SerializeHumans(bout, humans_);
 				save_.bins[11] = bout.ToByteArray();
 				bout.Close();
 
-				saveLine_ = RESBODY_HAND_SHAKE_U;//200
+				saveLine_ = 200;//200
 				bout = new ByteArrayOutputStream();
 				SerializeHumans(bout, employHuman_);
 				save_.bins[30] = bout.ToByteArray();
@@ -244,13 +244,13 @@ namespace main
 				save_.bins[31] = bout.ToByteArray();
 				bout.Close();
 
-				saveLine_ = RESBODY_VEHICLE05_U;//220
+				saveLine_ = 220;//220
 				bout = new ByteArrayOutputStream();
 				scene_.Serialize(bout);
 				save_.bins[12] = bout.ToByteArray();
 				bout.Close();
 
-				saveLine_ = RESBODY_RIDE_D;//230
+				saveLine_ = 230;//230
 				bout = new ByteArrayOutputStream();
 				
 				for (int i = 0; i < recordReports_.Length; i++)
@@ -266,7 +266,7 @@ namespace main
 				save_.bins[4] = bout.ToByteArray();
 				bout.Close();
 
-				saveLine_ = FRAME_TIME;
+				saveLine_ = 240;
 				save_.bins[3] = IntToByteArray(haveChipModels_);
 
 				saveLine_ = 250;
@@ -326,7 +326,7 @@ namespace main
 				save_.bins[23] = bout.ToByteArray();
 				bout.Close();
 
-				saveLine_ = RESBODY_KYUUKEI_U;//300
+				saveLine_ = 300;//300
 				bout = new ByteArrayOutputStream();
 				StreamUtil.WriteInt(bout, monthlyCustomerNum_.Length);
 				for (int i = 0; i < monthlyCustomerNum_.Length; i++)
@@ -336,7 +336,7 @@ namespace main
 				save_.bins[24] = bout.ToByteArray();
 				bout.Close();
 
-				saveLine_ = RESBODY_SYOKUZI_D;//310
+				saveLine_ = 310;//310
 				bout = new ByteArrayOutputStream();
 				StreamUtil.WriteInt(bout, monthlyManzoku_.Length);
 				for (int i = 0; i < monthlyManzoku_.Length; i++)
@@ -385,7 +385,7 @@ namespace main
 					Assets.Scripts.data.MonkeyData.SaveDataToAndroidExternDir(save_.ToByteArray());
 
 				//サムネール
-				saveLine_ = RESBODY_SYOKUZI_D;
+				saveLine_ = 310;
 				sysSave_.ints[(auto ? 8 : 6) + currentSaveSlot_]
 					= save_.ints[0] * 100 * 100 + save_.ints[1] * 100 + save_.ints[2];
 				sysSave_.strs[(auto ? 9 : 5) + currentSaveSlot_] = JString.ValueOf(save_.lngs[0]);

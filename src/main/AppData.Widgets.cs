@@ -125,7 +125,7 @@ namespace main
 
 		public int[] DrawCommandButton01(Graphics g, string txt, float x, float y, float w, float h)
 		{
-			return DrawCommandButton01(g, txt, x, y, w, h, COLOR_BLACK, Graphics.GetColorOfRGB(EVENT_HAZIMETE_AME, EVENT_HAZIMETE_AME, EVENT_HAZIMETE_AME), Graphics.GetColorOfRGB(RESBODY_RIDE_U, RESBODY_VEHICLE06_L, RESBODY_VEHICLE06_R), Graphics.GetColorOfRGB(170, 170, 169), Graphics.GetColorOfRGB(254, 254, 254));
+			return DrawCommandButton01(g, txt, x, y, w, h, COLOR_BLACK, Graphics.GetColorOfRGB(117, 117, 117), Graphics.GetColorOfRGB(228, 227, 225), Graphics.GetColorOfRGB(170, 170, 169), Graphics.GetColorOfRGB(254, 254, 254));
 		}
 
 		public int[] DrawCommandButton01(Graphics g, string txt, float x, float y, float w, float h, int edge_color1, int edge_color2, int edge_color3, int edge_color4, int color)
@@ -269,7 +269,7 @@ namespace main
 			{
 				return;
 			}
-			g.SetColor(Graphics.GetColorOfRGB(217, RESCOM_SEB_STR_MANZOKU, 67));
+			g.SetColor(Graphics.GetColorOfRGB(217, 190, 67));
 			FillArcRectH(g, x + 1, thumbPos + 1, w - 2, thumbSize - 2, w / 2 - 1);
 			g.SetColor(Graphics.GetColorOfRGB(255, 237, 96));
 			FillArcRectH(g, x + 2, thumbPos + 2, w - 4, thumbSize - 4, w / 2 - 2);
@@ -287,7 +287,7 @@ namespace main
 			}
 			g.SetColor(COLOR_BLACK);
 			FillArcRect(g, x + 1, y + 1, w, h, h / 2);
-			g.SetColor(Graphics.GetColorOfRGB(RESBODY_ROTATION, RESBODY_ROTATION, RESBODY_ROTATION));
+			g.SetColor(Graphics.GetColorOfRGB(208, 208, 208));
 			FillArcRect(g, x, y, w, h, h / 2);
 			g.SetColor(COLOR_BLACK);
 			FillArcRect(g, x + 1, y + 1, w - 2, h - 2, h / 2 - 1);
@@ -305,7 +305,7 @@ namespace main
 			FillArcRect(g, thumbPos + 1, y + 1, thumbSize - 2, h - 2, h / 2 - 1);
 			g.SetColor(Graphics.GetColorOfRGB(61, 187, 86));
 			FillArcRect(g, thumbPos + 2, y + 2, thumbSize - 4, h - 4, h / 2 - 2);
-			g.SetColor(Graphics.GetColorOfRGB(168, RESBODY_VEHICLE06_R, 147));
+			g.SetColor(Graphics.GetColorOfRGB(168, 225, 147));
 			g.ClipRect((float)x, (float)(y + h / 2), (float)w, (float)(h / 2));
 			FillArcRect(g, thumbPos + 2, y + 2, thumbSize - 4, h - 4, h / 2 - 2);
 			g.PopClip();
