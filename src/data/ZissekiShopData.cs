@@ -193,10 +193,10 @@ namespace data
 
 		public int GetPrice(int index)
 		{
-			int num = price_[index][1];
-			int num2 = AppData.ClampMax(buyNum_, 100);
-			num += add_ * num2;
-			return num;
+			int price = price_[index][1];
+			int buyNum = AppData.ClampMax(buyNum_, 100);
+			price += add_ * buyNum;
+			return price;
 		}
 
 		public bool IsZissekiShopLevelUp()

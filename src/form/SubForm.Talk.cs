@@ -144,15 +144,15 @@ namespace form
 			{
 				var_event = StringUtil.Replace(var_event, "<name>", appData.save_.strs[0]);
 			}
-			string[] array = StringUtil.Split(var_event, "\t");
+			string[] events = StringUtil.Split(var_event, "\t");
 			SubForm subForm = new SubForm();
-			subForm.eventIds_ = new int[array.Length];
-			subForm.eventTexts_ = new string[array.Length];
-			for (int i = 0; i < array.Length; i++)
+			subForm.eventIds_ = new int[events.Length];
+			subForm.eventTexts_ = new string[events.Length];
+			for (int i = 0; i < events.Length; i++)
 			{
-				string[] array2 = StringUtil.Split(array[i], "&", false, false, false);
-				subForm.eventIds_[i] = java.lang.JInteger.ParseInt(array2[0]);
-				subForm.eventTexts_[i] = array2[1];
+				string[] pair = StringUtil.Split(events[i], "&", false, false, false);
+				subForm.eventIds_[i] = java.lang.JInteger.ParseInt(pair[0]);
+				subForm.eventTexts_[i] = pair[1];
 			}
 			subForm.type_ = 3;
 			if (subForm.eventIds_[0] == 1)

@@ -1251,12 +1251,12 @@ namespace form
                             disable_x = 4;
                         }
                         apdat_.resTaikai_.seb[3].DrawFrame(g, box[0] + 7 - 4 + stamina_x, box[1] + 21 - 1, apdat_.resTaikai_.img, 0, -1);
-                        int flag = 20;
+                        int costSeb = 20;
                         if (cost > player_.GetStaminaPercent())
                         {
-                            flag = 22;
+                            costSeb = 22;
                         }
-                        apdat_.DrawNumImage(g, flag, "", cost, AppData.NUM_PERCENT, box[0] + box[2] - 6 + disable_x, box[1] + 19, 0, 4);
+                        apdat_.DrawNumImage(g, costSeb, "", cost, AppData.NUM_PERCENT, box[0] + box[2] - 6 + disable_x, box[1] + 19, 0, 4);
                         if (cost < player_.GetStaminaPercent() && can_drag)
                         {
                             surface.GameView.AddTouch(g, 32, box[0], box[1], box[2], box[3], 131072 | (100 + index), TouchOption.Create().Margin(0, 0, 10, 5));
@@ -1269,20 +1269,20 @@ namespace form
             }
             int main_button_y = menu_y + skill_height + 11;
             int[] main_button = new int[] { (VIEW_W - 182) / 2, main_button_y, 182, 40 };
-            int flag2 = 0;
+            int buttonFrame = 0;
             if (player_.GetStaminaHiku() <= player_.stamina_)
             {
-                flag2 = 1;
+                buttonFrame = 1;
             }
-            apdat_.resTaikai_.seb[33].DrawFrame(g, main_button[0], main_button[1], apdat_.resTaikai_.img, flag2, -1);
+            apdat_.resTaikai_.seb[33].DrawFrame(g, main_button[0], main_button[1], apdat_.resTaikai_.img, buttonFrame, -1);
             main.AppData.DrawTextLayoutShadow(g, LT("綱を引く"), main_button[0], main_button[1], main_button[2], main_button[3], main.AppData.COLOR_WHITE, main.AppData.COLOR_BLACK, 0, 34);
             apdat_.resTaikai_.seb[3].DrawFrame(g, (main_button[0] + 139 - 4 - 5 + (Language.English() ? (-8) : 0)), main_button[1] + 28 - 1, apdat_.resTaikai_.img, 0, -1);
-            int flag3 = 20;
+            int hikuSeb = 20;
             if (player_.GetStaminaHiku() > player_.stamina_)
             {
-                flag3 = 22;
+                hikuSeb = 22;
             }
-            apdat_.DrawNumImage(g, flag3, "", player_.GetStaminaHiku(), AppData.NUM_PERCENT, main_button[0] + main_button[2] - 6 - 5, main_button[1] + 26, 0, 4);
+            apdat_.DrawNumImage(g, hikuSeb, "", player_.GetStaminaHiku(), AppData.NUM_PERCENT, main_button[0] + main_button[2] - 6 - 5, main_button[1] + 26, 0, 4);
             if (player_.GetStaminaHiku() <= player_.stamina_ && can_drag)
             {
                 surface.GameView.AddTouch(g, 32, main_button[0], main_button[1], main_button[2], main_button[3], 131272, TouchOption.Create().Margin(40, 40, 5, 10));
@@ -1890,12 +1890,12 @@ namespace form
                 }
                 frameResident_ = (frameResident_ + 1) % int.MaxValue;
 
-                bool flag = true;
+                bool autoHiku = true;
                 if (type_ == TYPE_PLAYER && AppData.GetInstance().save_.ints[48] == 0)
                 {
-                    flag = false;
+                    autoHiku = false;
                 }
-                if (flag && state_ == STATE_NORMAL)
+                if (autoHiku && state_ == STATE_NORMAL)
                 {
                     if (stamina_ >= GetStaminaHiku())
                     {
@@ -1972,19 +1972,19 @@ namespace form
                     }
                     if (AppData.Random(100) < prob2)
                     {
-                        int flag2 = AppData.Random(3);
+                        int skill = AppData.Random(3);
                         if (type_ == TYPE_ENEMY)
                         {
-                            flag2 = AppData.Random(2);
+                            skill = AppData.Random(2);
                         }
                         if (type_ == TYPE_PLAYER && GetStaminaPercent() < 25 && kaihukuUpNokori_ > 0)
                         {
                             SkillEnable(SKILL_KAIHUKUUP);
                         }
-                        else if (GetSkillValue(flag2) <= 0 && GetSkillCost(flag2) < GetStaminaPercent())
+                        else if (GetSkillValue(skill) <= 0 && GetSkillCost(skill) < GetStaminaPercent())
                         {
-                            SubStamina(GetSkillCost(flag2));
-                            SkillEnable(flag2);
+                            SubStamina(GetSkillCost(skill));
+                            SkillEnable(skill);
                         }
                     }
                 }

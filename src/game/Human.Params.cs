@@ -342,8 +342,8 @@ namespace game {
             }
             int count = 0;
             for (int i = 0; i < home_.combinations_.Size(); i++) {
-                int[] array = home_.combinations_.ElementAt(i);
-                CombinationData combinationData = apdat_.combinationData_[array[0]];
+                int[] entry = home_.combinations_.ElementAt(i);
+                CombinationData combinationData = apdat_.combinationData_[entry[0]];
                 if (combinationData.chipParamType_ != paramType) {
                     continue;
                 }
@@ -357,12 +357,12 @@ namespace game {
             Building building = null;
             CombinationData combinationData2 = null;
             for (int j = 0; j < home_.combinations_.Size(); j++) {
-                int[] array2 = home_.combinations_.ElementAt(j);
-                CombinationData combinationData3 = apdat_.combinationData_[array2[0]];
+                int[] entry = home_.combinations_.ElementAt(j);
+                CombinationData combinationData3 = apdat_.combinationData_[entry[0]];
                 if (combinationData3.chipParamType_ != paramType) {
                     continue;
                 }
-                building = map_.mapchips_[array2[3]][array2[2]].GetBuilding();
+                building = map_.mapchips_[entry[3]][entry[2]].GetBuilding();
                 combinationData2 = combinationData3;
                 if (index == target) {
                     break;

@@ -75,82 +75,82 @@ namespace main
 
 		public string GetTimeString(long second)
 		{
-			long num = second / 86400L;
-			long num2 = second / 3600L % 24L;
-			long num3 = (second % 3600L) / 60L;
-			long num4 = second % 60L;
-			if (num > 0L)
+			long days = second / 86400L;
+			long hours = second / 3600L % 24L;
+			long minutes = (second % 3600L) / 60L;
+			long secs = second % 60L;
+			if (days > 0L)
 			{
 				return Language.LT("<0>日<1>時間<2>分<3>秒", string.Concat(new object[]
 				{
-					num,
+					days,
 					'\t',
-					num2,
+					hours,
 					'\t',
-					StringUtil.FormatString(java.lang.JString.ValueOf(num3), 2, '0'),
+					StringUtil.FormatString(java.lang.JString.ValueOf(minutes), 2, '0'),
 					'\t',
-					StringUtil.FormatString(java.lang.JString.ValueOf(num4), 2, '0')
+					StringUtil.FormatString(java.lang.JString.ValueOf(secs), 2, '0')
 				}));
 			}
-			if (num2 > 0L)
+			if (hours > 0L)
 			{
 				return Language.LT("<0>時間<1>分<2>秒", string.Concat(new object[]
 				{
-					num2,
+					hours,
 					'\t',
-					StringUtil.FormatString(java.lang.JString.ValueOf(num3), 2, '0'),
+					StringUtil.FormatString(java.lang.JString.ValueOf(minutes), 2, '0'),
 					'\t',
-					StringUtil.FormatString(java.lang.JString.ValueOf(num4), 2, '0')
+					StringUtil.FormatString(java.lang.JString.ValueOf(secs), 2, '0')
 				}));
 			}
-			if (num3 > 0L)
+			if (minutes > 0L)
 			{
 				return Language.LT("<0>分<1>秒", string.Concat(new object[]
 				{
-					num3,
+					minutes,
 					'\t',
-					StringUtil.FormatString(java.lang.JString.ValueOf(num4), 2, '0')
+					StringUtil.FormatString(java.lang.JString.ValueOf(secs), 2, '0')
 				}));
 			}
-			return Language.LT("<0>秒", num4);
+			return Language.LT("<0>秒", secs);
 		}
 
 		public string GetMinuteString(long second)
 		{
-			long num = second / 86400L;
-			long num2 = second / 3600L % 24L;
-			long num3 = (second % 3600L) / 60L;
-			if (num > 0L)
+			long days = second / 86400L;
+			long hours = second / 3600L % 24L;
+			long minutes = (second % 3600L) / 60L;
+			if (days > 0L)
 			{
 				return Language.LT("<0>日<1>時間<2>分", string.Concat(new object[]
 				{
-					num,
+					days,
 					'\t',
-					num2,
+					hours,
 					'\t',
-					StringUtil.FormatString(java.lang.JString.ValueOf(num3), 2, '0')
+					StringUtil.FormatString(java.lang.JString.ValueOf(minutes), 2, '0')
 				}));
 			}
-			if (num2 > 0L)
+			if (hours > 0L)
 			{
-				return Language.LT("<0>時間<1>分", num2 + "\t" + StringUtil.FormatString(java.lang.JString.ValueOf(num3), 2, '0'));
+				return Language.LT("<0>時間<1>分", hours + "\t" + StringUtil.FormatString(java.lang.JString.ValueOf(minutes), 2, '0'));
 			}
-			return Language.LT("<0>分", num3);
+			return Language.LT("<0>分", minutes);
 		}
 
 		public static void SendAnalytics(string directory, string name)
 		{
 			try
 			{
-				string text = (!Language.English()) ? "ja" : "en";
-				string text2 = text + "/" + directory + "/" + name;
+				string lang = (!Language.English()) ? "ja" : "en";
+				string path = lang + "/" + directory + "/" + name;
 				if (kairo.common.cfg.Config.DEBUG)
 				{
-					text2 = "debug/" + text2;
+					path = "debug/" + path;
 				}
 				analytics.AnalyticsTracker.TrackPageView(true, new string[]
 				{
-					text2
+					path
 				});
 			}
 			catch (System.Exception)
