@@ -210,17 +210,17 @@ namespace data
 		
 		public void  Draw(Graphics g, int x, int y, int seb, int frame, int eye)
 		{
-			Draw(g, x, y, seb, frame, height_, body_, accessory1_, accessory2_, eye, 100, (Vector<Matrix>) null);
+			Draw(g, x, y, seb, frame, height_, body_, accessory1_, accessory2_, eye, 100, null);
 		}
 		
 		public void  Draw(Graphics g, int x, int y, int seb, int frame, int eye, int accessory)
 		{
-			Draw(g, x, y, seb, frame, height_, body_, accessory, - 1, eye, 100, (Vector<Matrix>) null);
+			Draw(g, x, y, seb, frame, height_, body_, accessory, - 1, eye, 100, null);
 		}
 		
 		public void  Draw(Graphics g, int x, int y, int seb, int frame, int eye, int accessory, int scale)
 		{
-			Draw(g, x, y, seb, frame, height_, body_, accessory, - 1, eye, scale, (Vector<Matrix>) null);
+			Draw(g, x, y, seb, frame, height_, body_, accessory, - 1, eye, scale, null);
 		}
 		
 		public void  Draw(Graphics g, int x, int y, int seb, int frame, int height, int body, int acs1, int acs2, int eye, int scale = 100, Vector<Matrix> matrix = null)
@@ -275,7 +275,7 @@ namespace data
 			else
 			{
 				ResourceManager res = apdat_.GetBodyResource(id_);
-				apdat_.DrawCharacter(g, id_, x, y, seb, frame % res.seb[seb].GetMaxFrame(), height, body, acs1, acs2, eye, - 1, scale, (Vector<SyouhinData>) null, false, matrix, (int[]) null);
+				apdat_.DrawCharacter(g, id_, x, y, seb, frame % res.seb[seb].GetMaxFrame(), height, body, acs1, acs2, eye, - 1, scale, null, false, matrix, null);
 			}
 		}
 		

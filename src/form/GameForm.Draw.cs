@@ -419,7 +419,7 @@ namespace form
                         }
                         float x = (mapChip.drawX_ + 24 + drawDx) * scale_ / 100.0f;
                         float y = (mapChip.map_.mapchips_[drawCY][drawCX].drawY_ + 23 + drawDy) * scale_ / 100.0f;
-                        y = AppData.Clamp(y, 0.0f, (float)(VIEW_Y + VIEW_H - BOTTOM_INFO_BAR - 30));
+                        y = AppData.Clamp(y, 0.0f, VIEW_Y + VIEW_H - BOTTOM_INFO_BAR - 30);
 
                         x = x - 35;
                         if (buildModel1 != null && buildModel1.IsRotateModel())

@@ -36,13 +36,13 @@ namespace form
 					{
 						break;
 					}
-					g.ClipRect(0f, 0f, (float)view_.GetGameWidth(), (float)(y + height), true);
+					g.ClipRect(0f, 0f, view_.GetGameWidth(), y + height, true);
 					int x = left;
 					int rowY = y;
 					x = Graph.Easing(x + GameForm.VIEW_W / 3 * 2, x, 16, mapHistory.frame_, 80);
 					g.SetRenderMode(1, 128, 127);
 					g.SetColor(AppData.COLOR_WHITE);
-					g.FillRect((float)x, (float)rowY, (float)width, (float)rowHeight);
+					g.FillRect(x, rowY, width, rowHeight);
 					g.SetRenderMode(0, 255, 0);
 					int colorOfRGB = Graphics.GetColorOfRGB(76, 76, 76);
 					string str = "<si=10>" + GameForm.LT(mapHistory.text_) + "</si>";
@@ -50,16 +50,16 @@ namespace form
 					{
 						str = mapHistory.text_;
 					}
-					TextLayout.Draw(g, str, (float)(x + 20), (float)rowY, (float)(width - 20), (float)rowHeight, colorOfRGB, 0, 33);
+					TextLayout.Draw(g, str, x + 20, rowY, width - 20, rowHeight, colorOfRGB, 0, 33);
 					int iconOffsetY = 12;
 					int iconOffsetX = 0;
 					if (mapHistory.human_ != null)
 					{
-						mapHistory.human_.Draw(g, (float)(x + 9 + iconOffsetX), (float)(rowY + 1 + 6 + iconOffsetY), 9, 0, null);
+						mapHistory.human_.Draw(g, x + 9 + iconOffsetX, rowY + 1 + 6 + iconOffsetY, 9, 0, null);
 					}
 					else
 					{
-						this.apdat_.resCom_.seb[95].DrawFrame(g, (float)(x + 9 + iconOffsetX), (float)(rowY + 1 + 8 + iconOffsetY), this.apdat_.resCom_.img, 0, -1);
+						this.apdat_.resCom_.seb[95].DrawFrame(g, x + 9 + iconOffsetX, rowY + 1 + 8 + iconOffsetY, this.apdat_.resCom_.img, 0, -1);
 					}
 					if (mapHistory.money_ != 0)
 					{
@@ -75,7 +75,7 @@ namespace form
 						{
 							amountX -= 35;
 						}
-						this.apdat_.DrawNumMoneyImage(g, numberType, string.Empty, (long)amount, string.Empty, amountX, rowY + rowHeight / 2, 0, 36);
+						this.apdat_.DrawNumMoneyImage(g, numberType, string.Empty, amount, string.Empty, amountX, rowY + rowHeight / 2, 0, 36);
 					}
 					g.PopClip();
 				}
@@ -98,19 +98,19 @@ namespace form
 		{
 			int fillWidth = val * w / max;
 			g.SetColor(back_color);
-			g.FillRect((float)x, (float)y, (float)w, (float)h);
+			g.FillRect(x, y, w, h);
 			g.SetColor(color);
-			g.FillRect((float)x, (float)y, (float)fillWidth, (float)h);
+			g.FillRect(x, y, fillWidth, h);
 		}
 		private void DrawFillGaugeBar2(Graphics g, int x, int y, int w, int h, int val, int max, int color1, int color2, int back_color)
 		{
 			int fillWidth = val * w / max;
 			g.SetColor(back_color);
-			g.FillRect((float)x, (float)y, (float)w, (float)h);
+			g.FillRect(x, y, w, h);
 			g.SetColor(color1);
-			g.FillRect((float)x, (float)y, (float)fillWidth, 1f);
+			g.FillRect(x, y, fillWidth, 1f);
 			g.SetColor(color2);
-			g.FillRect((float)x, (float)(y + 1), (float)fillWidth, (float)(h - 2));
+			g.FillRect(x, y + 1, fillWidth, h - 2);
 		}
 		private int DrawBottomInfoContest(Graphics g, int[] curCelPos, bool outrange, bool noScene)
 		{
@@ -146,9 +146,9 @@ namespace form
 						{
 							g.SetRenderMode(0, 128, 127);
 						}
-						this.apdat_.resCom_.seb[166].DrawFrame(g, (float)iconX, (float)iconY, this.apdat_.resCom_.img, index, -1);
+						this.apdat_.resCom_.seb[166].DrawFrame(g, iconX, iconY, this.apdat_.resCom_.img, index, -1);
 						int aroundHatakeParam = this.apdat_.GetAroundHatakeParam(i, townMap, curCelPos[0], curCelPos[1], range, contestData);
-						this.apdat_.DrawNumImage(g, 24, string.Empty, (long)aroundHatakeParam, string.Empty, iconX + 18 + 16, iconY + 2, 0, 2);
+						this.apdat_.DrawNumImage(g, 24, string.Empty, aroundHatakeParam, string.Empty, iconX + 18 + 16, iconY + 2, 0, 2);
 						if (contestData.GetShinsaParam(index) <= 0)
 						{
 							g.SetRenderMode(0, 255, 0);
@@ -159,7 +159,7 @@ namespace form
 					int aroundHatakeNum = this.apdat_.GetAroundHatakeNum(townMap, curCelPos[0], curCelPos[1], range, contestData);
 					string str = StringUtil.Replace(GameForm.LT("<0>種類　　<1>ﾏｽ"), aroundHatakeSyuruiNum + "\t" + aroundHatakeNum);
 					g.SetColor(AppData.COLOR_WHITE);
-					g.DrawString(str, (float)(gameWidth / 2), (float)(bottom - GameForm.BTM_BAR_HEIGHT2 + 3), 2);
+					g.DrawString(str, gameWidth / 2, bottom - GameForm.BTM_BAR_HEIGHT2 + 3, 2);
 				}
 				else
 				{
@@ -173,9 +173,9 @@ namespace form
 						{
 							g.SetRenderMode(0, 128, 127);
 						}
-						this.apdat_.resCom_.seb[165].DrawFrame(g, (float)iconX, (float)iconY, this.apdat_.resCom_.img, index2, -1);
+						this.apdat_.resCom_.seb[165].DrawFrame(g, iconX, iconY, this.apdat_.resCom_.img, index2, -1);
 						int aroundBuildingParam = this.apdat_.GetAroundBuildingParam(j, townMap, curCelPos[0], curCelPos[1], range);
-						this.apdat_.DrawNumImage(g, 24, string.Empty, (long)aroundBuildingParam, string.Empty, iconX + 18 + 16, iconY + 2, 0, 2);
+						this.apdat_.DrawNumImage(g, 24, string.Empty, aroundBuildingParam, string.Empty, iconX + 18 + 16, iconY + 2, 0, 2);
 						if (contestData.GetShinsaParam(index2) <= 0)
 						{
 							g.SetRenderMode(0, 255, 0);
@@ -186,7 +186,7 @@ namespace form
 					int aroundBuildingNum = this.apdat_.GetAroundBuildingNum(townMap, curCelPos[0], curCelPos[1], range);
 					string str2 = StringUtil.Replace(GameForm.LT("<0>種類　　<1>ﾏｽ"), aroundBuildingSyuruiNum + "\t" + aroundBuildingNum);
 					g.SetColor(AppData.COLOR_WHITE);
-					g.DrawString(str2, (float)(gameWidth / 2), (float)(bottom - GameForm.BTM_BAR_HEIGHT2 + 3), 2);
+					g.DrawString(str2, gameWidth / 2, bottom - GameForm.BTM_BAR_HEIGHT2 + 3, 2);
 				}
 			}
 			return bottom - GameForm.BTM_BAR_HEIGHT2;
@@ -208,23 +208,23 @@ namespace form
 			if (this.page_ == 0)
 			{
 				g.SetColor(AppData.COLOR_WHITE);
-				g.DrawString(GameForm.LF("8,,+2"), this.apdat_.save_.strs[0], (float)(areaX + 16), (float)(bottom - 16));
-				int numEndX = this.apdat_.DrawNumImage(g, 20, string.Empty, (long)this.apdat_.GetResidentNum(), AppData.NUM_NIN, areaX + areaWidth - 16, bottom - 16 + 1, 0, 4);
-				g.DrawString(GameForm.LF("8,-4,+2"), GameForm.LT("スタッフ"), (float)(numEndX - 4), (float)(bottom - 16), 4);
+				g.DrawString(GameForm.LF("8,,+2"), this.apdat_.save_.strs[0], areaX + 16, bottom - 16);
+				int numEndX = this.apdat_.DrawNumImage(g, 20, string.Empty, this.apdat_.GetResidentNum(), AppData.NUM_NIN, areaX + areaWidth - 16, bottom - 16 + 1, 0, 4);
+				g.DrawString(GameForm.LF("8,-4,+2"), GameForm.LT("スタッフ"), numEndX - 4, bottom - 16, 4);
 			}
 			else if (this.page_ == 1)
 			{
 				g.SetColor(AppData.COLOR_WHITE);
-				g.DrawString(GameForm.LF("8,,+2"), GameForm.LT("施設の数"), (float)(areaX + 16), (float)(bottom - 16));
-				this.apdat_.DrawNumImage(g, 20, string.Empty, (long)this.apdat_.GetBuildingNum(), AppData.NUM_KO, areaX + 18 + 64, bottom - 16 + 1, 0, 2);
+				g.DrawString(GameForm.LF("8,,+2"), GameForm.LT("施設の数"), areaX + 16, bottom - 16);
+				this.apdat_.DrawNumImage(g, 20, string.Empty, this.apdat_.GetBuildingNum(), AppData.NUM_KO, areaX + 18 + 64, bottom - 16 + 1, 0, 2);
 				int spacing = 49;
 				for (int i = 0; i < 2; i++)
 				{
 					int iconX = areaX + 16 + areaWidth / 2 + i * spacing;
 					int iconY = bottom - 18;
 					int paramType = i + 2;
-					this.apdat_.resCom_.seb[165].DrawFrame(g, (float)iconX, (float)iconY, this.apdat_.resCom_.img, paramType, -1);
-					this.apdat_.DrawNumImage(g, 52, string.Empty, (long)this.apdat_.GetTotalBuildingParam(paramType), string.Empty, iconX + 14 + 15, iconY + 4, 0, 2);
+					this.apdat_.resCom_.seb[165].DrawFrame(g, iconX, iconY, this.apdat_.resCom_.img, paramType, -1);
+					this.apdat_.DrawNumImage(g, 52, string.Empty, this.apdat_.GetTotalBuildingParam(paramType), string.Empty, iconX + 14 + 15, iconY + 4, 0, 2);
 				}
 			}
 			else if (this.page_ == 2)
@@ -236,23 +236,23 @@ namespace form
 					int iconY = bottom - 18;
 					if (j == 0)
 					{
-						this.apdat_.DrawSebScale2(g, (float)iconX, (float)iconY, this.apdat_.resCom_.seb[24], 10 + data.HatakeData.TYPE_LIST2[j], 0, 50, null);
-						this.apdat_.DrawNumImage(g, 20, string.Empty, (long)this.apdat_.GetHatakeTypeNum(0), AppData.NUM_KO, iconX + 15 + 16 + 10, iconY + 4, 0, 2);
+						this.apdat_.DrawSebScale2(g, iconX, iconY, this.apdat_.resCom_.seb[24], 10 + data.HatakeData.TYPE_LIST2[j], 0, 50, null);
+						this.apdat_.DrawNumImage(g, 20, string.Empty, this.apdat_.GetHatakeTypeNum(0), AppData.NUM_KO, iconX + 15 + 16 + 10, iconY + 4, 0, 2);
 					}
 					else if (j == 1)
 					{
-						this.apdat_.DrawSebScale2(g, (float)iconX, (float)iconY, this.apdat_.resCom_.seb[24], 10 + data.HatakeData.TYPE_LIST2[j], 0, 50, null);
-						this.apdat_.DrawNumImage(g, 20, string.Empty, (long)this.apdat_.GetHatakeTypeNum(1), AppData.NUM_KO, iconX + 15 + 16 + 10, iconY + 4, 0, 2);
+						this.apdat_.DrawSebScale2(g, iconX, iconY, this.apdat_.resCom_.seb[24], 10 + data.HatakeData.TYPE_LIST2[j], 0, 50, null);
+						this.apdat_.DrawNumImage(g, 20, string.Empty, this.apdat_.GetHatakeTypeNum(1), AppData.NUM_KO, iconX + 15 + 16 + 10, iconY + 4, 0, 2);
 					}
 					else if (j == 2)
 					{
-						this.apdat_.DrawSebScale2(g, (float)iconX, (float)iconY, this.apdat_.resCom_.seb[24], 10 + data.HatakeData.TYPE_LIST2[j], 0, 50, null);
-						this.apdat_.DrawNumImage(g, 20, string.Empty, (long)this.apdat_.GetHatakeTypeNum(3), AppData.NUM_KO, iconX + 15 + 16 + 10, iconY + 4, 0, 2);
+						this.apdat_.DrawSebScale2(g, iconX, iconY, this.apdat_.resCom_.seb[24], 10 + data.HatakeData.TYPE_LIST2[j], 0, 50, null);
+						this.apdat_.DrawNumImage(g, 20, string.Empty, this.apdat_.GetHatakeTypeNum(3), AppData.NUM_KO, iconX + 15 + 16 + 10, iconY + 4, 0, 2);
 					}
 					else
 					{
-						this.apdat_.DrawSebScale2(g, (float)iconX, (float)iconY, this.apdat_.resCom_.seb[24], 10 + data.HatakeData.TYPE_LIST2[j], 0, 50, null);
-						this.apdat_.DrawNumImage(g, 20, string.Empty, (long)this.apdat_.GetAnimalNum(), AppData.NUM_HIKI, iconX + 15 + 16 + 10, iconY + 4, 0, 2);
+						this.apdat_.DrawSebScale2(g, iconX, iconY, this.apdat_.resCom_.seb[24], 10 + data.HatakeData.TYPE_LIST2[j], 0, 50, null);
+						this.apdat_.DrawNumImage(g, 20, string.Empty, this.apdat_.GetAnimalNum(), AppData.NUM_HIKI, iconX + 15 + 16 + 10, iconY + 4, 0, 2);
 					}
 				}
 			}
@@ -263,35 +263,35 @@ namespace form
 				{
 					int iconX = areaX + (areaWidth - 4 * spacing) / 2 + k * spacing;
 					int iconY = bottom - 18;
-					this.apdat_.resCom_.seb[166].DrawFrame(g, (float)iconX, (float)iconY, this.apdat_.resCom_.img, k, -1);
+					this.apdat_.resCom_.seb[166].DrawFrame(g, iconX, iconY, this.apdat_.resCom_.img, k, -1);
 					int totalHatakeParam = this.apdat_.GetTotalHatakeParam(k);
-					this.apdat_.DrawNumImage(g, 52, string.Empty, (long)totalHatakeParam, string.Empty, iconX + 14 + 15 + 2, iconY + 4, 0, 2);
+					this.apdat_.DrawNumImage(g, 52, string.Empty, totalHatakeParam, string.Empty, iconX + 14 + 15 + 2, iconY + 4, 0, 2);
 				}
 			}
 			else if (this.page_ == 4)
 			{
 				g.SetColor(AppData.COLOR_LIGHT_YELLOW);
-				g.DrawString(GameForm.LF("8,,+2"), GameForm.LT("今月"), (float)(areaX + 16), (float)(bottom - 16));
+				g.DrawString(GameForm.LF("8,,+2"), GameForm.LT("今月"), areaX + 16, bottom - 16);
 				g.SetColor(AppData.COLOR_WHITE);
-				g.DrawString(GameForm.LF("8,,+2"), GameForm.LT("来場"), (float)(areaX + 16 + 30), (float)(bottom - 16));
+				g.DrawString(GameForm.LF("8,,+2"), GameForm.LT("来場"), areaX + 16 + 30, bottom - 16);
 				this.apdat_.DrawNumConnmaImage(g, 21, string.Empty, this.apdat_.GetMonthCustomerNum(), AppData.NUM_NIN, areaX + 16 + 36 + 22 + 4, bottom - 16 + 1, 0, 1);
 				int salesX = this.apdat_.DrawNumMoneyImage(g, 20, string.Empty, this.apdat_.GetMonthSales(), string.Empty, areaX + areaWidth - 16, bottom - 16 + 1, 0, 4);
-				g.DrawString(GameForm.LF("8,-4,+2"), GameForm.LT("売上"), (float)(salesX - 4), (float)(bottom - 16), 4);
+				g.DrawString(GameForm.LF("8,-4,+2"), GameForm.LT("売上"), salesX - 4, bottom - 16, 4);
 			}
 			else if (this.page_ == 5)
 			{
 				g.SetColor(AppData.COLOR_LIGHT_YELLOW);
-				g.DrawString(GameForm.LF("8,,+2"), GameForm.LT("今年"), (float)(areaX + 16), (float)(bottom - 16));
+				g.DrawString(GameForm.LF("8,,+2"), GameForm.LT("今年"), areaX + 16, bottom - 16);
 				g.SetColor(AppData.COLOR_WHITE);
-				g.DrawString(GameForm.LF("8,,+2"), GameForm.LT("来場"), (float)(areaX + 16 + 30), (float)(bottom - 16));
+				g.DrawString(GameForm.LF("8,,+2"), GameForm.LT("来場"), areaX + 16 + 30, bottom - 16);
 				this.apdat_.DrawNumConnmaImage(g, 21, string.Empty, this.apdat_.GetYearCustomerNum(), AppData.NUM_NIN, areaX + 16 + 36 + 22 + 4, bottom - 16 + 1, 0, 1);
 				int salesX = this.apdat_.DrawNumMoneyImage(g, 20, string.Empty, this.apdat_.GetYearSales(), string.Empty, areaX + areaWidth - 16, bottom - 16 + 1, 0, 4);
-				g.DrawString(GameForm.LF("8,-4,+2"), GameForm.LT("売上"), (float)(salesX - 4), (float)(bottom - 16), 4);
+				g.DrawString(GameForm.LF("8,-4,+2"), GameForm.LT("売上"), salesX - 4, bottom - 16, 4);
 			}
 			int pageCount = 6;
-			this.apdat_.resInterface_.seb[79].DrawFrame(g, (float)(areaX + 5 - this.update_ % 20 / 5), (float)(barTop + GameForm.BTM_BAR_HEIGHT / 2), this.apdat_.resInterface_.img, 0, -1);
+			this.apdat_.resInterface_.seb[79].DrawFrame(g, areaX + 5 - this.update_ % 20 / 5, barTop + GameForm.BTM_BAR_HEIGHT / 2, this.apdat_.resInterface_.img, 0, -1);
 			surface.GameView.AddTouch(g, 27, 0, barTop, GameForm.VIEW_W / 2, GameForm.BTM_BAR_HEIGHT, 917504 | (this.page_ - 1 + pageCount) % pageCount, TouchOption.Create(4).Margin(0, 0, 0, 0));
-			this.apdat_.resInterface_.seb[79].DrawFrame(g, (float)(areaX + areaWidth - 5 + this.update_ % 20 / 5), (float)(barTop + GameForm.BTM_BAR_HEIGHT / 2), this.apdat_.resInterface_.img, 1, -1);
+			this.apdat_.resInterface_.seb[79].DrawFrame(g, areaX + areaWidth - 5 + this.update_ % 20 / 5, barTop + GameForm.BTM_BAR_HEIGHT / 2, this.apdat_.resInterface_.img, 1, -1);
 			surface.GameView.AddTouch(g, 27, GameForm.VIEW_W / 2, barTop, GameForm.VIEW_W / 2, GameForm.BTM_BAR_HEIGHT, 917504 | (this.page_ + 1 + pageCount) % pageCount, TouchOption.Create(4).Margin(0, 0, 0, 0));
 			return barTop;
 		}

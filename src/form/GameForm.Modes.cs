@@ -204,7 +204,7 @@ namespace form
 
                 apdat_.ChangeSeason();
 
-                for (int i = 0; i < (int)map.cornerList_.Length; i++)
+                for (int i = 0; i < map.cornerList_.Length; i++)
                 {
                     // コーナーつくるか
                     if (map.cornerList_[i].data_ == null)
@@ -217,7 +217,7 @@ namespace form
                         Vector<game.Building> arounds = map.cornerList_[i].GetAroundBuilding();
                         for (int j = 0; j < arounds.Size(); j++)
                         {
-                            game.Building building = (game.Building)arounds.ElementAt(j);
+                            game.Building building = arounds.ElementAt(j);
                             // 再計算 //
                             building.UpdateCombinations(null, false);
                         }
@@ -227,14 +227,14 @@ namespace form
                 // 施設の効果レベルを全部０にして再セットする
                 for (int i = 0; i < map.buildings_.Size(); i++)
                 {
-                    game.Building building = (game.Building)map.buildings_.ElementAt(i);
+                    game.Building building = map.buildings_.ElementAt(i);
                     building.effSeasonCnt_ = 0;
                     building.effectTypeFlag_ = 0;
                     building.ClearCacheValue();
                     // 季節の施設を消す
                     for (int j = building.combinations_.Size() - 1; j >= 0; j--)
                     {
-                        int[] combi = (int[])building.combinations_.ElementAt(j);
+                        int[] combi = building.combinations_.ElementAt(j);
                         if (apdat_.combinationData_[combi[0]].season_ != -1)
                         {
                             building.combinations_.RemoveElementAt(j);
@@ -245,7 +245,7 @@ namespace form
                 // 土地の効果レベルを全部０にして再セットする
                 for (int i = 0; i < map.hatakeList_.Size(); i++)
                 {
-                    game.Hatake hatake = (game.Hatake)map.hatakeList_.ElementAt(i);
+                    game.Hatake hatake = map.hatakeList_.ElementAt(i);
                     if (hatake.data_ == null)
                     {
                         continue;
@@ -262,7 +262,7 @@ namespace form
                 // 効果を当てはめつつ作物を植える
                 for (int i = 0; i < map.hatakeList_.Size(); i++)
                 {
-                    game.Hatake hatake = (game.Hatake)map.hatakeList_.ElementAt(i);
+                    game.Hatake hatake = map.hatakeList_.ElementAt(i);
                     if (hatake.data_ == null)
                     {
                         continue;
@@ -273,7 +273,7 @@ namespace form
                     }
                 }
 
-                for (int i = 0; i < (int)map.cornerList_.Length; i++)
+                for (int i = 0; i < map.cornerList_.Length; i++)
                 {
                     // コーナーつくるか
                     if (map.cornerList_[i].data_ == null)
@@ -285,7 +285,7 @@ namespace form
                         Vector<game.Building> arounds = map.cornerList_[i].GetAroundBuilding();
                         for (int j = 0; j < arounds.Size(); j++)
                         {
-                            game.Building building = (game.Building)arounds.ElementAt(j);
+                            game.Building building = arounds.ElementAt(j);
                             // 効果範囲中/効果中建物は再生成なし
                             if (building.effSeasonCnt_ > 0)
                             {
@@ -305,7 +305,7 @@ namespace form
                 {
                     for (int i = 0; i < apdat_.humans_.Size(); i++)
                     {
-                        game.Human chick = (game.Human)apdat_.humans_.ElementAt(i);
+                        game.Human chick = apdat_.humans_.ElementAt(i);
                         chick.flag_ = BitUtil.Off(chick.flag_, 524288);
                     }
                 }
@@ -629,10 +629,10 @@ namespace form
             {
                 for (int i = 0; i < map.hatakeList_.Size(); i++)
                 {
-                    game.Hatake hatake = (game.Hatake)map.hatakeList_.ElementAt(i);
+                    game.Hatake hatake = map.hatakeList_.ElementAt(i);
                     for (int ib = 0; ib < hatake.buildings_.Size(); ib++)
                     {
-                        game.Building building = (game.Building)hatake.buildings_.ElementAt(ib);
+                        game.Building building = hatake.buildings_.ElementAt(ib);
                         bool watch = false;
                         if (hatake.data_ == null || hatake.data_.category_ != 2)
                         {
@@ -642,7 +642,7 @@ namespace form
                         {
                             for (int j = 0; j < hatake.animals_.Size(); j++)
                             {
-                                Human chick = (Human)hatake.animals_.ElementAt(j);
+                                Human chick = hatake.animals_.ElementAt(j);
                                 if (building == chick.home_ && chick.groupChildren_ != null && chick.groupChildren_.Size() > 0)
                                 {
                                     watch = true;
@@ -1022,7 +1022,7 @@ namespace form
         public int GetBuildRoadPrice(int buildNo, bool removal = false)
         {
             // 道系向けに値段を取得する
-            Vector list = (Vector)GetBuildRoadList(buildNo);
+            Vector list = GetBuildRoadList(buildNo);
             game.Map map = apdat_.scene_.GetCurrentMap();
             int allPrice = 0;
             for (int i = 0; i < list.Size(); i++)
@@ -1059,7 +1059,7 @@ namespace form
 
         public int GetDestructRoadPrice(int modelNo)
         {
-            Vector list = (Vector)GetBuildRoadList(modelNo);
+            Vector list = GetBuildRoadList(modelNo);
             game.Map map = apdat_.scene_.GetCurrentMap();
             int allPrice = 0;
             for (int i = 0; i < list.Size(); i++)

@@ -1690,7 +1690,7 @@ namespace form {
 							if(buildRoadStartX_ != -1){
 								ChipModel model = apdat_.chipModels_[destructRoadModel_];
 								if(model.Check(2048)){
-									Vector buildRoads = (Vector)GetBuildRoadList(destructRoadModel_);
+									Vector buildRoads = GetBuildRoadList(destructRoadModel_);
 									
 									BuildBefore();
 									
@@ -1712,7 +1712,7 @@ namespace form {
 									MapChip startPos = map2.mapchips_[buildRoadStartY_][buildRoadStartX_];
 									Building building = startPos.GetBuilding();
 									
-									Vector destructRoads = (Vector)GetDestructHatakeList(destructRoadModel_, building.hatake_);
+									Vector destructRoads = GetDestructHatakeList(destructRoadModel_, building.hatake_);
 									
 									BuildBefore();
 									
@@ -1964,7 +1964,7 @@ namespace form {
 							apdat_.SubMoney(price,0);
 							BuildBefore();
 							
-							Vector buildRoads = (Vector)GetBuildRoadList(buildNo_);
+							Vector buildRoads = GetBuildRoadList(buildNo_);
 							for(int i=0;i<buildRoads.Size();i++){
 								int[] roadPos = (int[])buildRoads.ElementAt(i);
 								if(!apdat_.IsBuildPossible(map2, buildNo_, roadPos[0], roadPos[1], -1, null, true)){

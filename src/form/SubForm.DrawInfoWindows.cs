@@ -37,7 +37,7 @@ public partial class SubForm : MyFormBase{
 			int boxH=64;
 			int boxY=imgRect[1]+(imgRect[3]-boxH)/2;
 			int boxX=imgRect[0]+(imgRect[2]-boxW)/2;
-			int frm=(int)(main.AppData.ClampMin(chipModel_.frame_, 0));
+			int frm=main.AppData.ClampMin(chipModel_.frame_, 0);
 			if (mapchip_!=null) {
 				frm=mapchip_.GetFrame();
 			}

@@ -32,7 +32,7 @@ namespace form
             {
                 int c = apdat_.resInterface_.seb[45].GetBoundingRect()[3];
                 int d = apdat_.resInterface_.seb[45].GetBoundingRect()[2];
-                apdat_.resInterface_.seb[45].DrawFrame(g, (float)(VIEW_W / 2), (float)((VIEW_H - c) / 2), apdat_.resInterface_.img, 0, -1);
+                apdat_.resInterface_.seb[45].DrawFrame(g, VIEW_W / 2, (VIEW_H - c) / 2, apdat_.resInterface_.img, 0, -1);
                 int[] e = apdat_.resInterface_.seb[45].GetSprite(0, 0);
                 e = apdat_.resInterface_.seb[45].GetSprite(0, 1);
                 int j = VIEW_W / 2 + e[6];
@@ -40,8 +40,8 @@ namespace form
                 int m = e[4];
                 int n = e[5];
                 apdat_.DrawBox2UVWH(g, j, k, m, n, 0);
-                TextLayout.Draw(g, text_, (float)j, (float)k, (float)m,
-                    (float)n, Graphics.GetColorOfRGB(37, 35, 54), 6, 34);
+                TextLayout.Draw(g, text_, j, k, m,
+                    n, Graphics.GetColorOfRGB(37, 35, 54), 6, 34);
                 if (type_ != 6 || saveState_ == 2)
                 {
                     int o = 90;
@@ -51,8 +51,8 @@ namespace form
                     int s = k + n + 5;
                     for (int t = 0; t < selectButtons_.Length; t++)
                     {
-                        apdat_.resInterface_.seb[17].DrawFrame(g, (float)(r + q * t), (float)s, apdat_.resInterface_.img, 0, -1);
-                        TextLayout.Draw(g, selectButtons_[t], (float)(r + q * t), (float)s, (float)o, (float)(p - 3),
+                        apdat_.resInterface_.seb[17].DrawFrame(g, r + q * t, s, apdat_.resInterface_.img, 0, -1);
+                        TextLayout.Draw(g, selectButtons_[t], r + q * t, s, o, p - 3,
                             Graphics.GetColorOfRGB(0, 0, 0), 1, 34);
                         surface.GameView.AddTouch(g, 36, r + q * t, s, o, p, 131072 | t, TouchOption.Create().Margin(0, 0, 0, 0));
                     }
@@ -74,18 +74,18 @@ namespace form
                     int x = apdat_.resInterface_.seb[37].GetBoundingRect()[2] * 1;
                     int y = apdat_.resInterface_.seb[37].GetBoundingRect()[3] * 1;
                     int ad = (VIEW_W - x) / 2;
-                    apdat_.DrawSebScale2(g, (float)ad, (float)(VIEW_H - 36), apdat_.resInterface_.seb[37], 0, 100, null, null, null);
+                    apdat_.DrawSebScale2(g, ad, VIEW_H - 36, apdat_.resInterface_.seb[37], 0, 100, null, null, null);
                     g.SetColor(AppData.COLOR_WHITE);
                     g.PushFont(10);
-                    g.DrawStringBold(LT("ｶｲﾛ最新情報"), (float)(VIEW_W / 2), (float)(VIEW_H - 36 + 4), AppData.COLOR_BLACK, 2);
-                    g.DrawStringBold(LT("コチラ"), (float)(VIEW_W / 2), (float)(VIEW_H - 36 + 4 + 12), AppData.COLOR_BLACK, 2);
+                    g.DrawStringBold(LT("ｶｲﾛ最新情報"), VIEW_W / 2, VIEW_H - 36 + 4, AppData.COLOR_BLACK, 2);
+                    g.DrawStringBold(LT("コチラ"), VIEW_W / 2, VIEW_H - 36 + 4 + 12, AppData.COLOR_BLACK, 2);
                     g.PopFont();
                     surface.GameView.AddTouch(g, 32, ad, VIEW_H - 36, x, y, 786533);
                 }
                 int[] z = apdat_.DrawListRow(g, view_.GetGameWidth() - 60, 1, 60, false);
                 string ad2 = LT("撮影");
                 g.SetColor(AppData.COLOR_BLACK);
-                TextLayout.Draw(g, ad2, (float)z[0], (float)(z[1] - 3), (float)z[2], (float)z[3], AppData.COLOR_BLACK, 0, 34);
+                TextLayout.Draw(g, ad2, z[0], z[1] - 3, z[2], z[3], AppData.COLOR_BLACK, 0, 34);
                 surface.GameView.AddTouch(g, 36, z[0], z[1], z[2], z[3], 786534, TouchOption.Create(4).Margin(0, 0, 0, 0));
             }
             else if (type_ == 63)
@@ -127,13 +127,13 @@ namespace form
                     }
                     int[] dx = AppData.FillRect3(g, dh, @do, dr, dw, Graphics.GetColorOfRGB(186, 109, 8), Graphics.GetColorOfRGB(255, 236, 211), Graphics.GetColorOfRGB(255, 225, 174));
                     g.SetColor(237, 154, 46);
-                    g.FillRect((float)(dx[0] + 1), (float)(dx[1] + dx[3] - 2), (float)(dx[2] - 2), 1f);
-                    g.FillRect((float)(dx[0] + dx[2] - 2), (float)(dx[1] + 1), 1f, (float)(dx[3] - 2));
+                    g.FillRect(dx[0] + 1, dx[1] + dx[3] - 2, dx[2] - 2, 1f);
+                    g.FillRect(dx[0] + dx[2] - 2, dx[1] + 1, 1f, dx[3] - 2);
                     g.SetColor(83, 58, 25);
-                    g.FillRect((float)(dx[0] + dx[2]), (float)(dx[1] + 1), 1f, (float)dx[3]);
-                    g.FillRect((float)(dx[0] + 1), (float)(dx[1] + dx[3]), (float)dx[2], 1f);
+                    g.FillRect(dx[0] + dx[2], dx[1] + 1, 1f, dx[3]);
+                    g.FillRect(dx[0] + 1, dx[1] + dx[3], dx[2], 1f);
                     string hi = MENU_STR[menus_[cy][0]];
-                    g.ClipRect((float)dx[0], (float)dx[1], (float)dx[2], (float)dx[3], true);
+                    g.ClipRect(dx[0], dx[1], dx[2], dx[3], true);
                     int id = 0;
                     int @if = AppData.COLOR_BLACK;
                     if (cy == select_)
@@ -144,13 +144,13 @@ namespace form
                     {
                         @if = AppData.COLOR_DARK_GRAY;
                     }
-                    AppData.DrawStringShadow(g, hi, (float)(dh + ar / 2), (float)(@do + @as / 2 + id), @if, AppData.COLOR_WHITE, 34);
+                    AppData.DrawStringShadow(g, hi, dh + ar / 2, @do + @as / 2 + id, @if, AppData.COLOR_WHITE, 34);
                     g.PopClip();
                     if (frame_ >= 5)
                     {
                         if (cy == select_)
                         {
-                            apdat_.resCom_.seb[1].Draw(g, (float)dh, (float)(@do + @as / 2), apdat_.resCom_.img, -1);
+                            apdat_.resCom_.seb[1].Draw(g, dh, @do + @as / 2, apdat_.resCom_.img, -1);
                         }
                         if (selectMenu_ == -1)
                         {
@@ -285,52 +285,52 @@ namespace form
                             pd = true;
                         }
                     }
-                    g.ClipRect((float)os[0], (float)os[1], (float)os[2], (float)os[3], true);
+                    g.ClipRect(os[0], os[1], os[2], os[3], true);
                     if (!pb)
                     {
                         pd = false;
                         pc = false;
                         pe = LT("？？？？？");
-                        apdat_.resCom_.seb[99].DrawFrame(g, (float)(ms + 36), (float)(no + 12), apdat_.resCom_.img, 0, -1);
+                        apdat_.resCom_.seb[99].DrawFrame(g, ms + 36, no + 12, apdat_.resCom_.img, 0, -1);
                         if (kairo.unity.util.Language.Japanese())
                         {
-                            TextLayout.Draw(g, pe, (float)(ms + 36 + 20), (float)(no + 2), (float)(@in - 36 - 20),
-                                (float)(io - 4), AppData.COLOR_BLACK, 0, 33);
+                            TextLayout.Draw(g, pe, ms + 36 + 20, no + 2, @in - 36 - 20,
+                                (io - 4), AppData.COLOR_BLACK, 0, 33);
                         }
                         else
                         {
-                            TextLayout.Draw(g, pe, (float)(ms), (float)(no + 2), (float)(@in),
-                                (float)(io - 4), AppData.COLOR_BLACK, 0, 34);
+                            TextLayout.Draw(g, pe, ms, no + 2, @in,
+                                (io - 4), AppData.COLOR_BLACK, 0, 34);
                         }
                     }
                     else
                     {
-                        TextLayout.Draw(g, pe, (float)(ms + 2), (float)(no + 2), (float)(@in - 4),
-                            (float)(io - 4), AppData.COLOR_BLACK, 0, 34);
+                        TextLayout.Draw(g, pe, ms + 2, no + 2, @in - 4,
+                            (io - 4), AppData.COLOR_BLACK, 0, 34);
                         if (lp == 0)
                         {
-                            apdat_.GetFirstResident().Draw(g, (float)(ms + 16), (float)(no + io - 12), 105, 0, null);
+                            apdat_.GetFirstResident().Draw(g, ms + 16, no + io - 12, 105, 0, null);
                         }
                         else if (lp == 1)
                         {
-                            apdat_.resCom_.seb[57].DrawFrame(g, (float)(ms + 16), (float)(no + io - 12), apdat_.resCom_.img, 0, -1);
+                            apdat_.resCom_.seb[57].DrawFrame(g, ms + 16, no + io - 12, apdat_.resCom_.img, 0, -1);
                         }
                         else if (lp == 2)
                         {
-                            apdat_.resCom_.seb[57].DrawFrame(g, (float)(ms + 16),
-                                (float)(no + io - 12), apdat_.resCom_.img, 27, -1);
+                            apdat_.resCom_.seb[57].DrawFrame(g, ms + 16,
+                                (no + io - 12), apdat_.resCom_.img, 27, -1);
                         }
                     }
                     if (pc)
                     {
-                        apdat_.resCom_.seb[45].DrawFrame(g, (float)(os[0] + 1),
-                        (float)(os[1] + 1), apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+                        apdat_.resCom_.seb[45].DrawFrame(g, os[0] + 1,
+                        (os[1] + 1), apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
                     }
                     g.PopClip();
                     if (frame_ >= 5 && pd)
                     {
-                        apdat_.resCom_.seb[0].Draw(g, (float)(os[0] + os[2]),
-                            (float)(os[1] + os[3] / 2), apdat_.resCom_.img, -1);
+                        apdat_.resCom_.seb[0].Draw(g, os[0] + os[2],
+                            (os[1] + os[3] / 2), apdat_.resCom_.img, -1);
                     }
                     if (frame_ >= 5 && pb && selectMenu_ == -1)
                     {
@@ -347,7 +347,7 @@ namespace form
                         pk = VIEW_H - pj - 42 + 2;
                     }
                     int[] pl = AppData.FillRect2(g, (VIEW_W - pi) / 2 + 1, pk, pi, pj, AppData.COLOR_BLACK, Graphics.GetColorOfRGB(0x64, 0xBC, 0xFF));
-                    g.PushImageClip((float)(pl[0] + 1), (float)(pl[1] + 1), (float)(pl[2] - 2), (float)(pl[3] - 2));
+                    g.PushImageClip(pl[0] + 1, pl[1] + 1, pl[2] - 2, pl[3] - 2);
 
                     apdat_.DrawChipModel(g, apdat_.chipModels_[22], pl[0] - 4, pl[1] + pl[3] - 20, false, 3);
                     for (int pm = 0; pm < 3; pm++)
@@ -358,16 +358,16 @@ namespace form
                     }
                     VehicleData pp = apdat_.vehicleData_[1];
                     VehicleData pq = apdat_.vehicleData_[2];
-                    apdat_.resVehicle_.seb[pp.seb_ + 2].DrawFrame(g, (float)(pl[0] + pl[2] - 24), (float)(pl[1] + pl[3]),
+                    apdat_.resVehicle_.seb[pp.seb_ + 2].DrawFrame(g, pl[0] + pl[2] - 24, pl[1] + pl[3],
                         apdat_.resVehicle_.img, 0, 0);
-                    apdat_.resVehicle_.seb[pp.seb_ + 2].DrawFrame(g, (float)(pl[0] + pl[2] - 24), (float)(pl[1] + pl[3]),
+                    apdat_.resVehicle_.seb[pp.seb_ + 2].DrawFrame(g, pl[0] + pl[2] - 24, pl[1] + pl[3],
                         apdat_.resVehicle_.img, 0, 1);
-                    apdat_.resVehicle_.seb[pq.seb_ + 2].DrawFrame(g, (float)(pl[0] + pl[2] - 24 + 12), (float)(pl[1] + pl[3]),
+                    apdat_.resVehicle_.seb[pq.seb_ + 2].DrawFrame(g, pl[0] + pl[2] - 24 + 12, pl[1] + pl[3],
                         apdat_.resVehicle_.img, 0, 0);
-                    apdat_.resVehicle_.seb[pq.seb_ + 2].DrawFrame(g, (float)(pl[0] + pl[2] - 24 + 12), (float)(pl[1] + pl[3]),
+                    apdat_.resVehicle_.seb[pq.seb_ + 2].DrawFrame(g, pl[0] + pl[2] - 24 + 12, pl[1] + pl[3],
                         apdat_.resVehicle_.img, 0, 1);
                     string pr = LT("ｶｲﾛｸﾗﾌﾞをｲﾝｽﾄｰﾙして\nﾌﾟﾚｾﾞﾝﾄGET!!");
-                    AppData.DrawTextLayoutShadow(g, pr, (float)(pl[0] + 1), (float)(pl[1] + 1), (float)(pl[2] - 2), (float)(pl[3] - 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 1, 34, 9);
+                    AppData.DrawTextLayoutShadow(g, pr, pl[0] + 1, pl[1] + 1, pl[2] - 2, pl[3] - 2, AppData.COLOR_BLACK, AppData.COLOR_WHITE, 1, 34, 9);
                     surface.GameView.AddTouch(g, 32, pl[0], pl[1], pl[2], pl[3], 786433);
                     g.PopImageClip();
                 }
@@ -509,8 +509,8 @@ namespace form
                         qk = 0;
                         ql = LT("？？？？？");
                     }
-                    g.ClipRect((float)qg[0], (float)qg[1], (float)qg[2], (float)qg[3], true);
-                    g.ClipRect((float)(qg[0] + 1), (float)qg[1], (float)(qg[2] - 3), (float)(qg[3] - 2), true);
+                    g.ClipRect(qg[0], qg[1], qg[2], qg[3], true);
+                    g.ClipRect(qg[0] + 1, qg[1], qg[2] - 3, qg[3] - 2, true);
                     if (pz == 0)
                     {
                         for (int qr = 0; qr < ary1_.Size() && qr < 3; qr++)
@@ -518,7 +518,7 @@ namespace form
                             global::game.Human qs = (global::game.Human)ary1_.ElementAt(qr);
                             int qt = qc + 10 + qr * 14;
                             int qu = qd + pt + 5;
-                            qs.Draw(g, (float)qt, (float)qu, 9, 0, null);
+                            qs.Draw(g, qt, qu, 9, 0, null);
                         }
                     }
                     else if (pz == 1)
@@ -536,11 +536,11 @@ namespace form
                         int qz = qc - 10;
                         int ra = qd + pt - 16;
                         ChipModel rb = apdat_.chipModels_[32];
-                        apdat_.resChip_.seb[rb.seb_].DrawFrame(g, (float)qz, (float)ra, apdat_.resChip_.img, rb.frame_, -1);
+                        apdat_.resChip_.seb[rb.seb_].DrawFrame(g, qz, ra, apdat_.resChip_.img, rb.frame_, -1);
                         qz = qc - 10 + 12;
                         ra = qd + pt - 10;
                         rb = apdat_.chipModels_[84];
-                        apdat_.resChip_.seb[rb.seb_].DrawFrame(g, (float)qz, (float)ra, apdat_.resChip_.img, rb.frame_, -1);
+                        apdat_.resChip_.seb[rb.seb_].DrawFrame(g, qz, ra, apdat_.resChip_.img, rb.frame_, -1);
                         int rc = qc + ps - 14;
                         int rd = qd + pt + 6;
                         apdat_.characters_[300].Draw(g, rc, rd, 10, 0);
@@ -550,10 +550,10 @@ namespace form
                         int re = qc - 12;
                         int rf = qd + pt - 10;
                         ChipModel rg = apdat_.chipModels_[109];
-                        apdat_.resChip_.seb[rg.seb_].DrawFrame(g, (float)re, (float)rf, apdat_.resChip_.img, 3, 0);
+                        apdat_.resChip_.seb[rg.seb_].DrawFrame(g, re, rf, apdat_.resChip_.img, 3, 0);
                         rg = apdat_.chipModels_[128];
                         re = qc + ps - 36;
-                        apdat_.resChip_.seb[rg.seb_].DrawFrame(g, (float)re, (float)rf, apdat_.resChip_.img, rg.frame_, 0);
+                        apdat_.resChip_.seb[rg.seb_].DrawFrame(g, re, rf, apdat_.resChip_.img, rg.frame_, 0);
                     }
                     else if (pz != 4)
                     {
@@ -564,32 +564,32 @@ namespace form
                             {
                                 rh = 4;
                             }
-                            apdat_.resBody_.seb[206].DrawFrame(g, (float)(qc + 6 - rh), (float)(qd + (pt - 16) / 2), apdat_.resBody_.img, 15, 0);
-                            apdat_.resBody_.seb[206].DrawFrame(g, (float)(qc + ps - 16 - 6 + rh), (float)(qd + (pt - 16) / 2), apdat_.resBody_.img, 15, 0);
+                            apdat_.resBody_.seb[206].DrawFrame(g, qc + 6 - rh, qd + (pt - 16) / 2, apdat_.resBody_.img, 15, 0);
+                            apdat_.resBody_.seb[206].DrawFrame(g, qc + ps - 16 - 6 + rh, qd + (pt - 16) / 2, apdat_.resBody_.img, 15, 0);
                         }
                     }
                     g.PopClip();
                     if (qi)
                     {
-                        apdat_.resCom_.seb[45].DrawFrame(g, (float)(qg[0] + 1), (float)(qg[1] + 1), apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+                        apdat_.resCom_.seb[45].DrawFrame(g, qg[0] + 1, qg[1] + 1, apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
                     }
                     if (pz != pu.Length - 1)
                     {
                         if (qk > 0)
                         {
-                            apdat_.resInterface_.seb[4].DrawFrame(g, (float)(qc + ps - 12), (float)(qd + pt / 2), apdat_.resInterface_.img, 0, -1);
-                            apdat_.DrawNumImage(g, 21, string.Empty, (long)qk, string.Empty, qc + ps - 12, qd + pt / 2, 0, 34);
+                            apdat_.resInterface_.seb[4].DrawFrame(g, qc + ps - 12, qd + pt / 2, apdat_.resInterface_.img, 0, -1);
+                            apdat_.DrawNumImage(g, 21, string.Empty, qk, string.Empty, qc + ps - 12, qd + pt / 2, 0, 34);
                         }
-                        AppData.DrawStringShadow(g, ql, (float)(qc + (ps - (kairo.unity.util.Language.Japanese() ? 22 : 0)) / 2), (float)(qd + pt / 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34);
+                        AppData.DrawStringShadow(g, ql, qc + (ps - (kairo.unity.util.Language.Japanese() ? 22 : 0)) / 2, qd + pt / 2, AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34);
                     }
                     else
                     {
-                        AppData.DrawStringShadow(g, ql, (float)(qc + ps / 2), (float)(qd + pt / 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34);
+                        AppData.DrawStringShadow(g, ql, qc + ps / 2, qd + pt / 2, AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34);
                     }
                     g.PopClip();
                     if (frame_ >= 5 && qj)
                     {
-                        apdat_.resCom_.seb[0].Draw(g, (float)(qg[0] + qg[2]), (float)(qg[1] + qg[3] / 2), apdat_.resCom_.img, -1);
+                        apdat_.resCom_.seb[0].Draw(g, qg[0] + qg[2], qg[1] + qg[3] / 2, apdat_.resCom_.img, -1);
                     }
                     if (frame_ >= 5 && selectMenu_ == -1)
                     {
@@ -746,58 +746,58 @@ namespace form
                             sb = true;
                         }
                     }
-                    g.ClipRect((float)ry[0], (float)ry[1], (float)ry[2], (float)ry[3], true);
+                    g.ClipRect(ry[0], ry[1], ry[2], ry[3], true);
                     if (!rz)
                     {
                         sc = 0;
                         sa = false;
                         sb = false;
                         sd = LT("？？？？？");
-                        apdat_.resInterface_.seb[65].DrawFrame(g, (float)rt, (float)ru, apdat_.resInterface_.img, 4, -1);
-                        apdat_.resCom_.seb[99].DrawFrame(g, (float)(rt + 6 + 10), (float)(ru + 12), apdat_.resCom_.img, 0, -1);
+                        apdat_.resInterface_.seb[65].DrawFrame(g, rt, ru, apdat_.resInterface_.img, 4, -1);
+                        apdat_.resCom_.seb[99].DrawFrame(g, rt + 6 + 10, ru + 12, apdat_.resCom_.img, 0, -1);
                         if (kairo.unity.util.Language.Japanese())
                         {
-                            TextLayout.Draw(g, sd, (float)(rt + 6 + 10 + 20), (float)(ru + 2), (float)(rv - 6 - 10 - 20), (float)(rj - 4), AppData.COLOR_BLACK, 0, 33);
+                            TextLayout.Draw(g, sd, rt + 6 + 10 + 20, ru + 2, rv - 6 - 10 - 20, rj - 4, AppData.COLOR_BLACK, 0, 33);
                         }
                         else
                         {
-                            TextLayout.Draw(g, sd, (float)rt, (float)(ru + 2), (float)rv, (float)(rj - 4), AppData.COLOR_BLACK, 0, 34);
+                            TextLayout.Draw(g, sd, rt, ru + 2, rv, rj - 4, AppData.COLOR_BLACK, 0, 34);
                         }
                     }
                     else
                     {
                         if (rq == 0)
                         {
-                            apdat_.resInterface_.seb[64].DrawFrame(g, (float)rt, (float)ru, apdat_.resInterface_.img, 0, -1);
+                            apdat_.resInterface_.seb[64].DrawFrame(g, rt, ru, apdat_.resInterface_.img, 0, -1);
                         }
                         else
                         {
-                            apdat_.resInterface_.seb[65].DrawFrame(g, (float)rt, (float)ru, apdat_.resInterface_.img, rq - 1, -1);
+                            apdat_.resInterface_.seb[65].DrawFrame(g, rt, ru, apdat_.resInterface_.img, rq - 1, -1);
                         }
                         if (kairo.unity.util.Language.Japanese())
                         {
-                            TextLayout.Draw(g, sd, (float)(rt + 2), (float)(ru + 2), (float)(rv - 4), (float)(rj - 4),
+                            TextLayout.Draw(g, sd, rt + 2, ru + 2, rv - 4, rj - 4,
                                 AppData.COLOR_BLACK, 0, 34);
                         }
                         else
                         {
                             g.SetColor(AppData.COLOR_BLACK);
-                            g.DrawStringBold(sd, (float)(rt + rv / 2), (float)(ru + rj / 2), AppData.COLOR_WHITE, 34);
+                            g.DrawStringBold(sd, rt + rv / 2, ru + rj / 2, AppData.COLOR_WHITE, 34);
                         }
                     }
                     if (sc > 0)
                     {
-                        apdat_.resInterface_.seb[4].DrawFrame(g, (float)(rt + ri - 12), (float)(ru + rj / 2), apdat_.resInterface_.img, 0, -1);
-                        apdat_.DrawNumImage(g, 21, string.Empty, (long)sc, string.Empty, rt + ri - 12, ru + rj / 2, 0, 34);
+                        apdat_.resInterface_.seb[4].DrawFrame(g, rt + ri - 12, ru + rj / 2, apdat_.resInterface_.img, 0, -1);
+                        apdat_.DrawNumImage(g, 21, string.Empty, sc, string.Empty, rt + ri - 12, ru + rj / 2, 0, 34);
                     }
                     if (sa)
                     {
-                        apdat_.resCom_.seb[45].DrawFrame(g, (float)(ry[0] + 1), (float)(ry[1] + 1), apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
+                        apdat_.resCom_.seb[45].DrawFrame(g, ry[0] + 1, ry[1] + 1, apdat_.resCom_.img, loopCounter_ / 10 % 2, -1);
                     }
                     g.PopClip();
                     if (frame_ >= 5 && sb)
                     {
-                        apdat_.resCom_.seb[0].Draw(g, (float)(ry[0] + ry[2]), (float)(ry[1] + ry[3] / 2), apdat_.resCom_.img, -1);
+                        apdat_.resCom_.seb[0].Draw(g, ry[0] + ry[2], ry[1] + ry[3] / 2, apdat_.resCom_.img, -1);
                     }
                     if (frame_ >= 5 && rz && selectMenu_ == -1)
                     {
@@ -812,7 +812,7 @@ namespace form
                     int sk = (VIEW_W - sh) / 2;
                     int[] sl = AppData.FillRect3(g, sk, sj, sh, si, Graphics.GetColorOfRGB(128, 69, 0), Graphics.GetColorOfRGB(229, 136, 26), Graphics.GetColorOfRGB(255, 252, 174));
                     g.SetColor(AppData.COLOR_WHITE);
-                    g.DrawStringBold(LT("ハイスコア"), (float)(sl[0] + 10), (float)(sl[1] + sl[3] / 2), AppData.COLOR_BLACK, 32);
+                    g.DrawStringBold(LT("ハイスコア"), sl[0] + 10, sl[1] + sl[3] / 2, AppData.COLOR_BLACK, 32);
                     apdat_.DrawNumImage(g, 0, string.Empty, apdat_.GetHighScore(), string.Empty, sl[0] + sl[2] - 16, sl[1] + sl[3] / 2, 0, 36);
                     surface.GameView.AddTouch(g, 32, sl[0], sl[1], sl[2], sl[3], 786433);
                 }
@@ -849,9 +849,9 @@ namespace form
                     }
                     int[] ta = DrawMenuBox(g, sw, sx, sy, sz);
                     string tb = so[st];
-                    g.ClipRect((float)ta[0], (float)ta[1], (float)ta[2], (float)ta[3], true);
-                    TextLayout.Draw(g, tb, (float)(sw + 2), (float)(sx + 2), (float)(sm - 4),
-                        (float)(sn - 4), AppData.COLOR_BLACK, 0, 34);
+                    g.ClipRect(ta[0], ta[1], ta[2], ta[3], true);
+                    TextLayout.Draw(g, tb, sw + 2, sx + 2, sm - 4,
+                        (sn - 4), AppData.COLOR_BLACK, 0, 34);
                     g.PopClip();
                     if (frame_ >= 5)
                     {
@@ -891,9 +891,9 @@ namespace form
                     }
                     int[] tq = DrawMenuBox(g, tm, tn, to, tp);
                     string tr = te[tj];
-                    g.ClipRect((float)tq[0], (float)tq[1], (float)tq[2], (float)tq[3], true);
-                    TextLayout.Draw(g, tr, (float)(tm + 2), (float)(tn + 2), (float)(tc - 4),
-                        (float)(td - 4), AppData.COLOR_BLACK, 0, 34);
+                    g.ClipRect(tq[0], tq[1], tq[2], tq[3], true);
+                    TextLayout.Draw(g, tr, tm + 2, tn + 2, tc - 4,
+                        (td - 4), AppData.COLOR_BLACK, 0, 34);
                     g.PopClip();
                     if (frame_ >= 5)
                     {
@@ -905,22 +905,22 @@ namespace form
             {
                 Character ts = apdat_.characters_[humanCharaIndex_];
                 int tt = apdat_.resInterface_.seb[40].GetBoundingRect()[3];
-                apdat_.resInterface_.seb[40].DrawFrame(g, (float)(VIEW_W / 2), (float)((VIEW_H - tt) / 2), apdat_.resInterface_.img, 0, -1);
+                apdat_.resInterface_.seb[40].DrawFrame(g, VIEW_W / 2, (VIEW_H - tt) / 2, apdat_.resInterface_.img, 0, -1);
                 int[] tu = apdat_.resInterface_.seb[40].GetSprite(0, 0);
                 int tv = VIEW_W / 2 + tu[6];
                 int tw = (VIEW_H - tt) / 2 + tu[7];
                 tu = apdat_.resInterface_.seb[40].GetSprite(0, 1);
-                textLay_.Draw(g, (float)(VIEW_W / 2 + tu[6]), (float)((VIEW_H - tt) / 2 + tu[7]));
+                textLay_.Draw(g, VIEW_W / 2 + tu[6], (VIEW_H - tt) / 2 + tu[7]);
                 if (textLay_.IsEnd())
                 {
-                    apdat_.resCom_.seb[8].Draw(g, (float)(VIEW_W / 2 + tu[6] + tu[4]), (float)((VIEW_H - tt) / 2 + tu[7] + tu[5]), apdat_.resCom_.img, -1);
+                    apdat_.resCom_.seb[8].Draw(g, VIEW_W / 2 + tu[6] + tu[4], (VIEW_H - tt) / 2 + tu[7] + tu[5], apdat_.resCom_.img, -1);
                 }
                 g.SetColor(Graphics.GetColorOfRGB(28, 61, 25));
                 if (human_ != null)
                 {
                     int tx = 1;
-                    g.DrawString(human_.GetName(), (float)(tv + 134), (float)(tw + tt - 16 - 4), 66);
-                    human_.Draw(g, (float)(tv + 38), (float)(tw + tt - 16), tx, 0, null);
+                    g.DrawString(human_.GetName(), tv + 134, tw + tt - 16 - 4, 66);
+                    human_.Draw(g, tv + 38, tw + tt - 16, tx, 0, null);
                 }
                 else
                 {
@@ -928,18 +928,18 @@ namespace form
                     {
                         ts = apdat_.characters_[0];
                     }
-                    g.DrawString(LF("11,,"), ts.GetName(), (float)(tv + 134), (float)(tw + tt - 16 - 4), 66);
+                    g.DrawString(LF("11,,"), ts.GetName(), tv + 134, tw + tt - 16 - 4, 66);
                     if (ts.talk_ == -2)
                     {
-                        apdat_.resCom_.seb[95].DrawFrame(g, (float)(tv + 38), (float)(tw + tt - 16), apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[95].GetMaxFrame(), -1);
+                        apdat_.resCom_.seb[95].DrawFrame(g, tv + 38, tw + tt - 16, apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[95].GetMaxFrame(), -1);
                     }
                     else if (ts.talk_ == -3)
                     {
-                        apdat_.resCom_.seb[104].DrawFrame(g, (float)(tv + 38), (float)(tw + tt - 16), apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[104].GetMaxFrame(), -1);
+                        apdat_.resCom_.seb[104].DrawFrame(g, tv + 38, tw + tt - 16, apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[104].GetMaxFrame(), -1);
                     }
                     else if (ts.talk_ == -4)
                     {
-                        apdat_.resCom_.seb[118].DrawFrame(g, (float)(tv + 38), (float)(tw + tt - 16), apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[118].GetMaxFrame(), -1);
+                        apdat_.resCom_.seb[118].DrawFrame(g, tv + 38, tw + tt - 16, apdat_.resCom_.img, loopCounter_ % apdat_.resCom_.seb[118].GetMaxFrame(), -1);
                     }
                     else if (ts.talk_ != -1)
                     {
@@ -968,27 +968,27 @@ namespace form
                     int ud = tz[WNDRET_TOP] + 22;
                     int ue = ub[4];
                     int uf = ub[5];
-                    resEvents_[ty].seb[0].DrawFrame(g, (float)uc, (float)ud, resEvents_[ty].img, 0, 0);
-                    g.ClipRect((float)(uc + 1), (float)(ud + 1), (float)(ue - 2), (float)(uf - 2), true);
-                    resEvents_[ty].seb[0].DrawFrame(g, (float)uc, (float)ud, resEvents_[ty].img, ua, 1);
-                    resEvents_[ty].seb[0].DrawFrame(g, (float)uc, (float)ud, resEvents_[ty].img, ua, 2);
-                    resEvents_[ty].seb[0].DrawFrame(g, (float)uc, (float)ud, resEvents_[ty].img, ua, 3);
+                    resEvents_[ty].seb[0].DrawFrame(g, uc, ud, resEvents_[ty].img, 0, 0);
+                    g.ClipRect(uc + 1, ud + 1, ue - 2, uf - 2, true);
+                    resEvents_[ty].seb[0].DrawFrame(g, uc, ud, resEvents_[ty].img, ua, 1);
+                    resEvents_[ty].seb[0].DrawFrame(g, uc, ud, resEvents_[ty].img, ua, 2);
+                    resEvents_[ty].seb[0].DrawFrame(g, uc, ud, resEvents_[ty].img, ua, 3);
                     g.PopClip();
-                    resEvents_[ty].seb[0].DrawFrame(g, (float)uc, (float)ud, resEvents_[ty].img, 0, 4);
-                    resEvents_[ty].seb[0].DrawFrame(g, (float)uc, (float)ud, resEvents_[ty].img, 0, 5);
+                    resEvents_[ty].seb[0].DrawFrame(g, uc, ud, resEvents_[ty].img, 0, 4);
+                    resEvents_[ty].seb[0].DrawFrame(g, uc, ud, resEvents_[ty].img, 0, 5);
                     frame_++;
                     int ug = frame_ * 4;
                     if (ug >= 68)
                     {
                         ug = 68;
                     }
-                    g.ClipRect((float)(tz[WNDRET_BOX_LEFT] + 2), (float)(tz[WNDRET_BOX_TOP] + 2), 220f, (float)ug, true);
-                    TextLayout.Draw(g, eventTexts_[page_], (float)(tz[WNDRET_BOX_LEFT] + 2), (float)(tz[WNDRET_BOX_TOP] + 2),
-                        (float)(tz[WNDRET_BOX_WIDTH] - 4), (float)(tz[WNDRET_BOX_HEIGHT] - 4), AppData.COLOR_BLACK, 4, 34);
+                    g.ClipRect(tz[WNDRET_BOX_LEFT] + 2, tz[WNDRET_BOX_TOP] + 2, 220f, ug, true);
+                    TextLayout.Draw(g, eventTexts_[page_], tz[WNDRET_BOX_LEFT] + 2, tz[WNDRET_BOX_TOP] + 2,
+                        (tz[WNDRET_BOX_WIDTH] - 4), tz[WNDRET_BOX_HEIGHT] - 4, AppData.COLOR_BLACK, 4, 34);
                     g.PopClip();
                     if (frame_ >= 70)
                     {
-                        apdat_.resCom_.seb[8].Draw(g, (float)(tz[WNDRET_BOX_LEFT] + tz[WNDRET_BOX_WIDTH] - 8), (float)(tz[WNDRET_BOX_TOP] + tz[WNDRET_BOX_HEIGHT] - 5), apdat_.resCom_.img, -1);
+                        apdat_.resCom_.seb[8].Draw(g, tz[WNDRET_BOX_LEFT] + tz[WNDRET_BOX_WIDTH] - 8, tz[WNDRET_BOX_TOP] + tz[WNDRET_BOX_HEIGHT] - 5, apdat_.resCom_.img, -1);
                     }
                     int[] uh, ui;
                     if (ty == 0)
@@ -1001,7 +1001,7 @@ namespace form
                         uh = new int[] { 0, 0, 1, 1, 2, 2, 3, 4, 4, 5, 5, 6, 6, 7, 7, 6, 5, 4, 3, 2, 1, 1, 1, 2, 3 };
                         ui = new int[] { 5, 5, 6, 6, 7, 7, 6, 5, 4, 3, 2, 1, 0, 0, 1, 1, 2, 3, 4, 5, 6, 6, 5, 4, 3 };
                     }
-                    g.ClipRect((float)(uc + 1), (float)(ud + 1), (float)(ue - 2), (float)(uf - 2), true);
+                    g.ClipRect(uc + 1, ud + 1, ue - 2, uf - 2, true);
                     for (int uj = 0; uj < eventAnim_.Length; uj++)
                     {
                         int uk = uh[0], ul = ui[0];
@@ -1014,9 +1014,9 @@ namespace form
                                 ul = ui[ui.Length - 1];
                             }
                         }
-                        resEvents_[ty].seb[1].DrawFrame(g, (float)(VIEW_W / 2), (float)(ud + uf - 1 + ul), resEvents_[ty].img, 0, 1);
-                        resEvents_[ty].seb[1].DrawFrame(g, (float)(VIEW_W / 2), (float)(ud + uf - 1 + uk), resEvents_[ty].img, 0, 0);
-                        resEvents_[ty].seb[1].DrawFrame(g, (float)(VIEW_W / 2), (float)(ud + uf - 1 + uk), resEvents_[ty].img, 0, 2);
+                        resEvents_[ty].seb[1].DrawFrame(g, VIEW_W / 2, ud + uf - 1 + ul, resEvents_[ty].img, 0, 1);
+                        resEvents_[ty].seb[1].DrawFrame(g, VIEW_W / 2, ud + uf - 1 + uk, resEvents_[ty].img, 0, 0);
+                        resEvents_[ty].seb[1].DrawFrame(g, VIEW_W / 2, ud + uf - 1 + uk, resEvents_[ty].img, 0, 2);
 
                         eventAnim_[uj]++;
                         break;
@@ -1026,27 +1026,27 @@ namespace form
                 else if (ty == 1)
                 {
                     g.SetColor(71, 162, 255);
-                    g.FillRect(0f, 0f, (float)VIEW_W, (float)(view_.GetGameHeight() - 400));
+                    g.FillRect(0f, 0f, VIEW_W, view_.GetGameHeight() - 400);
                     int um = (VIEW_W - 240) / 2;
                     int un = VIEW_W / 2;
                     int uo = view_.GetGameHeight();
                     int up = update_ / 10 % 2;
-                    resEvents_[ty].seb[0].DrawFrame(g, (float)un, (float)uo, resEvents_[ty].img, 0, 0);
-                    resEvents_[ty].seb[0].DrawFrame(g, (float)un, (float)uo, resEvents_[ty].img, 0, 1);
-                    resEvents_[ty].seb[0].DrawFrame(g, (float)un, (float)uo, resEvents_[ty].img, 0, 2);
+                    resEvents_[ty].seb[0].DrawFrame(g, un, uo, resEvents_[ty].img, 0, 0);
+                    resEvents_[ty].seb[0].DrawFrame(g, un, uo, resEvents_[ty].img, 0, 1);
+                    resEvents_[ty].seb[0].DrawFrame(g, un, uo, resEvents_[ty].img, 0, 2);
                     apdat_.DrawSebScale(g, 0, 0, resEvents_[ty].seb[0], 1, VIEW_W, -1);
                     int ut = frame_ % apdat_.resCom_.seb[59].GetMaxFrame();
                     int uq = um + 82;
                     int ur = uo - 67;
-                    apdat_.resCom_.seb[59].DrawFrame(g, (float)uq, (float)ur, apdat_.resCom_.img, ut, -1);
+                    apdat_.resCom_.seb[59].DrawFrame(g, uq, ur, apdat_.resCom_.img, ut, -1);
                     uq = um + 240 - 82;
-                    apdat_.resCom_.seb[136].DrawFrame(g, (float)uq, (float)ur, apdat_.resCom_.img, ut, -1);
+                    apdat_.resCom_.seb[136].DrawFrame(g, uq, ur, apdat_.resCom_.img, ut, -1);
                     global::game.Human uu = apdat_.GetFirstResident();
                     ut = 0;
                     uq = um + 120;
                     ur = uo - 66;
                     int us = 0;
-                    uu.DrawHuman(g, (float)uq, (float)ur, 9, ut, us);
+                    uu.DrawHuman(g, uq, ur, 9, ut, us);
                     int[][] uv = new int[][]
                     {
                         new int[]{um + 38, uo - 51},
@@ -1069,25 +1069,25 @@ namespace form
                         }
                         apdat_.characters_[ux].Draw(g, uv[uw][0], uv[uw][1], uy, 0);
                     }
-                    resEvents_[ty].seb[0].DrawFrame(g, (float)um, 0f, resEvents_[ty].img, 2 + up, -1);
+                    resEvents_[ty].seb[0].DrawFrame(g, um, 0f, resEvents_[ty].img, 2 + up, -1);
                     int uz = frame_ * 3;
                     if (uz >= 48)
                     {
                         uz = 48;
                     }
-                    resEvents_[ty].seb[1].DrawFrame(g, (float)(um + 120), 14f, resEvents_[ty].img, 0, 0);
+                    resEvents_[ty].seb[1].DrawFrame(g, um + 120, 14f, resEvents_[ty].img, 0, 0);
                     int[] va = resEvents_[ty].seb[1].GetSprite(0, 1);
                     int vb = um + 120 + va[6];
                     int vc = 14 + va[7];
                     int vd = va[4];
                     int ve = va[5];
-                    g.ClipRect((float)vb, (float)vc, (float)vd, (float)uz, true);
-                    TextLayout.Draw(g, eventTexts_[page_], (float)vb, (float)vc,
-                        (float)vd, (float)ve, AppData.COLOR_BLACK, 4, 34);
+                    g.ClipRect(vb, vc, vd, uz, true);
+                    TextLayout.Draw(g, eventTexts_[page_], vb, vc,
+                        vd, ve, AppData.COLOR_BLACK, 4, 34);
                     g.PopClip();
                     if (frame_ >= 70)
                     {
-                        apdat_.resCom_.seb[8].Draw(g, (float)(vb + vd - 3), (float)(vc + ve - 1), apdat_.resCom_.img, -1);
+                        apdat_.resCom_.seb[8].Draw(g, vb + vd - 3, vc + ve - 1, apdat_.resCom_.img, -1);
                     }
                 }
                 surface.GameView.AddTouch(2);
@@ -1117,17 +1117,17 @@ namespace form
                         g.SetColor(159, 189, 255);
                         if (Jp())
                         {
-                            g.FillRect((float)(vg - 1), (float)(vh - 1), (float)(vm + 2), 14f);
+                            g.FillRect(vg - 1, vh - 1, vm + 2, 14f);
                         }
                         else
                         {
-                            g.FillRect((float)(vg - 1), (float)(vh - 1), 56f, 14f);
+                            g.FillRect(vg - 1, vh - 1, 56f, 14f);
                         }
                     }
                     int vn = vg + 30;
                     surface.GameView.AddTouch(g, 6, -120, vh - 6, 120 + vn, vi, 131072 | vl);
                     g.SetColor(30, 30, 30);
-                    g.DrawString(CONFIG_NAMES[vl], (float)vg, (float)vh);
+                    g.DrawString(CONFIG_NAMES[vl], vg, vh);
                     int vo = GetTouchValue(CONFIG_VALUES[vl], 0);
                     if (CONFIG_VALUE_REVERSE[vl])
                     {
@@ -1136,7 +1136,7 @@ namespace form
                     if (vl == CONFIG_BGM || vl == CONFIG_SE)
                     {
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                        g.DrawString((long)vo, (float)(vj - 12), (float)vh, 4);
+                        g.DrawString(vo, vj - 12, vh, 4);
                         surface.GameView.AddTouch(g, 21, vn, vh - 6, vj + 20 - vn, vi, 131072 | vl, TouchOption.Create().ExtendValues(65552));
                         surface.GameView.AddTouch(g, 20, vk - 20, vh - 6, 240, vi, 131072 | vl, TouchOption.Create().ExtendValues(65554));
                         surface.GameView.AddTouch(g, 19, vj + 25, vh - 6, vk - vj - 50, vi, CONFIG_VALUES[vl],
@@ -1171,7 +1171,7 @@ namespace form
                                     vs = 24;
                                 }
                                 g.SetColor(159, 189, 255);
-                                g.FillRect((float)(vq[0] + (vq[1] - vq[0]) / 2 - (vs + 4) / 2 - 1), (float)(vh - 1), (float)(vs + 4 + 2), 14f);
+                                g.FillRect(vq[0] + (vq[1] - vq[0]) / 2 - (vs + 4) / 2 - 1, vh - 1, vs + 4 + 2, 14f);
                             }
                             g.SetColor(30, 30, 30);
                             if (vl == CONFIG_SPEED && vp == 0 && apdat_.sysSave_.ints[11] == 0)
@@ -1182,7 +1182,7 @@ namespace form
                             {
                                 g.SetColor(128, 128, 128);
                             }
-                            g.DrawString(CONFIG_VALUE_NAMES[vl][vp], (float)(vq[0] + (vq[1] - vq[0]) / 2), (float)vh, 2);
+                            g.DrawString(CONFIG_VALUE_NAMES[vl][vp], vq[0] + (vq[1] - vq[0]) / 2, vh, 2);
                             if (vl == CONFIG_SPEED && vp == 0 && apdat_.sysSave_.ints[11] == 0)
                             {
                                 continue;
@@ -1220,8 +1220,8 @@ namespace form
                                 surface.GameView.AddTouch(g, 6, vq[0] - 2, vh - 6, vq[1] - vq[0] + 4, vi, Tv(CONFIG_VALUES[vl], vt), TouchOption.Create().ExtendValues(131072 | vl));
                             }
                         }
-                        apdat_.resCom_.DrawSeb(g, (float)(vj - 7 - loopCounter_ % 20 / 5), (float)(vh + 4), 9, 3);
-                        apdat_.resCom_.DrawSeb(g, (float)(vk + loopCounter_ % 20 / 5), (float)(vh + 4), 9, 1);
+                        apdat_.resCom_.DrawSeb(g, vj - 7 - loopCounter_ % 20 / 5, vh + 4, 9, 3);
+                        apdat_.resCom_.DrawSeb(g, vk + loopCounter_ % 20 / 5, vh + 4, 9, 1);
                     }
                     vl++;
                     vh += vi;
@@ -1230,35 +1230,35 @@ namespace form
                 if (select_ == CONFIG_QUALITY)
                 {
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(LT("速度優先にすると一部の演出や"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)vh, 17);
-                    g.DrawString(LT("表示が削除されます"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)(vh + 18), 17);
+                    g.DrawString(LT("速度優先にすると一部の演出や"), vf[WNDRET_BOX_LEFT] + 15, vh, 17);
+                    g.DrawString(LT("表示が削除されます"), vf[WNDRET_BOX_LEFT] + 15, vh + 18, 17);
                 }
                 else if (select_ == CONFIG_SPEED)
                 {
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(LT("ゲームの動作速度を変更します"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)vh, 17);
+                    g.DrawString(LT("ゲームの動作速度を変更します"), vf[WNDRET_BOX_LEFT] + 15, vh, 17);
                     g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
-                    g.DrawString(LT("ｹﾞｰﾑをｸﾘｱすると変更できます"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)(vh + 18));
+                    g.DrawString(LT("ｹﾞｰﾑをｸﾘｱすると変更できます"), vf[WNDRET_BOX_LEFT] + 15, vh + 18);
                 }
                 else if (select_ == CONFIG_BGM || select_ == CONFIG_SE)
                 {
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(LT("ゲーム中のボリュームを"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)vh, 17);
-                    g.DrawString(LT("設定します"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)(vh + 18), 17);
+                    g.DrawString(LT("ゲーム中のボリュームを"), vf[WNDRET_BOX_LEFT] + 15, vh, 17);
+                    g.DrawString(LT("設定します"), vf[WNDRET_BOX_LEFT] + 15, vh + 18, 17);
                 }
                 else if (select_ == CONFIG_ORIENTATION)
                 {
                     if (kairo.common.cfg.Config.TRIAL_VERSION)
                     {
                         g.SetColor(Graphics.GetColorOfRGB(200, 0, 0));
-                        g.DrawString(LT("横画面モードは"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)vh, 17);
-                        g.DrawString(LT("正式版でご利用頂けます!!"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)(vh + 18), 17);
+                        g.DrawString(LT("横画面モードは"), vf[WNDRET_BOX_LEFT] + 15, vh, 17);
+                        g.DrawString(LT("正式版でご利用頂けます!!"), vf[WNDRET_BOX_LEFT] + 15, vh + 18, 17);
                     }
                     else
                     {
                         g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                        g.DrawString(LT("本体の向きに合わせて"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)vh, 17);
-                        g.DrawString(LT("画面を回転するか設定します"), (float)(vf[WNDRET_BOX_LEFT] + 15), (float)(vh + 18), 17);
+                        g.DrawString(LT("本体の向きに合わせて"), vf[WNDRET_BOX_LEFT] + 15, vh, 17);
+                        g.DrawString(LT("画面を回転するか設定します"), vf[WNDRET_BOX_LEFT] + 15, vh + 18, 17);
                     }
                 }
             }
@@ -1268,17 +1268,17 @@ namespace form
                 if (page_ == apdat_.manualTexts_.Length - 1)
                 {
                     g.SetColor(Graphics.GetColorOfRGB(30, 30, 30));
-                    g.DrawString(LT("このゲームについて"), (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2), (float)(vu[WNDRET_BOX_TOP] + 8), 2);
+                    g.DrawString(LT("このゲームについて"), vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2, vu[WNDRET_BOX_TOP] + 8, 2);
                     g.SetColor(AppData.COLOR_BLACK);
-                    g.DrawString(LT("開園ピクセル牧場") + " " + (kairo.common.cfg.Config.TRIAL_VERSION ? LT("Lite版") : string.Empty), (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2), (float)(vu[WNDRET_BOX_TOP] + 8 + 100), 2);
-                    g.DrawString(LT("(C)カイロソフト"), (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2), (float)(vu[WNDRET_BOX_TOP] + 8 + 116), 2);
+                    g.DrawString(LT("開園ピクセル牧場") + " " + (kairo.common.cfg.Config.TRIAL_VERSION ? LT("Lite版") : string.Empty), vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2, vu[WNDRET_BOX_TOP] + 8 + 100, 2);
+                    g.DrawString(LT("(C)カイロソフト"), vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2, vu[WNDRET_BOX_TOP] + 8 + 116, 2);
                     int vv = eventIds_[0];
-                    resEvents_[vv].seb[0].DrawFrame(g, (float)(vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2),
-                        (float)(vu[WNDRET_BOX_TOP] + 22), resEvents_[vv].img, 0, -1);
+                    resEvents_[vv].seb[0].DrawFrame(g, vu[WNDRET_BOX_LEFT] + vu[WNDRET_BOX_WIDTH] / 2,
+                        (vu[WNDRET_BOX_TOP] + 22), resEvents_[vv].img, 0, -1);
                 }
                 else
                 {
-                    textLay_.Draw(g, (float)(vu[WNDRET_BOX_LEFT] + 8), (float)(vu[WNDRET_BOX_TOP] + 14));
+                    textLay_.Draw(g, vu[WNDRET_BOX_LEFT] + 8, vu[WNDRET_BOX_TOP] + 14);
                 }
                 surface.GameView.AddTouch(2, TouchOption.Create(2));
             }
@@ -1292,7 +1292,7 @@ namespace form
                 int wb = Graphics.GetColorOfRGB(179, 179, 179);
                 int wc = Graphics.GetColorOfRGB(0, 162, 24);
                 AppData.FillRect3(g, vz, vy, vw, vx, wa, wb, wc);
-                AppData.DrawGradation(g, (float)(vz + 3), (float)(vy + 3), (float)(vw - 6), (float)(vx - 5), Graphics.GetColorOfRGB(0, 89, 15), Graphics.GetColorOfRGB(0, 151, 13));
+                AppData.DrawGradation(g, vz + 3, vy + 3, vw - 6, vx - 5, Graphics.GetColorOfRGB(0, 89, 15), Graphics.GetColorOfRGB(0, 151, 13));
                 int wd = 178;
                 int we = 164;
                 int wf = 120 - wd / 2;
@@ -1304,7 +1304,7 @@ namespace form
                 int wl = Graphics.GetColorOfRGB(104, 134, 212);
                 AppData.FillRect3(g, wf, wg, wd, we, wi, wj, wk);
                 g.SetColor(wl);
-                g.DrawRect((float)(wf + 5), (float)(wg + 3), (float)(wd - 10 - 1), (float)(we - 6 - 2));
+                g.DrawRect(wf + 5, wg + 3, wd - 10 - 1, we - 6 - 2);
                 int wm = 0;
                 if (pagesNum_ > 1)
                 {
@@ -1316,10 +1316,10 @@ namespace form
                     surface.GameView.AddTouch(g, 1, 193 + frame_ % 20 / 5, vy + 35, apdat_.resCom_.seb[9], 1, 18);
                 }
                 g.SetColor(Graphics.GetColorOfRGB(246, 245, 243));
-                g.DrawString(kairo.unity.util.StringUtil.Replace(text_, "<name>", apdat_.save_.strs[0]), 120f, (float)(vy + 29), 2);
-                textLay_.Draw(g, (float)(wf + 10), (float)(wg + 37), page_ * 18 * 6);
+                g.DrawString(kairo.unity.util.StringUtil.Replace(text_, "<name>", apdat_.save_.strs[0]), 120f, vy + 29, 2);
+                textLay_.Draw(g, wf + 10, wg + 37, page_ * 18 * 6);
                 g.SetColor(Graphics.GetColorOfRGB(39, 56, 84));
-                g.DrawString((page_ + 1) + "/" + pagesNum_, 120f, (float)(wh - 20), 2);
+                g.DrawString((page_ + 1) + "/" + pagesNum_, 120f, wh - 20, 2);
                 surface.GameView.AddTouch(2, TouchOption.Create(2));
             }
             else
@@ -1348,7 +1348,7 @@ namespace form
                         {
                             g.SetRenderMode(0, 128, 127);
                         }
-                        int[] wz = AppData.DrawGradationBox(g, (float)ww, (float)wx, (float)wt, (float)wu,
+                        int[] wz = AppData.DrawGradationBox(g, ww, wx, wt, wu,
                             Graphics.GetColorOfRGB(63, 39, 16), Graphics.GetColorOfRGB(198, 115, 6),
                             Graphics.GetColorOfRGB(207, 136, 47), Graphics.GetColorOfRGB(131, 86, 43), 0f);
                         if (wv != buildCategory_)
@@ -1373,8 +1373,8 @@ namespace form
                         {
                             xb = LT("？？？");
                         }
-                        TextLayout.Draw(g, xb, (float)(wz[0] + 4 + 8), (float)(wz[1] + 4), (float)(wz[2] - 8 - 3), (float)(wz[3] - 8 + 4), xa, 0, 34);
-                        apdat_.resCom_.seb[130].DrawFrame(g, (float)(wz[0] + 4), (float)(wz[1] + 7), apdat_.resCom_.img, wv, -1);
+                        TextLayout.Draw(g, xb, wz[0] + 4 + 8, wz[1] + 4, wz[2] - 8 - 3, wz[3] - 8 + 4, xa, 0, 34);
+                        apdat_.resCom_.seb[130].DrawFrame(g, wz[0] + 4, wz[1] + 7, apdat_.resCom_.img, wv, -1);
                         bool xc = false;
                         if (type_ == 10)
                         {
@@ -1405,12 +1405,12 @@ namespace form
                             if (loopCounter_ % 20 / 10 == 0)
                             {
                                 apdat_.resCom_.seb[45].DrawFrame(g,
-                                (float)(wz[0] + 1), (float)(wz[1] + 1), apdat_.resCom_.img, xe, -1);
+                                (wz[0] + 1), wz[1] + 1, apdat_.resCom_.img, xe, -1);
                             }
                         }
                         if (buildList_[wv].Length > 0)
                         {
-                            apdat_.DrawNumImage(g, 8, string.Empty, (long)buildList_[wv].Length,
+                            apdat_.DrawNumImage(g, 8, string.Empty, buildList_[wv].Length,
                                 string.Empty, wz[0] + wt, wz[1] + 1, 0, 4);
                         }
                     }
@@ -1424,7 +1424,7 @@ namespace form
                         apdat_.DrawVerticalScroll00(g, wo + (numMaxViewW_ * 103 - 8) + 3, wn,
                             8, xg + xf, -touchScroll_, xi, xg);
                     }
-                    g.ClipRect(0f, (float)(wn - 5), (float)VIEW_W, (float)(listViewH_ + 5), true);
+                    g.ClipRect(0f, wn - 5, VIEW_W, listViewH_ + 5, true);
                     if (view_.CheckFirstTouch(17))
                     {
                         surface.GameView.AddTouch(g, 17, -1000, -1000, 2000, 2000, 0, TouchOption.Drag(1, 1).Flag(32));
@@ -1460,7 +1460,7 @@ namespace form
                             {
                                 int[] xv = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, true);
                                 int xw = xp + 28;
-                                apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)xw, apdat_.resCom_.img, 1, -1);
+                                apdat_.resCom_.seb[24].DrawFrame(g, xo + 13 + 1, xw, apdat_.resCom_.img, 1, -1);
                                 if (select_ == xl)
                                 {
                                     xj = LT("撤去");
@@ -1471,7 +1471,7 @@ namespace form
                             {
                                 int[] xx = apdat_.DrawBuildBack(g, xo, xp, 95, 58, select_ == xl, true);
                                 int xy = xp + 28;
-                                apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)xy, apdat_.resCom_.img, 0, -1);
+                                apdat_.resCom_.seb[24].DrawFrame(g, xo + 13 + 1, xy, apdat_.resCom_.img, 0, -1);
                                 if (select_ == xl)
                                 {
                                     xj = LT("配置換え");
@@ -1511,7 +1511,7 @@ namespace form
                                     {
                                         g.SetRenderMode(0, 128, 127);
                                     }
-                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)yc, apdat_.resCom_.img, 3, -1);
+                                    apdat_.resCom_.seb[24].DrawFrame(g, xo + 13 + 1, yc, apdat_.resCom_.img, 3, -1);
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 255, 0);
@@ -1525,7 +1525,7 @@ namespace form
                                     {
                                         g.SetRenderMode(0, 128, 127);
                                     }
-                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)ye, apdat_.resCom_.img, 4, -1);
+                                    apdat_.resCom_.seb[24].DrawFrame(g, xo + 13 + 1, ye, apdat_.resCom_.img, 4, -1);
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 255, 0);
@@ -1539,7 +1539,7 @@ namespace form
                                     {
                                         g.SetRenderMode(0, 128, 127);
                                     }
-                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)yg, apdat_.resCom_.img, 9, -1);
+                                    apdat_.resCom_.seb[24].DrawFrame(g, xo + 13 + 1, yg, apdat_.resCom_.img, 9, -1);
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 255, 0);
@@ -1553,7 +1553,7 @@ namespace form
                                     {
                                         g.SetRenderMode(0, 128, 127);
                                     }
-                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)yi, apdat_.resCom_.img, 5, -1);
+                                    apdat_.resCom_.seb[24].DrawFrame(g, xo + 13 + 1, yi, apdat_.resCom_.img, 5, -1);
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 255, 0);
@@ -1567,7 +1567,7 @@ namespace form
                                     {
                                         g.SetRenderMode(0, 128, 127);
                                     }
-                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)yk, apdat_.resCom_.img, 6, -1);
+                                    apdat_.resCom_.seb[24].DrawFrame(g, xo + 13 + 1, yk, apdat_.resCom_.img, 6, -1);
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 255, 0);
@@ -1581,7 +1581,7 @@ namespace form
                                     {
                                         g.SetRenderMode(0, 128, 127);
                                     }
-                                    apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13 + 1), (float)ym, apdat_.resCom_.img, 2, -1);
+                                    apdat_.resCom_.seb[24].DrawFrame(g, xo + 13 + 1, ym, apdat_.resCom_.img, 2, -1);
                                     if (!xz)
                                     {
                                         g.SetRenderMode(0, 255, 0);
@@ -1592,7 +1592,7 @@ namespace form
                                     DrawChipModelPanel(g, xo, xp, 95, 58, xu.id_, -1, true, xz, select_ == xl, false);
                                     if (xu.type_ == 16 && update_ / 10 % 2 == 0)
                                     {
-                                        apdat_.resCom_.seb[24].DrawFrame(g, (float)(xo + 13), (float)(xp + 20), apdat_.resCom_.img, 7, -1);
+                                        apdat_.resCom_.seb[24].DrawFrame(g, xo + 13, xp + 20, apdat_.resCom_.img, 7, -1);
                                     }
                                 }
                                 if (type_ == 10)
@@ -1608,8 +1608,8 @@ namespace form
                                         int yo = 0;
                                         if (loopCounter_ % 20 / 10 == 0)
                                         {
-                                            apdat_.resCom_.seb[45].DrawFrame(g, (float)(xo - 3),
-                                            (float)(xp - 3), apdat_.resCom_.img, yo, -1);
+                                            apdat_.resCom_.seb[45].DrawFrame(g, xo - 3,
+                                            (xp - 3), apdat_.resCom_.img, yo, -1);
                                         }
                                     }
                                     if (xu.Check(64))
@@ -1634,11 +1634,11 @@ namespace form
                                     string yr = kairo.unity.util.StringUtil.Replace(LT("設置<0>"), java.lang.JString.ValueOf(yq));
                                     if (AppData.IsWeakDrawDevice())
                                     {
-                                        AppData.DrawStringShadow(g, yr, (float)(xo + 95 + 5), (float)(xp - 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 4, 9);
+                                        AppData.DrawStringShadow(g, yr, xo + 95 + 5, xp - 2, AppData.COLOR_BLACK, AppData.COLOR_WHITE, 4, 9);
                                     }
                                     else
                                     {
-                                        AppData.DrawStringBold(g, yr, (float)(xo + 95 + 5), (float)(xp - 2), AppData.COLOR_BLACK, AppData.COLOR_WHITE, 4, 9);
+                                        AppData.DrawStringBold(g, yr, xo + 95 + 5, xp - 2, AppData.COLOR_BLACK, AppData.COLOR_WHITE, 4, 9);
                                     }
                                 }
                             }
@@ -1646,33 +1646,33 @@ namespace form
                             {
                                 if (xu != null && xu.id_ == 19)
                                 {
-                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + 29 + 6), apdat_.resCom_.img, -1);
+                                    apdat_.resCom_.seb[0].Draw(g, xm + 95, xn + 29 + 6, apdat_.resCom_.img, -1);
                                 }
                             }
                             else if (type_ == 10 && apdat_.yuudouTextData_[3].state_ == 1)
                             {
                                 if (xu != null && xu.id_ == 17)
                                 {
-                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + 29 + 6), apdat_.resCom_.img, -1);
+                                    apdat_.resCom_.seb[0].Draw(g, xm + 95, xn + 29 + 6, apdat_.resCom_.img, -1);
                                 }
                             }
                             else if (apdat_.yuudouTextData_[12].state_ == 1)
                             {
                                 if (xu != null && xu.id_ == 18)
                                 {
-                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + 29 + 6), apdat_.resCom_.img, -1);
+                                    apdat_.resCom_.seb[0].Draw(g, xm + 95, xn + 29 + 6, apdat_.resCom_.img, -1);
                                 }
                             }
                             else if (type_ == 10 && apdat_.yuudouTextData_[5].state_ == 1)
                             {
                                 if (xu != null && xu.type_ == 16)
                                 {
-                                    apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + 29 + 6), apdat_.resCom_.img, -1);
+                                    apdat_.resCom_.seb[0].Draw(g, xm + 95, xn + 29 + 6, apdat_.resCom_.img, -1);
                                 }
                             }
                             else if (xl == select_)
                             {
-                                apdat_.resCom_.seb[0].Draw(g, (float)(xm + 95), (float)(xn + 29 + 6), apdat_.resCom_.img, -1);
+                                apdat_.resCom_.seb[0].Draw(g, xm + 95, xn + 29 + 6, apdat_.resCom_.img, -1);
                             }
                         }
                         AddScrollListTouch(g, xo, xp, 95, 58, wn, xg, xl, 21);
@@ -1681,7 +1681,7 @@ namespace form
                     string ys = "<co=0,0,255>" + xj + "</co>\n" + xk;
                     int[] yt = apdat_.DrawBottomBox(g, (VIEW_W - 240) / 2 + 60, VIEW_H - 42 + 1);
                     g.PushFont(8);
-                    TextLayout.Draw(g, ys, (float)(yt[0] + 3), (float)(yt[1] + 2), (float)(yt[2] - 6), (float)(yt[3] - 4), AppData.COLOR_BLACK, 1, 17);
+                    TextLayout.Draw(g, ys, yt[0] + 3, yt[1] + 2, yt[2] - 6, yt[3] - 4, AppData.COLOR_BLACK, 1, 17);
                     g.PopFont();
                 }
                 else

@@ -164,7 +164,7 @@ namespace form
 				{
 					
 					Human human = new Human(1, 100);
-					((java.util.Vector) ary1_).AddElement(human);
+					ary1_.AddElement(human);
 				}
 			}
 			else if
@@ -214,9 +214,9 @@ namespace form
 					
 					
 					bool find = false;
-					for (int j = 0; j < ((java.util.Vector) categories[category]).Size(); j++)
+					for (int j = 0; j < categories[category].Size(); j++)
 					{
-						int[] build = (int[]) ((java.util.Vector) categories[category]).ElementAt(j);
+						int[] build = (int[]) categories[category].ElementAt(j);
 						ChipModel model = building.GetModel();
 						if (model.id_ == 17 && building.hatake_.data_ != null && building.hatake_.data_.type_ == 3)
 						{
@@ -253,7 +253,7 @@ namespace form
 						{
 							model = apdat_.chipModels_[model.refId_];
 						}
-						((java.util.Vector) categories[category]).AddElement(new int[]{model.id_, 1});
+						categories[category].AddElement(new int[]{model.id_, 1});
 					}
 				}
 
@@ -262,24 +262,24 @@ namespace form
 				{
 					ary1 = categories[k];
 					
-					for (int i = 0; i < ((java.util.Vector) ary1).Size() - 1; i++)
+					for (int i = 0; i < ary1.Size() - 1; i++)
 					{
 						
-						for (int j = ((java.util.Vector) ary1).Size() - 1; j > i; j--)
+						for (int j = ary1.Size() - 1; j > i; j--)
 						{
 							
 
 							// 前半分が値が大きかったら
-							int[] beforehalf = (int[]) ((java.util.Vector) ary1).ElementAt(j - 1);
-							int[] afterhalf = (int[]) ((java.util.Vector) ary1).ElementAt(j);
+							int[] beforehalf = (int[]) ary1.ElementAt(j - 1);
+							int[] afterhalf = (int[]) ary1.ElementAt(j);
 							
 							
 							if (apdat_.chipModels_[beforehalf[0]].sort_ > apdat_.chipModels_[afterhalf[0]].sort_)
 							{
 								// 入れ替える
-								object swap = ((java.util.Vector) ary1).ElementAt(j);
-								((java.util.Vector) ary1).SetElementAt(((java.util.Vector) ary1).ElementAt(j - 1), j);
-								((java.util.Vector) ary1).SetElementAt(swap, j - 1);
+								object swap = ary1.ElementAt(j);
+								ary1.SetElementAt(ary1.ElementAt(j - 1), j);
+								ary1.SetElementAt(swap, j - 1);
 							}
 							
 						}
@@ -291,10 +291,10 @@ namespace form
 				{
 					ary1 = categories[k];
 					
-					buildList_[k] = new int[((java.util.Vector) ary1).Size()][];
-					for (int i = 0; i < ((java.util.Vector) ary1).Size(); i++)
+					buildList_[k] = new int[ary1.Size()][];
+					for (int i = 0; i < ary1.Size(); i++)
 					{
-						int[] build = (int[]) ((java.util.Vector) ary1).ElementAt(i);
+						int[] build = (int[]) ary1.ElementAt(i);
 						if (build[0] == 19)
 						{
 							// 数を計算
@@ -457,7 +457,7 @@ namespace form
 				CharaCategoryData category = chara_.GetCharaCategory();
 				for (int i = 0; i < apdat_.characters_.Length; i++)
 				{
-					Character chara = (Character) apdat_.characters_[i];
+					Character chara = apdat_.characters_[i];
 					if (chara == null)
 						continue ;
 					if (!chara.Check(8))
@@ -468,36 +468,36 @@ namespace form
 					if (chara.state_ == 1)
 					{
 						bool find = false;
-						for (int j = 0; j < ((java.util.Vector) ary2_).Size(); j++)
+						for (int j = 0; j < ary2_.Size(); j++)
 						{
-							Character character2 = (Character) ((java.util.Vector) ary2_).ElementAt(j);
+							Character character2 = (Character) ary2_.ElementAt(j);
 							if (character2.state_ == 1)
 							{
 								if (chara.sort_ < character2.sort_)
 								{
-									((java.util.Vector) ary2_).InsertElementAt(chara, j);
+									ary2_.InsertElementAt(chara, j);
 									find = true;
 									break;
 								}
 							}
 							else
 							{
-								((java.util.Vector) ary2_).InsertElementAt(chara, j);
+								ary2_.InsertElementAt(chara, j);
 								find = true;
 								break;
 							}
 						}
 						if (!find)
 						{
-							((java.util.Vector) ary2_).AddElement(chara);
+							ary2_.AddElement(chara);
 						}
 					}
 					else
 					{
 						bool find = false;
-						for (int j = 0; j < ((java.util.Vector) ary2_).Size(); j++)
+						for (int j = 0; j < ary2_.Size(); j++)
 						{
-							Character character2 = (Character) ((java.util.Vector) ary2_).ElementAt(j);
+							Character character2 = (Character) ary2_.ElementAt(j);
 							if (character2.state_ == 1)
 							{
 								continue ;
@@ -505,14 +505,14 @@ namespace form
 							
 							if (chara.sort_ < character2.sort_)
 							{
-								((java.util.Vector) ary2_).InsertElementAt(chara, j);
+								ary2_.InsertElementAt(chara, j);
 								find = true;
 								break;
 							}
 						}
 						if (!find)
 						{
-							((java.util.Vector) ary2_).AddElement(chara);
+							ary2_.AddElement(chara);
 						}
 					}
 				}
@@ -573,9 +573,9 @@ namespace form
 					{
 						int[] combination = building.combinations_.ElementAt(i);
 						bool find = false;
-						for (int j = 0; j < ((java.util.Vector) ary2_).Size(); j++)
+						for (int j = 0; j < ary2_.Size(); j++)
 						{
-							int[] item = (int[]) ((java.util.Vector) ary2_).ElementAt(j);
+							int[] item = (int[]) ary2_.ElementAt(j);
 							if (combination[0] == item[0])
 							{
 								item[1] += combination[1];
@@ -586,7 +586,7 @@ namespace form
 						if (!find)
 						{
 							int[] item = AppData.ArrayCopy(combination);
-							((java.util.Vector) ary2_).AddElement(item);
+							ary2_.AddElement(item);
 						}
 					}
 				}
@@ -614,7 +614,7 @@ namespace form
 				
 				if (hatakedata_ != null && ary1_ != null)
 				{
-					select_ = ((java.util.Vector) ary1_).IndexOf(hatakedata_);
+					select_ = ary1_.IndexOf(hatakedata_);
 				}
 				
 				if (type_ == 35)
@@ -630,9 +630,9 @@ namespace form
 						{
 							int[] combination = combinations.ElementAt(i);
 							bool find = false;
-							for (int j = 0; j < ((java.util.Vector) ary2_).Size(); j++)
+							for (int j = 0; j < ary2_.Size(); j++)
 							{
-								int[] item = (int[]) ((java.util.Vector) ary2_).ElementAt(j);
+								int[] item = (int[]) ary2_.ElementAt(j);
 								if (combination[0] == item[0])
 								{
 									item[1] += combination[1];
@@ -643,13 +643,13 @@ namespace form
 							if (!find)
 							{
 								int[] item = AppData.ArrayCopy(combination);
-								((java.util.Vector) ary2_).AddElement(item);
+								ary2_.AddElement(item);
 							}
 						}
 					}
 					
 					listViewH_ = 99;
-					numElements_ = ((java.util.Vector) ary2_).Size();
+					numElements_ = ary2_.Size();
 					numMaxElements_ = numElements_;
 					numMaxViewW_ = 1;
 					numMaxViewH_ = listViewH_ / 16;
@@ -688,11 +688,11 @@ namespace form
 					{
 						list1_[i] = human.salary_ * 10;
 					}
-					((java.util.Vector) ary1_).AddElement(human);
+					ary1_.AddElement(human);
 				}
 				page_ = 0;
 				
-				if (((java.util.Vector) ary1_).Size() == 0)
+				if (ary1_.Size() == 0)
 					return Pop();
 				
 				if (apdat_.CheckAlreadyEvent(17) == false)
@@ -704,7 +704,7 @@ namespace form
 				ary1_ = apdat_.GetResidentList();
 				if (human_ != null)
 				{
-					int index = ((java.util.Vector) ary1_).IndexOf(human_);
+					int index = ary1_.IndexOf(human_);
 					if (index != - 1)
 					{
 						select_ = index;
@@ -718,7 +718,7 @@ namespace form
 				}
 
 				listViewH_ = VIEW_H - 61 - 42;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 1;
 				numMaxViewH_ = listViewH_ / 24;
@@ -741,15 +741,15 @@ namespace form
 						continue ;
 					if (i == value1_)
 					{
-						page_ = ((java.util.Vector) ary1_).Size();
+						page_ = ary1_.Size();
 					}
 					
-					((java.util.Vector) ary1_).AddElement(apdat_.charaCategoryData_[i]);
+					ary1_.AddElement(apdat_.charaCategoryData_[i]);
 				}
 				
 				for (int i = 0; i < apdat_.characters_.Length; i++)
 				{
-					Character chara = (Character) apdat_.characters_[i];
+					Character chara = apdat_.characters_[i];
 					if (chara == null)
 						continue ;
 					if (!chara.Check(8))
@@ -760,36 +760,36 @@ namespace form
 					if (chara.state_ == 1)
 					{
 						bool find = false;
-						for (int j = 0; j < ((java.util.Vector) ary2_).Size(); j++)
+						for (int j = 0; j < ary2_.Size(); j++)
 						{
-							Character character2 = (Character) ((java.util.Vector) ary2_).ElementAt(j);
+							Character character2 = (Character) ary2_.ElementAt(j);
 							if (character2.state_ == 1)
 							{
 								if (chara.sort_ < character2.sort_)
 								{
-									((java.util.Vector) ary2_).InsertElementAt(chara, j);
+									ary2_.InsertElementAt(chara, j);
 									find = true;
 									break;
 								}
 							}
 							else
 							{
-								((java.util.Vector) ary2_).InsertElementAt(chara, j);
+								ary2_.InsertElementAt(chara, j);
 								find = true;
 								break;
 							}
 						}
 						if (!find)
 						{
-							((java.util.Vector) ary2_).AddElement(chara);
+							ary2_.AddElement(chara);
 						}
 					}
 					else
 					{
 						bool find = false;
-						for (int j = 0; j < ((java.util.Vector) ary2_).Size(); j++)
+						for (int j = 0; j < ary2_.Size(); j++)
 						{
-							Character character2 = (Character) ((java.util.Vector) ary2_).ElementAt(j);
+							Character character2 = (Character) ary2_.ElementAt(j);
 							if (character2.state_ == 1)
 							{
 								continue ;
@@ -797,20 +797,20 @@ namespace form
 							
 							if (chara.sort_ < character2.sort_)
 							{
-								((java.util.Vector) ary2_).InsertElementAt(chara, j);
+								ary2_.InsertElementAt(chara, j);
 								find = true;
 								break;
 							}
 						}
 						if (!find)
 						{
-							((java.util.Vector) ary2_).AddElement(chara);
+							ary2_.AddElement(chara);
 						}
 					}
 				}
 				
 				listViewH_ = 153;
-				numElements_ = ((java.util.Vector) ary2_).Size();
+				numElements_ = ary2_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 1;
 				numMaxViewH_ = listViewH_ / 16;
@@ -824,9 +824,9 @@ namespace form
 					value0_ = 1;
 
 					int index = 0;
-					for(int i=0;i<((java.util.Vector) ary2_).Size();i++)
+					for(int i=0;i<ary2_.Size();i++)
 					{
-						Character b = (Character) ((java.util.Vector) ary2_).ElementAt(i);
+						Character b = (Character) ary2_.ElementAt(i);
 						if(b == chara_)
 						{
 							index = i;
@@ -853,11 +853,11 @@ namespace form
 						continue ;
 					if (apdat_.charaCategoryData_[i].GetCustomerNum() == 0)
 						continue ;
-					((java.util.Vector) ary1_).AddElement(apdat_.charaCategoryData_[i]);
+					ary1_.AddElement(apdat_.charaCategoryData_[i]);
 				}
 
 				listViewH_ = VIEW_H - 61 - 2 - 42;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = ((VIEW_W - 4 - 4 - 9 - 2) / 208);
 				numMaxViewH_ = listViewH_ / 24;
@@ -894,26 +894,26 @@ namespace form
 						continue ;
 					
 					bool found = false;
-					for (int j = 0; j < ((java.util.Vector) ary1_).Size(); j++)
+					for (int j = 0; j < ary1_.Size(); j++)
 					{
-						ItemData itemData = (ItemData) ((java.util.Vector) ary1_).ElementAt(j);
+						ItemData itemData = (ItemData) ary1_.ElementAt(j);
 						if (apdat_.itemData_[i].sort_ < itemData.sort_)
 						{
 							
-							((java.util.Vector) ary1_).InsertElementAt(apdat_.itemData_[i], j);
+							ary1_.InsertElementAt(apdat_.itemData_[i], j);
 							found = true;
 							break;
 						}
 					}
 					if (!found)
 					{
-						((java.util.Vector) ary1_).AddElement(apdat_.itemData_[i]);
+						ary1_.AddElement(apdat_.itemData_[i]);
 					}
 				}
 
 				listViewH_ = VIEW_H - 37 - 42 - 22;
 				touchScroll_ = 0;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 1;
 				numMaxViewH_ = listViewH_ / 59;
@@ -935,7 +935,7 @@ namespace form
 				ary1_ = apdat_.GetFindAisyouList();
 
 				listViewH_ = VIEW_H - 61 - 42;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 1;
 				numMaxViewH_ = listViewH_ / 24;
@@ -951,7 +951,7 @@ namespace form
 				ary1_ = apdat_.GetFindAisyouList();
 
 				listViewH_ = VIEW_H - 37 - 42;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 1;
 				numMaxViewH_ = listViewH_ / 92;
@@ -977,26 +977,26 @@ namespace form
 						continue ;
 					
 					bool found = false;
-					for (int j = 0; j < ((java.util.Vector) ary1_).Size(); j++)
+					for (int j = 0; j < ary1_.Size(); j++)
 					{
-						ItemData itemData = (ItemData) ((java.util.Vector) ary1_).ElementAt(j);
+						ItemData itemData = (ItemData) ary1_.ElementAt(j);
 						if (apdat_.itemData_[i].sort_ < itemData.sort_)
 						{
 							
-							((java.util.Vector) ary1_).InsertElementAt(apdat_.itemData_[i], j);
+							ary1_.InsertElementAt(apdat_.itemData_[i], j);
 							found = true;
 							break;
 						}
 					}
 					if (!found)
 					{
-						((java.util.Vector) ary1_).AddElement(apdat_.itemData_[i]);
+						ary1_.AddElement(apdat_.itemData_[i]);
 					}
 				}
 				
 				listViewH_ = VIEW_H - 37 - 42;
 				touchScroll_ = 0;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = ((VIEW_W - 4 - 4 - 9 - 2) / ITEM_LIST_STEP_X);
 				numMaxViewH_ = listViewH_ / 76;
@@ -1023,12 +1023,12 @@ namespace form
 				ary1_ = new java.util.Vector();
 				
 				java.util.Vector<ZissekiData> ary0 = new java.util.Vector<ZissekiData>();
-				((java.util.Vector) ary1_).AddElement(ary0);
+				ary1_.AddElement(ary0);
 				
 				for (int i = 1; i < ZissekiData.CATEGORY_NAME.Length; i++)
 				{
 					java.util.Vector<ZissekiData> ary = new java.util.Vector<ZissekiData>();
-					((java.util.Vector) ary1_).AddElement(ary);
+					ary1_.AddElement(ary);
 					for (int j = 0; j < apdat_.zissekiData_.Length; j++)
 					{
 						if (apdat_.zissekiData_[j] == null)
@@ -1100,12 +1100,12 @@ namespace form
 							continue ;
 						
 						bool found = false;
-						for (int k = 0; k < ((java.util.Vector) ary).Size(); k++)
+						for (int k = 0; k < ary.Size(); k++)
 						{
-							HatakeData data = (HatakeData) ((java.util.Vector) ary).ElementAt(k);
+							HatakeData data = (HatakeData) ary.ElementAt(k);
 							if (apdat_.hatakeData_[j].new_ && !data.new_)
 							{
-								((java.util.Vector) ary).InsertElementAt(apdat_.hatakeData_[j], k);
+								ary.InsertElementAt(apdat_.hatakeData_[j], k);
 								found = true;
 								break;
 							}
@@ -1114,17 +1114,17 @@ namespace form
 							
 							if (apdat_.hatakeData_[j].sort_ > data.sort_)
 							{
-								((java.util.Vector) ary).InsertElementAt(apdat_.hatakeData_[j], k);
+								ary.InsertElementAt(apdat_.hatakeData_[j], k);
 								found = true;
 								break;
 							}
 						}
 						if (!found)
 						{
-							((java.util.Vector) ary).AddElement(apdat_.hatakeData_[j]);
+							ary.AddElement(apdat_.hatakeData_[j]);
 						}
 					}
-					((java.util.Vector) ary1_).AddElement(ary);
+					ary1_.AddElement(ary);
 				}
 
 				if (mapchip_ != null)
@@ -1140,11 +1140,11 @@ namespace form
 					}
 				}
 				
-				java.util.Vector v = (java.util.Vector) ((java.util.Vector) ary1_).ElementAt(page_);
+				java.util.Vector v = (java.util.Vector) ary1_.ElementAt(page_);
 				
 				listViewH_ = VIEW_H - 37 - 42;
 				touchScroll_ = 0;
-				numElements_ = ((java.util.Vector) v).Size();
+				numElements_ = v.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = ((VIEW_W - 4 - 4 - 9 - 2) / 66);
 				numMaxViewH_ = listViewH_ / 66;
@@ -1177,12 +1177,12 @@ namespace form
 							continue ;
 						
 						bool found = false;
-						for (int k = 0; k < ((java.util.Vector) ary).Size(); k++)
+						for (int k = 0; k < ary.Size(); k++)
 						{
-							HatakeData data = (HatakeData) ((java.util.Vector) ary).ElementAt(k);
+							HatakeData data = (HatakeData) ary.ElementAt(k);
 							if (apdat_.hatakeData_[j].new_ && !data.new_)
 							{
-								((java.util.Vector) ary).InsertElementAt(apdat_.hatakeData_[j], k);
+								ary.InsertElementAt(apdat_.hatakeData_[j], k);
 								found = true;
 								break;
 							}
@@ -1191,17 +1191,17 @@ namespace form
 							
 							if (apdat_.hatakeData_[j].sort_ > data.sort_)
 							{
-								((java.util.Vector) ary).InsertElementAt(apdat_.hatakeData_[j], k);
+								ary.InsertElementAt(apdat_.hatakeData_[j], k);
 								found = true;
 								break;
 							}
 						}
 						if (!found)
 						{
-							((java.util.Vector) ary).AddElement(apdat_.hatakeData_[j]);
+							ary.AddElement(apdat_.hatakeData_[j]);
 						}
 					}
-					((java.util.Vector) ary1_).AddElement(ary);
+					ary1_.AddElement(ary);
 				}
 				
 				if (mapchip_ != null)
@@ -1242,11 +1242,11 @@ namespace form
 					}
 				}
 				
-				java.util.Vector v = (java.util.Vector) ((java.util.Vector) ary1_).ElementAt(page_);
+				java.util.Vector v = (java.util.Vector) ary1_.ElementAt(page_);
 				
 				listViewH_ = VIEW_H - 67 - 42;
 				touchScroll_ = 0;
-				numElements_ = ((java.util.Vector) v).Size();
+				numElements_ = v.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = ((VIEW_W - 4 - 4 - 9 - 2) / 66);
 				numMaxViewH_ = listViewH_ / 66;
@@ -1325,12 +1325,12 @@ namespace form
 						continue ;
 
 					
-					((java.util.Vector) ary1_).AddElement(apdat_.equipData_[i]);
+					ary1_.AddElement(apdat_.equipData_[i]);
 				}
 
 
 				listViewH_ = VIEW_H - 37 - 42;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 1;
 				numMaxViewH_ = listViewH_ / 36;
@@ -1388,7 +1388,7 @@ namespace form
 					int[] build = new int[2];
 					build[0] = equipData.zairyou_[i][0];
 					build[1] = equipData.zairyou_[i][1];
-					((java.util.Vector) ary1_).AddElement(build);
+					ary1_.AddElement(build);
 				}
 				for (int i = 0; i < human_.soubi_zairyou_.Length; i++)
 				{
@@ -1397,7 +1397,7 @@ namespace form
 					int[] build = new int[2];
 					build[0] = human_.soubi_zairyou_[i][0];
 					build[1] = human_.soubi_zairyou_[i][1];
-					((java.util.Vector) ary1_).AddElement(build);
+					ary1_.AddElement(build);
 					human_.soubi_zairyou_[i][0] = - 1; // クリア
 					human_.soubi_zairyou_[i][1] = - 1;
 				}
@@ -1413,8 +1413,8 @@ namespace form
 				(type_ == 42)
 			{
 				ary1_ = new java.util.Vector();
-				((java.util.Vector) ary1_).AddElement(human_.equip_[equip_.equipData_.type_]);
-				((java.util.Vector) ary1_).AddElement(equip_);
+				ary1_.AddElement(human_.equip_[equip_.equipData_.type_]);
+				ary1_.AddElement(equip_);
 			}
 			else if
 				(type_ == 12 || type_ == 52)
@@ -1422,7 +1422,7 @@ namespace form
 				if (ary1_ == null)
 				{
 					ary1_ = apdat_.GetResidentList();
-					page_ = ((java.util.Vector) ary1_).IndexOf(human_);
+					page_ = ary1_.IndexOf(human_);
 				}
 				
 				if (type_ == 12 && human_.home_ != null)
@@ -1435,9 +1435,9 @@ namespace form
 					{
 						int[] combination = chairman.combinations_.ElementAt(i);
 						bool find = false;
-						for (int j = 0; j < ((java.util.Vector) ary2_).Size(); j++)
+						for (int j = 0; j < ary2_.Size(); j++)
 						{
-							int[] item = (int[]) ((java.util.Vector) ary2_).ElementAt(j);
+							int[] item = (int[]) ary2_.ElementAt(j);
 							if (combination[0] == item[0])
 							{
 								item[1] += combination[1];
@@ -1448,12 +1448,12 @@ namespace form
 						if (!find)
 						{
 							int[] item = AppData.ArrayCopy(combination);
-							((java.util.Vector) ary2_).AddElement(item);
+							ary2_.AddElement(item);
 						}
 					}
 					
 					listViewH_ = 114;
-					numElements_ = ((java.util.Vector) ary2_).Size();
+					numElements_ = ary2_.Size();
 					numMaxElements_ = numElements_;
 					numMaxViewW_ = 1;
 					numMaxViewH_ = listViewH_ / 16;
@@ -1466,8 +1466,8 @@ namespace form
 			{
 				
 				ary1_ = new java.util.Vector();
-				((java.util.Vector) ary1_).AddElement(human_.home_);
-				((java.util.Vector) ary1_).AddElement(mapchip_.GetBuilding());
+				ary1_.AddElement(human_.home_);
+				ary1_.AddElement(mapchip_.GetBuilding());
 			}
 			else if
 				(type_ == 70)
@@ -1479,16 +1479,16 @@ namespace form
 					Human human = apdat_.GetHuman(record.humanId_);
 					if (human == null)
 						continue ;
-					if (((java.util.Vector) ary1_).Contains(human))
+					if (ary1_.Contains(human))
 						continue ;
 					
-					((java.util.Vector) ary1_).AddElement(human);
+					ary1_.AddElement(human);
 				}
 				
 				ary2_ = new java.util.Vector();
-				((java.util.Vector) ary2_).AddElement(apdat_.characters_[300]);
-				((java.util.Vector) ary2_).AddElement(apdat_.characters_[301]);
-				((java.util.Vector) ary2_).AddElement(apdat_.characters_[302]);
+				ary2_.AddElement(apdat_.characters_[300]);
+				ary2_.AddElement(apdat_.characters_[301]);
+				ary2_.AddElement(apdat_.characters_[302]);
 				
 				listViewH_ = 120;
 				numElements_ = itemKouka_.records_.Size();
@@ -1522,17 +1522,17 @@ namespace form
 				{
 					if (apdat_.rankingData_[r] == null)
 						continue ;
-					((java.util.Vector) ary1_).AddElement(apdat_.rankingData_[r]);
+					ary1_.AddElement(apdat_.rankingData_[r]);
 				}
 
 
-				RankingData.sRanking = new int[((java.util.Vector) ary1_).Size()];
-				RankingData.sRankingStartFrame = new int[((java.util.Vector) ary1_).Size()];
-				RankingData.sRankingEffectFrame = new int[((java.util.Vector) ary1_).Size()];
+				RankingData.sRanking = new int[ary1_.Size()];
+				RankingData.sRankingStartFrame = new int[ary1_.Size()];
+				RankingData.sRankingEffectFrame = new int[ary1_.Size()];
 				
-				for (int i = 0; i < ((java.util.Vector) ary1_).Size(); i++)
+				for (int i = 0; i < ary1_.Size(); i++)
 				{
-					RankingData data = (RankingData) ((java.util.Vector) ary1_).ElementAt(i);
+					RankingData data = (RankingData) ary1_.ElementAt(i);
 					RankingData.sRanking[i] = data.GetRanking();
 					RankingData.sRankingStartFrame[i] = i * 45 + 30;
 					RankingData.sRankingEffectFrame[i] = RankingData.sRankingStartFrame[i] + 15;
@@ -1558,17 +1558,17 @@ namespace form
 					
 					if (apdat_.contest_ != null && ReferenceEquals(apdat_.contest_.data_, apdat_.contestData_[i]))
 					{
-						((java.util.Vector) ary1_).InsertElementAt(apdat_.contestData_[i], 0);
+						ary1_.InsertElementAt(apdat_.contestData_[i], 0);
 					}
 					else
 					{
-						((java.util.Vector) ary1_).AddElement(apdat_.contestData_[i]);
+						ary1_.AddElement(apdat_.contestData_[i]);
 					}
 					apdat_.contestData_[i].new_ = false;
 				}
 				
 				listViewH_ = VIEW_H - 61 - 42;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 1;
 				numMaxViewH_ = listViewH_ / 24;
@@ -1604,7 +1604,7 @@ namespace form
 				Human pl = new Human(0, chara.characterIndex_);
 				pl.accessory_ = chara.accessory_;
 				ary1_ = new java.util.Vector();
-				((java.util.Vector) ary1_).AddElement(pl);
+				ary1_.AddElement(pl);
 				
 
 				java.util.Vector v = apdat_.GetAllCustomerList();
@@ -1619,15 +1619,15 @@ namespace form
 					Character character = (Character) v.ElementAt(rnd);
 					Human other = new Human(1, character.id_);
 					other.map_ = apdat_.scene_.GetTownMap();
-					((java.util.Vector) ary1_).AddElement(other);
+					ary1_.AddElement(other);
 				}
 				
 				
 				int[][] pos = new int[][]{new int[]{93, 169}, new int[]{40, 169}, new int[]{146, 169}, new int[]{199, 169}};
 				
-				for (int i = 0; i < ((java.util.Vector) ary1_).Size(); i++)
+				for (int i = 0; i < ary1_.Size(); i++)
 				{
-					Human human = (Human) ((java.util.Vector) ary1_).ElementAt(i);
+					Human human = (Human) ary1_.ElementAt(i);
 					human.x_ = pos[i][0];
 					human.y_ = pos[i][1];
 				}
@@ -1668,8 +1668,8 @@ namespace form
 				
 				
 				
-				list1_ = new int[((java.util.Vector) ary1_).Size()];
-				list2_ = new int[((java.util.Vector) ary1_).Size()];
+				list1_ = new int[ary1_.Size()];
+				list2_ = new int[ary1_.Size()];
 				
 				for (int i = 0; i < list1_.Length; i++)
 				{
@@ -1704,7 +1704,7 @@ namespace form
 				textLayout.SetAnchor(34);
 				String message = MyFormBase.LT("審査員の投票も終了し…\nいよいよ結果が発表される模様です!!");
 				textLayout.SetText(message);
-				((java.util.Vector) ary2_).AddElement(textLayout);
+				ary2_.AddElement(textLayout);
 				
 				textLayout = new TextLayout();
 				textLayout.SetSize(layout[4], layout[5]);
@@ -1714,7 +1714,7 @@ namespace form
 				textLayout.SetAnchor(34);
 				message = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("果たして<co=0,0,255><0></co>は\n優勝することができるでしょうか…"), apdat_.save_.strs[0]);
 				textLayout.SetText(message);
-				((java.util.Vector) ary2_).AddElement(textLayout);
+				ary2_.AddElement(textLayout);
 
 				textLayout = new TextLayout();
 				textLayout.SetSize(layout[4], layout[5]);
@@ -1728,7 +1728,7 @@ namespace form
 					message = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("なんと!優勝することができました!!\nおめでとうございます!!"), apdat_.save_.strs[0]);
 				}
 				textLayout.SetText(message);
-				((java.util.Vector) ary2_).AddElement(textLayout);
+				ary2_.AddElement(textLayout);
 				
 				apdat_.ExecEvent(54, null, null);
 			}
@@ -1746,7 +1746,7 @@ namespace form
 				ChipModel v = chipModel_;
 				if (v.syouhin_ != - 1)
 				{
-					((java.util.Vector) ary1_).AddElement(apdat_.syouhinData_[v.syouhin_]);
+					ary1_.AddElement(apdat_.syouhinData_[v.syouhin_]);
 				}
 				
 				
@@ -1773,7 +1773,7 @@ namespace form
 							SyouhinData syouhin2 = apdat_.syouhinData_[syouhin[0]];
 							if (syouhinData == syouhin2)
 							{
-								((java.util.Vector) ary1_).InsertElementAt(syouhinData, top++);
+								ary1_.InsertElementAt(syouhinData, top++);
 								found = true;
 								break;
 							}
@@ -1781,11 +1781,11 @@ namespace form
 						if (found)
 							continue ;
 					}
-					((java.util.Vector) ary1_).AddElement(syouhinData);
+					ary1_.AddElement(syouhinData);
 				}
 
 				listViewH_ = VIEW_H - 61 - 42;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 1;
 				numMaxViewH_ = listViewH_ / 24;
@@ -1808,13 +1808,13 @@ namespace form
 					if (!BitUtil.Check(apdat_.chipModels_[i].cmbType_, 4))
 						continue ;
 					
-					((java.util.Vector) ary1_).AddElement(apdat_.chipModels_[i]);
+					ary1_.AddElement(apdat_.chipModels_[i]);
 				}
 				
-				list1_ = new int[((java.util.Vector) ary1_).Size()];
-				for (int i = 0; i < ((java.util.Vector) ary1_).Size(); i++)
+				list1_ = new int[ary1_.Size()];
+				for (int i = 0; i < ary1_.Size(); i++)
 				{
-					ChipModel chip = (ChipModel) ((java.util.Vector) ary1_).ElementAt(i);
+					ChipModel chip = (ChipModel) ary1_.ElementAt(i);
 					if (chip.syouhin_ != - 1)
 					{
 						list1_[i] += 1;
@@ -1844,7 +1844,7 @@ namespace form
 				touchScroll_ = 0;
 
 				listViewH_ = VIEW_H - 35 - 42;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = ((VIEW_W - 4 - 4 - 9 - 2 + 8) / 103);
 				numMaxViewH_ = listViewH_ / 70;
@@ -1860,11 +1860,11 @@ namespace form
 				Map map = apdat_.scene_.GetTownMap();
 				for (int i = 0; i < map.cornerList_.Length; i++)
 				{
-					((java.util.Vector) ary1_).AddElement(map.cornerList_[i]);
+					ary1_.AddElement(map.cornerList_[i]);
 				}
 				
 				listViewH_ = VIEW_H - 37 - 42;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 2;
 				numMaxViewH_ = listViewH_ / 86;
@@ -1881,11 +1881,11 @@ namespace form
 				{
 					if (apdat_.cornerData_[i] == null)
 						continue ;
-					((java.util.Vector) ary1_).AddElement(apdat_.cornerData_[i]);
+					ary1_.AddElement(apdat_.cornerData_[i]);
 				}
 				
 				listViewH_ = VIEW_H - 37 - 42;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 1;
 				numMaxViewH_ = listViewH_ / 64;
@@ -1924,7 +1924,7 @@ namespace form
 						int rnd = apdat_.characters_[300 + AppData.Random(12)].oyako_;
 						
 						Human human = new Human(2, rnd);
-						((java.util.Vector) ary1_).AddElement(human);
+						ary1_.AddElement(human);
 					}
 				}
 				else
@@ -1940,7 +1940,7 @@ namespace form
 						Human h = candidates.ElementAt(newindex);
 						
 						Human human = new Human(2, h.characterIndex_);
-						((java.util.Vector) ary1_).AddElement(human);
+						ary1_.AddElement(human);
 					}
 				}
 				
@@ -1983,7 +1983,7 @@ namespace form
 						character = apdat_.GetFirstResident().GetCharacter();
 					}
 					Human human = new Human(1, character.id_);
-					((java.util.Vector) ary3_).AddElement(human);
+					ary3_.AddElement(human);
 					list1_[i] = AppData.Random(apdat_.resBody_.seb[160].GetMaxFrame());
 					
 					
@@ -1994,7 +1994,7 @@ namespace form
 						{
 							int offset = (40 - list1_[i] + apdat_.resBody_.seb[160].GetMaxFrame()) % apdat_.resBody_.seb[160].GetMaxFrame();
 							offset += j * apdat_.resBody_.seb[160].GetMaxFrame();
-							((java.util.Vector) ary4_).AddElement(new int[]{0, offset, i});
+							ary4_.AddElement(new int[]{0, offset, i});
 						}
 					}
 				}
@@ -2003,12 +2003,12 @@ namespace form
 				
 				ary2_ = new java.util.Vector();
 				String str2 = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("動物の子供たち<co=25,85,255><0>匹</co>による\n合唱発表会を開いたところ"), JString.ValueOf(number));
-				((java.util.Vector) ary2_).AddElement(str2);
+				ary2_.AddElement(str2);
 				str2 = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("<co=25,85,255><0></co>人の<co=25,85,255><1></co>が来場されました!!"), "" + (poffos) + "\t" + ccd.name_);
-				((java.util.Vector) ary2_).AddElement(str2);
+				ary2_.AddElement(str2);
 				str2 = kairo.unity.util.StringUtil.Replace(MyFormBase.LT("記念写真を<co=25,85,255><0>枚</co>撮影されて"), JString.ValueOf(num));
-				((java.util.Vector) ary2_).AddElement(str2);
-				((java.util.Vector) ary2_).AddElement(MyFormBase.LT("ご満足いただけたようです!!"));
+				ary2_.AddElement(str2);
+				ary2_.AddElement(MyFormBase.LT("ご満足いただけたようです!!"));
 				
 				
 				
@@ -2033,12 +2033,12 @@ namespace form
 					if (apdat_.taikaiData_[i].state_ != 1)
 						continue ;
 					
-					((java.util.Vector) ary1_).AddElement(apdat_.taikaiData_[i]);
+					ary1_.AddElement(apdat_.taikaiData_[i]);
 				}
 				
 				touchScroll_ = 0;
 				listViewH_ = VIEW_H - 35 - 42;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 2;
 				numMaxViewH_ = listViewH_ / 53;
@@ -2065,16 +2065,16 @@ namespace form
 					
 					if (i == value0_)
 					{
-						((java.util.Vector) ary1_).InsertElementAt(apdat_.boushiData_[i], 0);
+						ary1_.InsertElementAt(apdat_.boushiData_[i], 0);
 					}
 					else
 					{
-						((java.util.Vector) ary1_).AddElement(apdat_.boushiData_[i]);
+						ary1_.AddElement(apdat_.boushiData_[i]);
 					}
 				}
 				
 				listViewH_ = 140;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 5;
 				numMaxViewH_ = listViewH_ / 36;
@@ -2091,7 +2091,7 @@ namespace form
 						continue ;
 					if (apdat_.charaCategoryData_[i].gender_ < 2)
 					{
-						((java.util.Vector) ary1_).AddElement(apdat_.charaCategoryData_[i]);
+						ary1_.AddElement(apdat_.charaCategoryData_[i]);
 					}
 				}
 			}
@@ -2105,14 +2105,14 @@ namespace form
 						continue ;
 					if (apdat_.charaCategoryData_[i].gender_ < 2)
 					{
-						((java.util.Vector) ary1_).AddElement(apdat_.charaCategoryData_[i]);
+						ary1_.AddElement(apdat_.charaCategoryData_[i]);
 					}
 				}
 				
-				list1_ = new int[((java.util.Vector) ary1_).Size()];
-				for (int i = 0; i < ((java.util.Vector) ary1_).Size(); i++)
+				list1_ = new int[ary1_.Size()];
+				for (int i = 0; i < ary1_.Size(); i++)
 				{
-					CharaCategoryData category = (CharaCategoryData) ((java.util.Vector) ary1_).ElementAt(i);
+					CharaCategoryData category = (CharaCategoryData) ary1_.ElementAt(i);
 					java.util.Vector<Character> employs = apdat_.GetEmployCharacterList();
 					for (int j = 0; j < employs.Size(); j++)
 					{
@@ -2136,16 +2136,16 @@ namespace form
 					
 					if (chara.id_ == value1_)
 					{
-						((java.util.Vector) ary1_).InsertElementAt(chara, 0);
+						ary1_.InsertElementAt(chara, 0);
 					}
 					else
 					{
-						((java.util.Vector) ary1_).AddElement(chara);
+						ary1_.AddElement(chara);
 					}
 				}
 				
 				listViewH_ = 140;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 5;
 				numMaxViewH_ = listViewH_ / 36;
@@ -2158,12 +2158,12 @@ namespace form
 				Map map = apdat_.scene_.GetTownMap();
 				ary1_ = new java.util.Vector();
 				java.util.Vector all = new java.util.Vector();
-				((java.util.Vector) ary1_).AddElement(all);
+				ary1_.AddElement(all);
 				
 				for (int season = 0; season < 4; season++)
 				{
 					java.util.Vector list = new java.util.Vector();
-					((java.util.Vector) ary1_).AddElement(list);
+					ary1_.AddElement(list);
 					for (int i = 0; i < map.hatakeList_.Size(); i++)
 					{
 						Hatake hatake = map.hatakeList_.ElementAt(i);
@@ -2218,9 +2218,9 @@ namespace form
 					}
 				}
 				
-				for (int i = 0; i < ((java.util.Vector) ary1_).Size(); i++)
+				for (int i = 0; i < ary1_.Size(); i++)
 				{
-					java.util.Vector list = (java.util.Vector) ((java.util.Vector) ary1_).ElementAt(i);
+					java.util.Vector list = (java.util.Vector) ary1_.ElementAt(i);
 					for (int j = 0; j < list.Size(); j++)
 					{
 						Hatake hatake1 = (Hatake) list.ElementAt(j);
@@ -2257,7 +2257,7 @@ namespace form
 					}
 				}
 				
-				java.util.Vector v = (java.util.Vector) ((java.util.Vector) ary1_).ElementAt(page_);
+				java.util.Vector v = (java.util.Vector) ary1_.ElementAt(page_);
 				listViewH_ = VIEW_H - BUILD_GROUP_HATAKE_LIST_TOP - 42;
 				numElements_ = v.Size();
 				numMaxElements_ = numElements_;
@@ -2280,12 +2280,12 @@ namespace form
 						continue ;
 					if (chipModel_ == building.GetModel())
 					{
-						((java.util.Vector) ary1_).AddElement(building);
+						ary1_.AddElement(building);
 					}
 				}
 				
 				listViewH_ = VIEW_H - 61 - 42;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 1;
 				numMaxViewH_ = listViewH_ / 24;
@@ -2300,9 +2300,9 @@ namespace form
 				ary1_ = apdat_.GetEmployCharacterList();
 				Character charaGender0 = null;
 				Character charaGender1 = null;
-				for (int i = 0; i < ((java.util.Vector) ary1_).Size(); i++)
+				for (int i = 0; i < ary1_.Size(); i++)
 				{
-					Character chara = (Character) ((java.util.Vector) ary1_).ElementAt(i);
+					Character chara = (Character) ary1_.ElementAt(i);
 					CharaCategoryData category = chara.GetCharaCategory();
 					if (category.bunrui_ != 1)
 						continue ;
@@ -2323,18 +2323,18 @@ namespace form
 						continue ;
 					if (!apdat_.boushiData_[i].Check(1))
 						continue ;
-					((java.util.Vector) ary2_).AddElement(apdat_.boushiData_[i]);
+					ary2_.AddElement(apdat_.boushiData_[i]);
 				}
 				
-				BoushiData boushi = (BoushiData) ((java.util.Vector) ary2_).FirstElement();
+				BoushiData boushi = (BoushiData) ary2_.FirstElement();
 				human_ = new Human(0, charaGender0.id_);
 				human_.name_ = MyFormBase.LT("野山かける");
 				human_.accessory_ = boushi.id_;
 				
-				((java.util.Vector) ary1_).RemoveElement(charaGender1);
-				((java.util.Vector) ary1_).InsertElementAt(charaGender1, 0);
-				((java.util.Vector) ary1_).RemoveElement(charaGender0);
-				((java.util.Vector) ary1_).InsertElementAt(charaGender0, 0);
+				ary1_.RemoveElement(charaGender1);
+				ary1_.InsertElementAt(charaGender1, 0);
+				ary1_.RemoveElement(charaGender0);
+				ary1_.InsertElementAt(charaGender0, 0);
 				
 				value0_ = 0;
 				value1_ = 0;
@@ -2436,26 +2436,26 @@ namespace form
 				
 				ary1_ = new java.util.Vector();
 				
-				((java.util.Vector) ary1_).AddElement(MyFormBase.LT("花や動物のレベル"));
-				((java.util.Vector) ary1_).AddElement(MyFormBase.LT("スタッフの能力"));
-				((java.util.Vector) ary1_).AddElement(MyFormBase.LT("施設の数"));
-				((java.util.Vector) ary1_).AddElement(MyFormBase.LT("お客の満足レベル"));
-				((java.util.Vector) ary1_).AddElement(MyFormBase.LT("アイテムの数"));
-				((java.util.Vector) ary1_).AddElement(MyFormBase.LT("装備の発見、熟練度"));
-				((java.util.Vector) ary1_).AddElement(MyFormBase.LT("お金"));
-				((java.util.Vector) ary1_).AddElement(MyFormBase.LT("お客さんの発見条件"));
-				((java.util.Vector) ary1_).AddElement(MyFormBase.LT("スポット辞典"));
+				ary1_.AddElement(MyFormBase.LT("花や動物のレベル"));
+				ary1_.AddElement(MyFormBase.LT("スタッフの能力"));
+				ary1_.AddElement(MyFormBase.LT("施設の数"));
+				ary1_.AddElement(MyFormBase.LT("お客の満足レベル"));
+				ary1_.AddElement(MyFormBase.LT("アイテムの数"));
+				ary1_.AddElement(MyFormBase.LT("装備の発見、熟練度"));
+				ary1_.AddElement(MyFormBase.LT("お金"));
+				ary1_.AddElement(MyFormBase.LT("お客さんの発見条件"));
+				ary1_.AddElement(MyFormBase.LT("スポット辞典"));
 				if (apdat_.sysSave_.bins[8].Length > 0)
 				{
-					((java.util.Vector) ary1_).AddElement(MyFormBase.LT("コンテストクリア"));
-					((java.util.Vector) ary1_).AddElement(MyFormBase.LT("大会クリア"));
+					ary1_.AddElement(MyFormBase.LT("コンテストクリア"));
+					ary1_.AddElement(MyFormBase.LT("大会クリア"));
 
 					list1_ = new int[]{300, 300, 300, 300, 300, 150, 150, 75, 25, 150, 150};
 					list2_ = new int[11];
 				}
 				
 				listViewH_ = VIEW_H - 61 - 42;
-				numElements_ = ((java.util.Vector) ary1_).Size();
+				numElements_ = ary1_.Size();
 				numMaxElements_ = numElements_;
 				numMaxViewW_ = 1;
 				numMaxViewH_ = listViewH_ / 24;

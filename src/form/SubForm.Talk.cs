@@ -181,7 +181,7 @@ namespace form
 			subForm.select_ = 0;
 			subForm.text_ = text;
 			subForm.textLay_ = new TextLayout(false, true);
-			subForm.textLay_.SetSize((float)(146 + ((!Jp()) ? 14 : 12)), 106f);
+			subForm.textLay_.SetSize(146 + ((!Jp()) ? 14 : 12), 106f);
 			if (!Jp())
 			{
 				subForm.textLay_.SetLineSpace(8);

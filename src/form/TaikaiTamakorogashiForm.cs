@@ -529,9 +529,9 @@ namespace form
 			{
 				this.animals_ = new Vector<Human>();
 				this.type_ = type;
-				this.x_ = (float)x;
-				this.startX_ = (float)x;
-				this.goalX_ = this.x_ + (float)width;
+				this.x_ = x;
+				this.startX_ = x;
+				this.goalX_ = this.x_ + width;
 				this.stamina_ = stamina;
 				this.staminaLimit_ = stamina;
 				this.power_ = power;
@@ -793,7 +793,7 @@ namespace form
 				{
 					start = 0;
 				}
-				return Graph.Easing(0f, this.GetSpeedMax(), 60f, (float)this.frame_, (float)start);
+				return Graph.Easing(0f, this.GetSpeedMax(), 60f, this.frame_, start);
 			}
 
 			public int GetY(int index)
@@ -896,9 +896,9 @@ namespace form
 				float speedUpBonus = 0f;
 				if (this.speedUp_ > 0)
 				{
-					speedUpBonus = (float)(this.power_ * 20 / 100);
+					speedUpBonus = this.power_ * 20 / 100;
 				}
-				float bonus = (float)this.bonusPower_;
+				float bonus = this.bonusPower_;
 				float max = (float)(this.power_ + bonus + speedUpBonus) / 100f;
 				if (this.speedUp_ > 0)
 				{
@@ -906,9 +906,9 @@ namespace form
 				}
 				if (this.bonusPowerFrame_ > 0)
 				{
-					return Graph.Easing((float)(this.power_ / 100), max, (float)this.staminaLimit_, (float)this.stamina_, 0f);
+					return Graph.Easing(this.power_ / 100, max, this.staminaLimit_, this.stamina_, 0f);
 				}
-				return Graph.Easing(max * 2f / 3f, max, (float)this.staminaLimit_, (float)this.stamina_, 0f);
+				return Graph.Easing(max * 2f / 3f, max, this.staminaLimit_, this.stamina_, 0f);
 			}
 
 			public void ChangeState(int state)
@@ -1090,7 +1090,7 @@ namespace form
 				TaikaiTamakorogashiForm.VIEW_W = this.GetGameWidth();
 				TaikaiTamakorogashiForm.VIEW_H = this.GetGameHeight();
 				g.SetColor(Graphics.GetColorOfRGB(185, 240, 255));
-				g.FillRect(0f, 0f, (float)this.GetGameWidth(), (float)this.GetGameHeight());
+				g.FillRect(0f, 0f, this.GetGameWidth(), this.GetGameHeight());
 				offscreen.SetStaticsTransform(offsetX, offsetY, 0, 1f, 1f);
 				g.SetCameraDepth(0);
 				if (this.resetOffscreen_)
@@ -1100,7 +1100,7 @@ namespace form
 				this.errLine_ = 100;
 				if (TaikaiTamakorogashiForm.VIEW_W < TaikaiTamakorogashiForm.VIEW_H)
 				{
-					this.apdat_.resTaikai_.seb[30].DrawFrame(g, (float)(TaikaiTamakorogashiForm.VIEW_W / 2), 0f, this.apdat_.resTaikai_.img, 0, 0);
+					this.apdat_.resTaikai_.seb[30].DrawFrame(g, TaikaiTamakorogashiForm.VIEW_W / 2, 0f, this.apdat_.resTaikai_.img, 0, 0);
 					int[] sprite = this.apdat_.resTaikai_.seb[30].GetSprite(0, 0);
 					int[] sprite2 = this.apdat_.resTaikai_.seb[30].GetSprite(0, 1);
 					if (TaikaiTamakorogashiForm.VIEW_H > sprite[5] + sprite2[5])
@@ -1110,16 +1110,16 @@ namespace form
 					}
 					else
 					{
-						this.apdat_.resTaikai_.seb[30].DrawFrame(g, (float)(TaikaiTamakorogashiForm.VIEW_W / 2), 0f, this.apdat_.resTaikai_.img, 0, 1);
+						this.apdat_.resTaikai_.seb[30].DrawFrame(g, TaikaiTamakorogashiForm.VIEW_W / 2, 0f, this.apdat_.resTaikai_.img, 0, 1);
 					}
 				}
 				else
 				{
-					this.apdat_.resTaikai_.seb[30].DrawFrame(g, (float)(TaikaiTamakorogashiForm.VIEW_W / 2), (float)(TaikaiTamakorogashiForm.VIEW_H / 2), this.apdat_.resTaikai_.img, 1, -1);
+					this.apdat_.resTaikai_.seb[30].DrawFrame(g, TaikaiTamakorogashiForm.VIEW_W / 2, TaikaiTamakorogashiForm.VIEW_H / 2, this.apdat_.resTaikai_.img, 1, -1);
 				}
-				this.apdat_.resTaikai_.seb[36].DrawFrame(g, (float)(TaikaiTamakorogashiForm.VIEW_W / 2), (float)((TaikaiTamakorogashiForm.VIEW_H - 240) / 2), this.apdat_.resTaikai_.img, 0, -1);
+				this.apdat_.resTaikai_.seb[36].DrawFrame(g, TaikaiTamakorogashiForm.VIEW_W / 2, (TaikaiTamakorogashiForm.VIEW_H - 240) / 2, this.apdat_.resTaikai_.img, 0, -1);
 				g.SetColor(AppData.COLOR_BLACK);
-				g.DrawString(this.data_.name_, (float)(TaikaiTamakorogashiForm.VIEW_W / 2), (float)((TaikaiTamakorogashiForm.VIEW_H - 240) / 2 + 13), 34);
+				g.DrawString(this.data_.name_, TaikaiTamakorogashiForm.VIEW_W / 2, (TaikaiTamakorogashiForm.VIEW_H - 240) / 2 + 13, 34);
 				int gaugeWidth = 109;
 				if (Language.English())
 				{
@@ -1129,12 +1129,12 @@ namespace form
 				int barY = (TaikaiTamakorogashiForm.VIEW_H - 240) / 2 + 27;
 				int playerBarX = (TaikaiTamakorogashiForm.VIEW_W - 240) / 2;
 				int enemyBarX = (TaikaiTamakorogashiForm.VIEW_W - 240) / 2 + 240 - gaugeWidth;
-				g.SetColor((int)(98 + 160 * 0 / 100), 219, 255);
-				g.FillRect(0f, (float)barY, (float)TaikaiTamakorogashiForm.VIEW_W, (float)barHeight);
-				this.DrawGaugeBar(g, playerBarX, barY, this.player_.stamina_, (long)this.player_.staminaLimit_, false);
-				this.DrawGaugeBar(g, enemyBarX, barY, this.enemy_.stamina_, (long)this.enemy_.staminaLimit_, true);
-				AppData.FillRect2(g, playerBarX + gaugeWidth, barY, 240 - gaugeWidth * 2, barHeight, Graphics.GetColorOfRGB((int)(0 + 160 * 0 / 100), 170, 120), Graphics.GetColorOfRGB((int)(0 + 160 * 0 / 100), 255, 120));
-				this.apdat_.resTaikai_.seb[3].DrawFrame(g, (float)(playerBarX + gaugeWidth + (240 - gaugeWidth * 2) / 2 - 11 + ((!Language.English()) ? 0 : -4)), (float)(barY + (barHeight - 7) / 2), this.apdat_.resTaikai_.img, 0, -1);
+				g.SetColor(98 + 160 * 0 / 100, 219, 255);
+				g.FillRect(0f, barY, TaikaiTamakorogashiForm.VIEW_W, barHeight);
+				this.DrawGaugeBar(g, playerBarX, barY, this.player_.stamina_, this.player_.staminaLimit_, false);
+				this.DrawGaugeBar(g, enemyBarX, barY, this.enemy_.stamina_, this.enemy_.staminaLimit_, true);
+				AppData.FillRect2(g, playerBarX + gaugeWidth, barY, 240 - gaugeWidth * 2, barHeight, Graphics.GetColorOfRGB(0 + 160 * 0 / 100, 170, 120), Graphics.GetColorOfRGB(0 + 160 * 0 / 100, 255, 120));
+				this.apdat_.resTaikai_.seb[3].DrawFrame(g, playerBarX + gaugeWidth + (240 - gaugeWidth * 2) / 2 - 11 + ((!Language.English()) ? 0 : -4), barY + (barHeight - 7) / 2, this.apdat_.resTaikai_.img, 0, -1);
 				this.MakeZSortMain(g);
 				this.errLine_ = 500;
 				meshManager.SetDepthLayer(0);
@@ -1149,34 +1149,34 @@ namespace form
 				this.apdat_.DrawZSortObjects(g, 0, 65);
 				this.apdat_.DrawZSortObjects(g, 2, int.MaxValue);
 				meshManager.SetDepthLayer(1);
-				this.apdat_.resTaikai_.seb[27].DrawFrame(g, (float)(enemyBarX + gaugeWidth - 1), (float)(barY + barHeight + 1), this.apdat_.resTaikai_.img, 1, -1);
+				this.apdat_.resTaikai_.seb[27].DrawFrame(g, enemyBarX + gaugeWidth - 1, barY + barHeight + 1, this.apdat_.resTaikai_.img, 1, -1);
 				int timerY = barY - 50;
-				this.apdat_.resTaikai_.seb[14].DrawFrame(g, (float)(TaikaiTamakorogashiForm.VIEW_W / 2 - 23), (float)timerY, this.apdat_.resTaikai_.img, 0, -1);
+				this.apdat_.resTaikai_.seb[14].DrawFrame(g, TaikaiTamakorogashiForm.VIEW_W / 2 - 23, timerY, this.apdat_.resTaikai_.img, 0, -1);
 				int seconds = this.secondFrame_ / 20;
 				int tens = seconds / 10;
 				int ones = seconds % 10;
-				this.apdat_.DrawNumImage(g, 24, string.Empty, (long)tens, string.Empty, TaikaiTamakorogashiForm.VIEW_W / 2 - 23 + 18, timerY, 0, 1);
-				this.apdat_.DrawNumImage(g, 24, string.Empty, (long)ones, string.Empty, TaikaiTamakorogashiForm.VIEW_W / 2 - 23 + 18 + 8, timerY, 0, 1);
+				this.apdat_.DrawNumImage(g, 24, string.Empty, tens, string.Empty, TaikaiTamakorogashiForm.VIEW_W / 2 - 23 + 18, timerY, 0, 1);
+				this.apdat_.DrawNumImage(g, 24, string.Empty, ones, string.Empty, TaikaiTamakorogashiForm.VIEW_W / 2 - 23 + 18 + 8, timerY, 0, 1);
 				int groundY = (TaikaiTamakorogashiForm.VIEW_H - 240) / 2 + 41;
 				int progressW = 227;
 				int progressH = 10;
 				int progressY = groundY + 95;
 				int progressX = (TaikaiTamakorogashiForm.VIEW_W - progressW) / 2;
-				int progress = (int)(this.player_.x_ - (float)this.startX_);
-				AppData.DrawFillGaugeBar(g, progressX, progressY, progressW, progressH, (long)progress, (long)this.width_, Graphics.GetColorOfRGB(97, 97, 97), Graphics.GetColorOfRGB(85, 255, 192), Graphics.GetColorOfRGB(187, 185, 185));
-				this.apdat_.resTaikai_.seb[22].DrawFrame(g, (float)(progressX + 1), (float)(progressY + 5), this.apdat_.resTaikai_.img, 0, -1);
-				this.apdat_.resTaikai_.seb[22].DrawFrame(g, (float)(progressX + progressW - 3), (float)(progressY + 5), this.apdat_.resTaikai_.img, 1, -1);
+				int progress = (int)(this.player_.x_ - this.startX_);
+				AppData.DrawFillGaugeBar(g, progressX, progressY, progressW, progressH, progress, this.width_, Graphics.GetColorOfRGB(97, 97, 97), Graphics.GetColorOfRGB(85, 255, 192), Graphics.GetColorOfRGB(187, 185, 185));
+				this.apdat_.resTaikai_.seb[22].DrawFrame(g, progressX + 1, progressY + 5, this.apdat_.resTaikai_.img, 0, -1);
+				this.apdat_.resTaikai_.seb[22].DrawFrame(g, progressX + progressW - 3, progressY + 5, this.apdat_.resTaikai_.img, 1, -1);
 				this.apdat_.DrawEffect(g, -offsetX, -groundY - offsetY, this.effect_, -1, -1, -1, -1);
 				int overlayY = barY;
 				int overlayH = barHeight + this.apdat_.resTaikai_.seb[0].GetBoundingRect()[3];
-				float centerX = (float)(TaikaiTamakorogashiForm.VIEW_W / 2);
-				float centerY = (float)(groundY + 30);
+				float centerX = TaikaiTamakorogashiForm.VIEW_W / 2;
+				float centerY = groundY + 30;
 				if (this.state_ == 1)
 				{
 					int fade = AppData.Clamp(8 * this.frame_, 0, 255);
 					g.SetRenderMode(1, 255 - fade, fade);
 					g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-					g.FillRect(0f, (float)overlayY, (float)TaikaiTamakorogashiForm.VIEW_W, (float)overlayH);
+					g.FillRect(0f, overlayY, TaikaiTamakorogashiForm.VIEW_W, overlayH);
 					g.SetRenderMode(0, 255, 0);
 					if (this.frame_ >= 30 && this.frame_ < 90)
 					{
@@ -1205,10 +1205,10 @@ namespace form
 									scale += 8 * baseScale / 100 * (fadeFrames - spriteFrame);
 									int scaledW = sprite[4] * scale / 100;
 									int scaledH = sprite[5] * scale / 100;
-									drawX -= (float)((scaledW - baseW) / 2);
-									drawY -= (float)((scaledH - baseH) / 2);
-									drawX += (float)(sprite[6] * baseScale / 100 - sprite[6] * scale / 100);
-									drawY += (float)(sprite[7] * baseScale / 100 - sprite[7] * scale / 100);
+									drawX -= (scaledW - baseW) / 2;
+									drawY -= (scaledH - baseH) / 2;
+									drawX += sprite[6] * baseScale / 100 - sprite[6] * scale / 100;
+									drawY += sprite[7] * baseScale / 100 - sprite[7] * scale / 100;
 								}
 								g.SetRenderMode(1, alpha, 255 - alpha);
 								this.apdat_.DrawSebScale2(g, drawX, drawY, this.apdat_.resTaikai_.seb[7], 0, i, scale, null);
@@ -1222,7 +1222,7 @@ namespace form
 				{
 					float drawX = centerX;
 					float drawY = centerY + Graph.Easing(120, 0, 20, this.frame_, 80);
-					g.PushImageClip(0f, (float)overlayY, (float)TaikaiTamakorogashiForm.VIEW_W, (float)overlayH);
+					g.PushImageClip(0f, overlayY, TaikaiTamakorogashiForm.VIEW_W, overlayH);
 					int frame = 0;
 					if (this.frame_ >= 20)
 					{
@@ -1236,12 +1236,12 @@ namespace form
 					int shade = Graph.Easing(255, 128, 40, this.frame_, 0);
 					g.SetRenderMode(1, 255 - shade, shade);
 					g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-					g.FillRect(0f, (float)overlayY, (float)TaikaiTamakorogashiForm.VIEW_W, (float)overlayH);
+					g.FillRect(0f, overlayY, TaikaiTamakorogashiForm.VIEW_W, overlayH);
 					g.SetRenderMode(0, 255, 0);
 					float drawX = centerX;
 					float drawY = centerY;
 					int alpha = Graph.Easing(1, 255, 40, this.frame_, 0);
-					g.PushImageClip(0f, (float)overlayY, (float)TaikaiTamakorogashiForm.VIEW_W, (float)overlayH);
+					g.PushImageClip(0f, overlayY, TaikaiTamakorogashiForm.VIEW_W, overlayH);
 					if (alpha != 255)
 					{
 						g.SetRenderMode(1, alpha, 255 - alpha);
@@ -1258,12 +1258,12 @@ namespace form
 					int shade = Graph.Easing(255, 128, 40, this.frame_, 0);
 					g.SetRenderMode(1, 255 - shade, shade);
 					g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
-					g.FillRect(0f, (float)overlayY, (float)TaikaiTamakorogashiForm.VIEW_W, (float)overlayH);
+					g.FillRect(0f, overlayY, TaikaiTamakorogashiForm.VIEW_W, overlayH);
 					g.SetRenderMode(0, 255, 0);
 					float drawX = centerX;
 					float drawY = centerY;
 					int alpha = Graph.Easing(1, 255, 40, this.frame_, 0);
-					g.PushImageClip(0f, (float)overlayY, (float)TaikaiTamakorogashiForm.VIEW_W, (float)overlayH);
+					g.PushImageClip(0f, overlayY, TaikaiTamakorogashiForm.VIEW_W, overlayH);
 					if (alpha != 255)
 					{
 						g.SetRenderMode(1, alpha, 255 - alpha);
@@ -1471,7 +1471,7 @@ namespace form
 			this.errLine_ = 10;
 			if (this.apdat_.delayForms_.Size() > 0)
 			{
-				this.dialog_ = (SubForm)this.apdat_.delayForms_.LastElement();
+				this.dialog_ = this.apdat_.delayForms_.LastElement();
 				this.apdat_.delayForms_.RemoveElement(this.dialog_);
 				return base.Push(this.dialog_);
 			}
@@ -1709,7 +1709,7 @@ namespace form
 					}
 					if (this.state_ == 0 && this.objects_[j].fukidashiFrame_ > 0)
 					{
-						this.objects_[j].fukidashi_.Draw(g, (float)residentX, (float)(residentY + offY - 25 + this.objects_[j].fukidashiOffY_));
+						this.objects_[j].fukidashi_.Draw(g, residentX, residentY + offY - 25 + this.objects_[j].fukidashiOffY_);
 					}
 					for (int l = 0; l < this.objects_[j].animals_.Size(); l++)
 					{
@@ -1773,7 +1773,7 @@ namespace form
 		{
 			this.errFunc_ = 2;
 			this.errLine_ = 0;
-			g.DrawScaledImage(this.offGameScreen_.Image, 0f, 0f, (float)TaikaiTamakorogashiForm.VIEW_W, (float)TaikaiTamakorogashiForm.VIEW_H, 0, 0, this.GetGameWidth(), this.GetGameHeight());
+			g.DrawScaledImage(this.offGameScreen_.Image, 0f, 0f, TaikaiTamakorogashiForm.VIEW_W, TaikaiTamakorogashiForm.VIEW_H, 0, 0, this.GetGameWidth(), this.GetGameHeight());
 			bool touchEnabled = false;
 			if (this.apdat_.save_.ints[48] == 0)
 			{
@@ -1801,7 +1801,7 @@ namespace form
 					if (skillValue > 0)
 					{
 						box = this.DrawMenuBoxHighLight(g, boxX, top, boxW, boxH);
-						AppData.DrawFillGaugeBar(g, box[0] + 3, box[1] + 18, box[2] - 6, 8, (long)skillValue, (long)skillLimit, AppData.COLOR_BLACK, AppData.COLOR_WHITE, Graphics.GetColorOfRGB(251, 118, 0), Graphics.GetColorOfRGB(106, 105, 88));
+						AppData.DrawFillGaugeBar(g, box[0] + 3, box[1] + 18, box[2] - 6, 8, skillValue, skillLimit, AppData.COLOR_BLACK, AppData.COLOR_WHITE, Graphics.GetColorOfRGB(251, 118, 0), Graphics.GetColorOfRGB(106, 105, 88));
 					}
 					else
 					{
@@ -1823,20 +1823,20 @@ namespace form
 						{
 							characterSeb = 22;
 						}
-						int numX = this.apdat_.DrawNumImage(g, characterSeb, string.Empty, (long)skillCost, AppData.NUM_PERCENT, box[0] + box[2] - 6, box[1] + 19, 0, 4);
-						this.apdat_.resTaikai_.seb[3].DrawFrame(g, (float)(numX - 20 - 4 + offsetX), (float)(box[1] + 21 - 1), this.apdat_.resTaikai_.img, 0, -1);
+						int numX = this.apdat_.DrawNumImage(g, characterSeb, string.Empty, skillCost, AppData.NUM_PERCENT, box[0] + box[2] - 6, box[1] + 19, 0, 4);
+						this.apdat_.resTaikai_.seb[3].DrawFrame(g, numX - 20 - 4 + offsetX, box[1] + 21 - 1, this.apdat_.resTaikai_.img, 0, -1);
 						if (skillCost < this.player_.GetStaminaPercent() && touchEnabled)
 						{
 							surface.GameView.AddTouch(g, 32, box[0], box[1], box[2], box[3], 131072 + (100 + i), TouchOption.Create().Margin(0, 0, 10, 5));
 						}
 					}
-					TextLayout.Draw(g, skillTexts[i], (float)box[0], (float)(box[1] + 4), (float)box[2], (float)box[3], AppData.COLOR_BLACK, 0, 2);
+					TextLayout.Draw(g, skillTexts[i], box[0], box[1] + 4, box[2], box[3], AppData.COLOR_BLACK, 0, 2);
 				}
 				else if (skillValue > 0)
 				{
 					int[] box = this.DrawMenuBoxHighLight(g, boxX, top, boxW, boxH);
-					AppData.DrawFillGaugeBar(g, box[0] + 3, box[1] + 18, box[2] - 6, 8, (long)skillValue, (long)skillLimit, AppData.COLOR_BLACK, AppData.COLOR_WHITE, Graphics.GetColorOfRGB(251, 118, 0), Graphics.GetColorOfRGB(106, 105, 88));
-					TextLayout.Draw(g, TaikaiTamakorogashiForm.TamakorogashiObject.SKILL_TEXT2[i], (float)box[0], (float)(box[1] + 4), (float)box[2], (float)box[3], AppData.COLOR_BLACK, 0, 2);
+					AppData.DrawFillGaugeBar(g, box[0] + 3, box[1] + 18, box[2] - 6, 8, skillValue, skillLimit, AppData.COLOR_BLACK, AppData.COLOR_WHITE, Graphics.GetColorOfRGB(251, 118, 0), Graphics.GetColorOfRGB(106, 105, 88));
+					TextLayout.Draw(g, TaikaiTamakorogashiForm.TamakorogashiObject.SKILL_TEXT2[i], box[0], box[1] + 4, box[2], box[3], AppData.COLOR_BLACK, 0, 2);
 				}
 				else
 				{
@@ -1872,7 +1872,7 @@ namespace form
 							type = 0;
 						}
 						int iconX = box[0] + (box[2] - 18 * nokoriMax) / 2 + 18 * j;
-						this.apdat_.resTaikai_.seb[29].DrawFrame(g, (float)iconX, (float)(box[1] + box[3] - 2 - 16), this.apdat_.resTaikai_.img, iconFrame, type);
+						this.apdat_.resTaikai_.seb[29].DrawFrame(g, iconX, box[1] + box[3] - 2 - 16, this.apdat_.resTaikai_.img, iconFrame, type);
 					}
 					if (nokori > 0)
 					{
@@ -1881,7 +1881,7 @@ namespace form
 							surface.GameView.AddTouch(g, 32, box[0], box[1], box[2], box[3], 131072 + (100 + i), TouchOption.Create().Margin(0, 0, 10, 5));
 						}
 					}
-					TextLayout.Draw(g, skillTexts[i], (float)box[0], (float)(box[1] + 4), (float)box[2], (float)box[3], AppData.COLOR_BLACK, 0, 2);
+					TextLayout.Draw(g, skillTexts[i], box[0], box[1] + 4, box[2], box[3], AppData.COLOR_BLACK, 0, 2);
 				}
 			}
 			int muchiY = menuY + boxH + 11;
@@ -1897,15 +1897,15 @@ namespace form
 			{
 				frame = 1;
 			}
-			this.apdat_.resTaikai_.seb[33].DrawFrame(g, (float)muchiBox[0], (float)muchiBox[1], this.apdat_.resTaikai_.img, frame, -1);
-			AppData.DrawTextLayoutShadow(g, MyFormBase.LT("お尻を叩く"), (float)muchiBox[0], (float)muchiBox[1], (float)muchiBox[2], (float)muchiBox[3], AppData.COLOR_WHITE, AppData.COLOR_BLACK, 0, 34);
-			this.apdat_.resTaikai_.seb[3].DrawFrame(g, (float)(muchiBox[0] + 139 - 4 - 5 + ((!Language.English()) ? 0 : -8)), (float)(muchiBox[1] + 28 - 1), this.apdat_.resTaikai_.img, 0, -1);
+			this.apdat_.resTaikai_.seb[33].DrawFrame(g, muchiBox[0], muchiBox[1], this.apdat_.resTaikai_.img, frame, -1);
+			AppData.DrawTextLayoutShadow(g, MyFormBase.LT("お尻を叩く"), muchiBox[0], muchiBox[1], muchiBox[2], muchiBox[3], AppData.COLOR_WHITE, AppData.COLOR_BLACK, 0, 34);
+			this.apdat_.resTaikai_.seb[3].DrawFrame(g, muchiBox[0] + 139 - 4 - 5 + ((!Language.English()) ? 0 : -8), muchiBox[1] + 28 - 1, this.apdat_.resTaikai_.img, 0, -1);
 			int muchiSeb = 20;
 			if (this.player_.GetStaminaMuchi() > this.player_.stamina_)
 			{
 				muchiSeb = 22;
 			}
-			this.apdat_.DrawNumImage(g, muchiSeb, string.Empty, (long)this.player_.GetStaminaMuchi(), AppData.NUM_PERCENT, muchiBox[0] + muchiBox[2] - 6 - 5, muchiBox[1] + 26, 0, 4);
+			this.apdat_.DrawNumImage(g, muchiSeb, string.Empty, this.player_.GetStaminaMuchi(), AppData.NUM_PERCENT, muchiBox[0] + muchiBox[2] - 6 - 5, muchiBox[1] + 26, 0, 4);
 			if (this.player_.GetStaminaMuchi() <= this.player_.stamina_)
 			{
 				if (touchEnabled)
@@ -1923,28 +1923,28 @@ namespace form
 				{
 					int labelW = this.apdat_.resTaikai_.seb[50].GetBoundingRect(0)[2];
 					int labelH = this.apdat_.resTaikai_.seb[50].GetBoundingRect(0)[3];
-					this.apdat_.resTaikai_.seb[50].DrawFrame(g, (float)(TaikaiTamakorogashiForm.VIEW_W - labelW), (float)(TaikaiTamakorogashiForm.VIEW_H - labelH), this.apdat_.resTaikai_.img, 0, -1);
-					TextLayout.Draw(g, MyFormBase.LT("自動  設定中"), (float)(TaikaiTamakorogashiForm.VIEW_W - labelW), (float)(TaikaiTamakorogashiForm.VIEW_H - labelH + 5), (float)labelW, (float)(labelH - 5), AppData.COLOR_WHITE, 0, 34);
+					this.apdat_.resTaikai_.seb[50].DrawFrame(g, TaikaiTamakorogashiForm.VIEW_W - labelW, TaikaiTamakorogashiForm.VIEW_H - labelH, this.apdat_.resTaikai_.img, 0, -1);
+					TextLayout.Draw(g, MyFormBase.LT("自動  設定中"), TaikaiTamakorogashiForm.VIEW_W - labelW, TaikaiTamakorogashiForm.VIEW_H - labelH + 5, labelW, labelH - 5, AppData.COLOR_WHITE, 0, 34);
 				}
 				int barH = this.apdat_.resTaikai_.seb[51].GetBoundingRect(1)[3];
 				this.apdat_.DrawSebScale(g, 1, menuY - 3, this.apdat_.resTaikai_.seb[51], 1, TaikaiTamakorogashiForm.VIEW_W - 2, -1);
-				this.apdat_.resTaikai_.seb[51].DrawFrame(g, 0f, (float)(menuY - 3), this.apdat_.resTaikai_.img, 0, -1);
-				this.apdat_.resTaikai_.seb[51].DrawFrame(g, (float)(TaikaiTamakorogashiForm.VIEW_W - 1), (float)(menuY - 3), this.apdat_.resTaikai_.img, 2, -1);
+				this.apdat_.resTaikai_.seb[51].DrawFrame(g, 0f, menuY - 3, this.apdat_.resTaikai_.img, 0, -1);
+				this.apdat_.resTaikai_.seb[51].DrawFrame(g, TaikaiTamakorogashiForm.VIEW_W - 1, menuY - 3, this.apdat_.resTaikai_.img, 2, -1);
 				g.SetColor(AppData.COLOR_WHITE);
-				g.DrawString(MyFormBase.LT("自動  設定中"), (float)(TaikaiTamakorogashiForm.VIEW_W / 2), (float)(menuY - 3 + barH / 2), 34);
+				g.DrawString(MyFormBase.LT("自動  設定中"), TaikaiTamakorogashiForm.VIEW_W / 2, menuY - 3 + barH / 2, 34);
 			}
 			if (Config.SHOW_DEBUG && !this.formMan_.IsCapturing() && surface.GamePad.debugButtonMode_ != 0)
 			{
 				g.SetColor(AppData.COLOR_RED);
 				g.PushFont(8);
-				g.DrawString((long)this.player_.power_, 0f, 10f);
-				g.DrawString((long)this.player_.stamina_, 0f, 22f);
-				g.DrawString((long)this.player_.speedUpKouka_, 0f, 34f);
-				g.DrawString((long)this.player_.kaihukuKouka_, 0f, 46f);
-				g.DrawString((long)this.enemy_.power_, (float)TaikaiTamakorogashiForm.VIEW_W, 10f, 4);
-				g.DrawString((long)this.enemy_.stamina_, (float)TaikaiTamakorogashiForm.VIEW_W, 22f, 4);
-				g.DrawString((long)this.enemy_.speedUpKouka_, (float)TaikaiTamakorogashiForm.VIEW_W, 34f, 4);
-				g.DrawString((long)this.enemy_.kaihukuKouka_, (float)TaikaiTamakorogashiForm.VIEW_W, 46f, 4);
+				g.DrawString(this.player_.power_, 0f, 10f);
+				g.DrawString(this.player_.stamina_, 0f, 22f);
+				g.DrawString(this.player_.speedUpKouka_, 0f, 34f);
+				g.DrawString(this.player_.kaihukuKouka_, 0f, 46f);
+				g.DrawString(this.enemy_.power_, TaikaiTamakorogashiForm.VIEW_W, 10f, 4);
+				g.DrawString(this.enemy_.stamina_, TaikaiTamakorogashiForm.VIEW_W, 22f, 4);
+				g.DrawString(this.enemy_.speedUpKouka_, TaikaiTamakorogashiForm.VIEW_W, 34f, 4);
+				g.DrawString(this.enemy_.kaihukuKouka_, TaikaiTamakorogashiForm.VIEW_W, 46f, 4);
 				g.PopFont();
 			}
 			this.errFunc_ = -1;
@@ -2230,38 +2230,38 @@ namespace form
 			int[] sprite = this.apdat_.resTaikai_.seb[34].GetSprite(0, (!Language.Japanese()) ? 2 : 1);
 			int gaugeW = sprite[4];
 			int gaugeH = sprite[5];
-			long fill = val * (long)gaugeW / max;
+			long fill = val * gaugeW / max;
 			if (!reverce)
 			{
 				if (Language.Japanese())
 				{
-					this.apdat_.resTaikai_.seb[34].DrawFrame(g, (float)x, (float)y, this.apdat_.resTaikai_.img, 0, 0);
-					g.PushImageClip((float)(x + sprite[6]), (float)(y + sprite[7]), (float)fill, (float)gaugeH);
-					this.apdat_.resTaikai_.seb[34].DrawFrame(g, (float)x, (float)y, this.apdat_.resTaikai_.img, 0, 1);
+					this.apdat_.resTaikai_.seb[34].DrawFrame(g, x, y, this.apdat_.resTaikai_.img, 0, 0);
+					g.PushImageClip(x + sprite[6], y + sprite[7], fill, gaugeH);
+					this.apdat_.resTaikai_.seb[34].DrawFrame(g, x, y, this.apdat_.resTaikai_.img, 0, 1);
 					g.PopImageClip();
 					return;
 				}
-				this.apdat_.resTaikai_.seb[34].DrawFrame(g, (float)x, (float)y, this.apdat_.resTaikai_.img, 0, 0);
-				this.apdat_.resTaikai_.seb[34].DrawFrame(g, (float)x, (float)y, this.apdat_.resTaikai_.img, 0, 1);
-				g.PushImageClip((float)(x + sprite[6]), (float)(y + sprite[7]), (float)fill, (float)gaugeH);
-				this.apdat_.resTaikai_.seb[34].DrawFrame(g, (float)x, (float)y, this.apdat_.resTaikai_.img, 0, 2);
+				this.apdat_.resTaikai_.seb[34].DrawFrame(g, x, y, this.apdat_.resTaikai_.img, 0, 0);
+				this.apdat_.resTaikai_.seb[34].DrawFrame(g, x, y, this.apdat_.resTaikai_.img, 0, 1);
+				g.PushImageClip(x + sprite[6], y + sprite[7], fill, gaugeH);
+				this.apdat_.resTaikai_.seb[34].DrawFrame(g, x, y, this.apdat_.resTaikai_.img, 0, 2);
 				g.PopImageClip();
 				return;
 			}
 			else if (Language.Japanese())
 			{
-				this.apdat_.resTaikai_.seb[35].DrawFrame(g, (float)x, (float)y, this.apdat_.resTaikai_.img, 0, 0);
-				g.PushImageClip((float)(x + sprite[6] + gaugeW - (int)fill), (float)(y + sprite[7]), (float)fill, (float)gaugeH);
-				this.apdat_.resTaikai_.seb[35].DrawFrame(g, (float)x, (float)y, this.apdat_.resTaikai_.img, 0, 1);
+				this.apdat_.resTaikai_.seb[35].DrawFrame(g, x, y, this.apdat_.resTaikai_.img, 0, 0);
+				g.PushImageClip(x + sprite[6] + gaugeW - (int)fill, y + sprite[7], fill, gaugeH);
+				this.apdat_.resTaikai_.seb[35].DrawFrame(g, x, y, this.apdat_.resTaikai_.img, 0, 1);
 				g.PopImageClip();
 				return;
 			}
 			else
 			{
-				this.apdat_.resTaikai_.seb[35].DrawFrame(g, (float)x, (float)y, this.apdat_.resTaikai_.img, 0, 0);
-				this.apdat_.resTaikai_.seb[35].DrawFrame(g, (float)x, (float)y, this.apdat_.resTaikai_.img, 0, 1);
-				g.PushImageClip((float)(x + sprite[6] + gaugeW - (int)fill), (float)(y + sprite[7]), (float)fill, (float)gaugeH);
-				this.apdat_.resTaikai_.seb[35].DrawFrame(g, (float)x, (float)y, this.apdat_.resTaikai_.img, 0, 2);
+				this.apdat_.resTaikai_.seb[35].DrawFrame(g, x, y, this.apdat_.resTaikai_.img, 0, 0);
+				this.apdat_.resTaikai_.seb[35].DrawFrame(g, x, y, this.apdat_.resTaikai_.img, 0, 1);
+				g.PushImageClip(x + sprite[6] + gaugeW - (int)fill, y + sprite[7], fill, gaugeH);
+				this.apdat_.resTaikai_.seb[35].DrawFrame(g, x, y, this.apdat_.resTaikai_.img, 0, 2);
 				g.PopImageClip();
 				return;
 			}
@@ -2269,7 +2269,7 @@ namespace form
 
 		private int[] DrawMenuBox(Graphics g, int x, int y, int w, int h)
 		{
-			this.apdat_.resTaikai_.seb[32].DrawFrame(g, (float)x, (float)y, this.apdat_.resTaikai_.img, 0, -1);
+			this.apdat_.resTaikai_.seb[32].DrawFrame(g, x, y, this.apdat_.resTaikai_.img, 0, -1);
 			int[] result = new int[]
 			{
 				x,
@@ -2282,7 +2282,7 @@ namespace form
 
 		private int[] DrawMenuBoxHighLight(Graphics g, int x, int y, int w, int h)
 		{
-			this.apdat_.resTaikai_.seb[32].DrawFrame(g, (float)x, (float)y, this.apdat_.resTaikai_.img, 1, -1);
+			this.apdat_.resTaikai_.seb[32].DrawFrame(g, x, y, this.apdat_.resTaikai_.img, 1, -1);
 			int[] result = new int[]
 			{
 				x,
@@ -2296,7 +2296,7 @@ namespace form
 		private int[] DrawMenuBoxDisable(Graphics g, int x, int y, int w, int h)
 		{
 			g.SetRenderMode(0, 128, 127);
-			this.apdat_.resTaikai_.seb[32].DrawFrame(g, (float)x, (float)y, this.apdat_.resTaikai_.img, 1, -1);
+			this.apdat_.resTaikai_.seb[32].DrawFrame(g, x, y, this.apdat_.resTaikai_.img, 1, -1);
 			g.SetRenderMode(0, 255, 0);
 			int[] result = new int[]
 			{

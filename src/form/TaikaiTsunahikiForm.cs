@@ -214,16 +214,16 @@ namespace form
                 }
                 for (int i = 0; i < animals.Size() && player_.animals_.Size() < 30; i++)
                 {
-                    Human h = (Human)animals.ElementAt(i);
+                    Human h = animals.ElementAt(i);
                     Human newone = new Human(2, h.characterIndex_);
                     player_.animals_.AddElement(newone);
                 }
-                Human firstone = (Human)player_.animals_.FirstElement();
+                Human firstone = player_.animals_.FirstElement();
                 if (firstone.GetCharacter().Check(32))
                 {
                     for (int i = 1; i < animals.Size(); i++)
                     {
-                        Human h = (Human)animals.ElementAt(i);
+                        Human h = animals.ElementAt(i);
                         if (h.GetCharacter().Check(32) == false)
                         {
                             player_.animals_.RemoveElementAt(0);
@@ -260,7 +260,7 @@ namespace form
                 int rand_num = data_.level_ * 4;
                 for (int i = 0; i < rand_num; i++)
                 {
-                    Character c = (Character)animalsdata.ElementAt(AppData.Random(animalsdata.Size()));
+                    Character c = animalsdata.ElementAt(AppData.Random(animalsdata.Size()));
                     Human h = new Human(2, c.id_);
                     enemy_.animals_.AddElement(h);
                 }
@@ -271,7 +271,7 @@ namespace form
             int chara_id = 100;
             if (customers.Size() > 0)
             {
-                Character c = (Character)customers.ElementAt(AppData.Random(customers.Size()));
+                Character c = customers.ElementAt(AppData.Random(customers.Size()));
                 chara_id = c.id_;
             }
             if (data_.chara_ != -1)
@@ -750,7 +750,7 @@ namespace form
 
             if (apdat_.delayForms_.Size() > 0)
             {
-                dialog_ = (SubForm)apdat_.delayForms_.LastElement();
+                dialog_ = apdat_.delayForms_.LastElement();
                 apdat_.delayForms_.RemoveElement(dialog_);
                 return Push(dialog_);
             }
@@ -1030,7 +1030,7 @@ namespace form
 
                     for (int j = 0; j < objects_[i].animals_.Size(); j++)
                     {
-                        Human animal = (Human)objects_[i].animals_.ElementAt(j);
+                        Human animal = objects_[i].animals_.ElementAt(j);
                         int inc = 0;
                         int morph_x = 0;
                         int shift_x = 0;
@@ -1314,12 +1314,12 @@ namespace form
             {
                 g.SetColor(AppData.COLOR_RED);
                 g.PushFont(8);
-                g.DrawString((long)player_.power_, VIEW_X, 10);
-                g.DrawString((long)player_.defence_, VIEW_X, 22);
-                g.DrawString((long)player_.kaihukuUpKouka_, VIEW_X, 34);
-                g.DrawString((long)enemy_.power_, VIEW_W, 10, 4);
-                g.DrawString((long)enemy_.defence_, VIEW_W, 22, 4);
-                g.DrawString((long)enemy_.kaihukuUpKouka_, VIEW_W, 34, 4);
+                g.DrawString(player_.power_, VIEW_X, 10);
+                g.DrawString(player_.defence_, VIEW_X, 22);
+                g.DrawString(player_.kaihukuUpKouka_, VIEW_X, 34);
+                g.DrawString(enemy_.power_, VIEW_W, 10, 4);
+                g.DrawString(enemy_.defence_, VIEW_W, 22, 4);
+                g.DrawString(enemy_.kaihukuUpKouka_, VIEW_W, 34, 4);
                 g.PopFont();
             }
 

@@ -524,10 +524,10 @@ public abstract class NetManager : MonoBehaviour
 					if (ForceReadByte(header, header.Length))
 					{
 						OnDecrypt(header);
-						headInt[0] = (int)(header[0] & 0xFF);
-						headInt[1] = (int)((header[1] << 8) & 0xFF00);
-						headInt[2] = (int)((header[2] << 16) & 0xFF0000);
-						headInt[3] = (int)((header[3] << 24) & ~0xFFFFFF);
+						headInt[0] = header[0] & 0xFF;
+						headInt[1] = (header[1] << 8) & 0xFF00;
+						headInt[2] = (header[2] << 16) & 0xFF0000;
+						headInt[3] = (header[3] << 24) & ~0xFFFFFF;
 						int total = headInt[0] | headInt[1] | headInt[2] | headInt[3];
 						
 						int size = total - 6;

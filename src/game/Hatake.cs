@@ -169,7 +169,7 @@ namespace game
 			StreamUtil.WriteShort(os, (short)buildings_.Size());
 			for(int i = 0; i < buildings_.Size(); i++)
 			{
-				Building building = (Building)buildings_.ElementAt(i);
+				Building building = buildings_.ElementAt(i);
 				StreamUtil.WriteShort(os, (short)map.buildings_.IndexOf(building));
 			}
 			
@@ -184,7 +184,7 @@ namespace game
 			StreamUtil.WriteByte(os, (sbyte)params_.Size());
 			for(int i = 0; i < params_.Size(); i++)
 			{
-				int[] ps = (int[])params_.ElementAt(i);
+				int[] ps = params_.ElementAt(i);
 				StreamUtil.WriteByte(os, (sbyte)ps.Length);
 				for(int j = 0; j < ps.Length; j++)
 				{
@@ -273,7 +273,7 @@ namespace game
 					
 					if(bdid != -1)
 					{
-						Building building = (Building)map.buildings_.ElementAt(bdid);
+						Building building = map.buildings_.ElementAt(bdid);
 						buildings_.AddElement(building);
 					}
 				}
@@ -289,7 +289,7 @@ namespace game
 					
 					if(hmid != -1)
 					{
-						Human human = (Human)apdat_.humans_.ElementAt(hmid);
+						Human human = apdat_.humans_.ElementAt(hmid);
 						animals_.AddElement(human);
 					}
 				}
@@ -325,7 +325,7 @@ namespace game
 							{
 								for(int i = 0; i < animals_.Size(); i++)
 								{
-									Human animal = (Human)animals_.ElementAt(i);
+									Human animal = animals_.ElementAt(i);
 									animal.home_ = null;
 									animal.ReturnExit(true);
 								}
@@ -337,7 +337,7 @@ namespace game
 							
 							for(int i = 0; i < animals_.Size(); i++)
 							{
-								Human animal = (Human)animals_.ElementAt(i);
+								Human animal = animals_.ElementAt(i);
 								animal.home_ = null;
 								apdat_.humans_.RemoveElement(animal);
 							}
@@ -365,7 +365,7 @@ namespace game
 						
 						for(int i = 0; i < buildings_.Size(); i++)
 						{
-							Building building = (Building)buildings_.ElementAt(i);
+							Building building = buildings_.ElementAt(i);
 							
 							Human animal = new Human(2, data_.chara_);
 							AppearAnimal(animal, building, pos, i * 20);
@@ -376,7 +376,7 @@ namespace game
 			
 			for(int i = 0; i < buildings_.Size(); i++)
 			{
-				Building building = (Building)buildings_.ElementAt(i);
+				Building building = buildings_.ElementAt(i);
 				building.UpdateCombinations(null, false);
 				building.UpdateSyouhin(false);
 
@@ -407,12 +407,12 @@ namespace game
 				Building newpos = null;
 				for(int j = 0; j < buildings_.Size(); j++)
 				{
-					Building building = (Building)buildings_.ElementAt((j + idx + buildings_.Size()) % buildings_.Size());
+					Building building = buildings_.ElementAt((j + idx + buildings_.Size()) % buildings_.Size());
 					
 					bool find = true;
 					for(int k = 0; k < animals_.Size(); k++)
 					{
-						Human other = (Human)animals_.ElementAt(k);
+						Human other = animals_.ElementAt(k);
 						
 						if(other.queueXi_ == building.xi_ && other.queueYi_ == building.yi_)
 						{
@@ -430,7 +430,7 @@ namespace game
 				
 				if(newpos == null)
 				{
-					newpos = (Building)buildings_.ElementAt(AppData.Random(buildings_.Size()));
+					newpos = buildings_.ElementAt(AppData.Random(buildings_.Size()));
 				}
 
 				Human animal = new Human(2, data_.chara_);
@@ -697,11 +697,11 @@ namespace game
 			// 各区画に割り当てられているコンビネーションと、この畑全体に割り当てられているコンビネーションの値をセット.
 			for(int i = 0; i < buildings_.Size(); i++)
 			{
-				Building building = (Building)buildings_.ElementAt(i);
+				Building building = buildings_.ElementAt(i);
 				
 				for(int j = 0; j < building.combinations_.Size(); j++)
 				{
-					int[] ap = (int[])building.combinations_.ElementAt(j);
+					int[] ap = building.combinations_.ElementAt(j);
 					data.CombinationData cmb = apdat_.combinationData_[ap[0]];
 					if(cmb.hatakeParamType_ != p) continue;
 					int pval = cmb.hatakeValue_ * ap[1];
@@ -732,7 +732,7 @@ namespace game
 
 			for(int j = 0; j < combinations_.Size(); j++)
 			{
-				int[] ap = (int[])combinations_.ElementAt(j);
+				int[] ap = combinations_.ElementAt(j);
 				data.CombinationData cmb = apdat_.combinationData_[ap[0]];
 				if(cmb.hatakeParamType_ != p) continue;
 				int pval = cmb.hatakeValue_ * ap[1];
@@ -759,11 +759,11 @@ namespace game
 			// 各区画に割り当てられているコンビネーションと、この畑全体に割り当てられているコンビネーションの値をセット.
 			for(int i = 0; i < buildings_.Size(); i++)
 			{
-				Building building = (Building)buildings_.ElementAt(i);
+				Building building = buildings_.ElementAt(i);
 				
 				for(int j = 0; j < building.combinations_.Size(); j++)
 				{
-					int[] ap = (int[])building.combinations_.ElementAt(j);
+					int[] ap = building.combinations_.ElementAt(j);
 					data.CombinationData cmb = apdat_.combinationData_[ap[0]];
 					if(cmb.Check(8))
 					{
@@ -1185,7 +1185,7 @@ namespace game
 					kanseiFrame_ = fmax;
 					for(int j = 0; j < buildings_.Size(); j++)
 					{
-						Building building = (Building)buildings_.ElementAt(j);
+						Building building = buildings_.ElementAt(j);
 						MapChip mapchip = building.GetMapChip();
 						data.ChipModel model = building.GetModel();
 						int dx = mapchip.drawX_ + 24;
@@ -1219,7 +1219,7 @@ namespace game
 						for(int i = 0; i < buildings_.Size(); i++)
 						{
 							int sel = (i + idx) % buildings_.Size();
-							Building building = (Building)buildings_.ElementAt(sel);
+							Building building = buildings_.ElementAt(sel);
 							if(building.camera_) continue;
 							MapChip mapchip = building.GetMapChip();
 							apdat_.AddEffectGameAnimation(apdat_.effect_, 48, mapchip.GetDrawX() + 24, mapchip.GetDrawY(), 0);
@@ -1313,7 +1313,7 @@ namespace game
 			// 常にこのかくけっかくに適用されているコンビネーションを更新する.
 			for(int i = 0; i < buildings_.Size(); i++)
 			{
-				Building building = (Building)buildings_.ElementAt(i);
+				Building building = buildings_.ElementAt(i);
 
 				data.ChipModel model = building.GetModel();
 				MapChip mapchip = building.GetMapChip();
@@ -1346,7 +1346,7 @@ namespace game
 					
 					for(int j = 0; j < others2.Size(); j++)
 					{
-						Building tbd = (Building)others2.ElementAt(j);
+						Building tbd = others2.ElementAt(j);
 						
 						int wait2 = other._update_combination(tbd, tbd, match2, wait, others2, this, (build && buildings_.Contains(other)));
 						
@@ -1401,7 +1401,7 @@ namespace game
 		{
 			for(int i = params_.Size() - 1; i >= 0; i--)
 			{
-				int[] param = (int[])params_.ElementAt(i);
+				int[] param = params_.ElementAt(i);
 				if(param[PARAMS_WAIT] > 0)
 				{
 					param[PARAMS_WAIT]--;
@@ -1471,7 +1471,7 @@ namespace game
 		{
 			for(int i = 0; i < params_.Size(); i++)
 			{
-				int[] param = (int[])params_.ElementAt(i);
+				int[] param = params_.ElementAt(i);
 				
 				if(param[PARAMS_TYPE] != PARAM_TYPE_EXP) continue;
 				if(param[PARAMS_XI] == xi && param[PARAMS_YI] == yi)
@@ -1487,10 +1487,10 @@ namespace game
 			// 同一のコンビネーションだけいいよ.
 			for(int j = 0; j < buildings_.Size(); j++)
 			{
-				Building building = (Building)buildings_.ElementAt(j);
+				Building building = buildings_.ElementAt(j);
 				for(int k = 0; k < building.combinations_.Size(); k++)
 				{
-					int[] ap = (int[])building.combinations_.ElementAt(k);
+					int[] ap = building.combinations_.ElementAt(k);
 					if(ap[0] != cmbId) continue;
 					if(ap[2] == fromXi && ap[3] == fromYi)
 					{
@@ -1506,10 +1506,10 @@ namespace game
 			// 同一のコンビネーションだけいいよ.
 			for(int j = 0; j < buildings_.Size(); j++)
 			{
-				Building building = (Building)buildings_.ElementAt(j);
+				Building building = buildings_.ElementAt(j);
 				for(int k = 0; k < building.combinations_.Size(); k++)
 				{
-					int[] ap = (int[])building.combinations_.ElementAt(k);
+					int[] ap = building.combinations_.ElementAt(k);
 					data.CombinationData cd = apdat_.combinationData_[ap[0]];
 					if(cd.hatakeParamType_ == type)
 					{
@@ -1530,7 +1530,7 @@ namespace game
 			{
 				for(int i = 0; i < combinations_.Size(); i++)
 				{
-					int[] kv = (int[])combinations_.ElementAt(i);
+					int[] kv = combinations_.ElementAt(i);
 					if(kv[0] == cmdId && kv[2] == xi && kv[3] == yi)
 					{
 						return false;
@@ -1549,7 +1549,7 @@ namespace game
 		{
 			for(int i = combinations_.Size() - 1; i >= 0; i--)
 			{
-				int[] kv = (int[])combinations_.ElementAt(i);
+				int[] kv = combinations_.ElementAt(i);
 				if(kv[0] == cmdId)
 				{
 					combinations_.RemoveElementAt(i);
@@ -1567,11 +1567,11 @@ namespace game
 			// 各区画に割り当てられているコンビネーションと、この畑全体に割り当てられているコンビネーションの値をセット.
 			for(int i = 0; i < buildings_.Size(); i++)
 			{
-				Building building = (Building)buildings_.ElementAt(i);
+				Building building = buildings_.ElementAt(i);
 				
 				for(int j = 0; j < building.combinations_.Size(); j++)
 				{
-					int[] ap = (int[])building.combinations_.ElementAt(j);
+					int[] ap = building.combinations_.ElementAt(j);
 					ret.AddElement(ap);
 				}
 
@@ -1600,7 +1600,7 @@ namespace game
 
 			for(int j = 0; j < combinations_.Size(); j++)
 			{
-				int[] ap = (int[])combinations_.ElementAt(j);
+				int[] ap = combinations_.ElementAt(j);
 				ret.AddElement(ap);
 			}
 			
@@ -1659,10 +1659,10 @@ namespace game
 			Vector<Human> residents = apdat_.GetResidentList();
 			for(int i = 0; i < buildings_.Size(); i++)
 			{
-				Building building = (Building)buildings_.ElementAt(i);
+				Building building = buildings_.ElementAt(i);
 				for(int j = 0; j < residents.Size(); j++)
 				{
-					Human resident = (Human)residents.ElementAt(j);
+					Human resident = residents.ElementAt(j);
 					if(ret.Contains(resident)) continue;
 					
 
@@ -1698,7 +1698,7 @@ namespace game
 			int num = 0;
 			for(int i = 0; i < animals_.Size(); i++)
 			{
-				Human animal = (Human)animals_.ElementAt(i);
+				Human animal = animals_.ElementAt(i);
 				num++;
 				if(animal.groupChildren_ != null)
 				{
@@ -1724,7 +1724,7 @@ namespace game
 			int num = 0;
 			for(int i = 0; i < animals_.Size(); i++)
 			{
-				Human animal = (Human)animals_.ElementAt(i);
+				Human animal = animals_.ElementAt(i);
 				if(animal.groupChildren_ != null)
 				{
 					num += animal.groupChildren_.Size();

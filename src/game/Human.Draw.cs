@@ -363,7 +363,7 @@ namespace game
           }
           data.SyouhinData syouhin=null;
           if(syouhinState_==0 && syouhins_.Size()>0){
-            syouhin=(data.SyouhinData)syouhins_.ElementAt(0);
+            syouhin=syouhins_.ElementAt(0);
           }
           if(syouhin!=null && syouhin.visitAnime_!=-1 ){
             VisitAnimeData vad=apdat_.visitAnimeData_[syouhin.visitAnime_];
@@ -450,7 +450,7 @@ namespace game
 
 
         if(syouhins_.Size()>0 && state!=2){
-          data.SyouhinData syouhin=(data.SyouhinData)syouhins_.FirstElement();
+          data.SyouhinData syouhin=syouhins_.FirstElement();
           if( syouhin.icon_!=-1 ){
            if(state>=16 && state<=19){
                ins[3]=20+dir;
@@ -590,7 +590,7 @@ namespace game
 
       data.SyouhinData syouhinAccessory=null;
       if(syouhins_.Size()>0){
-        syouhinAccessory=(data.SyouhinData)syouhins_.ElementAt(0);
+        syouhinAccessory=syouhins_.ElementAt(0);
       }
       data.VisitAnimeData vad=null;
 
@@ -639,7 +639,7 @@ namespace game
         }
 
         for(int i=0;i<max;i++){
-          data.SyouhinData si=(data.SyouhinData)syouhins_.ElementAt(i);
+          data.SyouhinData si=syouhins_.ElementAt(i);
           if( si==syouhinAccessory && cnt==0 ){
             cnt++;
             continue;
@@ -653,7 +653,7 @@ namespace game
       if(kairo.unity.util.BitUtil.Check(flag_,FLAG_AURA )){
           //オーラ
         if(apdat_.save_.ints[10]!=0 || groupOwner_==null){
-          apdat_.resCom_.seb[12].DrawFrame(g,x,y,apdat_.resCom_.img,(int)(auraFrame_/5)%3,-1);
+          apdat_.resCom_.seb[12].DrawFrame(g,x,y,apdat_.resCom_.img,(auraFrame_/5)%3,-1);
         }
       }else if(type_==0 && !kairo.unity.util.BitUtil.Check(flag_,32)
       && home_!=null ){
@@ -683,11 +683,11 @@ namespace game
         }
 
 
-        int anime=(int)(auraFrame_/30)%4;
+        int anime=(auraFrame_/30)%4;
         for(int i=0;i<4;i++){
           int anime_type=(anime+i)%4;
           if(kairo.unity.util.BitUtil.Check(check_comb,1<<anime_type)){
-            apdat_.resCom_.seb[12].DrawFrame(g,x,y,apdat_.resCom_.img,(anime_type+1)*3+(int)(auraFrame_/5)%3,-1);
+            apdat_.resCom_.seb[12].DrawFrame(g,x,y,apdat_.resCom_.img,(anime_type+1)*3+(auraFrame_/5)%3,-1);
             break;
 
           }
@@ -758,13 +758,13 @@ namespace game
 
 
       if(kairo.unity.util.BitUtil.Check(flag_,FLAG_SHINSAIN) ){
-        apdat_.resCom_.seb[69].DrawFrame(g,x,(int)((y+headOffY_+5)),apdat_.resCom_.img,3,-1);
+        apdat_.resCom_.seb[69].DrawFrame(g,x,(y+headOffY_+5),apdat_.resCom_.img,3,-1);
       }
 
       if(type_==2 && !character_.Check(32) && home_!=null
       && home_.hatake_!=null
       && home_.hatake_.GetKenkou()==1  ){
-          apdat_.resCom_.seb[50].DrawFrame(g,(int)(x-8),(int)((y+headOffY_-16)),apdat_.resCom_.img,1,-1);
+          apdat_.resCom_.seb[50].DrawFrame(g,x-8,(y+headOffY_-16),apdat_.resCom_.img,1,-1);
       }
 
       if(effects!=null){

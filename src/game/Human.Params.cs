@@ -9,8 +9,8 @@ namespace game {
     public partial class Human {
         public void DrawHumanHead(Graphics g, int x, int y, int dir, int eye) {
             int pose = 8 + dir;
-            g.PushImageClip(0F, 0F, (float)GameView.GetInstance().GetGameWidth(), (float)y);
-            apdat_.DrawCharacter(g, characterIndex_, (float)x, (float)(y + 12 + GetCharacter().height_), pose, 0, 0, GetClothBody(), GetClothAccessory1(), GetClothAccessory2(), eye, -1, 100, (Vector<SyouhinData>)null, false, (Vector<Matrix>)null, (int[])null);
+            g.PushImageClip(0F, 0F, GameView.GetInstance().GetGameWidth(), y);
+            apdat_.DrawCharacter(g, characterIndex_, x, y + 12 + GetCharacter().height_, pose, 0, 0, GetClothBody(), GetClothAccessory1(), GetClothAccessory2(), eye, -1, 100, null, false, null, null);
             g.PopImageClip();
         }
 
@@ -38,14 +38,14 @@ namespace game {
             ClearQueue();
             ClearScript();
             flag_ = 32;
-            if (effects_ != (Vector)null) {
+            if (effects_ != null) {
                 effects_.RemoveAllElements();
             }
             if (type_ == 0) {
                 apdat_.RemoveItemKoukaRecord(this);
             }
             if (type_ == 2) {
-                if (groupChildren_ != (Vector)null) {
+                if (groupChildren_ != null) {
                     for (int i = groupChildren_.Size() - 1; i >= 0; i--) {
                         Human child = groupChildren_.ElementAt(i);
                         child.RemoveHuman();
@@ -261,10 +261,10 @@ namespace game {
                 }
                 count = AppData.ClampMax(count, building.syouhin_.Size() + 1 + AppData.Random(3));
             }
-            else if (syouhins_ != (Vector)null && syouhins_.Size() > 0) {
+            else if (syouhins_ != null && syouhins_.Size() > 0) {
                 count += AppData.Random(2) + AppData.Random(syouhins_.Size()) / 2;
             }
-            if (groupChildren_ != (Vector)null) {
+            if (groupChildren_ != null) {
                 count += groupChildren_.Size();
             }
             if (BitUtil.Check(flag_, 65536) && building.GetModel().IsHanbaiShisetsu()) {
@@ -386,7 +386,7 @@ namespace game {
                 if (weather == 2 || weather == 4) {
                     if (!BitUtil.Check(flag_, 524288)) {
                         flag_ = BitUtil.On(flag_, 524288);
-                        if (groupChildren_ != (Vector)null) {
+                        if (groupChildren_ != null) {
                             for (int i = 0; i < groupChildren_.Size(); i++) {
                                 Human human = groupChildren_.ElementAt(i);
                                 human.flag_ = BitUtil.On(human.flag_, 524288);
@@ -396,7 +396,7 @@ namespace game {
                 }
                 else if (BitUtil.Check(flag_, 524288)) {
                     flag_ = BitUtil.Off(flag_, 524288);
-                    if (groupChildren_ != (Vector)null) {
+                    if (groupChildren_ != null) {
                         for (int j = 0; j < groupChildren_.Size(); j++) {
                             Human human2 = groupChildren_.ElementAt(j);
                             human2.flag_ = BitUtil.Off(human2.flag_, 524288);

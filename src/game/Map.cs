@@ -328,7 +328,7 @@ namespace game
 										}
 									}
 								} else {
-									mapchip.SetModelId((int)chipid, (int)frame);
+									mapchip.SetModelId(chipid, frame);
 								}
 							}
 						}
@@ -2404,7 +2404,7 @@ namespace game
 					}
 				}
 			}
-			return apdat_.BuildingVectorToArray((Vector)list);
+			return apdat_.BuildingVectorToArray(list);
 		}
 
 		public Building[] GetStructTypeMapChips(int type, int xi, int yi)
@@ -2419,7 +2419,7 @@ namespace game
 					}
 				}
 			}
-			return apdat_.BuildingVectorToArray((Vector)list);
+			return apdat_.BuildingVectorToArray(list);
 		}
 
 		public Building GetStructBuilding(int xi, int yi)

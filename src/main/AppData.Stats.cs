@@ -452,7 +452,7 @@ namespace main
 
 		public long AddTotalSyuukakuNum(int add)
 		{
-			this.save_.lngs[4] = ClampMax(this.save_.lngs[4] + (long)add, 2147483647L);
+			this.save_.lngs[4] = ClampMax(this.save_.lngs[4] + add, 2147483647L);
 			return this.save_.lngs[4];
 		}
 

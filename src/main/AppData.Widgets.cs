@@ -20,7 +20,7 @@ namespace main
 
 		public int[] DrawParamBack(Graphics g, int x, int y)
 		{
-			resInterface_.seb[19].DrawFrame(g, (float)x, (float)y, resInterface_.img, 0, -1);
+			resInterface_.seb[19].DrawFrame(g, x, y, resInterface_.img, 0, -1);
 			int[] boundingRect = resInterface_.seb[19].GetBoundingRect();
 			_srect[_srectIndex][0] = x + boundingRect[0];
 			_srect[_srectIndex][1] = y + boundingRect[1];
@@ -50,7 +50,7 @@ namespace main
 			DrawBox(g, x, y, w, h, edge_color);
 			DrawBox(g, x + 1, y + 1, w - 2, h - 2, color);
 			g.SetColor(color_from);
-			g.FillRect((float)(x + 3), (float)(y + 3), (float)(w - 6), (float)(h - 6));
+			g.FillRect(x + 3, y + 3, w - 6, h - 6);
 			_srect[_srectIndex][0] = x;
 			_srect[_srectIndex][1] = y;
 			_srect[_srectIndex][2] = w;
@@ -71,7 +71,7 @@ namespace main
 			else
 			{
 				g.SetColor(color_from);
-				g.FillRect((float)(x + 3), (float)(y + 3), (float)(w - 6), (float)(h - 6));
+				g.FillRect(x + 3, y + 3, w - 6, h - 6);
 			}
 			_srect[_srectIndex][0] = x;
 			_srect[_srectIndex][1] = y;
@@ -274,7 +274,7 @@ namespace main
 			g.SetColor(Graphics.GetColorOfRGB(255, 237, 96));
 			FillArcRectH(g, x + 2, thumbPos + 2, w - 4, thumbSize - 4, w / 2 - 2);
 			g.SetColor(Graphics.GetColorOfRGB(255, 244, 161));
-			g.ClipRect((float)(x + w / 2), (float)y, (float)(w / 2), (float)h);
+			g.ClipRect(x + w / 2, y, w / 2, h);
 			FillArcRectH(g, x + 2, thumbPos + 2, w - 4, thumbSize - 4, w / 2 - 2);
 			g.PopClip();
 		}
@@ -306,7 +306,7 @@ namespace main
 			g.SetColor(Graphics.GetColorOfRGB(61, 187, 86));
 			FillArcRect(g, thumbPos + 2, y + 2, thumbSize - 4, h - 4, h / 2 - 2);
 			g.SetColor(Graphics.GetColorOfRGB(168, 225, 147));
-			g.ClipRect((float)x, (float)(y + h / 2), (float)w, (float)(h / 2));
+			g.ClipRect(x, y + h / 2, w, h / 2);
 			FillArcRect(g, thumbPos + 2, y + 2, thumbSize - 4, h - 4, h / 2 - 2);
 			g.PopClip();
 		}
@@ -321,16 +321,16 @@ namespace main
 			{
 				int dotY = y + step * i;
 				g.SetColor(COLOR_BLACK);
-				g.FillArc((float)x, (float)dotY, (float)w, (float)w, 0f, 360f);
+				g.FillArc(x, dotY, w, w, 0f, 360f);
 				if (i == value)
 				{
 					g.SetColor(Graphics.GetColorOfRGB(255, 255, 0));
-					g.FillArc((float)(x + 1), (float)(dotY + 1), (float)(w - 2), (float)(w - 2), 0f, 360f);
+					g.FillArc(x + 1, dotY + 1, w - 2, w - 2, 0f, 360f);
 				}
 				else
 				{
 					g.SetColor(Graphics.GetColorOfRGB(96, 96, 96));
-					g.FillArc((float)(x + 1), (float)(dotY + 1), (float)(w - 2), (float)(w - 2), 0f, 360f);
+					g.FillArc(x + 1, dotY + 1, w - 2, w - 2, 0f, 360f);
 				}
 			}
 		}
@@ -633,7 +633,7 @@ namespace main
 		public void DrawSeb(Graphics g, int x, int y, Seb seb, Image[] img, int frame, int value, int max)
 		{
 			short[] rect = seb.GetBoundingRect(frame);
-			g.ClipRect((float)(x + rect[0]), (float)(y + rect[1]), (float)(rect[2] * value / max), (float)rect[3]);
+			g.ClipRect(x + rect[0], y + rect[1], rect[2] * value / max, rect[3]);
 			seb.DrawFrame(g, x, y, img, frame, -1);
 			g.PopClip();
 		}

@@ -148,8 +148,8 @@ namespace surface
 					Graphics.GetColorOfRGB(124, 136, 0));
 					
 				main.AppData.DrawGradation(
-					g, (float)((int)x+1), (float)((int)y+1), 
-					(float)((int)(w+tw)-2), (float)((int)(h+th)-2), 
+					g, (int)x+1, (int)y+1, 
+					((int)(w+tw)-2), (int)(h+th)-2, 
 					Graphics.GetColorOfRGB(255, 250, 82),
 					Graphics.GetColorOfRGB(255, 254, 173));
 					
