@@ -484,7 +484,7 @@ namespace form
 					{
 					}
 					bowWait_--;
-					if (canvas_.CheckKeyPulse(1048576))
+					if (canvas_.CheckKeyPulse(Canvas.key_FIRE))
 					{
 						bowWait_ = 0;
 					}

@@ -10,6 +10,7 @@ namespace form {
 	using java.util;
 	using kairo.unity.math;
 	using kairo.unity.util;
+	using kairo.unity.ui;
 
 	public partial class GameForm : MyFormBase {
 		private bool _update(int frameCount, bool skip) {
@@ -1288,7 +1289,7 @@ namespace form {
 					if(state_ == 0){
 						errLine_=490;//debug
 						
-						if(canvas_.CheckKeyPulse(1048576)){
+						if(canvas_.CheckKeyPulse(Canvas.key_FIRE)){
 							if(focus_ != null){
 								if(trackingFocus_){
 									errLine_=630;//debug
@@ -1414,7 +1415,7 @@ namespace form {
 							buildEffectWait_ = 0;
 						}
 					}
-					if(canvas_.CheckKeyPulse(1048576)){
+					if(canvas_.CheckKeyPulse(Canvas.key_FIRE)){
 						errLine_=700;//debug
 						
 						ChipModel model = apdat_.chipModels_[buildNo_];
@@ -1556,7 +1557,7 @@ namespace form {
 							buildEffectWait_ = 0;
 						}
 					}
-					if(canvas_.CheckKeyPulse(1048576)){
+					if(canvas_.CheckKeyPulse(Canvas.key_FIRE)){
 						errLine_=700;//debug
 						
 						ChipModel model = apdat_.chipModels_[buildNo_];
@@ -1681,7 +1682,7 @@ namespace form {
 				if(frameCount==0){
 					this.MoveCursor();
 					
-					if(canvas_.CheckKeyPulse(1048576)){
+					if(canvas_.CheckKeyPulse(Canvas.key_FIRE)){
 						int[] xy = this.GetCurCellLocation();
 						bool err = xy[1] < 0 || buildPermissions_.Length <= xy[1] || xy[0] < 0 || buildPermissions_[0].Length <= xy[0];
 						
@@ -1842,7 +1843,7 @@ namespace form {
 				if(frameCount==0){
 					this.MoveCursor();
 					
-					if(canvas_.CheckKeyPulse(1048576)){
+					if(canvas_.CheckKeyPulse(Canvas.key_FIRE)){
 						int[] xy = this.GetCurCellLocation();
 						bool err = xy[1] < 0 || buildPermissions_.Length <= xy[1] || xy[0] < 0 || buildPermissions_[0].Length <= xy[0];
 						if(buildNo_ != -1){
@@ -1934,7 +1935,7 @@ namespace form {
 				
 				this.MoveCursor();
 				
-				if(canvas_.CheckKeyPulse(1048576)){
+				if(canvas_.CheckKeyPulse(Canvas.key_FIRE)){
 					game.Map map2 = apdat_.scene_.GetCurrentMap();
 					if(map2.CheckLot(xy[0], xy[1])){
 						MapChip mapChip = map2.mapchips_[xy[1]][xy[0]];
@@ -1994,7 +1995,7 @@ namespace form {
 				if(frameCount==0){
 					this.MoveCursor();
 					
-					if(canvas_.CheckKeyPulse(1048576)){
+					if(canvas_.CheckKeyPulse(Canvas.key_FIRE)){
 						int[] xy = this.GetCurCellLocation();
 						bool err = xy[1] < 0 || buildPermissions_.Length <= xy[1] || xy[0] < 0 || buildPermissions_[0].Length <= xy[0];
 						game.Map map2 = apdat_.scene_.GetCurrentMap();
@@ -2047,7 +2048,7 @@ namespace form {
 			case STATE_CHANGE_HATAKE_AROUND:{
 				this.MoveCursor();
 				
-				if(canvas_.CheckKeyPulse(1048576)){
+				if(canvas_.CheckKeyPulse(Canvas.key_FIRE)){
 					int[] xy = this.GetCurCellLocation();
 					game.Map map2 = apdat_.scene_.GetCurrentMap();
 					
@@ -2085,7 +2086,7 @@ namespace form {
 				
 				this.MoveCursor();
 				
-				if(canvas_.CheckKeyPulse(1048576)){
+				if(canvas_.CheckKeyPulse(Canvas.key_FIRE)){
 					ChipModel touchModel = apdat_.chipModels_[buildNo_];
 					int[] xy = this.GetCurCellLocation();
 					game.Map map2 = apdat_.scene_.GetCurrentMap();
@@ -2181,7 +2182,7 @@ namespace form {
 				
 				this.MoveCursor();
 
-				if(canvas_.CheckKeyPulse(1048576)){
+				if(canvas_.CheckKeyPulse(Canvas.key_FIRE)){
 					game.Map map2 = apdat_.scene_.GetCurrentMap();
 
 					if(select_ == 1000){
@@ -2276,7 +2277,7 @@ namespace form {
 			case STATE_CONTEST_SELECT:{
 				if(frameCount==0){
 					this.MoveCursor();
-					if(canvas_.CheckKeyPulse(1048576)){
+					if(canvas_.CheckKeyPulse(Canvas.key_FIRE)){
 						int[] xy = this.GetCurCellLocation();
 						game.Map map1 = apdat_.scene_.GetCurrentMap();
 						if(map1.CheckLot(xy[0], xy[1])){
@@ -2304,7 +2305,7 @@ namespace form {
 			case STATE_RESIDENT_HIKKOSHI:{
 				if(frameCount==0){
 					this.MoveCursor();
-					if(canvas_.CheckKeyPulse(1048576)){
+					if(canvas_.CheckKeyPulse(Canvas.key_FIRE)){
 						int[] xy = this.GetCurCellLocation();
 						game.Map map1 = apdat_.scene_.GetCurrentMap();
 						if(map1.CheckLot(xy[0], xy[1])){
@@ -2335,7 +2336,7 @@ namespace form {
 			case STATE_EVENT_CORNER:{
 				if(frameCount==0){
 					this.MoveCursor();
-					if(canvas_.CheckKeyPulse(1048576)){
+					if(canvas_.CheckKeyPulse(Canvas.key_FIRE)){
 						int[] xy = this.GetCurCellLocation();
 						game.Map map1 = apdat_.scene_.GetCurrentMap();
 						if(map1.CheckLot(xy[0], xy[1])){
@@ -2393,7 +2394,7 @@ namespace form {
 				if(captured_){
 					return true;
 				}
-				if(canvas_.CheckKeyPulse(1048576)){
+				if(canvas_.CheckKeyPulse(Canvas.key_FIRE)){
 					ChangeState(STATE_CAPTURE_EXE);
 					return true;
 				}else if(apdat_.IsPushSoftLabel(3)){

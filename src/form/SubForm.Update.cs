@@ -1,5 +1,6 @@
 using game;
 using java.lang;
+using kairo.unity.ui;
 
 
 namespace form
@@ -232,19 +233,19 @@ namespace form
 				}
 			}
 			int num = 0;
-			if (canvas_.CheckKeyState(131072))
+			if (canvas_.CheckKeyState(Canvas.key_UP))
 			{
 				num++;
 			}
-			if (canvas_.CheckKeyState(524288))
+			if (canvas_.CheckKeyState(Canvas.key_DOWN))
 			{
 				num++;
 			}
-			if (canvas_.CheckKeyState(65536))
+			if (canvas_.CheckKeyState(Canvas.key_LEFT))
 			{
 				num++;
 			}
-			if (canvas_.CheckKeyState(262144))
+			if (canvas_.CheckKeyState(Canvas.key_RIGHT))
 			{
 				num++;
 			}
@@ -252,7 +253,7 @@ namespace form
 			{
 				canvas_.ClearKeyBuffer();
 			}
-			if (GetNotes() != null && canvas_.CheckKeyPulse(2048))
+			if (GetNotes() != null && canvas_.CheckKeyPulse(Canvas.key_POUND))
 			{
 				object[] notes2 = GetNotes();
 				SubForm subForm = MakeNotes((string)notes2[0], (string)notes2[1]);

@@ -1537,7 +1537,7 @@ namespace form
 					this.apdat_.resCom_.seb[0].Frame();
 					this.apdat_.resCom_.seb[1].Frame();
 				}
-				if (frameCount == 0 && this.canvas_.CheckKeyPulse(1048576))
+				if (frameCount == 0 && this.canvas_.CheckKeyPulse(Canvas.key_FIRE))
 				{
 					if (this.select_ == 200)
 					{
@@ -1580,19 +1580,19 @@ namespace form
 			}
 			else if (this.state_ == 2)
 			{
-				if (frameCount == 0 && this.frame_ >= 40 && this.canvas_.CheckKeyPulse(1048576))
+				if (frameCount == 0 && this.frame_ >= 40 && this.canvas_.CheckKeyPulse(Canvas.key_FIRE))
 				{
 					return base.Pop();
 				}
 			}
 			else if (this.state_ == 3)
 			{
-				if (frameCount == 0 && this.frame_ >= 40 && this.canvas_.CheckKeyPulse(1048576))
+				if (frameCount == 0 && this.frame_ >= 40 && this.canvas_.CheckKeyPulse(Canvas.key_FIRE))
 				{
 					return base.Pop();
 				}
 			}
-			else if (this.state_ == 4 && frameCount == 0 && this.frame_ >= 40 && this.canvas_.CheckKeyPulse(1048576))
+			else if (this.state_ == 4 && frameCount == 0 && this.frame_ >= 40 && this.canvas_.CheckKeyPulse(Canvas.key_FIRE))
 			{
 				return base.Pop();
 			}

@@ -823,7 +823,7 @@ namespace form
                     apdat_.resCom_.seb[0].Frame();
                     apdat_.resCom_.seb[1].Frame();
                 }
-                if (frameCount == 0 && canvas_.CheckKeyPulse(1048576))
+                if (frameCount == 0 && canvas_.CheckKeyPulse(Canvas.key_FIRE))
                 {
                     if (select_ == 200)
                     {
@@ -872,21 +872,21 @@ namespace form
             }
             else if (state_ == STATE_WIN)
             {
-                if (frameCount == 0 && frame_ >= 40 && canvas_.CheckKeyPulse(1048576))
+                if (frameCount == 0 && frame_ >= 40 && canvas_.CheckKeyPulse(Canvas.key_FIRE))
                 {
                     return Pop();
                 }
             }
             else if (state_ == STATE_LOSE)
             {
-                if (frameCount == 0 && frame_ >= 40 && canvas_.CheckKeyPulse(1048576))
+                if (frameCount == 0 && frame_ >= 40 && canvas_.CheckKeyPulse(Canvas.key_FIRE))
                 {
                     return Pop();
                 }
             }
             else if (state_ == STATE_DRAW)
             {
-                if (frameCount == 0 && frame_ >= 40 && canvas_.CheckKeyPulse(1048576))
+                if (frameCount == 0 && frame_ >= 40 && canvas_.CheckKeyPulse(Canvas.key_FIRE))
                 {
                     return Pop();
                 }
