@@ -270,7 +270,7 @@ namespace form
                             {
                                 continue;
                             }
-                            if (!apdat_.chipModels_[j].Check(131072))
+                            if (!apdat_.chipModels_[j].Check(ChipModel.FLAG_BUILD_ENABLE))
                             {
                                 continue;
                             }
@@ -278,7 +278,7 @@ namespace form
                             {
                                 apdat_.chipModels_[j].ChangeState(1);
                             }
-                            if (apdat_.chipModels_[j].Check(64))
+                            if (apdat_.chipModels_[j].Check(ChipModel.FLAG_UNIQUE))
                             {
                                 apdat_.haveChipModels_[j] = 9999;
                             }

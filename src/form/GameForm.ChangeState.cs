@@ -319,7 +319,7 @@ namespace form
 											g.DrawString(meg, viewl+6, ay - 16, 1, AppData.COLOR_WHITE);
 										}
 									}
-									else if(model.Check(32)){
+									else if(model.Check(ChipModel.FLAG_SELECT)){
 										apdat_.DrawSebScale(g, viewX, ay - BTM_BAR_HEIGHT, apdat_.resCom_.seb[39], 0, gameWidth, -1);
 										g.DrawString(model.name_, viewl+6, ay - 16, 1, AppData.COLOR_WHITE);
 										if(building.IsConstructing() == false){

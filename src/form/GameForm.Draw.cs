@@ -282,7 +282,7 @@ namespace form
                                 x = (mapChip.drawX_ + 24 + drawDx) * scale_ / 100.0f;
                                 y = (mapChip.drawY_ - 12 + drawDy) * scale_ / 100.0f;
                             }
-                            if (cursorHideWait_ > 0 && focus_ == null && building.GetModel().Check(32))
+                            if (cursorHideWait_ > 0 && focus_ == null && building.GetModel().Check(ChipModel.FLAG_SELECT))
                             {
                                 if (model.type_ == 4 && building.hatake_.data_ == null)//基盤
                                 {

@@ -360,7 +360,7 @@ namespace form
                     }
                     {
                         MapChip mc = map.mapchips_[h][w];
-                        if (mc.GetBuilding() == null && mc.GetUnderStackTopModel().Check(4))
+                        if (mc.GetBuilding() == null && mc.GetUnderStackTopModel().Check(ChipModel.FLAG_WALK))
                         {
                             buildPermissions_[h][w] = true;
                         }
@@ -521,7 +521,7 @@ namespace form
             buildRoadStartY_ = -1;
             buildRoadEndX_ = -1;
             buildRoadEndY_ = -1;
-            if (ci.Check(256) && ci.Check(2048)) {
+            if (ci.Check(ChipModel.FLAG_CONTINUE) && ci.Check(ChipModel.FLAG_GROUND)) {
                 ChangeState(6);
                 if(!apdat_.CheckAlreadyEvent(88)) {
                     apdat_.ExecEvent(88);
@@ -535,7 +535,7 @@ namespace form
                     }
                 }
             }
-            else if(ci.Check(33554432)) {
+            else if(ci.Check(ChipModel.FLAG_CHILD)) {
                 ChangeState(STATE_BUILD_CHILD);
             }
             else {
@@ -705,7 +705,7 @@ namespace form
                         continue;
                     }
                     if (ci != null) {
-                        buildPermissions_[h][w] = ci.Check(16);
+                        buildPermissions_[h][w] = ci.Check(ChipModel.FLAG_DESTRUCT);
                         // 撤去条件
                         if (ci != null && buildPermissions_[h][w] && ci.removalTermScript_.Length > 0) {
                             buildPermissions_[h][w] = apdat_.CheckTermScript(ci.removalTermScript_, null);
@@ -854,7 +854,7 @@ namespace form
                     }
                     if (ci != null)
                     {
-                        if (ci.Check(131072) && ci.Check(32))
+                        if (ci.Check(ChipModel.FLAG_BUILD_ENABLE) && ci.Check(ChipModel.FLAG_SELECT))
                         {
                             buildPermissions_[h][w] = true;
                         }

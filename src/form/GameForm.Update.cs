@@ -1358,7 +1358,7 @@ namespace form {
 										mapChipModel1 = mapChip1.GetModel();
 									}
 									
-									if(mapChipModel1.Check(32)){
+									if(mapChipModel1.Check(ChipModel.FLAG_SELECT)){
 										if(building!=null && mapChipModel1.type_ == 16 && building.GetHomeResident() != null){
 											SubForm residentSubForm = new SubForm(12);
 											residentSubForm.human_ = building.GetHomeResident();
@@ -1424,7 +1424,7 @@ namespace form {
 						game.Map map2 = apdat_.scene_.GetCurrentMap();
 						if(!err && apdat_.scene_.IsBuildOK(map2)){
 							if(buildPermissions_[xy[1]][xy[0]]){
-								if(model.Check(64) && apdat_.chipModels_[buildNo_].GetNum() <= 0){
+								if(model.Check(ChipModel.FLAG_UNIQUE) && apdat_.chipModels_[buildNo_].GetNum() <= 0){
 									string name = LT("<0>を持っていません。");
 									return base.Push(SubForm.MakeDialog(StringUtil.Replace(name, model.name_)));
 								}
@@ -1522,7 +1522,7 @@ namespace form {
 											apdat_.ExecEvent(166,null,null);
 										}
 									}
-								}else if(apdat_.chipModels_[buildNo_].Check(64) && apdat_.chipModels_[buildNo_].GetNum() <= 0){
+								}else if(apdat_.chipModels_[buildNo_].Check(ChipModel.FLAG_UNIQUE) && apdat_.chipModels_[buildNo_].GetNum() <= 0){
 									ChangeState(0);
 								}else{
 									BuildMode(buildNo_, -1);
@@ -1573,7 +1573,7 @@ namespace form {
 								if(price > apdat_.GetMoney() && price > 0){
 									return base.Push(SubForm.MakeDialog(LT("お金が足りません。")));
 								}
-								if(model.Check(64) && apdat_.chipModels_[buildNo_].GetNum() <= 0){
+								if(model.Check(ChipModel.FLAG_UNIQUE) && apdat_.chipModels_[buildNo_].GetNum() <= 0){
 									string name = LT("<0>を持っていません。");
 									return base.Push(SubForm.MakeDialog(StringUtil.Replace(name, model.name_)));
 								}
@@ -1613,7 +1613,7 @@ namespace form {
 									}else{
 										BuildMode(buildNo_, itemNo_);
 									}
-								}else if(apdat_.chipModels_[buildNo_].Check(64) && apdat_.chipModels_[buildNo_].GetNum() <= 0){
+								}else if(apdat_.chipModels_[buildNo_].Check(ChipModel.FLAG_UNIQUE) && apdat_.chipModels_[buildNo_].GetNum() <= 0){
 									ChangeState(0);
 								}else{
 									BuildMode(buildNo_, -1);
@@ -1690,7 +1690,7 @@ namespace form {
 						if(!err && apdat_.scene_.IsBuildOK(map2)){
 							if(buildRoadStartX_ != -1){
 								ChipModel model = apdat_.chipModels_[destructRoadModel_];
-								if(model.Check(2048)){
+								if(model.Check(ChipModel.FLAG_GROUND)){
 									Vector buildRoads = GetBuildRoadList(destructRoadModel_);
 									
 									BuildBefore();
@@ -1767,7 +1767,7 @@ namespace form {
 									BuildAfter();
 									ResetOffscreen();
 								}else if(mapChipModel1 != null){
-									if(mapChipModel1.Check(256)){
+									if(mapChipModel1.Check(ChipModel.FLAG_CONTINUE)){
 										if(mapchip1.GetParentXi() != -1){
 											xy[0] = mapchip1.GetParentXi();
 											xy[1] = mapchip1.GetParentYi();
@@ -2159,7 +2159,7 @@ namespace form {
 							}
 							BuildHatakeIndependent(touchModel);
 							
-							if(apdat_.chipModels_[buildNo_].Check(64) && apdat_.chipModels_[buildNo_].GetNum() <= 0){
+							if(apdat_.chipModels_[buildNo_].Check(ChipModel.FLAG_UNIQUE) && apdat_.chipModels_[buildNo_].GetNum() <= 0){
 								ChangeState(0);
 							}else{
 								BuildMode(buildNo_, -1);
@@ -2187,7 +2187,7 @@ namespace form {
 
 					if(select_ == 1000){
 						BuildHatakeIndependent(touchModel3);
-						if(apdat_.chipModels_[buildNo_].Check(64) && apdat_.chipModels_[buildNo_].GetNum() <= 0){
+						if(apdat_.chipModels_[buildNo_].Check(ChipModel.FLAG_UNIQUE) && apdat_.chipModels_[buildNo_].GetNum() <= 0){
 							ChangeState(0);
 						}else{
 							BuildMode(buildNo_, -1);
@@ -2260,7 +2260,7 @@ namespace form {
 							BuildAfter();
 							
 							ChipModel model = apdat_.chipModels_[buildNo_];
-							if(model.Check(64) && apdat_.chipModels_[buildNo_].GetNum() <= 0){
+							if(model.Check(ChipModel.FLAG_UNIQUE) && apdat_.chipModels_[buildNo_].GetNum() <= 0){
 								ChangeState(0);
 							}else{
 								BuildMode(buildNo_, -1);

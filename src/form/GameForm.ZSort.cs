@@ -127,7 +127,7 @@ namespace form
 								{
 									hidden = !this.buildPermissionsDraw_[l][m];
 								}
-								else if (buildModel.Check(256) && this.state_ != STATE_CHANGE_HATAKE)
+								else if (buildModel.Check(data.ChipModel.FLAG_CONTINUE) && this.state_ != STATE_CHANGE_HATAKE)
 								{
 									hidden = !this.buildPermissionsDraw_[l][m];
 								}
@@ -135,7 +135,7 @@ namespace form
 								{
 									hidden = !this.buildPermissionsDraw_[l][m];
 								}
-								else if (buildModel.Check(2097152))
+								else if (buildModel.Check(data.ChipModel.FLAG_BUILD_ON_ROAD))
 								{
 									hidden = !this.buildPermissionsDraw_[l][m];
 								}
@@ -235,7 +235,7 @@ namespace form
 									int stackSeb = underStackTopModel.seb_;
 									int stackDepth = mapChip.drawY_ + 12;
 									stackDepth -= 960;
-									if (underStackTopModel.Check(2))
+									if (underStackTopModel.Check(data.ChipModel.FLAG_LOWEST))
 									{
 										stackDepth -= 479;
 									}
@@ -563,7 +563,7 @@ namespace form
 											data.ChipModel partModel = this.apdat_.chipModels_[partModelId];
 											Seb partSeb = this.apdat_.resChip_.seb[partModel.seb_];
 											int partFrame = building.GetFrame();
-											if (partModel.Check(4194304))
+											if (partModel.Check(data.ChipModel.FLAG_SEB_Z_SORT))
 											{
 												partDepth += mapChip.GetZSortDepthOffset(partFrame, -1);
 											}
@@ -711,7 +711,7 @@ namespace form
 												}
 												this.errLine_ = 300;
 											}
-											else if (model.Check(268435456))
+											else if (model.Check(data.ChipModel.FLAG_ANIM))
 											{
 												this.errLine_ = 310;
 												partFrame = building.animFrame_ % partSeb.GetMaxFrame();
@@ -973,7 +973,7 @@ namespace form
 						int itemY = itemChip.drawY_ - itemChip.GetHeight();
 						data.ChipModel itemModel = this.apdat_.chipModels_[currentMap.uniqueItem_[itemIndex].chip_];
 						int itemFrame = itemModel.frame_;
-						if (itemModel.Check(268435456))
+						if (itemModel.Check(data.ChipModel.FLAG_ANIM))
 						{
 							itemFrame = this.update_ % this.apdat_.resChip_.seb[itemModel.seb_].GetMaxFrame();
 						}

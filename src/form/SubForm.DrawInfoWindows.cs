@@ -85,7 +85,7 @@ public partial class SubForm : MyFormBase{
 			// 左右のエフェクト
 			if (frame_>=ef+8) {
 				int f=frame_-(ef+8);
-				if (value1_==1 && chipModel_.Check(64)) {
+				if (value1_==1 && chipModel_.Check(data.ChipModel.FLAG_UNIQUE)) {
 					f%=apdat_.resCom_.seb[88].GetMaxFrame();
 					apdat_.resCom_.seb[88].DrawFrame(g, x+w/2, y-12, apdat_.resCom_.img,f,-1);
 				}else{
@@ -110,7 +110,7 @@ public partial class SubForm : MyFormBase{
 			int wordH=kairo.unity.graph.Graph.Easing(0, ret2[3], 40, magicS, 0);
 			g.SetClip(ret2[0],ret2[1],ret2[2],wordH);
 			string word;
-			if (value1_==1 && chipModel_.Check(64)) {
+			if (value1_==1 && chipModel_.Check(data.ChipModel.FLAG_UNIQUE)) {
 				word=LT("<co=003CFF>『<0>』</co>の\n設置できる数が\n増えました!!");
 				word=kairo.unity.util.StringUtil.Replace (word,""+chipModel_.name_);
 			}else{

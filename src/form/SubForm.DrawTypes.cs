@@ -1490,7 +1490,7 @@ namespace form
                                 bool xz = true;
                                 if (type_ == 10)
                                 {
-                                    if (xu.Check(64))
+                                    if (xu.Check(ChipModel.FLAG_UNIQUE))
                                     {
                                         int ya = apdat_.haveChipModels_[xr[1]];
                                         if (ya == 0)
@@ -1612,7 +1612,7 @@ namespace form
                                             (xp - 3), apdat_.resCom_.img, yo, -1);
                                         }
                                     }
-                                    if (xu.Check(64))
+                                    if (xu.Check(ChipModel.FLAG_UNIQUE))
                                     {
                                         int yp = apdat_.haveChipModels_[xr[1]];
                                         yn = 4;

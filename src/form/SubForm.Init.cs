@@ -202,7 +202,7 @@ namespace form
 					if (building.GetModel().type_ == 9)
 						continue ;
 
-					if (building.GetModel().Check(524288) == false)
+					if (building.GetModel().Check(ChipModel.FLAG_COUNT) == false)
 					{
 						continue ;
 					}

@@ -1804,7 +1804,7 @@ namespace form
 				DrawText(g, (ary1_.IndexOf(chipModel_) + 1) + "/" + ary1_.Size(), w[WNDRET_RIGHT] - 8, w[WNDRET_TOP] + 3 + TITLE_HEIGHT + 2, AppData.COLOR_BLACK, 4);
 				DrawUpDownArrows(g, w);
 			}
-			if (chipModel_.Check(64)) {
+			if (chipModel_.Check(ChipModel.FLAG_UNIQUE)) {
 				DrawLabelValue(g, LT("設置できる数"), "" + apdat_.haveChipModels_[chipModel_.id_], w[WNDRET_BOX_LEFT] + 6, w[WNDRET_BOX_TOP] + 108, w[WNDRET_BOX_WIDTH] - 12);
 			}
 			DrawButtons(g, w, new string[] { LT("建てる") }, TOUCH_SELECT | 1000);

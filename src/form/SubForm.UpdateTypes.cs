@@ -726,7 +726,7 @@ namespace form
 							select2_ = -1;
 						}
 					}
-                } else if (building != null && chipModel_.Check(134217728)) {
+                } else if (building != null && chipModel_.Check(ChipModel.FLAG_EVENT_CORNER)) {
                     Pop();
                     return Push(new SubForm(TYPE_CORNER_LIST_SEASON));
 				} else {
@@ -787,7 +787,7 @@ namespace form
 						// はい
 						ChipModel cm = chipModel_;
 						int price = cm.GetPrice();
-						if(cm.Check(64) && apdat_.haveChipModels_[cm.id_] <= 0) {
+						if(cm.Check(ChipModel.FLAG_UNIQUE) && apdat_.haveChipModels_[cm.id_] <= 0) {
 							Pop();
 							return Push(MakeDialog(LT("数が足りません\n既存の設置物を撤去して下さい")));
 						} else if(price > 0 && price > apdat_.GetMoney()) {

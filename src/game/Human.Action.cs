@@ -18,7 +18,7 @@ namespace game
 
 			int effectXi = -1;
 			int effectYi = -1;
-			if(model != null && !model.Check(8)) {
+			if(model != null && !model.Check(ChipModel.FLAG_EXPOSURE)) {
 				MapChip mapchip0 = GetMapChip();
 				int[] usePos = mapchip0.GetUsePos();
 				int[] useCell = map_.GetCellLocation(usePos[0], usePos[1]);
@@ -761,7 +761,7 @@ namespace game
 							_hatake5list.AddElement(building0);
 						}
 						else {
-							if(!model0.Check(32768)) {
+							if(!model0.Check(ChipModel.FLAG_VISIT)) {
 								continue;
 							}
 							if(flagHanbaishisetsu) {
@@ -778,7 +778,7 @@ namespace game
 								continue;
 							}
 							if(groupChildren_ != null) {
-								if(model0.Check(8388608)) {
+								if(model0.Check(ChipModel.FLAG_GROUP_KYAKU_NG)) {
 									continue;
 								}
 							}
@@ -856,7 +856,7 @@ namespace game
 							if(model0 == null) {
 								continue;
 							}
-							if(!model0.Check(32768)) {
+							if(!model0.Check(ChipModel.FLAG_VISIT)) {
 								continue;
 							}
 							if(model0.IsHanbaiShisetsu()) {

@@ -616,7 +616,7 @@ namespace game
 								if (syouhins_.Size() > 0 && state_ == STATE_VISIT_SYOUHIN && syouhinState_ != 1 && visitAnimeData.fukidashi_.Length > 0)
 								{
 									int fukidashiIndex = main.AppData.Random(visitAnimeData.fukidashi_.Length);
-									if (!model.Check(8))
+									if (!model.Check(ChipModel.FLAG_EXPOSURE))
 									{
 										SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], 30);
 									}
@@ -628,7 +628,7 @@ namespace game
 								else if (model.fukidashi_.Length > 0)
 								{
 									int fukidashiIndex = main.AppData.Random(model.fukidashi_.Length);
-									if (!model.Check(8))
+									if (!model.Check(ChipModel.FLAG_EXPOSURE))
 									{
 										SetFukidashi(model.fukidashi_[fukidashiIndex], 30);
 									}
@@ -640,7 +640,7 @@ namespace game
 								else if (visitAnimeData.fukidashi_.Length > 0)
 								{
 									int fukidashiIndex = main.AppData.Random(visitAnimeData.fukidashi_.Length);
-									if (!model.Check(8))
+									if (!model.Check(ChipModel.FLAG_EXPOSURE))
 									{
 										SetFukidashi(visitAnimeData.fukidashi_[fukidashiIndex], 30);
 									}

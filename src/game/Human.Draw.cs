@@ -326,7 +326,7 @@ namespace game
     }
 }else{
   //headTopY_のoffset対応に注意
-  if(chipModel_!=null && !chipModel_.Check(8)){
+  if(chipModel_!=null && !chipModel_.Check(ChipModel.FLAG_EXPOSURE)){
     ins[3]=-1;
     if (chipModel_.type_==13 &&  visit != null && visit.humans_.FirstElement() == this && type_ ==2){
       dir=visit.GetFrame()==0 ? 2: 1;
@@ -358,7 +358,7 @@ namespace game
 
           ins[3]=8+dir;
 
-          if(chipModel_!=null && !chipModel_.Check(8) ){
+          if(chipModel_!=null && !chipModel_.Check(ChipModel.FLAG_EXPOSURE) ){
             ins[3]=-1;
           }
           data.SyouhinData syouhin=null;
@@ -781,7 +781,7 @@ namespace game
           if(cm==null){
             return true;
           }
-          if(!cm.Check(8) && cm.type_==13){
+          if(!cm.Check(ChipModel.FLAG_EXPOSURE) && cm.type_==13){
             if(visit_!=null ){
               if(visit_.GetFrame()==2 || visit_.GetFrame()==1 ){
                 return false;
@@ -791,7 +791,7 @@ namespace game
               return true;
             }
           }
-          if(cm.Check(8)){
+          if(cm.Check(ChipModel.FLAG_EXPOSURE)){
             return true;
           }
           return false;

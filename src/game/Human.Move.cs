@@ -865,7 +865,7 @@ namespace game {
             }
 
             queueDirection_ = 0;
-            if (model != null && model.Check(8)) {
+            if (model != null && model.Check(ChipModel.FLAG_EXPOSURE)) {
                 /* 見てる方向に合わす座標 */
                 queueDirection_ = (mapChip.GetFrame() + 2) % 4;
             } else {
@@ -876,7 +876,7 @@ namespace game {
              * 家、自販機、ベンチなためのしゃがむ人用
              */
             if (type == 0) {
-                if (model != null && model.Check(8)) {
+                if (model != null && model.Check(ChipModel.FLAG_EXPOSURE)) {
                     /* チップごとに見る方向を指定できる */
                     queueDirection_ = model.usePos_[mapChip.GetFrame()][choiceNumber][2] + 2;
                     queueDirection_ %= 4;

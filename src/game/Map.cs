@@ -219,7 +219,7 @@ namespace game
 						MapChip chip = mapchips_[i][j];
 						ChipModel model = chip.GetUnderStackTopModel();
 						if(model == null) continue;
-						if (model.Check(256)) {
+						if (model.Check(ChipModel.FLAG_CONTINUE)) {
 							chip.MergeAround();
 						}
 					}
@@ -314,7 +314,7 @@ namespace game
 							}
 							if (model != null) {
 								MapChip mapchip = mapchips_[j][k];
-								if (model.Check(2048)) {
+								if (model.Check(ChipModel.FLAG_GROUND)) {
 									for(int x = model.structure_.Length - 1; x >= 0; x--){
 										for(int y = model.structure_[x].Length - 1; y >= 0; y--){
 											int xi = k - (model.structure_[x].Length - 1) + y;
@@ -799,7 +799,7 @@ namespace game
 						if (model2 != model) {
 							frame2 = model.structureFrame_[y][x];
 						}
-						if (model2.Check(1024)) {
+						if (model2.Check(ChipModel.FLAG_BUILDING)) {
 							Building building = new Building(this, xi2, yi2);
 							building.SetModelId(model2.id_, frame2);
 							building.buildWait_ = building.buildMaxWait_ = model2.GetBuildWait();
@@ -830,7 +830,7 @@ namespace game
 						} else {
 							chip.SetModelId(model2.id_, frame2);
 							chip.BuildEnd(true);
-							if (model.Check(256)) {
+							if (model.Check(ChipModel.FLAG_CONTINUE)) {
 								chip.SetFrame(GetMergeFrameHatake(xi2, yi2, buildId, null));
 							}
 						}
@@ -843,7 +843,7 @@ namespace game
 					}
 				}
 			}
-			if (model.Check(64)) {
+			if (model.Check(ChipModel.FLAG_UNIQUE)) {
 				if (model.type_ == ChipModel.TYPE_16_KOUEN1) {
 					apdat_.haveChipModels_[78] = AppData.ClampMin(apdat_.haveChipModels_[78] - 1, 0);
 				} else if (model.refId_ != -1) {
@@ -889,16 +889,16 @@ namespace game
 								int xi2 = xi - model.GetWidthNum() / 2;
 								int yi2 = yi - (y);
 								BuildGround(1, xi2, yi2, true);
-								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2-1, yi2) && mapchips_[yi2][xi2-1].GetUnderStackTopModel().Check(16))) DestructGround(mapchips_[yi2][xi2-1]);
-								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2+1, yi2) && mapchips_[yi2][xi2+1].GetUnderStackTopModel().Check(16))) DestructGround(mapchips_[yi2][xi2+1]);
+								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2-1, yi2) && mapchips_[yi2][xi2-1].GetUnderStackTopModel().Check(ChipModel.FLAG_DESTRUCT))) DestructGround(mapchips_[yi2][xi2-1]);
+								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2+1, yi2) && mapchips_[yi2][xi2+1].GetUnderStackTopModel().Check(ChipModel.FLAG_DESTRUCT))) DestructGround(mapchips_[yi2][xi2+1]);
 							} else {
 								int xi2 = xi - model.GetWidthNum() / 2;
 								int yi2 = yi - (y);
 								BuildGround(1, xi2, yi2, true);
-								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2-1, yi2) && mapchips_[yi2][xi2-1].GetUnderStackTopModel().Check(16))) DestructGround(mapchips_[yi2][xi2-1]);
+								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2-1, yi2) && mapchips_[yi2][xi2-1].GetUnderStackTopModel().Check(ChipModel.FLAG_DESTRUCT))) DestructGround(mapchips_[yi2][xi2-1]);
 								xi2++;
 								BuildGround(1, xi2, yi2, true);
-								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2+1, yi2) && mapchips_[yi2][xi2+1].GetUnderStackTopModel().Check(16))) DestructGround(mapchips_[yi2][xi2+1]);
+								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2+1, yi2) && mapchips_[yi2][xi2+1].GetUnderStackTopModel().Check(ChipModel.FLAG_DESTRUCT))) DestructGround(mapchips_[yi2][xi2+1]);
 							}
 						}
 					} else {
@@ -907,16 +907,16 @@ namespace game
 								int xi2 = xi - (y);
 								int yi2 = yi - model.GetHeightNum() / 2;
 								BuildGround(1, xi2, yi2, true);
-								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2, yi2-1) && mapchips_[yi2-1][xi2].GetUnderStackTopModel().Check(16))) DestructGround(mapchips_[yi2-1][xi2]);
-								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2, yi2+1) && mapchips_[yi2+1][xi2].GetUnderStackTopModel().Check(16))) DestructGround(mapchips_[yi2+1][xi2]);
+								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2, yi2-1) && mapchips_[yi2-1][xi2].GetUnderStackTopModel().Check(ChipModel.FLAG_DESTRUCT))) DestructGround(mapchips_[yi2-1][xi2]);
+								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2, yi2+1) && mapchips_[yi2+1][xi2].GetUnderStackTopModel().Check(ChipModel.FLAG_DESTRUCT))) DestructGround(mapchips_[yi2+1][xi2]);
 							} else {
 								int xi2 = xi - (y);
 								int yi2 = yi - model.GetHeightNum() / 2;
 								BuildGround(1, xi2, yi2, true);
-								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2, yi2-1) && mapchips_[yi2-1][xi2].GetUnderStackTopModel().Check(16))) DestructGround(mapchips_[yi2-1][xi2]);
+								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2, yi2-1) && mapchips_[yi2-1][xi2].GetUnderStackTopModel().Check(ChipModel.FLAG_DESTRUCT))) DestructGround(mapchips_[yi2-1][xi2]);
 								yi2++;
 								BuildGround(1, xi2, yi2, true);
-								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2, yi2+1) && mapchips_[yi2+1][xi2].GetUnderStackTopModel().Check(16))) DestructGround(mapchips_[yi2+1][xi2]);
+								if (model.type_ == ChipModel.TYPE_6_EKI2 && (CheckLot(xi2, yi2+1) && mapchips_[yi2+1][xi2].GetUnderStackTopModel().Check(ChipModel.FLAG_DESTRUCT))) DestructGround(mapchips_[yi2+1][xi2]);
 							}
 						}
 					}
@@ -947,7 +947,7 @@ namespace game
 			}
 			
 			ChipModel model = apdat_.chipModels_[buildId];
-			if(!model.Check(1024)){
+			if(!model.Check(ChipModel.FLAG_BUILDING)){
 				return mapchips_[yi][xi];
 			}
 			for(int y = model.structure_.Length - 1; y >= 0; y--){
@@ -962,7 +962,7 @@ namespace game
 						if (model2 != model) {
 							frame2 = model.structureFrame_[y][x];
 						}
-						if (model2.Check(1024)) {
+						if (model2.Check(ChipModel.FLAG_BUILDING)) {
 							Building building = new Building(this, xi2, yi2);
 							building.SetModelId(model2.id_, frame2);
 							building.buildWait_ = building.buildMaxWait_ = model2.GetBuildWait();
@@ -1059,7 +1059,7 @@ namespace game
 				}
 			}
 			
-			if (model.Check(64)) {
+			if (model.Check(ChipModel.FLAG_UNIQUE)) {
 				if (model.refId_ != -1) {
 					apdat_.haveChipModels_[model.refId_] = AppData.ClampMin(apdat_.haveChipModels_[model.refId_] - 1, 0);
 				} else {
@@ -1125,7 +1125,7 @@ namespace game
 					MapChip chip = mapchips_[yi2][xi2];
 					ModelObject groundObj = chip.GetUnderStackTop();
 					ChipModel bottomGround = chip.GetUnderStackTopModel();
-					if (groundObj.parentXi_ == -1 && !bottomGround.Check(2) && buildId == bottomGround.id_) {
+					if (groundObj.parentXi_ == -1 && !bottomGround.Check(ChipModel.FLAG_LOWEST) && buildId == bottomGround.id_) {
 						//下地と同じ地面の場合は、下地を壊します
 						ModelObject bottom = chip.GetUnderStackTop();
 						if (bottom.parentXi_ != -1) {
@@ -1135,10 +1135,10 @@ namespace game
 						}
 					}
 					
-					bool nearMerge = bottomGround != null && bottomGround.Check(256);
+					bool nearMerge = bottomGround != null && bottomGround.Check(ChipModel.FLAG_CONTINUE);
 					if (model.structure_[y][x] != -1) {
 						chip.InsertUnderStack(buildId, frame, -1, -1, 0);
-						if (model.Check(256)) {
+						if (model.Check(ChipModel.FLAG_CONTINUE)) {
 							ModelObject mo = mapchips_[yi][xi].GetUnderStackTop();
 							int newFrame = GetMergeFrame(xi, yi, buildId);
 							mo = mapchips_[yi][xi].GetUnderStackTop();
@@ -1166,7 +1166,7 @@ namespace game
 			 
 			ChipModel model = apdat_.chipModels_[modelId];
 			int frame = 0; 
-			if (!model.Check(256)) return -1;
+			if (!model.Check(ChipModel.FLAG_CONTINUE)) return -1;
 			// 自分自身の方角を見る
 			int myFrameCheck = 0;
 			for (int d = 0; d < AppData.DIRECT1.Length; ++d) {
@@ -1236,7 +1236,7 @@ namespace game
 			if (chip == null) return 0;
 			 
 			ChipModel model = apdat_.chipModels_[modelId];
-			if (!model.Check(256)) return -1;
+			if (!model.Check(ChipModel.FLAG_CONTINUE)) return -1;
 			// 自分自身の方角を見る
 			int myFrameCheck = 0;
 			for (int d = 0; d < AppData.DIRECT1.Length; ++d) {
@@ -1272,7 +1272,7 @@ namespace game
 			if (chip == null) return null;
 			 
 			ChipModel model = apdat_.chipModels_[modelId];
-			if (!model.Check(256)) return null;
+			if (!model.Check(ChipModel.FLAG_CONTINUE)) return null;
 			// 自分自身の方角を見る
 			if (model.id_ == 18) {
 				for (int d = 0; d < DIRECT_SAKU.Length; ++d) {
@@ -1323,7 +1323,7 @@ namespace game
 			if (chip == null) return null;
 			 
 			ChipModel model = apdat_.chipModels_[modelId];
-			if (!model.Check(256)) return null;
+			if (!model.Check(ChipModel.FLAG_CONTINUE)) return null;
 			// 自分自身の方角を見る
 			if (model.id_ == 18) {
 				for (int d = 0; d < DIRECT_SAKU.Length; ++d) {
@@ -1424,7 +1424,7 @@ namespace game
 						}
 					}
 				}
-				if (model.Check(64)) {
+				if (model.Check(ChipModel.FLAG_UNIQUE)) {
 					if (model.type_ == ChipModel.TYPE_16_KOUEN1) {
 						apdat_.haveChipModels_[78]++;
 					} else if (model.refId_ != -1) {
@@ -1708,7 +1708,7 @@ namespace game
 			if (chip == null) return null;
 			 
 			ChipModel model = apdat_.chipModels_[modelId];
-			if (!model.Check(256)) return null;
+			if (!model.Check(ChipModel.FLAG_CONTINUE)) return null;
 			 
 			 
 			int[][] direct = AppData.DIRECT1;
@@ -1834,7 +1834,7 @@ namespace game
 						}
 						bool ok = !((c3xi_ != xi2 || c3yi_ != yi2) && chip.IsConstructing());
 						
-						if(chipModel==null || !chipModel.Check(4)) {
+						if(chipModel==null || !chipModel.Check(ChipModel.FLAG_WALK)) {
 							ok = false;
 						}
 						if (chipModel != null && (chipModel.type_ == ChipModel.TYPE_6_EKI2)) {
@@ -1898,7 +1898,7 @@ namespace game
 								}
 							}
 							
-						} else if(chipModel != null && chipModel.Check(2097152)) {
+						} else if(chipModel != null && chipModel.Check(ChipModel.FLAG_BUILD_ON_ROAD)) {
 							//地下道発生装置
 							ok = true;
 						} else if (b != null && b.hatake_ != null && building2 != null) {
@@ -1928,7 +1928,7 @@ namespace game
 				if(cost >= max) break;
 			}
 
-			if (!mapchips_[yi][xi].Check(4)) {
+			if (!mapchips_[yi][xi].Check(ChipModel.FLAG_WALK)) {
 				nodeMap[yi][xi][0] = int.MaxValue;
 			}
 			
@@ -2126,7 +2126,7 @@ namespace game
 							int parentYi;
 							switch(c3Type_){
 							case 0:
-							if(!cm.Check(4) && cm.Check(2)) {
+							if(!cm.Check(ChipModel.FLAG_WALK) && cm.Check(ChipModel.FLAG_LOWEST)) {
 								cost = int.MaxValue;
 								ok = false;
 						  	} else {
@@ -2163,7 +2163,7 @@ namespace game
 											}
 										}
 									}
-								} else if (!cm.Check(4)) {
+								} else if (!cm.Check(ChipModel.FLAG_WALK)) {
 									if (cm.type_ == ChipModel.TYPE_4_HATAKE) {
 										if (building != null && b != null && building.hatake_ != null && building.hatake_ == b.hatake_) {
 											hatakeGTroad = true;
@@ -2175,7 +2175,7 @@ namespace game
 											break;
 										}
 									} else if (cm.michiZidou_ == -1) {
-										if (!c.IsConstructing() && b != null && (b == building || b == building2) && cm.Check(536870912)) {
+										if (!c.IsConstructing() && b != null && (b == building || b == building2) && cm.Check(ChipModel.FLAG_TANSAKU_TOKUSYU)) {
 										} else {
 									    	cost = int.MaxValue;
 											ok = false;
@@ -2215,7 +2215,7 @@ namespace game
 											break;
 										}
 									}
-								} else if (cm.Check(2097152)) {
+								} else if (cm.Check(ChipModel.FLAG_BUILD_ON_ROAD)) {
 									nextCost += cm.cost_ * 1;
 								} else if (parentXi != -1 && (xi3 != parentXi || yi3 != parentYi)) {
 									//建物の中ぬけようとしている
@@ -2243,9 +2243,9 @@ namespace game
 											break;
 										}
 									} else if (!hatakeGTroad) {
-										if (!c.IsConstructing() && b != null && (b == building || b == building2) && cm.Check(536870912)) {
+										if (!c.IsConstructing() && b != null && (b == building || b == building2) && cm.Check(ChipModel.FLAG_TANSAKU_TOKUSYU)) {
 										} else {
-											if(!cm.Check(4)) {
+											if(!cm.Check(ChipModel.FLAG_WALK)) {
 												cost = int.MaxValue;
 												ok = false;
 												break;
@@ -2346,7 +2346,7 @@ namespace game
 					}
 				}
 			}
-			if (c3Type_ == 0 && !mapchips_[yi1][xi1].Check(4)) {
+			if (c3Type_ == 0 && !mapchips_[yi1][xi1].Check(ChipModel.FLAG_WALK)) {
 				routeMap_[yi1][xi1][0] = int.MaxValue;
 			}
 			
@@ -2846,7 +2846,7 @@ namespace game
 			for (int i = 0; i < buildings_.Size(); i++) {
 				Building b = buildings_.ElementAt(i);
 				b.michiganai_ = false;
-				if (!b.GetModel().Check(65536)) continue;
+				if (!b.GetModel().Check(ChipModel.FLAG_ROAD_CHECK)) continue;
 				
 				ChipModel model = b.GetModel();
 				bool hadai = true;
@@ -2962,7 +2962,7 @@ namespace game
 				if (b.hatake_ != null && !b.michiganai_) {
 					b.hatake_.michiganai_ = false;
 				}
-				if (!hadai && model.Check(65536) && model.type_ != ChipModel.TYPE_4_HATAKE) {
+				if (!hadai && model.Check(ChipModel.FLAG_ROAD_CHECK) && model.type_ != ChipModel.TYPE_4_HATAKE) {
 					if(!b.IsConstructing()) strong = true;
 					Log.Info("### 道がない" + model.name_);
 				}
@@ -3039,7 +3039,7 @@ namespace game
 								MapChip chip2 = mapchips_[yi2][xi2];
 								
 								ChipModel chip2Model = chip2.GetUnderStackTopModel();
-								if (chip2Model != null && chip2Model.Check(4)) {
+								if (chip2Model != null && chip2Model.Check(ChipModel.FLAG_WALK)) {
 									chip2.tonariHatakeFlag_ = BitUtil.On(chip2.tonariHatakeFlag_, 1 << hatake.data_.type_);
 									if (hadai) {
 										chip2.tonariKirakiraHatakeFlag_ = BitUtil.On(chip2.tonariKirakiraHatakeFlag_, 1 << hatake.data_.type_);

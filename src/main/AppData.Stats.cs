@@ -22,7 +22,7 @@ namespace main
 				if (towMap.CheckLot(building.xi_, building.yi_))
 				{
 					ChipModel model = building.GetModel();
-					if (model.Check(1024))
+					if (model.Check(ChipModel.FLAG_BUILDING))
 					{
 						num += model.GetPrice();
 					}
@@ -203,7 +203,7 @@ namespace main
 				ChipModel model = building.GetModel();
 				if (model != null)
 				{
-					if (model.Check(524288))
+					if (model.Check(ChipModel.FLAG_COUNT))
 					{
 						if (towMap.CheckSearchLot(building.xi_, building.yi_))
 						{
@@ -211,7 +211,7 @@ namespace main
 							{
 								if (model.type_ != 4)
 								{
-									if (model.Check(32768))
+									if (model.Check(ChipModel.FLAG_VISIT))
 									{
 										if (building.hatake_ == null)
 										{
@@ -242,7 +242,7 @@ namespace main
 				ChipModel model = building.GetModel();
 				if (model != null)
 				{
-					if (model.Check(524288))
+					if (model.Check(ChipModel.FLAG_COUNT))
 					{
 						if (towMap.CheckSearchLot(building.xi_, building.yi_))
 						{
@@ -250,7 +250,7 @@ namespace main
 							{
 								if (model.type_ != 4)
 								{
-									if (model.Check(32768))
+									if (model.Check(ChipModel.FLAG_VISIT))
 									{
 										if (building.hatake_ == null)
 										{
@@ -276,7 +276,7 @@ namespace main
 				Building building = towMap.buildings_.ElementAt(i);
 				if (building.GetModel() != null)
 				{
-					if (building.GetModel().Check(524288))
+					if (building.GetModel().Check(ChipModel.FLAG_COUNT))
 					{
 						if (towMap.CheckLot(building.xi_, building.yi_))
 						{
@@ -572,7 +572,7 @@ namespace main
 				Building building = currentMap.buildings_.ElementAt(i);
 				if (!building.IsConstructing())
 				{
-					if (building.Check(524288))
+					if (building.Check(ChipModel.FLAG_COUNT))
 					{
 						if (!building.michiganai_)
 						{
@@ -676,7 +676,7 @@ namespace main
 						{
 							if (!building.IsConstructing())
 							{
-								if (building.Check(524288))
+								if (building.Check(ChipModel.FLAG_COUNT))
 								{
 									if (!building.michiganai_)
 									{
@@ -719,7 +719,7 @@ namespace main
 						{
 							if (!building.IsConstructing())
 							{
-								if (building.Check(524288))
+								if (building.Check(ChipModel.FLAG_COUNT))
 								{
 									if (building.GetModel().type_ != 16)
 									{
@@ -757,7 +757,7 @@ namespace main
 						{
 							if (!building.IsConstructing())
 							{
-								if (building.Check(524288))
+								if (building.Check(ChipModel.FLAG_COUNT))
 								{
 									if (building.GetModel().type_ != 16)
 									{
@@ -1117,7 +1117,7 @@ namespace main
 			{
 				if (this.chipModels_[j] != null && this.chipModels_[j].state_ == 1)
 				{
-					if (this.chipModels_[j].Check(131072))
+					if (this.chipModels_[j].Check(ChipModel.FLAG_BUILD_ENABLE))
 					{
 						ChipModel chipModel = this.chipModels_[j];
 						if (chipModel.refId_ != -1)
@@ -1126,11 +1126,11 @@ namespace main
 						}
 						if (chipModel.id_ != 1)
 						{
-							if (chipModel.Check(64) && this.haveChipModels_[chipModel.id_] == 0)
+							if (chipModel.Check(ChipModel.FLAG_UNIQUE) && this.haveChipModels_[chipModel.id_] == 0)
 							{
 								chipModel.new_ = false;
 							}
-							if (chipModel.Check(64) && this.haveChipModels_[chipModel.id_] > 0)
+							if (chipModel.Check(ChipModel.FLAG_UNIQUE) && this.haveChipModels_[chipModel.id_] > 0)
 							{
 								chipModel.new_ = true;
 							}
