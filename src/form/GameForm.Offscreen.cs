@@ -78,6 +78,7 @@ namespace form
 						} else if (x == lotRight - 8) {
 							frame = 4;
 						}
+					}
 						int[] rectInfo = apdat_.GetBRectSeb (apdat_.resChip_.seb [ChipModel.SEB_SOTOGAWA00], drawX, drawY, frame);
 						bool inView = viewX <= rectInfo [0] + rectInfo [2] && viewY <= rectInfo [1] + rectInfo [3]
     && viewR >= rectInfo [0] && viewB >= rectInfo [1];
@@ -92,7 +93,6 @@ namespace form
 		                      drawX, drawY, 0,1);
 							}
 						}
-					}
 				}
 			}
 
