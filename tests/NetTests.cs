@@ -130,10 +130,13 @@ namespace Game.Tests
 			var socket = new GameSocket();
 			Assert.True(socket.Connect(text.Host, text.Port));
 			socket.Send("hello\n");
-			socket.Send("world");
+			socket.Send("world\n");
+			// an answer longer than the read buffer, cut inside a character, comes whole
+			string line = new StringBuilder().Insert(0, "牧場", 400).ToString();
+			socket.Send(line);
 			var scripts = new List<string>();
 			var clock = Stopwatch.StartNew();
-			while (scripts.Count < 2 && clock.ElapsedMilliseconds < 5000) {
+			while (scripts.Count < 3 && clock.ElapsedMilliseconds < 5000) {
 				socket.Handle();
 				var data = socket.GetReceiveData();
 				for (int i = 0; data != null && i < data.Size(); i++) {
@@ -142,7 +145,7 @@ namespace Game.Tests
 				Thread.Sleep(2);
 			}
 			socket.Close();
-			Assert.Equal(new[] { "1:hello", "2:world" }, scripts);
+			Assert.Equal(new[] { "1:hello", "2:world", "3:" + line }, scripts);
 			// a port where nothing listens: the connect fails and the socket stays closed
 			var closed = new TcpListener(IPAddress.Loopback, 0);
 			closed.Start();

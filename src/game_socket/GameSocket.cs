@@ -23,6 +23,8 @@ namespace game_socket
 		public int state_;
 
 		private byte[] _read_buffer;
+		private Decoder _read_decoder = Encoding.UTF8.GetDecoder ();
+		private String _read_rest = string.Empty; // まだ<DATA_END>の来ない受信分
 		private Vector<String> _write_buffer;
 		
 		private Vector<String> _receive_scripts;
@@ -86,6 +88,8 @@ namespace game_socket
 				_socket.Close ();
 			
 			_socket = null;
+			_read_rest = string.Empty;
+			_read_decoder.Reset ();
 			
 			ChangeState (STATE_CLOSE);
 		}
@@ -137,10 +141,14 @@ namespace game_socket
 				return -1;
 			
 			int length = _socket.Receive (_read_buffer);
-			String tmp = System.Text.Encoding.UTF8.GetString (_read_buffer, 0, length);
+			char[] chars = new char[_read_decoder.GetCharCount (_read_buffer, 0, length)];
+			_read_decoder.GetChars (_read_buffer, 0, length, chars, 0);
+			String tmp = _read_rest + new String (chars);
 			Log.Info ("#### Read " + tmp + " " + JSystem.CurrentTimeMillis(), null);
 
-			String[] scripts = ScriptBase.getScripts(tmp);
+			int end = tmp.LastIndexOf ("<DATA_END>");
+			_read_rest = (end < 0) ? tmp : tmp.Substring (end + "<DATA_END>".Length);
+			String[] scripts = ScriptBase.getScripts(tmp.Substring (0, tmp.Length - _read_rest.Length));
 			for (int i = 0; i < scripts.Length; i ++)
 				_receive_scripts.AddElement(scripts[i]);
 			
