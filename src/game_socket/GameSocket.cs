@@ -141,9 +141,9 @@ namespace game_socket
 				return -1;
 			
 			int length = _socket.Receive (_read_buffer);
-			char[] chars = new char[_read_decoder.GetCharCount (_read_buffer, 0, length)];
-			_read_decoder.GetChars (_read_buffer, 0, length, chars, 0);
-			String tmp = _read_rest + new String (chars);
+			char[] chars = new char[Encoding.UTF8.GetMaxCharCount (length)];
+			int count = _read_decoder.GetChars (_read_buffer, 0, length, chars, 0);
+			String tmp = _read_rest + new String (chars, 0, count);
 			Log.Info ("#### Read " + tmp + " " + JSystem.CurrentTimeMillis(), null);
 
 			int end = tmp.LastIndexOf ("<DATA_END>");
